@@ -1,0 +1,10 @@
+using NaughtyAttributes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Empty MonoBehaviour. It has no fields or methods.
+/// </summary>
+public class AreaScanHelper : MonoBehaviour
+{
+}

@@ -1,0 +1,12 @@
+namespace Fentaza.Dreamscapes.Editor
+{
+    public interface IBoardPickable
+    {
+        string pickLabel { get; }
+
+        /// <summary>
+        /// Arguments are column first, then row.
+        /// </summary>
+        void OnPickState(int col, int row);
+    }
+}

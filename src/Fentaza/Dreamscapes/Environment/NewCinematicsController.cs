@@ -1,0 +1,182 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Zenject;
+using UniRx;
+using Cinemachine;
+using UnityEngine.Playables;
+using UnityEngine.Assertions;
+using System;
+using AdvancedInspector;
+using Com.LuisPedroFonseca.ProCamera2D;
+using DG.Tweening;
+
+namespace Fentaza.Dreamscapes.Environment
+{
+	/// <summary>
+	/// Plays ProCamera2D cinematics over given targets and turns player pan-and-zoom and boundaries
+	/// off while they run.
+	/// </summary>
+	public class NewCinematicsController : IInitializable, IDisposable
+	{
+		readonly DataSettings dataSettings;
+		readonly SceneSettings sceneSettings;
+		[Inject] ProCamera2DPanAndZoom pc2dPanAndZoom;
+		[Inject] ProCamera2DCinematics pc2dCinematics;
+		float initialCamSize;
+
+		public NewCinematicsController(DataSettings dataSettings, SceneSettings sceneSettings)
+		{
+			this.dataSettings = dataSettings;
+			this.sceneSettings = sceneSettings;
+		}
+
+		public Camera GameCamera { get { return ProCamera2D.Instance.GameCamera; } }
+
+		public void Initialize()
+		{
+			// The camera size at startup is the reference for the zoom of created targets.
+			initialCamSize = GameCamera.orthographicSize;
+			// Overrides are applied before the listeners are attached, so the listeners land on
+			// whichever components are in use.
+			if(dataSettings.IsOverrideSceneSettings())
+			{
+				sceneSettings.Cinematics = dataSettings.Cinematics;
+				sceneSettings.PanAndZoom = dataSettings.PanAndZoom;
+				sceneSettings.Boundaries = dataSettings.Boundaries;
+			}
+			sceneSettings.Cinematics.OnCinematicStarted.AddListener(OnCinematicsStarted);
+			sceneSettings.Cinematics.OnCinematicTargetReached.AddListener(OnCinematicTargetReached);
+			sceneSettings.Cinematics.OnCinematicFinished.AddListener(OnCinematicFinished);
+		}
+		public void Dispose()
+		{
+			sceneSettings.Cinematics.OnCinematicStarted.RemoveListener(OnCinematicsStarted);
+			sceneSettings.Cinematics.OnCinematicTargetReached.RemoveListener(OnCinematicTargetReached);
+			sceneSettings.Cinematics.OnCinematicFinished.RemoveListener(OnCinematicFinished);
+		}
+
+		public void Play()
+		{
+			sceneSettings.Cinematics.Play();
+		}
+		public void Stop()
+		{
+			sceneSettings.Cinematics.Stop();
+		}
+		public void Play(Transform[] targets, Action onFinishedCallback = null)
+		{
+			// Each call replaces all previous targets.
+			sceneSettings.Cinematics.CinematicTargets.Clear();
+			for (int i = 0; i < targets.Length; i++)
+			{
+				sceneSettings.Cinematics.CinematicTargets.Add(CreateTarget(targets[i]));				
+			}
+			
+			if(onFinishedCallback != null)
+			{
+				// This is set up before Play so the listener is in place before any target is
+				// reached. The callback runs once, after the last target.
+				WaitTargetsReached(sceneSettings.Cinematics.CinematicTargets.Count).ToObservable(false)
+					.Subscribe(a => {
+						onFinishedCallback();
+					});
+			}
+
+			sceneSettings.Cinematics.Play();
+		}
+
+		public void MoveCameraTo(Transform target, float duration, Action onFinishedCallback = null)
+		{
+			Vector3 pos = new Vector3(target.position.x, target.position.y, GameCamera.transform.position.z);
+			var moveTweener = GameCamera.transform.DOMove(pos, duration);
+
+			// Running cinematics and pan-and-zoom would fight the tween. Pan-and-zoom comes back
+			// only when the move completes.
+			pc2dCinematics.Stop();
+			pc2dPanAndZoom.enabled = false;
+
+			moveTweener.OnComplete(() => {
+				pc2dPanAndZoom.enabled = true;
+				
+				if(onFinishedCallback != null)
+				{
+					onFinishedCallback();
+				}
+			});
+
+			moveTweener.Play();
+		}
+		IEnumerator WaitTargetsReached(int targetsCount)
+		{
+			bool isFinished = false;
+			UnityEngine.Events.UnityAction<int> del = (int x) => {
+				// Indices are zero-based. With 3 targets, reaching index 2 finishes the wait.
+				if(x+1 >= targetsCount)
+					isFinished = true;
+			};
+			sceneSettings.Cinematics.OnCinematicTargetReached.AddListener(del);
+			while(!isFinished)
+			{
+				yield return null;
+			}
+
+			sceneSettings.Cinematics.OnCinematicTargetReached.RemoveListener(del);
+		}
+
+		CinematicTarget CreateTarget(Transform trans, float duration = 1f, float zoom = 1f, EaseType easeType = EaseType.EaseOut)
+		{
+			CinematicTarget target = new CinematicTarget();
+			target.TargetTransform = trans;
+			target.EaseInDuration = duration;
+			// Keeps the current zoom level relative to startup. Initial size 5, current 10 and
+			// zoom 1 give 2.
+			target.Zoom = (ProCamera2D.Instance.GameCamera.orthographicSize / initialCamSize) * zoom;
+			target.EaseType = easeType;
+
+			return target;
+		}
+		void OnCinematicsStarted()
+		{
+			// Player input and boundaries would pull the camera away from the targets.
+			// OnCinematicFinished restores both.
+			sceneSettings.PanAndZoom.enabled = false;
+			sceneSettings.Boundaries.enabled = false;
+		}
+		void OnCinematicTargetReached(int index)
+		{
+
+		}
+		void OnCinematicFinished()
+		{
+			sceneSettings.PanAndZoom.enabled = true;
+			sceneSettings.Boundaries.enabled = true;
+		}
+
+		[Serializable]
+		public class SceneSettings
+		{
+			public ProCamera2DCinematics Cinematics;
+			public ProCamera2DPanAndZoom PanAndZoom;
+			public ProCamera2DNumericBoundaries Boundaries;
+		}
+		[Serializable]
+		public class DataSettings
+		{
+			[SerializeField] bool overrideSceneSettings;
+
+			[SerializeField, Inspect("IsOverrideSceneSettings")] ProCamera2DCinematics cinematics;
+			[SerializeField, Inspect("IsOverrideSceneSettings")] ProCamera2DPanAndZoom panAndZoom;
+			[SerializeField, Inspect("IsOverrideSceneSettings")] ProCamera2DNumericBoundaries boundaries;
+
+			public ProCamera2DCinematics Cinematics { get { return cinematics; } }
+			public ProCamera2DPanAndZoom PanAndZoom { get { return panAndZoom; } }
+			public ProCamera2DNumericBoundaries Boundaries { get { return boundaries; } }
+
+			public bool IsOverrideSceneSettings()
+			{
+				return overrideSceneSettings;
+			}
+		}
+	}
+}

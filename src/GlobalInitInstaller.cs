@@ -1,0 +1,62 @@
+using Zenject;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.GlobalSignal;
+
+/// <summary>
+/// Project-wide bindings: start-up, lives, asset loading, localization and the global signals.
+/// </summary>
+public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
+{
+    public override void InstallBindings()
+    {
+        // One shared instance, reachable by its own type and every interface it implements.
+        // Zenject therefore drives any lifecycle interfaces it has.
+        Container.BindInterfacesAndSelfTo<GameIniator>().AsSingle();
+
+        Container.BindInterfacesAndSelfTo<LifeSystem>().AsSingle();
+        Container.Install<AssetLoaderInstaller>();
+
+        InstallGlobalSignals(Container);
+        Container.Install<LocalizationInstaller>();
+    }
+
+    /// <summary>
+    /// Public and static, so these global signals can be declared on any container passed in.
+    /// </summary>
+    public static void InstallGlobalSignals(DiContainer Container)
+    {
+        // Each signal must be declared in a container before it can be fired or subscribed to
+        // there. A signal left out of this list fails when used.
+        Container.DeclareSignal<CoinGetSignal>();
+        Container.DeclareSignal<CoinUseSignal>();
+        Container.DeclareSignal<ShovelBoughtSignal>();
+        Container.DeclareSignal<ShovelUsedSignal>();
+        Container.DeclareSignal<TutorialStartSignal>();
+        Container.DeclareSignal<TutorialFinishedSignal>();
+        Container.DeclareSignal<IncentAdsShowSignal>();
+        Container.DeclareSignal<ForceAdsShowSignal>();
+        Container.DeclareSignal<QuestFinishedSignal>();
+        Container.DeclareSignal<QuestFinishedPendingSignal>();
+        Container.DeclareSignal<IntroCutsceneBeginSignal>();
+        Container.DeclareSignal<IntroCutsceneFinishedSignal>();
+        Container.DeclareSignal<RefillLiveSignal>();
+        Container.DeclareSignal<IAPWindowOpenedSignal>();
+        Container.DeclareSignal<IAPOfferSignal>();
+        Container.DeclareSignal<EncounterIAPSignal>();
+        Container.DeclareSignal<IAPSuccessSignal>();
+        Container.DeclareSignal<ClickLogSignal>();
+        Container.DeclareSignal<OnApplicationFocusSignal>();
+        Container.DeclareSignal<OnApplicationPauseSignal>();
+        Container.DeclareSignal<OnApplicationQuitSignal>();
+        Container.DeclareSignal<EnvironmentSignal.ChangeDecorationSignal>();
+        Container.DeclareSignal<GetRewardSignal>();
+        Container.DeclareSignal<ClaimDailyRewardSignal>();
+        Container.DeclareSignal<AnnouncementStartSignal>();
+        Container.DeclareSignal<AnnouncementClickedSignal>();
+        Container.DeclareSignal<PlayerPlayMatchThreeSignal>();
+        Container.DeclareSignal<InitialLoadingStartSignal>();
+        Container.DeclareSignal<InitialLoadingFinishSignal>();
+        Container.DeclareSignal<SplashPlayButtonClickedSignal>();
+        Container.DeclareSignal<FirstDialogueStartSignal>();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no members.
+/// </summary>
+public class IsometricIdentifier : MonoBehaviour {}

@@ -1,0 +1,5 @@
+public enum PC2DAddOrRemoveCameraTarget
+{
+	Add,
+	Remove
+}

@@ -1,0 +1,6 @@
+public enum ProgressMaxReason
+{
+	NONE,
+	QUEST,
+	LEVEL
+}

@@ -1,0 +1,6 @@
+public enum PullDirection
+{
+	NONE,
+	LEFT,
+	RIGHT
+}

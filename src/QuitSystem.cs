@@ -1,0 +1,97 @@
+using ME;
+using Fentaza.Dreamscapes;
+using Zenject;
+
+public class QuitSystem : BaseSystem
+{
+    [Inject] private ZenjectSceneLoader _sceneLoader;
+    [Inject] private DiContainer _container;
+    [Inject] private GameController _gameController;
+    [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
+    [Inject] private BookKeepingLoadData bookKeepingLoadData;
+    [Inject] private BookKeepingUiData bookKeepingUiData;
+    [Inject] private LoseSystem _loseSystem;
+    [Inject(Optional = true)] AdsGameplaySystem adsGameplaySystem;
+    [Inject] private MatchThreeSignal.EndPlaySignal endPlaySignal;
+
+    /// <summary>
+    /// Resolved from the container on every access.
+    /// </summary>
+    private CanvasGUIQuitMatchThree _canvasQuitGame { get { return _container.Resolve<CanvasGUIQuitMatchThree>(); } set { } }
+
+    private bool triggered;
+    private bool quitting;
+    public bool quitSurrendered;
+
+    protected override void ExecuteSystem()
+    {
+    }
+
+    /// <summary>
+    /// Acts only while the level is neither won nor lost. Before the first move it quits at once
+    /// with QUIT_NO_MOVE. After a move, the quit dialog is toggled instead.
+    /// </summary>
+    public void TryToQuit()
+    {
+        bool hasntWin = !bookKeepingMatchThreeData.Win && _gameController.currentGameState != GameState.ON_LOSE;
+        if (hasntWin)
+        {
+            if (bookKeepingMatchThreeData.playerAlreadyMove)
+            {
+                if (_canvasQuitGame != null)
+                {
+                    if (!triggered)
+                    {
+                        _canvasQuitGame.SetCanvasActive(true);
+                    }
+                    else
+                    {
+                        _canvasQuitGame.SetCanvasActive(false);
+                    }
+                }
+            }
+            else
+            {
+                endPlaySignal.Fire(MatchThreeSignal.EndPlaySignal.EndPlaySource.QUIT_NO_MOVE);
+                QuitToEnvironment();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The quitting flag makes the scene load happen only once. After a win an ad may show first,
+    /// and its callback loads the scene. If no ad is shown, the scene loads directly.
+    /// </summary>
+    public void QuitToEnvironment()
+    {
+        if (!quitting)
+        {
+            bookKeepingUiData.IsBackButtonEnabled = true;
+            bookKeepingLoadData.lastGameState = _gameController.currentGameState;
+            quitting = true;
+            if (adsGameplaySystem != null && bookKeepingMatchThreeData.Win)
+            {
+                if (!adsGameplaySystem.TryToShowAdsInGameplay(() =>
+                {
+                    SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+                }))
+                {
+                    SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+                }
+            }
+            else
+            {
+                SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+            }
+        }
+    }
+
+    public void QuitSurrender()
+    {
+        // Both flags are set before LoseSystem runs, so they are already in place while it
+        // executes.
+        quitSurrendered = true;
+        bookKeepingMatchThreeData.forceLose = true;
+        _loseSystem.Execute();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Slate
+{
+    /// <summary>
+    /// A marker attribute that has no members.
+    /// </summary>
+    public class SOLLERIOAudioClipNameAttribute : PropertyAttribute
+    {
+    }
+}

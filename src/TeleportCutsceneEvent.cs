@@ -1,0 +1,20 @@
+using UnityEngine;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Environment;
+
+public class TeleportCutsceneEvent
+{
+    public static event OnTeleportPlayer OnTeleportPlayerCompleted;
+
+    public delegate void OnTeleportPlayer(Direction targetDir);
+
+
+    /// <summary>
+    /// Does nothing when there are no subscribers.
+    /// </summary>
+    public static void TeleportPlayerComplete(Direction targetDir)
+    {
+        if (OnTeleportPlayerCompleted != null)
+            OnTeleportPlayerCompleted(targetDir);
+    }
+}

@@ -1,0 +1,12 @@
+public class WidgetWinStreakLayoutElementView : WidgetEventLayoutElementView
+{
+
+
+    public WidgetWinStreakLayoutElementView() : base()
+    {
+    }
+
+    public override void Reset()
+    {
+    }
+}
