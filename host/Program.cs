@@ -1,0 +1,56 @@
+// The start program: plays the Unity player's part. It registers the scenes (SceneTable), loads the
+// startup scene, runs the player loop and reads typed commands from standard input, one a line.
+using System;
+using System.Globalization;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            SceneTable.RegisterAll(args.Length > 0 ? args[0] : SceneTable.FirstScene);
+            SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[Scene] loaded {scene.name} ({mode})");
+            Engine.Start(SceneTable.Startup);
+            string line;
+            while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
+            {
+                if (!Run(line.Trim()))
+                    break;
+            }
+            if (!Engine.HasQuit)
+                Engine.Quit();
+            return 0;
+        }
+
+        /// <summary>Runs one typed command; false ends the program.</summary>
+        public static bool Run(string command)
+        {
+            if (command.Length == 0 || command.StartsWith("#"))
+                return true;
+            string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "wait":
+                    if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds) || seconds < 0)
+                    {
+                        Console.WriteLine("usage: wait SECONDS");
+                        return true;
+                    }
+                    Engine.Run(seconds);
+                    return true;
+                case "quit":
+                    Engine.Quit();
+                    return false;
+                default:
+                    if (InputCommands.TryRun(words[0], rest))
+                        return true;
+                    Console.WriteLine($"unknown command: {words[0]}");
+                    return true;
+            }
+        }
+    }
+}
