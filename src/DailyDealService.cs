@@ -56,7 +56,7 @@ public class DailyDealService : IInitializable, ITickable, IDisposable
     #endregion
 
     #region Stream
-    public UniRx.IObservable<Unit> GetDailyDealStream()
+    public IObservable<Unit> GetDailyDealStream()
     {
         // Turns one fetch into an observable that emits once and completes, or errors with the
         // message. Each subscription starts a new request.

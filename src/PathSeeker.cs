@@ -112,7 +112,7 @@ public class PathSeeker : MonoBehaviour
     /// Runs synchronously on subscribe. OnNextPathUpdated fires before the value is emitted, even
     /// for a zero target.
     /// </summary>
-    private UniRx.IObservable<Vector3> SearchNewPath()
+    private IObservable<Vector3> SearchNewPath()
     {
         return Observable.Create<Vector3>(obs =>
         {

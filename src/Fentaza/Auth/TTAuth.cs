@@ -53,7 +53,7 @@ namespace Fentaza.Auth
             }
         }
         
-        public UniRx.IObservable<AuthResult> LoginStream ()
+        public IObservable<AuthResult> LoginStream ()
         {
             return Observable.Create<AuthResult> (o => {
                 // A user id already present means the stream emits success at once. Otherwise the

@@ -17,8 +17,8 @@ namespace Fentaza.CloudSave
 		/// <summary>
 		/// Observable work runs only when subscribed.
 		/// </summary>
-		UniRx.IObservable<Unit> MigrateCloudData();
-		UniRx.IObservable<bool> IsAccountNeedingDataMigration();
-		UniRx.IObservable<Unit> SaveLoginVersionData();
+		IObservable<Unit> MigrateCloudData();
+		IObservable<bool> IsAccountNeedingDataMigration();
+		IObservable<Unit> SaveLoginVersionData();
 	}
 }

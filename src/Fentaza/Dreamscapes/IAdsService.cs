@@ -22,6 +22,6 @@ namespace Fentaza.Dreamscapes
         
         bool InitAds();
 
-        UniRx.IObservable<AdsResult> ShowAds(string adsId);
+        IObservable<AdsResult> ShowAds(string adsId);
     }
 }

@@ -32,7 +32,7 @@ namespace Fentaza.Dreamscapes
             }
         }
 
-        public UniRx.IObservable<AdsResult> ShowInterstitialAds(bool forceShow = false)
+        public IObservable<AdsResult> ShowInterstitialAds(bool forceShow = false)
         {
             // forceShow shows the ad even to paying players.
             if (ShouldShowInterstitial || forceShow)
@@ -48,7 +48,7 @@ namespace Fentaza.Dreamscapes
         /// Emits a single NONE result and completes, so callers handle a skipped ad through the
         /// same stream.
         /// </summary>
-        private UniRx.IObservable<AdsResult> NoneInterstitialAdsStream()
+        private IObservable<AdsResult> NoneInterstitialAdsStream()
         {
             return Observable.Return(new AdsResult() {AdsShowResult = AdsShowResult.NONE});
         }

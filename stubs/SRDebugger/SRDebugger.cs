@@ -1,0 +1,47 @@
+// Stand-in for SRDebugger and SRF: the debug panel's entry point (no panel is shown) and the SRF extension methods the game calls.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>Raised by the game's SROptions when an option changes.</summary>
+public delegate void SROptionsPropertyChanged(object sender, string propertyName);
+
+public static class SRDebug
+{
+    private static bool initialized;
+
+    /// <summary>Starts the debugger service once; the options panel itself is not drawn.</summary>
+    public static void Init()
+    {
+        if (initialized) return;
+        initialized = true;
+        Debug.Log("[SRDebugger] Initialized");
+    }
+}
+
+namespace SRDebugger
+{
+    /// <summary>Placeholder: the game imports this namespace but names nothing in it.</summary>
+    public static class NamespacePlaceholder { }
+}
+
+namespace SRF
+{
+    public static class SRFGameObjectExtensions
+    {
+        /// <summary>Sets the layer of the object and of every object below it.</summary>
+        public static void SetLayerRecursive(this GameObject o, int layer)
+        {
+            o.layer = layer;
+            foreach (Transform child in o.transform) SetLayerRecursive(child.gameObject, layer);
+        }
+    }
+
+    public static class SRFTransformExtensions
+    {
+        /// <summary>The direct children, in order.</summary>
+        public static IEnumerable<Transform> GetChildren(this Transform t)
+        {
+            for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
+        }
+    }
+}

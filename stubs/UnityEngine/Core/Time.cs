@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.Time: virtual time advanced by the player loop (1/30 s a frame, scaled by timeScale).
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time => (float)(PlayerLoop.s_InFixedStep ? PlayerLoop.s_FixedTime : PlayerLoop.s_Time);
+        public static float deltaTime => PlayerLoop.s_InFixedStep ? PlayerLoop.s_FixedDeltaTime : PlayerLoop.s_DeltaTime;
+        public static float unscaledTime => (float)PlayerLoop.s_UnscaledTime;
+        public static float unscaledDeltaTime => PlayerLoop.s_UnscaledDeltaTime;
+        public static float realtimeSinceStartup => (float)PlayerLoop.s_UnscaledTime;
+        public static float timeSinceLevelLoad => (float)(PlayerLoop.s_Time - PlayerLoop.s_LevelLoadTime);
+        public static float smoothDeltaTime => PlayerLoop.s_DeltaTime;
+        public static float fixedTime => (float)PlayerLoop.s_FixedTime;
+        public static int frameCount => PlayerLoop.s_FrameCount;
+
+        public static float timeScale
+        {
+            get { return PlayerLoop.s_TimeScale; }
+            set
+            {
+                if (value < 0f) { Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100."); return; }
+                PlayerLoop.s_TimeScale = value;
+            }
+        }
+        public static float fixedDeltaTime { get { return PlayerLoop.s_FixedDeltaTime; } set { PlayerLoop.s_FixedDeltaTime = Mathf.Max(value, 0.0001f); } }
+        public static float maximumDeltaTime { get { return PlayerLoop.s_MaximumDeltaTime; } set { PlayerLoop.s_MaximumDeltaTime = value; } }
+    }
+}
