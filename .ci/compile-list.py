@@ -1,15 +1,17 @@
 #!/usr/bin/env python3
 """Brings into the build every src/ file that compiles now.
 
-Builds src/Game.csproj with every file the list leaves out put back in, drops the files the compiler
-reports errors in, and builds again until the build is clean; then writes the files still left out as
-the <Compile Remove> list of src/Game.csproj. The list only shrinks: a file that compiled before and
-fails now is reported, not dropped (unless --allow-grow), and the script exits 1.
+Builds src/Game.csproj with every src/ file in, drops the files the compiler reports errors in, and builds
+again until the build is clean; the files still dropped are the new <Compile Remove> list of
+src/Game.csproj. The list only shrinks: a file that compiled before and fails now is reported, not
+dropped (unless --allow-grow), and the script exits 1.
 
-  python3 .ci/compile-list.py            # shrink the list
-  python3 .ci/compile-list.py --check    # only report what would change
+  python3 .ci/compile-list.py                  # shrink the list in src/Game.csproj
+  python3 .ci/compile-list.py --check          # only report what would change
+  python3 .ci/compile-list.py --private FILE   # write the list to a props file of your own instead;
+                                               # build with -p:GameCompileList=FILE to use it
 """
-import os, re, subprocess, sys
+import os, re, subprocess, sys, tempfile
 
 ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 PROJ = os.path.join(ROOT, "src", "Game.csproj")
@@ -22,20 +24,28 @@ def read_list():
         return [m.group(1) for m in map(ITEM.match, f) if m]
 
 
+def items(files):
+    return "".join('    <Compile Remove="%s" />\n' % p for p in sorted(files))
+
+
 def write_list(files):
     with open(PROJ) as f:
         text = f.read()
-    start = text.index("<ItemGroup Condition=\"'$(FullSrc)' != 'true'\">")
+    start = text.index("<ItemGroup Condition=\"'$(FullSrc)' != 'true'")
     start = text.index("\n", start) + 1
     end = text.index("  </ItemGroup>", start)
-    body = "".join('    <Compile Remove="%s" />\n' % p for p in sorted(files))
     with open(PROJ, "w") as f:
-        f.write(text[:start] + body + text[end:])
+        f.write(text[:start] + items(files) + text[end:])
 
 
-def build(removed, first):
-    write_list(removed)
-    args = ["dotnet", "build", PROJ, "-nologo", "-clp:NoSummary", "-v:q"]
+def write_props(path, files):
+    with open(path, "w") as f:
+        f.write("<Project>\n  <ItemGroup>\n" + items(files) + "  </ItemGroup>\n</Project>\n")
+
+
+def build(removed, first, props):
+    write_props(props, removed)
+    args = ["dotnet", "build", PROJ, "-nologo", "-clp:NoSummary", "-v:q", "-p:GameCompileList=" + props]
     if not first:
         args += ["--no-restore", "-p:BuildProjectReferences=false"]
     out = subprocess.run(args, capture_output=True, text=True).stdout
@@ -52,34 +62,39 @@ def build(removed, first):
 
 def main():
     check = "--check" in sys.argv
-    allow_grow = "--allow-grow" in sys.argv
+    private = sys.argv[sys.argv.index("--private") + 1] if "--private" in sys.argv else None
+    allow_grow = "--allow-grow" in sys.argv or private is not None
     before = set(read_list())
     removed = set()
     first = True
-    while True:
-        bad, other = build(removed, first)
-        first = False
-        if other and not bad:
-            write_list(before)
-            print("\n".join(sorted(set(other))))
-            print("build fails outside src/: list unchanged")
-            return 1
-        if not bad:
-            break
-        grew = sorted(f for f in bad if f not in before)
-        if grew and not allow_grow:
-            for f in grew:
+    fd, props = tempfile.mkstemp(suffix=".props")
+    os.close(fd)
+    try:
+        while True:
+            bad, other = build(removed, first, props)
+            first = False
+            if other and not bad:
+                print("\n".join(sorted(set(other))))
+                print("build fails outside src/: list unchanged")
+                return 1
+            if not bad:
+                break
+            for f in sorted(f for f in bad if f not in before):
                 print("FAILS NOW:", f, "|", "; ".join(sorted(bad[f]))[:400])
-        removed |= set(bad)
-        print("left out %d (+%d this round)" % (len(removed), len(bad)), flush=True)
+            removed |= set(bad)
+            print("left out %d (+%d this round)" % (len(removed), len(bad)), flush=True)
+    finally:
+        os.remove(props)
     grew = sorted(removed - before)
+    print("%d files newly in, %d newly out; list %d -> %d" % (len(before - removed), len(grew), len(before), len(removed)))
+    if private:
+        write_props(private, removed)
+        print("wrote", private, "(build with -p:GameCompileList=%s)" % private)
+        return 0
     if check or (grew and not allow_grow):
-        write_list(before)
-    else:
-        write_list(removed)
-    print("now compiled: %d files newly in, list %d -> %d" % (len(before - removed), len(before),
-          len(removed) if not (check or grew and not allow_grow) else len(before)))
-    return 1 if grew and not allow_grow else 0
+        return 1 if grew else 0
+    write_list(removed)
+    return 0
 
 
 if __name__ == "__main__":

@@ -18,10 +18,7 @@ namespace StandInLibs
         internal static void Ensure()
         {
             if (instance != null) return;
-            var go = new GameObject("[LibraryLoop]");
-            go.hideFlags = HideFlags.HideAndDontSave;
-            DontDestroyOnLoad(go);
-            instance = go.AddComponent<LibraryLoop>();
+            instance = UnityEngine.StandIn.Engine.CreateHidden("[LibraryLoop]", typeof(LibraryLoop)).GetComponent<LibraryLoop>();
         }
 
         /// <summary>Runs the action in the next frame's update.</summary>

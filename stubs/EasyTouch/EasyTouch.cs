@@ -42,10 +42,7 @@ namespace HedgehogTeam.EasyTouch
         static void Ensure()
         {
             if (instance != null) return;
-            var go = new GameObject("EasyTouch");
-            go.hideFlags = HideFlags.HideAndDontSave;
-            DontDestroyOnLoad(go);
-            go.AddComponent<EasyTouch>();
+            UnityEngine.StandIn.Engine.CreateHidden("EasyTouch", typeof(EasyTouch));
         }
 
         void Awake() { if (instance == null) instance = this; }

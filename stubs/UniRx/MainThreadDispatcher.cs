@@ -40,10 +40,8 @@ namespace UniRx
             {
                 if (instance == null)
                 {
-                    var go = new GameObject("MainThreadDispatcher");
-                    go.hideFlags = HideFlags.HideAndDontSave;
-                    DontDestroyOnLoad(go);
-                    instance = go.AddComponent<MainThreadDispatcher>();
+                    instance = UnityEngine.StandIn.Engine.CreateHidden("MainThreadDispatcher", typeof(MainThreadDispatcher))
+                        .GetComponent<MainThreadDispatcher>();
                 }
                 return instance;
             }

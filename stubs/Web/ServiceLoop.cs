@@ -38,9 +38,8 @@ namespace UnityEngine.StandIn
         static void Ensure()
         {
             if (s_Runner != null) return;
-            var go = new GameObject("[StandIn] Services") { hideFlags = HideFlags.HideAndDontSave };
-            Object.DontDestroyOnLoad(go);
-            s_Runner = go.AddComponent<ServiceLoopBehaviour>();
+            s_Runner = UnityEngine.StandIn.Engine.CreateHidden("[StandIn] Services", typeof(ServiceLoopBehaviour))
+                .GetComponent<ServiceLoopBehaviour>();
         }
 
         internal static void Update()

@@ -107,10 +107,15 @@ namespace Zenject
 
         static void Create()
         {
-            var go = new GameObject("ProjectContext");
-            DontDestroyOnLoad(go);
-            s_Instance = go.AddComponent<ProjectContext>();
-            s_Instance.Setup(go);
+            // Made outside any scene or prefab being built, so it is live at once.
+            UnityEngine.SceneRegistry.Outside(() =>
+            {
+                var go = new GameObject("ProjectContext");
+                DontDestroyOnLoad(go);
+                s_Instance = go.AddComponent<ProjectContext>();
+                s_Instance.Setup(go);
+                return go;
+            });
         }
 
         void Setup(GameObject go)

@@ -25,12 +25,7 @@ namespace UnityEngine.StandIn
         internal static void Ensure()
         {
             if (host != null) return;
-            host = new GameObject("[StandIn Components]");
-            if (host.m_IsAsset) { Object.DestroyImmediate(host); host = null; return; }
-            host.hideFlags = HideFlags.HideAndDontSave;
-            host.AddComponent<PhysicsStep>();
-            host.AddComponent<AnimationStep>();
-            Object.DontDestroyOnLoad(host);
+            host = Engine.CreateHidden("[StandIn Components]", typeof(PhysicsStep), typeof(AnimationStep));
         }
 
         internal static void Track(PlayableDirector director)

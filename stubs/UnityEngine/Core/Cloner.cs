@@ -123,6 +123,15 @@ namespace UnityEngine
             return map[original];
         }
 
+        /// <summary>A new component or ScriptableObject: Unity keeps serializable classes, strings, lists and
+        /// arrays inline, so the game's serialized fields of those kinds are never null.</summary>
+        internal static void FillNulls(object obj)
+        {
+            foreach (FieldInfo f in SerializationRules.Fields(obj.GetType()))
+                if (f.DeclaringType.Assembly != SerializationRules.StandIns && f.GetValue(obj) == null)
+                    f.SetValue(obj, CopyValue(null, f.FieldType, null, 0, true));
+        }
+
         static Object CloneAsset(Object original)
         {
             Type t = original.GetType();

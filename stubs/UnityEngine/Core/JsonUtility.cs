@@ -36,7 +36,8 @@ namespace UnityEngine
                 JsonObjectContract c = base.CreateObjectContract(objectType);
                 if (!typeof(Object).IsAssignableFrom(objectType)) c.DefaultCreator = () => SerializationRules.New(objectType);
                 c.DefaultCreatorNonPublic = false;
-                c.Converter = null;
+                // Game types follow Unity's field rules; stand-in value types (ObscuredInt, ...) keep their converter.
+                if (objectType.Assembly != SerializationRules.StandIns) c.Converter = null;
                 c.OverrideCreator = null;
                 c.CreatorParameters.Clear();
                 return c;

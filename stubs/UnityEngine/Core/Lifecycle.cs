@@ -122,6 +122,7 @@ namespace UnityEngine
                 }
             }
             Component c = CreateComponent(type, go);
+            Cloner.FillNulls(c);
             if (c is MonoBehaviour mb && IsLive(go) && go.activeInHierarchy) Activate(new List<MonoBehaviour> { mb });
             return c;
         }

@@ -355,13 +355,14 @@ namespace UnityEngine
                 foreach (SceneData old in Loaded.ToArray()) Unload(old, false);
             SceneData d = New(name, s_BuildOrder.IndexOf(name));
             Loaded.Add(d);
-            Build(d, build);
-            d.isLoaded = true;
+            // A Single load makes the new scene active before its objects' Awake (installers read its name).
             if (mode == LoadSceneMode.Single || Active == null)
             {
                 PlayerLoop.s_LevelLoadTime = PlayerLoop.s_Time;
                 SetActive(d);
             }
+            Build(d, build);
+            d.isLoaded = true;
             SceneManager.RaiseLoaded(new Scene(d.handle), mode);
         }
 

@@ -26,6 +26,7 @@ namespace UnityEngine
                 return null;
             }
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Cloner.FillNulls(so);
             s_Live.Add(so);
             return so;
         }
