@@ -10,11 +10,13 @@ dropped (unless --allow-grow), and the script exits 1.
   python3 .ci/compile-list.py --check          # only report what would change
   python3 .ci/compile-list.py --private FILE   # write the list to a props file of your own instead;
                                                # build with -p:GameCompileList=FILE to use it
+The README's list of files left out (between its compile-list markers) is rewritten with the first error of each.
 """
 import os, re, subprocess, sys, tempfile
 
 ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 PROJ = os.path.join(ROOT, "src", "Game.csproj")
+README = os.path.join(ROOT, "README.md")
 ITEM = re.compile(r'^\s*<Compile Remove="([^"]+)" />\s*$')
 ERROR = re.compile(r"^(?P<file>/[^(]+\.cs)\(\d+,\d+\): error (?P<code>CS\d+): (?P<msg>.*?) \[")
 
@@ -43,6 +45,31 @@ def write_props(path, files):
         f.write("<Project>\n  <ItemGroup>\n" + items(files) + "  </ItemGroup>\n</Project>\n")
 
 
+def write_readme(reasons):
+    with open(README) as f:
+        text = f.read()
+    start = text.index("<!-- compile-list -->") + len("<!-- compile-list -->\n")
+    end = text.index("<!-- /compile-list -->")
+    lines = "".join("- `%s`: %s\n" % (f, reasons[f]) for f in sorted(reasons))
+    with open(README, "w") as f:
+        f.write(text[:start] + lines + text[end:])
+
+
+def reason(errors):
+    """The first error, said shortly: what the file needs that is missing or left out itself."""
+    code, msg = sorted(errors)[0].split(" ", 1)
+    m = re.search(r"name '([^']+)' could not be found", msg)
+    if m:
+        return "needs `%s` (missing or left out)" % m.group(1)
+    m = re.search(r"name '([^']+)' does not exist in the namespace '([^']+)'", msg)
+    if m:
+        return "needs `%s.%s` (missing or left out)" % (m.group(2), m.group(1))
+    m = re.search(r"'([^']+)' does not contain a definition for '([^']+)'", msg)
+    if m:
+        return "needs `%s.%s` (missing)" % (m.group(1), m.group(2))
+    return "%s %s" % (code, msg.replace("`", "'")[:160])
+
+
 def build(removed, first, props):
     write_props(props, removed)
     args = ["dotnet", "build", PROJ, "-nologo", "-clp:NoSummary", "-v:q", "-p:GameCompileList=" + props]
@@ -66,6 +93,7 @@ def main():
     allow_grow = "--allow-grow" in sys.argv or private is not None
     before = set(read_list())
     removed = set()
+    reasons = {}
     first = True
     fd, props = tempfile.mkstemp(suffix=".props")
     os.close(fd)
@@ -81,6 +109,8 @@ def main():
                 break
             for f in sorted(f for f in bad if f not in before):
                 print("FAILS NOW:", f, "|", "; ".join(sorted(bad[f]))[:400])
+            for f in bad:
+                reasons.setdefault(f, reason(bad[f]))
             removed |= set(bad)
             print("left out %d (+%d this round)" % (len(removed), len(bad)), flush=True)
     finally:
@@ -94,6 +124,7 @@ def main():
     if check or (grew and not allow_grow):
         return 1 if grew else 0
     write_list(removed)
+    write_readme({f: reasons[f] for f in removed})
     return 0
 
 
