@@ -72,18 +72,30 @@ namespace Host
             if (problem == null && sel != null && !sel.IsInteractable()) problem = $"its {sel.GetType().Name} is not interactable";
             if (problem != null) { Console.WriteLine($"click {path}: {problem}"); return; }
             var data = new PointerEventData(EventSystem.current);
-            foreach (IPointerClickHandler h in handlers) h.OnPointerClick(data);
+            // As in the player, an exception in a click handler is logged and the game goes on.
+            foreach (IPointerClickHandler h in handlers)
+                try { h.OnPointerClick(data); }
+                catch (Exception e) { Debug.LogException(e); }
             Engine.Step();
         }
 
-        /// <summary>The object at "Root/Child/..." in the loaded scenes: an active one if any matches, else an inactive one.</summary>
+        /// <summary>The object at "Root/Child/..." in the loaded scenes: an active one if any matches, else an inactive one.
+        /// "Name[i]" picks the i-th (from 0) of the siblings with that name.</summary>
         static GameObject Find(string path)
         {
             string[] names = path.Trim('/').Split('/');
-            IEnumerable<GameObject> level = Engine.Roots().Where(r => r.name == names[0]);
+            IEnumerable<GameObject> level = Pick(Engine.Roots(), names[0]);
             foreach (string name in names.Skip(1))
-                level = level.SelectMany(p => Children(p).Where(c => c.name == name)).ToList();
+                level = level.SelectMany(p => Pick(Children(p), name)).ToList();
             return level.FirstOrDefault(g => g.activeInHierarchy) ?? level.FirstOrDefault();
+        }
+
+        static IEnumerable<GameObject> Pick(IEnumerable<GameObject> objects, string name)
+        {
+            int open = name.LastIndexOf('[');
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out int index))
+                return objects.Where(o => o.name == name.Substring(0, open)).Skip(index).Take(1);
+            return objects.Where(o => o.name == name);
         }
 
         static IEnumerable<GameObject> Children(GameObject go)

@@ -13,6 +13,7 @@ namespace Host
         {
             SceneTable.RegisterAll(args.Length > 0 ? args[0] : SceneTable.FirstScene);
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[Scene] loaded {scene.name} ({mode})");
+            ProjectInstallers.Register();
             Engine.Start(SceneTable.Startup);
             string line;
             while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
@@ -41,6 +42,12 @@ namespace Host
                         return true;
                     }
                     Engine.Run(seconds);
+                    return true;
+                case "pause":
+                case "resume":
+                    // The app sent to the background and back: OnApplicationPause/Focus, then a frame.
+                    Engine.Pause(words[0] == "pause");
+                    Engine.Step();
                     return true;
                 case "quit":
                     Engine.Quit();

@@ -18,6 +18,8 @@ namespace Host
             {
                 new GameObject("StartupLoader").AddComponent<StartupLoader>().SceneToLoad = sceneToLoad;
             });
+            Scenes.StartScenes.Register();
+            Scenes.SplashScene.Register();
         }
     }
 }

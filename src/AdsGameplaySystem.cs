@@ -42,7 +42,7 @@ public class AdsGameplaySystem : BaseSystem, IInitializable, IDisposable {
     public void OnSceneLoaded(string sceneName) {
         // The name must match SceneLoaderWrapper.SCENE_ID_GAMEPLAY. Plays only count while forced
         // ads apply.
-        if (sceneName.Equals("Match Three")) {
+        if (sceneName.Equals(SOLLERIOConstants.Scenes.Productions.GAMEPLAY)) {
             if (bookKeepingPlayerData.ShouldShowForcedAds)
                 playTimes += 1;
         }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Zenject;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.EnvironmentSignal;
+using static Fentaza.Dreamscapes.EnvironmentSignal;
 using Fentaza.Dreamscapes.GlobalSignal;
 using UniRx;
 using Dreamscapes.UI;

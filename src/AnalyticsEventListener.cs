@@ -273,7 +273,7 @@ public class AnalyticsEventListener : IInitializable, IDisposable
         // A SYSTEM offer is always reported and arms the flag. Any other offer is reported only
         // when the flag is set, and reporting it clears the flag. For example, SYSTEM, other,
         // other reports the first two and drops the third.
-        if (iapOfferData.iapOfferType == IAPOfferData.IAPOfferType.SYSTEM)
+        if (iapOfferData.iapOfferType == AnalyticsConst.IAPOfferType.SYSTEM)
         {
             bookKeepingIAPData.systemOffer = true;
         }

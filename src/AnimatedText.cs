@@ -1,6 +1,7 @@
 using System.Linq;
 using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
+using Vellaro.Extension;
 using UnityEngine.UI;
 using Zenject;
 

@@ -50,6 +50,7 @@ public class OpenIAPActionData : ActionData {
 
     public int maximumTransactionCount;
     public System.DateTime expiryDate;
+    public System.Collections.Generic.List<Fentaza.Dreamscapes.GenericReward> rewards;
 
     public override string ToString() {
         string meta = @"

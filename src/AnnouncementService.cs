@@ -6,7 +6,7 @@ using AnnouncementLoadProgressEnum = InitialLoadConstant.AnnouncementLoadProgres
 using PlayFab;
 using PlayFab.ClientModels;
 using Zenject;
-using InitialLoadSignal;
+using static InitialLoadSignal;
 using Newtonsoft.Json;
 using Fentaza.Dreamscapes;
 

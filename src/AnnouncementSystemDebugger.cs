@@ -1,5 +1,5 @@
 using Zenject;
-using InitialLoadSignal;
+using static InitialLoadSignal;
 using System;
 using UnityEngine;
 

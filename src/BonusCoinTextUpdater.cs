@@ -1,8 +1,7 @@
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.Utility;
 using UnityEngine;
 using Zenject;
-using static Fentaza.Dreamscapes.MatchThreeSignal;
+using Fentaza.Dreamscapes.MatchThreeSignal;
 
 /// <summary>
 /// Turns bonus coin spawn signals into flying coins, and adds each landed coin's value to the

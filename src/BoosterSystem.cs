@@ -1,6 +1,7 @@
 using UnityEngine;
 using Zenject;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 
 using System.Collections.Generic;
 /// <summary>

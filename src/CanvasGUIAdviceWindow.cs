@@ -2,6 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UI = Fentaza.Dreamscapes.UI;
 
 public class CanvasGUIAdviceWindow : MonoBehaviour, IResetAble {

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Zenject;
 using UniRx;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using UI = Fentaza.Dreamscapes.UI;
 
 /// <summary>

@@ -8,7 +8,6 @@ using Fentaza;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Audio;
 using Fentaza.Dreamscapes.GlobalSignal;
-using Fentaza.Dreamscapes.MapBoard;
 using Fentaza.Dreamscapes.Tutorial;
 using UniRx;
 using UnityEngine;
@@ -68,6 +67,13 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 	public static Action<BoosterType> onSetBoosterOn;
 
 	CompositeDisposable disposables;
+
+	/// <summary>
+	/// Empty for a normal level; the event loadout names its periodic challenge here.
+	/// </summary>
+	protected virtual string StateId {
+		get { return string.Empty; }
+	}
 
 	public void Reset() {
 		
@@ -201,7 +207,7 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 				selectedBoosters.Add(toggleBoosters[i].boosterData);
 			}
 		}
-		playerPlayMatchThreeSignal.Fire(selectedBoosters);
+		playerPlayMatchThreeSignal.Fire(_levelTextAsset != null ? new LevelContentData(_levelTextAsset.name, _levelTextAsset.text) : null, selectedBoosters, StateId);
 		// _levelData wins. The TextAsset Open sets both fields, so the asset branch runs only if
 		// GetLevelData gave null.
 		if(_levelData != null) {

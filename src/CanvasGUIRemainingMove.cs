@@ -4,7 +4,6 @@ using DG.Tweening;
 using Zenject;
 using Fentaza;
 using System.Collections;
-using Debug = DreamscapesDebug;
 using Fentaza.Dreamscapes;
 
 /// <summary>

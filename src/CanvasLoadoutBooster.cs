@@ -141,7 +141,7 @@ public class CanvasLoadoutBooster : MonoBehaviour
         }
         
         // Closing always leaves for the loading screen of the named scene.
-        SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+        SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
 
         _canvas.enabled = false;
     }

@@ -48,7 +48,7 @@ public class CanvasPauseGame : MonoBehaviour
 
     public void BackToSelectLevel()
     {
-        SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+        SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
     }
 
     public void Retry()

@@ -1,4 +1,5 @@
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using UnityEngine;
 using Zenject;
 

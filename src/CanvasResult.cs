@@ -53,7 +53,7 @@ public class CanvasResult : MonoBehaviour
 
     public void BackToSelectLevel()
     {
-        SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+        SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
     }
 
     public void Continue()
@@ -62,7 +62,7 @@ public class CanvasResult : MonoBehaviour
         // With no next level, the player goes back to the environment scene instead.
         if (nextLevel == null)
         {
-            SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+            SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
         }
         else
         {

@@ -1,6 +1,7 @@
 using CotcSdk;
 using System;
 using Fentaza.CloudSave;
+using ICloudSaveService = Fentaza.CloudSave.ICloudSaveService;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.UI;
 using UniRx;

@@ -1,7 +1,6 @@
 using System;
 using Sirenix.OdinInspector;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.View;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using System.Xml.Serialization;
 using Dreamscapes;
-using Fentaza.Dreamscapes.Data;
 
 [CreateAssetMenu(fileName = "DecorationDatabase", menuName = "Dreamscapes/Environment/Data/Decoration Collider Database")]
 public class DecorationColliderDatabase : ScriptableObject

@@ -6,7 +6,6 @@ using Assets.UltimateIsometricToolkit.Scripts.Core;
 using AdvancedInspector;
 using Dreamscapes;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Fentaza.Dreamscapes.Data;
 using Fentaza.Dreamscapes.Environment;
 
 [CreateAssetMenu(fileName = "DecorationDatabase", menuName = "Dreamscapes/Environment/Data/Decoration Database")]

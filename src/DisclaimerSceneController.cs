@@ -28,7 +28,7 @@ public class DisclaimerSceneController : MonoBehaviour
     /// Stored as 1 or 0. A missing key counts as a first request.
     /// </summary>
     private const string _saveKey = "android.isFirstPermissionRequest";
-    const string targetScene = "Splash";
+    const string targetScene = SOLLERIOConstants.Scenes.Productions.SPLASH;
 
     public enum State
     {
@@ -316,7 +316,7 @@ public class DisclaimerSceneController : MonoBehaviour
         warningWindow.gameObject.SetActive(false);
         suggestionWindow.gameObject.SetActive(false);
         quitConfirmationViewController.HideWindow();
-
+        changeLanguageWindow.gameObject.SetActive(false);
     }
 
     /// <summary>

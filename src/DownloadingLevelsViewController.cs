@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using InitialLoadSignal.PatchSystemSignal;
+using static InitialLoadSignal.PatchSystemSignal;
 
 /// <summary>
 /// Mirrors config-stream download progress onto a slider and info text while the window is enabled.

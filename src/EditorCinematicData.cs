@@ -1,4 +1,3 @@
-using Segmenter.Serialization;
 using Fentaza.Dreamscapes.Environment;
 using UnityEngine;
 

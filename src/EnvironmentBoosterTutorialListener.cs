@@ -1,6 +1,6 @@
 using Dreamscapes;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.EnvironmentTutorialSignals;
+using static Fentaza.Dreamscapes.EnvironmentTutorialSignals;
 using Fentaza.Dreamscapes.Tutorial;
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using TempExtensions;
 using UnityEngine;
 using UnityEngine.Events;
 using Zenject;

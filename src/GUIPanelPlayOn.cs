@@ -1,4 +1,5 @@
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.Audio;
 using Fentaza.Dreamscapes.MatchThreeSignal;
 using Fentaza.Dreamscapes.Tutorial;
@@ -152,7 +153,7 @@ public class GUIPanelPlayOn : MonoBehaviour, IResetAble
     {
         var goalNum = bookKeepingMatchThreeData.goalProgresses.Count;
         // Old tiles are cleared first so repeated losses don't stack duplicates.
-        Fentaza.Dreamscapes.Tutorial.TransformExtensionMethods.DestroyChildren(goalPanelListContainer);
+        TransformExtensionMethods.DestroyChildren(goalPanelListContainer);
 
         for (int i = 0; i < goalNum; i++)
         {

@@ -283,5 +283,70 @@ public class GameConfigGetter
     {
         return new MultipliedObscuredInt(1f, gameEconomyConfig.MiscCurrencyConstant.timeOutOperationDuration);
     }
+
+    /// <summary>
+    /// The daily reward opens at the daily reward widget level.
+    /// </summary>
+    public MultipliedObscuredInt GameConfig_Misc_GetDailyRewardLevel()
+    {
+        return GameConfig_Misc_GetDailyRewardUILevel();
+    }
+
+    public MultipliedObscuredInt GameConfig_Misc_GetDailyDealLevel()
+    {
+        return new MultipliedObscuredInt(1f, gameEconomyConfig.MiscCurrencyConstant.dailyDealUILevel);
+    }
+    #endregion
+
+    #region Rewarded Ads
+    /// <summary>
+    /// An id with no row gets the row defaults.
+    /// </summary>
+    private RewardedAdsRow GetRewardedAdsRow(string id)
+    {
+        var row = gameEconomyConfig.RewardedAdsCurrencyConstant.Find(x => x.ID == id);
+        return row ?? new RewardedAdsRow();
+    }
+
+    public MultipliedObscuredInt GameConfig_RewardedAds_GetMaxWatch(string id)
+    {
+        return new MultipliedObscuredInt(1f, GetRewardedAdsRow(id).maxWatch);
+    }
+
+    public MultipliedObscuredInt GameConfig_RewardedAds_GetCooldown(string id)
+    {
+        return new MultipliedObscuredInt(1f, GetRewardedAdsRow(id).cooldown);
+    }
+
+    public MultipliedObscuredInt GameConfig_LoadoutRewardedAds_GetMoveAddedAmount()
+    {
+        return new MultipliedObscuredInt(1f, gameEconomyConfig.RewardedAdsLoadoutCurrencyConstant.moveAddedAmount);
+    }
+
+    public MultipliedObscuredInt GameConfig_LoadoutRewardedAds_GetOfferIntervalInSeconds()
+    {
+        return new MultipliedObscuredInt(1f, gameEconomyConfig.RewardedAdsLoadoutCurrencyConstant.offerIntervalInSeconds);
+    }
+
+    public MultipliedObscuredInt GameConfig_LoadoutRewardedAds_GetOfferIntervalInLoseCount()
+    {
+        return new MultipliedObscuredInt(1f, gameEconomyConfig.RewardedAdsLoadoutCurrencyConstant.offerIntervalInLoseCount);
+    }
+
+    public MultipliedObscuredInt GameConfig_LoadoutRewardedAds_GetMinimumLevelRequirement()
+    {
+        return new MultipliedObscuredInt(1f, gameEconomyConfig.RewardedAdsLoadoutCurrencyConstant.minimumLevelRequirement);
+    }
+    #endregion
+
+    #region Rewards
+    /// <summary>
+    /// An empty list when the config names none.
+    /// </summary>
+    public System.Collections.Generic.List<IRewardData> GameConfig_Rewards_GetFirstFacebookLinkRewards()
+    {
+        var rewards = gameEconomyConfig.RewardsCurrencyConstant.firstFacebookLinkRewardList;
+        return rewards == null ? new System.Collections.Generic.List<IRewardData>() : rewards.ConvertAll(x => (IRewardData)x);
+    }
     #endregion
 }

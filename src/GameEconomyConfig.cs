@@ -20,4 +20,16 @@ public class GameEconomyConfig
 
     [DataMember]
     public AdsRow AdsCurrencyConstant;
+
+    /// <summary>
+    /// Not in the four settings files: each starts with its rows' defaults (no rewarded-ad rows).
+    /// </summary>
+    [DataMember]
+    public System.Collections.Generic.List<RewardedAdsRow> RewardedAdsCurrencyConstant = new System.Collections.Generic.List<RewardedAdsRow>();
+
+    [DataMember]
+    public RewardedAdsLoadoutRow RewardedAdsLoadoutCurrencyConstant = new RewardedAdsLoadoutRow();
+
+    [DataMember]
+    public RewardsRow RewardsCurrencyConstant = new RewardsRow();
 }

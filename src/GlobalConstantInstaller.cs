@@ -5,7 +5,6 @@ using Zenject;
 using AdvancedInspector;
 using System.IO;
 using Fentaza.Dreamscapes;
-using Fentaza.Util;
 
 [CreateAssetMenu(fileName = "GlobalConstantInstaller", menuName = "Installers/GlobalConstantInstaller")]
 public class GlobalConstantInstaller : ScriptableObjectInstaller<GlobalConstantInstaller>

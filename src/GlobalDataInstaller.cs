@@ -83,6 +83,7 @@ public class GlobalDataInstaller : ScriptableObjectInstaller<GlobalDataInstaller
         Container.BindInterfacesAndSelfTo<BookKeepingQuestData>().AsSingle();
         Container.BindInterfacesAndSelfTo<BookKeepingPlayerData>().AsSingle();
         Container.BindInterfacesAndSelfTo<BookKeepingMatchThreeData>().AsSingle();
+        Container.BindInterfacesAndSelfTo<BookKeepingMatchThreeLoadData>().AsSingle();
         Container.BindInterfacesAndSelfTo<BookKeepingMatchThreeAnalyticsData>().AsSingle();
         Container.BindInterfacesAndSelfTo<BookKeepingTutorialData>().AsSingle();
         Container.BindInterfacesAndSelfTo<BookKeepingAdsData>().AsSingle();

@@ -15,6 +15,7 @@ public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
 
         Container.BindInterfacesAndSelfTo<LifeSystem>().AsSingle();
         Container.Install<AssetLoaderInstaller>();
+        Container.Bind<ImageDownloader>().AsSingle();
 
         InstallGlobalSignals(Container);
         Container.Install<LocalizationInstaller>();
@@ -49,6 +50,7 @@ public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
         Container.DeclareSignal<OnApplicationPauseSignal>();
         Container.DeclareSignal<OnApplicationQuitSignal>();
         Container.DeclareSignal<EnvironmentSignal.ChangeDecorationSignal>();
+        Container.DeclareSignal<EnvironmentSignal.DecorateEditSignal>();
         Container.DeclareSignal<GetRewardSignal>();
         Container.DeclareSignal<ClaimDailyRewardSignal>();
         Container.DeclareSignal<AnnouncementStartSignal>();
@@ -58,5 +60,21 @@ public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
         Container.DeclareSignal<InitialLoadingFinishSignal>();
         Container.DeclareSignal<SplashPlayButtonClickedSignal>();
         Container.DeclareSignal<FirstDialogueStartSignal>();
+        Container.DeclareSignal<ClaimLifeSignal>();
+        Container.DeclareSignal<InGameBoosterActivatedSignal>();
+        Container.DeclareSignal<InGameBoosterUsedSignal>();
+        Container.DeclareSignal<LoginFacebookSignal>();
+        Container.DeclareSignal<SendSocialEventSignal>();
+        Container.DeclareSignal<ReceiveSocialEventSignal>();
+        Container.DeclareSignal<SaveLoadProgressSignal>();
+        Container.DeclareSignal<SaveLoadFinishSignal>();
+        Container.DeclareSignal<SaveLoadFailSignal>();
+        Container.DeclareSignal<AnalyticsEventFireSignal>();
+        Container.DeclareSignal<BoosterRewardedAdsSelectedSignal>();
+        Container.DeclareSignal<BoosterRewardedAdsWatchSuccessfulSignal>();
+        Container.DeclareSignal<LevelCheckStartSignal>();
+        Container.DeclareSignal<LevelUpdateConditionSignal>();
+        Container.DeclareSignal<LevelUpdateRetrySignal>();
+        Container.DeclareSignal<PurchaseDailyDealSignal>();
     }
 }

@@ -1,6 +1,7 @@
 using Zenject;
 using System;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 public class HammerSuggestionSystem : BaseSystem, Zenject.IInitializable, IDisposable
 {
 	[Inject]

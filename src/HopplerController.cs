@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using UnityEngine;
 using Zenject;
 

@@ -16,6 +16,18 @@ public class ImageDownloader
         }, (texture, sprite) => sprite);
     }
 
+    /// <summary>
+    /// The texture from the disk cache, else downloaded and cached; onProgress hears 1 when it is
+    /// there.
+    /// </summary>
+    public IObservable<Texture2D> LoadTextureFromCacheOrDownload(string url, Action<float> onProgress = null)
+    {
+        return GetTextureStream(url).Do(_ =>
+        {
+            if (onProgress != null) onProgress(1f);
+        });
+    }
+
     IObservable<Texture2D> GetTextureStream(string url)
     {
         // Only FileNotFoundException triggers a download. Other read errors pass to the caller.

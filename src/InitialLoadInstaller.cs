@@ -11,6 +11,8 @@ public class InitialLoadInstaller : MonoInstaller<InitialLoadInstaller>
 		Installer<PatchSystemInstaller>.Install(Container);
 		Installer<IAPScheduleInstaller>.Install(Container);
 		Installer<AnnouncementInstaller>.Install(Container);
+		Container.DeclareSignal<InitialLoadSignal.Progress_Signal>();
+		Container.DeclareSignal<InitialLoadSignal.Error_Signal>();
 		Container.BindInterfacesAndSelfTo<InitialLoadSystem>().AsSingle();
 	}
 

@@ -1,5 +1,4 @@
 using Fentaza.Dreamscapes;
-using IAP;
 using UnityEngine;
 using Zenject;
 using System;
@@ -22,6 +21,9 @@ public class InitialLoadSystem : IInitializable, IDisposable
 	[Inject] private IAPScheduleSystem iapScheduleSystem;
 
 	[Inject] private AppStoreServices appStoreServices;
+
+	[Inject] private PlayerDataManager playerDataManager;
+	[Inject] private BookKeepingLoadData bookKeepingLoadData;
 
 	[Inject] private InitialLoadSignal.CheckLoginSystemSignal.ConfigStream_Error_Signal checkLogin_ConfigStream_Error_Signal;
 	[Inject] private InitialLoadSignal.PatchSystemSignal.ConfigStream_Error_Signal patch_ConfigStream_Error_Signal;
@@ -58,6 +60,11 @@ public class InitialLoadSystem : IInitializable, IDisposable
 		Debug.LogError ("Init Load Error : " + ex.Message);
 	}
 
+	private void HandleConfigStreamError (InitialLoadError error)
+	{
+		HandleConfigStreamError (error.error);
+	}
+
 	public IObservable<Unit> StartLoadData ()
 	{
 		return Observable.Create<Unit> (obs => {
@@ -71,6 +78,25 @@ public class InitialLoadSystem : IInitializable, IDisposable
 				obs.OnError (ex);
 			});
 
+			return Disposable.Empty;
+		});
+	}
+
+	/// <summary>
+	/// Reads the saved player data into the live data when subscribed, then marks it as loaded so
+	/// saves are let through.
+	/// </summary>
+	public IObservable<Unit> LoadLocalPlayerData ()
+	{
+		return Observable.Create<Unit> (obs => {
+			try {
+				playerDataManager.LoadLocalPlayerData ();
+				bookKeepingLoadData.playerDataLoadedProperly = true;
+				obs.OnNext (Unit.Default);
+				obs.OnCompleted ();
+			} catch (Exception ex) {
+				obs.OnError (ex);
+			}
 			return Disposable.Empty;
 		});
 	}

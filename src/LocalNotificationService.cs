@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UnityEngine;
 using Zenject;
 

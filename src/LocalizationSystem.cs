@@ -59,6 +59,14 @@ public class LocalizationSystem : IInitializable, IDisposable
 		return LocalizationWrapper.GetTranslation (translationTerms, false).Replace ("{[LEVEL_COUNT]}", playerStateData.level.Value.ToString());
 	}
 
+	/// <summary>
+	/// Like ParseLevelCount, with a friend's level in place of the player's.
+	/// </summary>
+	public string ParseFriendLevelCount (string translationTerms, string levelCount)
+	{
+		return LocalizationWrapper.GetTranslation (translationTerms, false).Replace ("{[LEVEL_COUNT]}", levelCount);
+	}
+
 	public void Dispose ()
 	{
 		I2.Loc.LocalizationManager.OnLocalizeEvent -= OnLocalizeEventHandler;

@@ -1,5 +1,6 @@
 using Zenject;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using Fentaza.Dreamscapes.UI;
 public class LoseSystem : BaseSystem
 {

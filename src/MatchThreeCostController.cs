@@ -1,7 +1,6 @@
 using Zenject;
 using System;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.FocusSystem;
 using Fentaza.Dreamscapes.MatchThreeSignal;
 using UnityEngine;
 

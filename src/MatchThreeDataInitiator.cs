@@ -9,7 +9,7 @@ using Fentaza.Dreamscapes.MatchThreeSignal;
 /// </summary>
 public class MatchThreeDataInitiator : IInitializable, IDisposable {
     
-    [Inject] private GoalObjectSignal goalObjectDespawnedSignal;
+    [Inject(Id = "GoalObjectDespawned")] private GoalObjectSignal goalObjectDespawnedSignal;
     [Inject] private EndPlaySignal endPlaySignal;
     
     [Inject] private LevelData levelData;
@@ -43,7 +43,7 @@ public class MatchThreeDataInitiator : IInitializable, IDisposable {
         // Must run before the origin values are captured, which MatchThreeCostController reads on
         // a win.
         bookKeepingMatchThreeData.Reset();
-        bookKeepingMatchThreeData.ReInitGoal(levelData);
+        bookKeepingMatchThreeData.ReInitGoal(levelData, goalObjectDespawnedSignal);
         // Origin snapshots let win handling set absolute values even after the first move zeroes
         // the live streaks.
         bookKeepingMatchThreeData.originWinStreakCount = (int) playerStateData.playerWinStreakCount.Value;

@@ -7,7 +7,7 @@ using Fentaza.Dreamscapes.MatchThreeSignal;
 public class MatchThreeGoalController : IInitializable, IDisposable
 {
 	[Inject] BookKeepingMatchThreeData bookKeepingMatchThreeData;
-	[Inject] GoalObjectSignal _goalObjectDespawnedSignal;
+	[Inject(Id = "GoalObjectDespawned")] GoalObjectSignal _goalObjectDespawnedSignal;
 	[Inject] TileSpawnedSignal tileSpawnedSignal;
 	[Inject] GoalRefreshSignal goalRefreshSignal;
 

@@ -73,7 +73,7 @@ public class MatchThreeInstaller : MonoInstaller<MatchThreeInstaller>
 
         Container.BindInterfacesAndSelfTo<AdviceSystem>().AsSingle();
 
-        Container.BindInterfacesAndSelfTo<MatchThreeLifeController>().AsSingle();
+        Container.BindInterfacesAndSelfTo<MatchThreeCostController>().AsSingle();
 
         Container.BindInterfacesAndSelfTo<HammerSuggestionSystem>().AsSingle();
 
@@ -129,6 +129,19 @@ public class MatchThreeInstaller : MonoInstaller<MatchThreeInstaller>
 
         Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.AdviceBoosterTriggeredSignal>();
         Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.AdviceBoosterResponseSignal>();
+
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.PlayerLoseSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.AddBonusMoveSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.UseBoosterRvSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.InitBoosterSpawnedSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.SugarRushBeginSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.TileSpawnedSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.TileGatherSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.TilePickedSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.ExplosiveTileSpawnedSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.EntityDespawnedSignal>();
+        Container.DeclareSignal<Fentaza.Dreamscapes.MatchThreeSignal.GoalRefreshSignal>();
     }
 
     /// <summary>

@@ -35,6 +35,8 @@ public class MatchThreeSetting {
     public int minGoalLeftShowAlmostThere = 3;
     public float ruleLimitDelay = 0.3f;
     public float ruleLimitMoveSpeed = 1;
+    public int ruleLimitToShowRemainingMoveUI = 5;
+    public float remainingMoveShowDelay = 2f;
 
     [HideInInspector]
     public LevelData levelData;

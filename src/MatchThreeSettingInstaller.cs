@@ -38,7 +38,7 @@ public class MatchThreeSettingInstaller : ScriptableObjectInstaller<MatchThreeSe
             return;
         }
 
-        if(_levelData.Rule == RuleType.TIME_ATTACK)
+        if(_levelData.Rule == RuleType.TIME)
         {
             Container.BindInterfacesTo<TimeAttackRule>().AsSingle();
             Container.Bind<GameRule>().To<TimeAttackRule>().AsSingle();

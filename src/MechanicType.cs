@@ -4,5 +4,6 @@
 public enum MechanicType
 {
     FLIP,
-    SWAP
+    SWAP,
+    TAP
 }

@@ -37,6 +37,8 @@ public class MiscRow
     [DataMember]
     public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt dailyRewardUILevel = 12;
     [DataMember]
+    public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt dailyDealUILevel = 12;
+    [DataMember]
     public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt announcementUILevel = 12;
     [DataMember]
     public CodeStage.AntiCheat.ObscuredTypes.ObscuredInt remoteIAPUILevel = 28;

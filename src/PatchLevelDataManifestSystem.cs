@@ -11,6 +11,7 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Zenject;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 
 
 /// <summary>

@@ -53,7 +53,7 @@ public class PatchSystem
 				configStream_Success_Signal.Fire();
 			}, ex =>
 			{
-				configStream_Error_Signal.Fire(ex);
+				configStream_Error_Signal.Fire(new InitialLoadError(ex));
 				obs.OnError(ex);
 			});
 			return Disposable.Empty;

@@ -1,4 +1,4 @@
-using InitialLoadSignal.PatchSystemSignal;
+using static InitialLoadSignal.PatchSystemSignal;
 using System;
 using Zenject;
 using UnityEngine;
@@ -44,10 +44,10 @@ public class PatchSystemDebugger : IInitializable, IDisposable
         Debug.Log("[Patch Config Setup] @Success");
     }
 
-    private void OnConfigError(Exception ex)
+    private void OnConfigError(InitialLoadError error)
     {
         // Only the exception message is logged, not its stack trace.
-        Debug.LogErrorFormat("[Patch Config Setup] @Error\n{0}", ex.Message);
+        Debug.LogErrorFormat("[Patch Config Setup] @Error\n{0}", error.error.Message);
     }
 
     private void OnConfigEnd()

@@ -1,6 +1,5 @@
 using Pathfinding;
 using Pathfinding.RVO;
-using SOLLERIO.AStar;
 using Slate;
 using Fentaza.Dreamscapes.Cinematics.Manager;
 using Fentaza.Dreamscapes.Environment;

@@ -6,6 +6,11 @@ public class PeriodicChallengeGlobalInstaller : Installer<PeriodicChallengeGloba
 {
     public override void InstallBindings()
     {
+        Container.BindInterfacesAndSelfTo<PlayerPeriodicChallengeDataContainer>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PlayerPeriodicChallengeDataMutator>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PlayerLevelProgressSystem>().AsSingle();
+        Container.DeclareSignal<PeriodicChallengeSignal.LevelChangedSignal>();
+        Container.DeclareSignal<PeriodicChallengeSignal.PeriodicChallengeFinishedSignal>();
         Container.BindInterfacesAndSelfTo<PeriodicChallengeSystem>().AsSingle();
     }
 }

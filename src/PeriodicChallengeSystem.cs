@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using Zenject;
 
 /// <summary>

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UI = Fentaza.Dreamscapes.UI;
 
 /// <summary>

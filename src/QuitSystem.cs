@@ -1,5 +1,5 @@
-using ME;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using Zenject;
 
 public class QuitSystem : BaseSystem
@@ -73,15 +73,15 @@ public class QuitSystem : BaseSystem
             {
                 if (!adsGameplaySystem.TryToShowAdsInGameplay(() =>
                 {
-                    SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+                    SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
                 }))
                 {
-                    SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+                    SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
                 }
             }
             else
             {
-                SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+                SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
             }
         }
     }

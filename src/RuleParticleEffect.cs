@@ -3,7 +3,7 @@ using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Audio;
 using UnityEngine;
 using Zenject;
-using static Fentaza.Dreamscapes.MatchThreeSignal;
+using Fentaza.Dreamscapes.MatchThreeSignal;
 
 public class RuleParticleEffect : MonoBehaviour
 {

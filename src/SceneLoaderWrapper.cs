@@ -13,10 +13,10 @@ using System.Collections;
 /// </summary>
 public static class SceneLoaderWrapper {
 
-    public const string SCENE_ID_ENVIRONMENT = "Environment-Refactor";
-    public const string SCENE_ID_CHOOSE_LEVEL = "Choose Level";
-    public const string SCENE_ID_GAMEPLAY = "Match Three";
-    public const string SCENE_ID_LOADING = "Loading";
+    public const string SCENE_ID_ENVIRONMENT = SOLLERIOConstants.Scenes.Productions.ENVIRONMENT;
+    public const string SCENE_ID_CHOOSE_LEVEL = SOLLERIOConstants.Scenes.Developments.CHOOSE_LEVEL;
+    public const string SCENE_ID_GAMEPLAY = SOLLERIOConstants.Scenes.Productions.GAMEPLAY;
+    public const string SCENE_ID_LOADING = SOLLERIOConstants.Scenes.Productions.LOADING;
     public static bool isLoading = false;
     public static float loadingProgress = 0;
 
@@ -118,6 +118,42 @@ public static class SceneLoaderWrapper {
         };
         LoadScene(SCENE_ID_LOADING, sceneLoader, extraBindings);
 
+    }
+
+    /// <summary>
+    /// Shows the loading screen, which then loads the named scene.
+    /// </summary>
+    public static void LoadLoadingScreenToScene(string sceneName, ZenjectSceneLoader sceneLoader) {
+        Action<DiContainer> extraBindings = (container) => {
+            container.BindInstance(new LoadingScreenData(sceneName)).WhenInjectedInto<AsyncSceneLoader>();
+        };
+        LoadScene(SCENE_ID_LOADING, sceneLoader, extraBindings);
+    }
+
+    public static bool IsMatchThreeScene(string sceneName) {
+        return sceneName == SOLLERIOConstants.Scenes.Productions.GAMEPLAY || sceneName == SOLLERIOConstants.Scenes.Productions.GAMEPLAY_EVENT;
+    }
+
+    public static bool IsLoadingScene(string sceneName) {
+        return sceneName == SCENE_ID_LOADING;
+    }
+
+    /// <summary>
+    /// Whether the name is one of the production scenes, or, with includeDevelopment, a development
+    /// scene.
+    /// </summary>
+    public static bool IsSceneRecognized(string sceneName, bool includeDevelopment = false) {
+        string[] productions = {
+            SOLLERIOConstants.Scenes.Productions.DISCLAIMER, SOLLERIOConstants.Scenes.Productions.SPLASH,
+            SOLLERIOConstants.Scenes.Productions.LOADING, SOLLERIOConstants.Scenes.Productions.ENVIRONMENT,
+            SOLLERIOConstants.Scenes.Productions.GAMEPLAY, SOLLERIOConstants.Scenes.Productions.MAIN_MENU_EVENT,
+            SOLLERIOConstants.Scenes.Productions.GAMEPLAY_EVENT
+        };
+        string[] developments = {
+            SOLLERIOConstants.Scenes.Developments.APP_SETUP, SOLLERIOConstants.Scenes.Developments.ANNOUNCEMENT_DATE_SETTER,
+            SOLLERIOConstants.Scenes.Developments.CHOOSE_LEVEL
+        };
+        return Array.IndexOf(productions, sceneName) >= 0 || (includeDevelopment && Array.IndexOf(developments, sceneName) >= 0);
     }
 
     public static void LoadLoadingScreen(ZenjectSceneLoader sceneLoader, TextAsset levelTextData, List<BoosterData> boosters = null) {

@@ -11,6 +11,7 @@ using CotcSdk;
 using Fentaza.Auth;
 using Fentaza.Auth.Cotc;
 using Fentaza.CloudSave;
+using ICloudSaveService = Fentaza.CloudSave.ICloudSaveService;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.GlobalSignal;
 

@@ -10,6 +10,7 @@ using Fentaza.Dreamscapes.UI;
 using Fentaza;
 using Fentaza.Auth;
 using Fentaza.CloudSave;
+using ICloudSaveService = Fentaza.CloudSave.ICloudSaveService;
 using Fentaza.Facebook;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Fentaza.Dreamscapes.MatchThreeEvent;
 using Fentaza.Dreamscapes;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Rayman;
 using Fentaza;
 using Fentaza.Dreamscapes;
 using UnityEngine;
@@ -71,8 +70,7 @@ public class StripeExplosiveTile : ExplosiveTile
 			// in that case.
 			if (ExplosiveEntityData.tileColor == null)
 			{
-				ExplosiveEntityData.tileColor = _matchThreeSetting.levelData
-					.GetRandomMatchableTileData(derectMapping: false, chosenTileData:  null, randStar: false, ignoreExistingColor: true);
+				ExplosiveEntityData.tileColor = _matchThreeSetting.levelData.GetRandomMatchableTileData(true);
 				if (IsUseFrame())
 				{
 					if (ExplosiveData.requireColor)

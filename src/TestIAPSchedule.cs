@@ -1,4 +1,3 @@
-using Dreamscapes.Core;
 using Dreamscapes.Quest;
 using Dreamscapes.UI;
 using Fentaza.Dreamscapes;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Zenject;
-using Installer;
 
 public class TestMultiplier : MonoBehaviour
 {

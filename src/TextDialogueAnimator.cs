@@ -122,7 +122,7 @@ public class TextDialogueAnimator : MonoBehaviour
             
             if (_dialogueController != null)
             {
-                if (SceneManager.GetActiveScene().name == "Environment-Refactor")
+                if (SceneManager.GetActiveScene().name == SOLLERIOConstants.Scenes.Productions.ENVIRONMENT)
                 {
                     _dialogueController.ContinueDialogueLine();
                 }

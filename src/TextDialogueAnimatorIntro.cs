@@ -112,7 +112,7 @@ public class TextDialogueAnimatorIntro : MonoBehaviour
             
             if (_dialogueController != null)
             {
-                if (SceneManager.GetActiveScene().name == "Environment-Refactor")
+                if (SceneManager.GetActiveScene().name == SOLLERIOConstants.Scenes.Productions.ENVIRONMENT)
                 {
                     _dialogueController.ContinueDialogueLine();
                 }

@@ -208,7 +208,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 		}
 	}
 
-	public virtual void Despawn( Fentaza.Dreamscapes.TileEntityData despawner, bool selfOnly, bool force = false, bool disappear = true, NeighbourDirection matchDirection = NeighbourDirection.SELF, Tile swapPair = null ){
+	public virtual void Despawn( Fentaza.Dreamscapes.TileEntityData despawner = null, bool selfOnly = true, bool force = false, bool disappear = true, NeighbourDirection matchDirection = NeighbourDirection.SELF, Tile swapPair = null ){
 		if(!isExploded){
 			// Only the top decoration layer takes the hit. The tile under it survives, except a
 			// none tile that has just lost its last layer.
@@ -559,7 +559,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 		return exp;
 	}
 
-	public ExplosiveTile TurnToExplosiveIndex( int index, SmartBomb smartBomb, bool wasDespawned = false ){
+	public ExplosiveTile TurnToExplosiveIndex( int index, SmartBomb smartBomb = null, bool wasDespawned = false ){
 		if(wasDespawned){
 			_tileDespawnedSignal.Fire( tileData );
 		}
@@ -1327,7 +1327,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 		return s;
 	}
 
-	public Tile GetNeighbourTile(NeighbourDirection direction, TileCompareOption tileCompareOption){
+	public Tile GetNeighbourTile(NeighbourDirection direction, TileCompareOption tileCompareOption = TileCompareOption.ALL){
 
 		Solution s = GetAllNeighbourTile(direction, tileCompareOption);
 		if(s.Count > 0){

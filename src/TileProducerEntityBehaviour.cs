@@ -112,12 +112,12 @@ public class TileProducerEntityBehaviour : Tile
 
 		allProducers [tileData].Add (this);
 
-		// FILLED and EMPTY fix the state here. Other fill types stay unfilled until
+		// FILLED and NOT_FILLED fix the state here. Other fill types stay unfilled until
 		// RandomFillProducer picks them.
 		if (TileProducerEntityData != null) {
 			if (TileProducerEntityData.fillType == TileProducerEntityData.ProducerFillType.FILLED) {
 				SetFilled (true);		
-			} else if (TileProducerEntityData.fillType == TileProducerEntityData.ProducerFillType.EMPTY) {
+			} else if (TileProducerEntityData.fillType == TileProducerEntityData.ProducerFillType.NOT_FILLED) {
 				SetFilled (false);		
 			}
 		}

@@ -38,7 +38,7 @@ public class UIFrameworkInstaller : MonoInstaller<UIFrameworkInstaller>
 
         // Only in a scene with exactly this name is LevelData bound here, from the player's
         // current level cast to int.
-        if(SceneManager.GetActiveScene().name == "Environment-Refactor")
+        if(SceneManager.GetActiveScene().name == SOLLERIOConstants.Scenes.Productions.ENVIRONMENT)
             Container.BindInstance<LevelData>(LevelDataContainer.GetLevelFromLevelNumber((int)playerStateData.level.Value));
     }
 
@@ -49,6 +49,11 @@ public class UIFrameworkInstaller : MonoInstaller<UIFrameworkInstaller>
         Container.DeclareSignal<ChangeTabSignal>();
         Container.DeclareSignal<SetMainCanvasVisibilitySignal>();
         Container.DeclareSignal<SetModalSignal>();
+        Container.DeclareSignal<UIModelStateChangedSignal>();
+        Container.DeclareSignal<ShowModalSignal>();
+        Container.DeclareSignal<CloseModalSignal>();
+        Container.DeclareSignal<ShowUISignal>();
+        Container.DeclareSignal<HideUISignal>();
 
         Container.DeclareSignal<AddDialogueSignal>();
         Container.DeclareSignal<DialogueFinishedSignal>();

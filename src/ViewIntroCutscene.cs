@@ -97,7 +97,7 @@ public class ViewIntroCutscene : MonoBehaviour
 
     private void GotoSceneEnvironment()
     {
-        SceneLoaderWrapper.LoadLoadingScreen("Environment-Refactor", _sceneLoader);
+        SceneLoaderWrapper.LoadLoadingScreen(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT, _sceneLoader);
     }
 
     /// <summary>

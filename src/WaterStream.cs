@@ -23,6 +23,8 @@ public class WaterStream : EntityBehaviour, ISpecialEndTurn
         set => finishAnimating = value;
     }
 
+    public int endTurnOrder { get { return SpecialEndTurnSortOrder.END_TURN_ORDER_WATER_STREAM; } }
+
     private void Start()
     {
         _gameStateAfterSignal.Listen(OnGameStateChanged);

@@ -5,5 +5,7 @@ public enum WidgetType
 {
     REWARD,
     LOCAL_OFFER,
-    SPECIAL_OFFER
+    SPECIAL_OFFER,
+    IAP_OFFER,
+    WIN_STREAK_REWARD
 }

@@ -33,6 +33,9 @@ namespace CotcSdk
         static readonly Cloud s_Cloud = new Cloud();
 
         public Promise<Cloud> GetCloud() => Cloud.Answer(() => s_Cloud);
+
+        /// <summary>The SDK's object lives for the whole run.</summary>
+        void Awake() => DontDestroyOnLoad(gameObject);
     }
 
     public class Cloud

@@ -59,11 +59,16 @@ public class IronSourceEvents : MonoBehaviour
     public static Action<IronSourceError> onInterstitialAdLoadFailedEvent;
     public static Action onInterstitialAdClosedEvent;
     public static Action<IronSourceError> onInterstitialAdShowFailedEvent;
+
+    /// <summary>The SDK's event object lives for the whole run.</summary>
+    void Awake() => DontDestroyOnLoad(gameObject);
 }
 
 /// <summary>Forwards the app's pause and resume to the SDK, as the plugin's pause handler does.</summary>
 public class IronSourcePauseHandler : MonoBehaviour
 {
+    void Awake() => DontDestroyOnLoad(gameObject);
+
     void OnApplicationPause(bool isPaused) => IronSource.Agent.onApplicationPause(isPaused);
 }
 

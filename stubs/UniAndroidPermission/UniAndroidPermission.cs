@@ -1,6 +1,10 @@
-// Stand-in for the UniAndroidPermission plugin (global namespace): every Android permission is granted.
+// Stand-in for the UniAndroidPermission plugin (global namespace): the device's permission dialog always grants.
+// A request shows the system dialog (the app pauses and resumes in the next frames) and the grant is kept in a file
+// in Application.persistentDataPath, as the device keeps it across runs.
 using System;
+using System.IO;
 using UnityEngine;
+using UnityEngine.StandIn;
 
 public enum AndroidPermission
 {
@@ -9,11 +13,20 @@ public enum AndroidPermission
 
 public static class UniAndroidPermission
 {
-    public static bool IsPermitted(AndroidPermission permission) => true;
+    static string GrantFile(AndroidPermission permission) =>
+        Path.Combine(Application.persistentDataPath, "android-permission-" + permission + ".granted");
+
+    public static bool IsPermitted(AndroidPermission permission) => File.Exists(GrantFile(permission));
 
     public static void RequestPermission(AndroidPermission permission, Action onAllow = null, Action onDeny = null, Action onDenyAndNeverAskAgain = null)
     {
-        Debug.Log("[Permission] " + permission + " granted");
-        onAllow?.Invoke();
+        ServiceLoop.Post(() => Engine.Pause(true));
+        ServiceLoop.Post(() =>
+        {
+            File.WriteAllText(GrantFile(permission), "");
+            Debug.Log("[Permission] " + permission + " granted");
+            Engine.Pause(false);
+            onAllow?.Invoke();
+        }, 2);
     }
 }

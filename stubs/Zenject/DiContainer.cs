@@ -144,9 +144,8 @@ namespace Zenject
                     if (b.Scope != BindScope.Transient && b.HasCached) go = (GameObject)b.Cached;
                     else
                     {
-                        go = InstantiatePrefab(b.Prefab, b.Parent);
-                        b.Cached = go;
-                        b.HasCached = true;
+                        // Kept before its components are injected: they may resolve this same binding.
+                        go = InstantiatePrefab(b.Prefab, b.Parent, made => { b.Cached = made; b.HasCached = true; });
                     }
                     Type wanted = b.Concrete ?? contract;
                     if (wanted == typeof(GameObject)) return go;
@@ -303,7 +302,9 @@ namespace Zenject
         public GameObject InstantiatePrefab(Object prefab) => InstantiatePrefab(prefab, null);
 
         /// <summary>A copy made inactive, every MonoBehaviour in it injected, then activated (so Awake sees its fields).</summary>
-        public GameObject InstantiatePrefab(Object prefab, Transform parentTransform)
+        public GameObject InstantiatePrefab(Object prefab, Transform parentTransform) => InstantiatePrefab(prefab, parentTransform, null);
+
+        GameObject InstantiatePrefab(Object prefab, Transform parentTransform, Action<GameObject> beforeInject)
         {
             GameObject source = prefab as GameObject ?? (prefab as Component)?.gameObject;
             if (source == null) throw new ZenjectException("Invalid prefab given to InstantiatePrefab: " + (prefab == null ? "null" : prefab.name));
@@ -312,6 +313,7 @@ namespace Zenject
             if (wasActive) source.SetActive(false);
             try { copy = Object.Instantiate(source, parentTransform ?? DefaultParent, false); }
             finally { if (wasActive) source.SetActive(true); }
+            beforeInject?.Invoke(copy);
             foreach (MonoBehaviour mb in copy.GetComponentsInChildren<MonoBehaviour>(true)) Inject(mb);
             if (wasActive) copy.SetActive(true);
             return copy;

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.GlobalSignal;
-using Fentaza.Dreamscapes.Quest;
 using UniRx;
 using UnityEngine;
 using Zenject;

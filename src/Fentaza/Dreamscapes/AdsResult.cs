@@ -2,17 +2,6 @@ using System;
 
 namespace Fentaza.Dreamscapes
 {
-    public enum AdsShowResult
-    {
-        /// <summary>
-        /// SKIPPED is 0, so a new AdsResult defaults to SKIPPED, not NONE.
-        /// </summary>
-        SKIPPED = 0,
-        FINISHED,
-        FAILED,
-        NONE
-    }
-
     /// <summary>
     /// Result of ads from advertisement provider
     /// </summary>

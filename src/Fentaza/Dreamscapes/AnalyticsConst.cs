@@ -96,6 +96,7 @@ namespace Fentaza.Dreamscapes {
 			CLOWN_MUSICIAN,
 			CLOWN_ARCHER,
 			CLOWN_CLOWN,
+			NONE,
 		}
 
 		public enum BoosterValueType {
@@ -122,6 +123,8 @@ namespace Fentaza.Dreamscapes {
 			OFFER_VIEW,
 			OFFER_TAKEN,
 			OFFER_IGNORED,
+			OFFER_REJECTED,
+			SYSTEM,
 		}
 
 		public enum AdviceOfferType {
@@ -155,6 +158,7 @@ namespace Fentaza.Dreamscapes {
 		public enum IncentAdsSource {
 			COIN_WIDGET,
 			LIFE_WIDGET,
+			mainmenu_widget_ads_free_coin,
 		}
 
 		public enum CoinSource {
@@ -164,6 +168,7 @@ namespace Fentaza.Dreamscapes {
 			COMPLETE_SPECIAL_CHAPTER,
 			COMPLETE_SPECIAL_TASK,
 			INCENTIVE_VIDEO,
+			COMPLETE_MILESTONE,
 		}
 
 		public enum CoinUsageGoal {
@@ -174,7 +179,9 @@ namespace Fentaza.Dreamscapes {
 			REPLENISH_LIFE,
 			CHANGE_DECORATION,
 			SKIP_QUEST_TIME,
-			ADD_MOVE
+			ADD_MOVE,
+			COIN_DEAL,
+			REPLENISH_PERIODIC_LIFE
 		}
 
 		// New Tutorial
@@ -201,11 +208,57 @@ namespace Fentaza.Dreamscapes {
 			COIN_SHOP,
 			[StringValue("MORE_LIVES")]
 			MORE_LIVES,
+			[StringValue("GO_PERIODIC_CHALLANGE")]
+			GO_PERIODIC_CHALLANGE,
 		}
 
 		public enum ClickLogSource {
 			[StringValue("TOP_BAR")]
 			TOP_BAR,
+		}
+
+		// Save indicator and social events
+
+		public enum SaveLoadType {
+			SAVE,
+			LOAD,
+		}
+
+		public enum SocialEventType {
+			ASK_LIFE,
+			SEND_LIFE,
+		}
+
+		// Level updates and periodic challenge
+
+		public enum LevelUpdateCondition {
+			SUCCESS,
+			FAIL,
+		}
+
+		public enum PeriodicLevelCheckSource {
+			PCBANNER,
+		}
+
+		public enum PeriodicLevelCheckResult {
+			SUCCESS,
+			NO_UPDATE,
+			ERROR,
+		}
+
+		// Boosters and rewarded ads
+
+		public enum BoosterFrom {
+			PERIODIC_MILESTONE,
+		}
+
+		public enum AddBonusMoveSource {
+			LOADOUT_ADS,
+			BLOOM_THE_FLOWER,
+		}
+
+		public enum BoosterRvRewardType {
+			ADD_MOVES,
 		}
 		
 	}

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GlobalSignal;
+using Fentaza.Dreamscapes.GlobalSignal;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;

@@ -1,4 +1,3 @@
-using Fabricate.QuickSave;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
@@ -17,11 +16,17 @@ namespace Fentaza.Dreamscapes
 
         public string dailyRewardId;
 
+        /// <summary>
+        /// While true, the reward window blocks input behind it.
+        /// </summary>
+        public BoolReactiveProperty rewardBlockerEnabled;
+
         public BookKeepingRewardData()
         {
             rewardTitle = new StringReactiveProperty(string.Empty);
             rewardViewData = new ReactiveCollection<IRewardViewData>();
             dayCompleteRewardViewData = new ReactiveCollection<IRewardViewData>();
+            rewardBlockerEnabled = new BoolReactiveProperty(true);
         }
 
         public void SetRewardTitle(string title)

@@ -1,8 +1,17 @@
+using UniRx;
+
 namespace Fentaza.Dreamscapes
 {
     public class BookKeepingUiData
     {
         public string currentChosenLanguageCode;
+
+        /// <summary>
+        /// The win-streak event the win-streak window shows, and why the progress window shows its
+        /// maximum.
+        /// </summary>
+        public ReactiveProperty<WinStreakRewardActionData> currentWinStreakActionData = new ReactiveProperty<WinStreakRewardActionData>();
+        public ReactiveProperty<ProgressMaxReason> progressMaxReason = new ReactiveProperty<ProgressMaxReason>(ProgressMaxReason.NONE);
 
         private bool isBackButtonEnabled = true;
         /// <summary>

@@ -39,5 +39,12 @@ namespace Fentaza.Dreamscapes
 		public class DecorateStateFinishSignal : Signal<DecorateStateFinishSignal, string>
 		{
 		}
+
+		/// <summary>
+		/// Carries the id of the quest whose decoration is to be edited.
+		/// </summary>
+		public class DecorateEditSignal : Signal<DecorateEditSignal, string>
+		{
+		}
 	}
 }

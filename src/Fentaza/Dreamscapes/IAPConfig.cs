@@ -14,7 +14,8 @@ namespace Fentaza.Dreamscapes
         BOOSTER_DOUBLE_FLYING,
         BOOSTER_SHOVEL,
         UNLIMITED_LIFE,
-        REPLENISH_LIFE
+        REPLENISH_LIFE,
+        SPECIAL_LIFE
     }
     
     public enum IAPPrizeDataType

@@ -10,7 +10,7 @@ namespace Fentaza.Dreamscapes
     /// </summary>
     public class MatchThreePostWinManager : Zenject.IInitializable, IDisposable
     {
-        [Zenject.Inject] private Fentaza.Dreamscapes.CoroutineManager coroutineManager;
+        [Zenject.Inject] private CoroutineManager coroutineManager;
         
         [Zenject.Inject] private Fentaza.Dreamscapes.MatchThreeSignal.EndPlaySignal endPlaySignal;
         

@@ -25,6 +25,8 @@ namespace Fentaza.Dreamscapes
         public ObscuredStringReactiveProperty firstPlayDate { get; private set; }
         [DataMember]
         public ObscuredStringReactiveProperty lastPlayDate { get; private set; }
+        [DataMember]
+        public ObscuredStringReactiveProperty lastWinStreakId { get; private set; }
 
         /// <summary>
         /// Key text differs from the property names ("playID", "IAPCount", "lastLevelNamePlayed")
@@ -57,6 +59,7 @@ namespace Fentaza.Dreamscapes
             iapCount = new ObscuredIntReactiveProperty();
             firstPlayDate = new ObscuredStringReactiveProperty();
             lastPlayDate = new ObscuredStringReactiveProperty();
+            lastWinStreakId = new ObscuredStringReactiveProperty(string.Empty);
         }
 
     }

@@ -78,5 +78,19 @@ namespace Fentaza.Dreamscapes
         {
             this.playerAnalyticsData.lastPlayDate.Value = val;
         }
+
+        public void SetLastWinStreakId(String val)
+        {
+            this.playerAnalyticsData.lastWinStreakId.Value = val;
+        }
+
+        /// <summary>
+        /// A won level carries on the streak it started in; with no streak then, a new streak id
+        /// begins.
+        /// </summary>
+        public void SetLastWinStreakIdFromPreviousWinStreakId(String previousWinStreakId)
+        {
+            this.SetLastWinStreakId(String.IsNullOrEmpty(previousWinStreakId) ? Guid.NewGuid().ToString() : previousWinStreakId);
+        }
     } // PlayerAnalyticsDataMutator
 } // Fentaza.Dreamscapes

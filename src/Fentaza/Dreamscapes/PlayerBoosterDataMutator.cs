@@ -135,5 +135,16 @@ namespace Fentaza.Dreamscapes
                     break;
             }
         }
+
+        /// <summary>
+        /// Spends boosters; the shovel is spent from its own count.
+        /// </summary>
+        public void UseBoosterAmount(BoosterType boosterType, Int32 val)
+        {
+            if (boosterType == BoosterType.SHOVEL)
+                this.UseShovel(val);
+            else
+                this.AddBoosterAmount(boosterType, -val);
+        }
     } // PlayerBoosterDataMutator
 } // Fentaza.Dreamscapes

@@ -38,6 +38,19 @@ public class PlayerStateData
     [DataMember]public ObscuredBoolReactiveProperty playerEverPlayOn { get; private set; }
     [DataMember]public ObscuredStringReactiveProperty validWatchAdsLifeTime { get; private set; }
     [DataMember]public ObscuredStringReactiveProperty currentLanguage { get; private set; }
+    [DataMember]public ObscuredDoubleReactiveProperty unlimitedLifeRemainingTime { get; private set; }
+    [DataMember]public ObscuredIntReactiveProperty playerWinStreakCount { get; private set; }
+    [DataMember]public ObscuredIntReactiveProperty playerWinStreakResetableCount { get; private set; }
+    [DataMember]public ObscuredStringReactiveProperty playerWinStreakLastEventId { get; private set; }
+    [DataMember]public ObscuredIntReactiveProperty playerLoseStreakCount { get; private set; }
+    [DataMember]public ObscuredIntReactiveProperty playerGownWinLevelCount { get; private set; }
+    [DataMember]public ObscuredStringReactiveProperty playerGownWinLevelLastEventId { get; private set; }
+    [DataMember]public ObscuredDoubleReactiveProperty lastLoadoutAds { get; private set; }
+    /// <summary>
+    /// Rewarded-ad watches left and the time they last changed, per rewarded-ad id.
+    /// </summary>
+    [DataMember]public Dictionary<string, int> watchRewardAdsTryCount;
+    [DataMember]public Dictionary<string, double> watchRewardAdsLastChanged;
 
     /// <summary>
     /// Every property is created here, so none is null on a newly constructed object.
@@ -54,6 +67,16 @@ public class PlayerStateData
         // currentLanguage starts as an empty string, while validWatchAdsLifeTime keeps the
         // property's default.
         currentLanguage = new ObscuredStringReactiveProperty(string.Empty);
+        unlimitedLifeRemainingTime = new ObscuredDoubleReactiveProperty ();
+        playerWinStreakCount = new ObscuredIntReactiveProperty ();
+        playerWinStreakResetableCount = new ObscuredIntReactiveProperty ();
+        playerWinStreakLastEventId = new ObscuredStringReactiveProperty(string.Empty);
+        playerLoseStreakCount = new ObscuredIntReactiveProperty ();
+        playerGownWinLevelCount = new ObscuredIntReactiveProperty ();
+        playerGownWinLevelLastEventId = new ObscuredStringReactiveProperty(string.Empty);
+        lastLoadoutAds = new ObscuredDoubleReactiveProperty ();
+        watchRewardAdsTryCount = new Dictionary<string, int>();
+        watchRewardAdsLastChanged = new Dictionary<string, double>();
     }
 }
 
@@ -75,6 +98,17 @@ public class PlayerIAPData
     [DataMember]public Dictionary<string, int> buyIAPCountList;
     [DataMember]public ObscuredStringReactiveCollection claimRewardList;
     [DataMember]public ObscuredStringReactiveProperty playerIAPType;
+    /// <summary>
+    /// Segmented offers: the one on offer now, when an offer was last shown, and the ids shown,
+    /// bought (once per purchase) and rejected.
+    /// </summary>
+    [DataMember]public string activeOfferBundleId;
+    [DataMember]public DateTime lastTimeShowOffer;
+    [DataMember]public List<string> showedOffers;
+    [DataMember]public List<string> boughtOffers;
+    [DataMember]public List<string> rejectedOffers;
+    [DataMember]public int totalIapTransactionCount;
+    [DataMember]public float sumIapTransaction;
 
     public PlayerIAPData() {
         iapScheduleEndDate = new Dictionary<string, string>();
@@ -82,6 +116,11 @@ public class PlayerIAPData
         buyIAPCountList = new Dictionary<string, int>();
         claimRewardList = new ObscuredStringReactiveCollection();
         playerIAPType = new ObscuredStringReactiveProperty(string.Empty);
+        activeOfferBundleId = string.Empty;
+        lastTimeShowOffer = DateTime.MinValue;
+        showedOffers = new List<string>();
+        boughtOffers = new List<string>();
+        rejectedOffers = new List<string>();
     }
 }
 

@@ -2,7 +2,7 @@ using UniRx;
 using Zenject;
 
 namespace Fentaza.Dreamscapes {
-	public class PlayerDataEventListener {
+	public class PlayerDataEventListener : IInitializable, System.IDisposable {
 		[Inject]
 		PlayerDataManager playerDataManager;
 		[Inject]

@@ -5,7 +5,6 @@ namespace Fentaza.Dreamscapes
     using CodeStage.AntiCheat.ObscuredTypes;
     using UnityEngine;
     using Zenject;
-    using GlobalSignal = SignalsScriptableObject;
 
     /// <summary>
     /// Keeps per-offer state for limited in-app purchases: the level where an offer was last met,

@@ -43,7 +43,7 @@ namespace Fentaza.Dreamscapes
 
       var playerPeriodicChallengeData = playerPeriodicChallengeDataList.Find(x => x.challengeID.Value.Equals(id));
 
-      PeriodicChallengeContainer pcContainer = periodicChallengeSystem.periodicChallengeData[id];
+      PeriodicChallengeActionData pcContainer = periodicChallengeSystem.periodicChallengeData[id];
 
       // does not exist, create
       PeriodicChallengeData periodicChallengeData = pcContainer.periodicChallengeData;

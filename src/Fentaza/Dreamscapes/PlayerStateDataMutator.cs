@@ -3,7 +3,6 @@ namespace Fentaza.Dreamscapes
     using System;
     using UnityEngine;
     using Zenject;
-    using GlobalSignal = SignalsScriptableObject;
 
     /// <summary>
     /// Changes coins, lives, stars, level and area progress, as well as the life-ad cooldown and
@@ -186,6 +185,94 @@ namespace Fentaza.Dreamscapes
                 return "en-US";
             }
             return this.playerStateData.currentLanguage.Value;
+        }
+
+        // Win and lose streaks
+        public void SetWinStreakCount(Int32 val)
+        {
+            this.playerStateData.playerWinStreakCount.Value = val;
+        }
+
+        public void SetWinStreakResetableCount(Int32 val)
+        {
+            this.playerStateData.playerWinStreakResetableCount.Value = val;
+        }
+
+        public void ResetWinStreakResetableCount()
+        {
+            this.SetWinStreakResetableCount(0);
+        }
+
+        public void SetWinStreakLastEventId(String val)
+        {
+            this.playerStateData.playerWinStreakLastEventId.Value = val;
+        }
+
+        public void SetPlayerLoseStreakCount(Int32 val)
+        {
+            this.playerStateData.playerLoseStreakCount.Value = val;
+        }
+
+        // Win-level (gown) event
+        public void AddPlayerGownWinLevelCount(Int32 val)
+        {
+            this.playerStateData.playerGownWinLevelCount.Value += val;
+        }
+
+        public void ResetPlayerGownWinLevelCount()
+        {
+            this.playerStateData.playerGownWinLevelCount.Value = 0;
+        }
+
+        public void SetPlayerGownWinLevelLastEventId(String val)
+        {
+            this.playerStateData.playerGownWinLevelLastEventId.Value = val;
+        }
+
+        // Rewarded ads
+        public void SetLastLoadoutAdsTime(Double val)
+        {
+            this.playerStateData.lastLoadoutAds.Value = val;
+        }
+
+        /// <summary>
+        /// An id never watched has all its watches left.
+        /// </summary>
+        public Int32 GetWatchRewardAdsTryCount(String id)
+        {
+            int val;
+            if (this.playerStateData.watchRewardAdsTryCount.TryGetValue(id, out val))
+                return val;
+            return this.gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value;
+        }
+
+        public void SetWatchRewardAdsTryCount(String id, Int32 val)
+        {
+            this.playerStateData.watchRewardAdsTryCount[id] = val;
+        }
+
+        public void AddWatchRewardAdsTryCount(String id, Int32 val)
+        {
+            this.SetWatchRewardAdsTryCount(id, this.GetWatchRewardAdsTryCount(id) + val);
+        }
+
+        /// <summary>
+        /// An id never watched counts as changed now, so its countdown starts from the first read.
+        /// </summary>
+        public Double GetWatchRewardAdsLastChanged(String id)
+        {
+            double val;
+            if (!this.playerStateData.watchRewardAdsLastChanged.TryGetValue(id, out val))
+            {
+                val = LifeSystem.GetUnixTimestampNow();
+                this.playerStateData.watchRewardAdsLastChanged[id] = val;
+            }
+            return val;
+        }
+
+        public void SetWatchRewardAdsLastChanged(String id, Double val)
+        {
+            this.playerStateData.watchRewardAdsLastChanged[id] = val;
         }
     } // PlayerStateDataMutator
 } // Fentaza.Dreamscapes

@@ -44,7 +44,7 @@ namespace Fentaza.Dreamscapes
 
     public override string EntityDataName
     {
-      get { return ((TileProducerData)entityData).TileId; }
+      get { return entityData.name; }
       // The looked-up data must be a TileProducerData, or the explicit cast throws
       // InvalidCastException.
       set

@@ -1,4 +1,4 @@
-using InitialLoadSignal.PatchSystemSignal;
+using static InitialLoadSignal.PatchSystemSignal;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,7 +1,5 @@
 namespace Slate.ActionClips
 {
-    using ED;
-    using FentaZa.Dreamscapes.Utilities;
     using UniRx;
     using UnityEngine;
 

@@ -2,6 +2,7 @@ namespace Slate.ActionClips{
 	using Spine.Unity;
 	using SRF;
 	using UnityEngine;
+	using Vellaro.Extension;
 	using UnityEngine.Serialization;
 
 	[Name("Spine UI Animation Clip"),Category("SOLLERIO")]

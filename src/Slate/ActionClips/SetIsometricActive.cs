@@ -2,7 +2,6 @@ namespace Slate.ActionClips
 {
 	using UnityEngine;
 	using UnityEngine.Serialization;
-	using SOLLERIO.Environment.Isometric;
 
 	/// <summary>
 	/// Hides every IsometricIdentifier object under the actor while the clip runs and shows them

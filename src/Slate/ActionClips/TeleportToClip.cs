@@ -1,9 +1,7 @@
 namespace Slate.ActionClips
 {
 	using Fentaza.Dreamscapes;
-    using ED;
     using Fentaza.Dreamscapes.Cinematics.Manager;
-    using FentaZa.Dreamscapes.Utilities;
     using UnityEngine;
 
     /// <summary>

@@ -1,5 +1,5 @@
-// Stand-in for Unity's platform bits: SystemInfo, the Android Java bridge (not on Android here: calls answer defaults)
-// and ShaderVariantCollection.
+// Stand-in for Unity's platform bits: SystemInfo, the Android Java bridge (no Java VM: calls answer defaults, but
+// Build.VERSION.SDK_INT, which says the device is an Android 9 phone, API level 28) and ShaderVariantCollection.
 using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -46,7 +46,11 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className) { }
 
-        public T GetStatic<T>(string fieldName) { return Default<T>(fieldName); }
+        public T GetStatic<T>(string fieldName)
+        {
+            if (className == "android.os.Build$VERSION" && fieldName == "SDK_INT" && typeof(T) == typeof(int)) return (T)(object)28;
+            return Default<T>(fieldName);
+        }
         public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(methodName); }
     }
 

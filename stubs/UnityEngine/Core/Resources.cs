@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -96,11 +97,22 @@ namespace UnityEngine
             return asset;
         }
 
+        /// <summary>A ScriptableObject from its JSON fields. As a Unity asset knows its script, a top-level
+        /// "m_Script" names the concrete class (needed when the asked type is a base class).</summary>
         static ScriptableObject LoadScriptable(string file, Type type, string name)
         {
+            string json = File.ReadAllText(file);
+            var script = (Newtonsoft.Json.Linq.JObject.Parse(json)["m_Script"] as Newtonsoft.Json.Linq.JValue)?.Value as string;
+            if (script != null)
+            {
+                Type concrete = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script, false))
+                    .FirstOrDefault(c => c != null && type.IsAssignableFrom(c));
+                if (concrete == null) return null;
+                type = concrete;
+            }
             ScriptableObject so = ScriptableObject.Create(type);
             if (so == null) return null;
-            try { JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so); }
+            try { JsonUtility.FromJsonOverwrite(json, so); }
             catch (Exception e)
             {
                 Debug.LogError("Resources: " + file + " is not a " + type.Name + ": " + e.Message);

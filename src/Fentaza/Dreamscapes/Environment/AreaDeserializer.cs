@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Culling;
 using Dreamscapes.Quest;
 using UnityEngine;
 using Zenject;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using AdvancedInspector;
 using Vellaro.Extension;
-using Vellaro.Extensions;
 using UnityEngine;
 using Zenject;
 using Random = UnityEngine.Random;

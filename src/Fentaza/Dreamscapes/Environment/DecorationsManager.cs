@@ -154,10 +154,10 @@ namespace Fentaza.Dreamscapes.Environment
         public class DataSettings
         {
             [SerializeField] private QuestDatabase questDatabase;
-            [SerializeField] private Environment.DecorationColliderDatabase decorationColliderDatabase;
+            [SerializeField] private DecorationColliderDatabase decorationColliderDatabase;
 
             public QuestDatabase QuestDatabase { get { return questDatabase; } }
-            public Environment.DecorationColliderDatabase DecorationColliderDatabase { get { return decorationColliderDatabase; } }
+            public DecorationColliderDatabase DecorationColliderDatabase { get { return decorationColliderDatabase; } }
         }
     }
 }

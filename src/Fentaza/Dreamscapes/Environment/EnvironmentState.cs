@@ -1,5 +1,4 @@
 using System;
-using Signals;
 using UnityEngine;
 using Zenject;
 

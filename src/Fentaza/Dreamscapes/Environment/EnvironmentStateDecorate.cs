@@ -7,7 +7,6 @@ using Fentaza.Dreamscapes.UI;
 using Fentaza.Dreamscapes.UI.DataBinding;
 using Dreamscapes.Dialogue;
 using Dreamscapes.Quest;
-using Dreamscapes.Utility;
 using Dreamscapes.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -110,11 +109,11 @@ namespace Fentaza.Dreamscapes.Environment
         /// </summary>
         int previousIndex = -1;
 
-        UI.DecorateWindowController decorateWindowController
+        Fentaza.Dreamscapes.UI.DecorateWindowController decorateWindowController
         {
             get
             {
-                return _container.Resolve<UI.DecorateWindowController>();
+                return _container.Resolve<Fentaza.Dreamscapes.UI.DecorateWindowController>();
             }
         }
 

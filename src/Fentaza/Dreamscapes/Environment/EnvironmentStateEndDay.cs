@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Anura;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Vellaro.Extension;
 using Fentaza.Dreamscapes.Environment;

@@ -2,24 +2,17 @@ using System;
 using System.Collections.Generic;
 using AdvancedInspector;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Dreamscapes.Core;
 using Dreamscapes.Quest;
-using Dreamscapes.Sound;
 using Dreamscapes.UI;
-using Vellaro.DataNode;
-using Vellaro.Singleton;
 using RSG;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.Quest;
 using Fentaza.Dreamscapes.Tutorial;
 using Fentaza.Dreamscapes.UI;
-using Fentaza.Foundation.Core;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using System.Linq;
 using DG.Tweening;
-using Vellaro.Event;
 
 namespace Fentaza.Dreamscapes.Environment
 {

@@ -88,7 +88,15 @@ namespace Fentaza.Dreamscapes.Environment
 
 		public void MoveCameraTo(Transform target, float duration, Action onFinishedCallback = null)
 		{
-			Vector3 pos = new Vector3(target.position.x, target.position.y, GameCamera.transform.position.z);
+			MoveCameraTo(target.position, duration, onFinishedCallback);
+		}
+
+		/// <summary>
+		/// Tweens the camera to the target's x and y; the camera keeps its own z.
+		/// </summary>
+		public void MoveCameraTo(Vector3 target, float duration, Action onFinishedCallback = null)
+		{
+			Vector3 pos = new Vector3(target.x, target.y, GameCamera.transform.position.z);
 			var moveTweener = GameCamera.transform.DOMove(pos, duration);
 
 			// Running cinematics and pan-and-zoom would fight the tween. Pan-and-zoom comes back

@@ -1,7 +1,6 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Dreamscapes;
-using Fentaza.SaveData;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;

@@ -1,17 +1,11 @@
 using System;
-using Dreamscapes.Audio;
-using Dreamscapes.Core;
 using Dreamscapes.UI;
 using Vellaro.UI.DataBind;
-using Vellaro.UI.Script;
 using RSG.Promises;
 using Fentaza.Dreamscapes.Audio;
-using Fentaza.Dreamscapes.Clean;
 using Fentaza.Dreamscapes.Environment;
-using Fentaza.Dreamscapes.Quest;
 using Fentaza.Dreamscapes.UI;
 using Fentaza.Dreamscapes.UI.DataBinding;
-using Fentaza.DreamScapes.UI.DataBinding;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using Assets.UltimateIsometricToolkit.Scripts.Core;
 using Assets.UltimateIsometricToolkit.Scripts.Utils;
 using DG.Tweening;
-using UI.Extension;
 using UnityEngine;
 using Pathfinding;
 using Vellaro.Extension;

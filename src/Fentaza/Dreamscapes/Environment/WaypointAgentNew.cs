@@ -8,7 +8,6 @@ using DG.Tweening;
 using Zenject;
 using Assets.UltimateIsometricToolkit.Scripts.Utils;
 using Fentaza.Dreamscapes.Environment;
-using Assets.States.QuestPlay;
 
 namespace Fentaza.Dreamscapes.Environment
 {

@@ -79,7 +79,7 @@ namespace Fentaza.Dreamscapes.Tutorial
 			}
 		}
 
-		private void HandlePlayerPlayMatchThree(List<BoosterData> chosenBooster)
+		private void HandlePlayerPlayMatchThree(LevelContentData levelContent, List<BoosterData> chosenBooster, string stateId)
 		{
 			// With no expected booster set, no result is recorded here and the step still
 			// triggers.

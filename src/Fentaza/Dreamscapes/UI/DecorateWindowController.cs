@@ -1,11 +1,8 @@
 using AdvancedInspector;
-using Dreamscapes.Core;
 using Dreamscapes.Quest;
-using Dreamscapes.UI.DataBinding;
 using Vellaro.UI.DataBind;
 using System;
 using Fentaza.Dreamscapes.Environment;
-using Fentaza.Dreamscapes.Quest;
 using Fentaza.Dreamscapes.UI;
 using Fentaza.Dreamscapes.UI.DataBinding;
 using UnityEngine;

@@ -47,5 +47,16 @@ namespace Fentaza.Dreamscapes.UI
 		MoreHammer,
 		WatchAds,
 		ChangeLanguage,
+		Splash_Modal,
+		Splash_Update_Required,
+		Splash_IntroCutscene,
+		DecorateEdit,
+		DailyDeal,
+		WatchAds_Booster,
+		WinStreak_Info,
+		WinLevel_Progress_Bar,
+		Lives_Inbox,
+		DownloadPeriodicChallengeLevelPending,
+		DownloadPeriodicChallengeLevelFailed,
 	}
 }

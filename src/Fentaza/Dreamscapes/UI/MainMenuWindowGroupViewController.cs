@@ -11,12 +11,8 @@ using Zenject;
 using UniRx;
 using Fentaza;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.Dialogues;
 using Fentaza.Dreamscapes.Environment;
-using Fentaza.Dreamscapes.Services;
-using Fentaza.Dreamscapes.Initialization;
 using Fentaza.Dreamscapes.Tutorial;
-using Fentaza.Extensions;
 using Dreamscapes.Quest;
 
 namespace Fentaza.Dreamscapes.UI{
@@ -81,7 +77,7 @@ namespace Fentaza.Dreamscapes.UI{
     private void OnEnable() {
       // Init runs only in this scene, and only once UIHierarchyGenerator has built the windows and
       // initialised UIModel, because that is when the event is raised.
-      if (SceneManager.GetActiveScene().name.Equals("Environment-Refactor")) {
+      if (SceneManager.GetActiveScene().name.Equals(SOLLERIOConstants.Scenes.Productions.ENVIRONMENT)) {
         UIHierarchyGenerator.onUIHierarchyFinished += Init;
       }
     }

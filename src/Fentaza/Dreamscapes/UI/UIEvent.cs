@@ -1,9 +1,7 @@
 using System.Collections;
 
-using Fentaza.Dreamscapes.Dialogues;
 
 using ES2Types;
-using Fentaza.Dreamscapes.Tutorial;
 using Zenject;
 using UnityEngine;
 using Fentaza.Dreamscapes.Environment;
@@ -26,6 +24,18 @@ namespace Fentaza.Dreamscapes.UI {
     private SetMainCanvasVisibilitySignal _setMainCanvasVisibilitySignal;
 
     [Inject]
+    private ShowModalSignal _showModalSignal;
+
+    [Inject]
+    private CloseModalSignal _closeModalSignal;
+
+    [Inject]
+    private ShowUISignal _showUISignal;
+
+    [Inject]
+    private HideUISignal _hideUISignal;
+
+    [Inject]
     private UIModel _UIModel;
 
     [Inject]
@@ -46,6 +56,10 @@ namespace Fentaza.Dreamscapes.UI {
       _changeWindowSignal.Listen(_UIEventHandler.HandleChangeActiveWindow);
       _changeTabSignal.Listen(_UIEventHandler.HandleChangeActiveTab);
       _setMainCanvasVisibilitySignal.Listen(_UIEventHandler.HandleSetCanvasMainVisibility);
+      _showModalSignal.Listen(_UIEventHandler.HandleShowModal);
+      _closeModalSignal.Listen(_UIEventHandler.HandleCloseModal);
+      _showUISignal.Listen(_UIEventHandler.HandleShowUIOnly);
+      _hideUISignal.Listen(_UIEventHandler.HandleHideUIOnly);
     }
 
     private void OnDisable() {
@@ -53,6 +67,10 @@ namespace Fentaza.Dreamscapes.UI {
       _changeWindowSignal.Unlisten(_UIEventHandler.HandleChangeActiveWindow);
       _changeTabSignal.Unlisten(_UIEventHandler.HandleChangeActiveTab);
       _setMainCanvasVisibilitySignal.Unlisten(_UIEventHandler.HandleSetCanvasMainVisibility);
+      _showModalSignal.Unlisten(_UIEventHandler.HandleShowModal);
+      _closeModalSignal.Unlisten(_UIEventHandler.HandleCloseModal);
+      _showUISignal.Unlisten(_UIEventHandler.HandleShowUIOnly);
+      _hideUISignal.Unlisten(_UIEventHandler.HandleHideUIOnly);
     }
 
     private void Awake() {
@@ -101,6 +119,29 @@ namespace Fentaza.Dreamscapes.UI {
 
     public void TriggerSetMainCanvasVsibility(bool isVisible) {
       _setMainCanvasVisibilitySignal.Fire(isVisible);
+    }
+
+    /// <summary>
+    /// Shows the state's windows over the others without changing the state stack; one modal at a
+    /// time, closed by CloseModal.
+    /// </summary>
+    public void ShowModal(EnumState state) {
+      _showModalSignal.Fire(state);
+    }
+
+    public void CloseModal() {
+      _closeModalSignal.Fire();
+    }
+
+    /// <summary>
+    /// Shows or hides the state's windows without changing the state stack.
+    /// </summary>
+    public void ShowUIOnly(EnumState state) {
+      _showUISignal.Fire(state);
+    }
+
+    public void HideUIOnly(EnumState state) {
+      _hideUISignal.Fire(state);
     }
 
     /// <summary>

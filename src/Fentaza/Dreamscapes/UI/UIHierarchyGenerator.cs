@@ -62,10 +62,10 @@ namespace Fentaza.Dreamscapes.UI {
       Scene currentScene = SceneManager.GetActiveScene();
       // Unknown scene names fall back to the environment parent.
       switch (currentScene.name) {
-        case "Environment-Refactor":
+        case SOLLERIOConstants.Scenes.Productions.ENVIRONMENT:
           parentWindowGroup = windowGroupParent_Environment;
           break;
-        case "Match Three":
+        case SOLLERIOConstants.Scenes.Productions.GAMEPLAY:
           parentWindowGroup = windowGroupParent_MatchThree;
           break;
         default:
@@ -134,6 +134,14 @@ namespace Fentaza.Dreamscapes.UI {
           }
         }
       }
+    }
+
+    /// <summary>
+    /// Builds one more window after the hierarchy exists, under the match-three or the environment
+    /// parent.
+    /// </summary>
+    public void AddUIWindow(WindowStruct windowStruct, bool isMatchThree) {
+      GenerateWindow(new List<WindowStruct> { windowStruct }, isMatchThree ? windowGroupParent_MatchThree : windowGroupParent_Environment);
     }
 
     private void InitUIModel() {

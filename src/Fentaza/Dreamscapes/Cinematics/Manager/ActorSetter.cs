@@ -1,5 +1,6 @@
 using Fentaza.Dreamscapes.Environment;
 using UnityEngine;
+using Vellaro.Extension;
 using UnityEngine.Rendering;
 using Slate;
 

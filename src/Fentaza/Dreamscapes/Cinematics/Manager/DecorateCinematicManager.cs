@@ -1,5 +1,4 @@
 using UnityEngine;
-using ED;
 using Fentaza.Dreamscapes.Cinematics.Manager;
 
 namespace Fentaza.Dreamscapes.Cinematics.Manager

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Slate;
-using SOLLERIO.Environment.Isometric;
 
 namespace Fentaza.Dreamscapes.Cinematics.Manager
 {

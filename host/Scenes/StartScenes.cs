@@ -1,0 +1,74 @@
+// The start scenes: the tester path (App-Dev-Setup, Announcement Date Setter), 01-Disclaimer and 03-Loading.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Dev = SOLLERIOConstants.Scenes.Developments;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Host.Scenes
+{
+    static class StartScenes
+    {
+        public static void Register()
+        {
+            Engine.RegisterScene(Dev.APP_SETUP, AppDevSetup);
+            Engine.RegisterScene(Dev.ANNOUNCEMENT_DATE_SETTER, () =>
+                new GameObject("StartupLoader").AddComponent<StartupLoader>().SceneToLoad = Prod.DISCLAIMER);
+            Engine.RegisterScene(Prod.DISCLAIMER, Disclaimer);
+            Engine.RegisterScene(Prod.LOADING, Loading);
+        }
+
+        /// <summary>The tester picks an environment: Canvas/uiSelectAppEnv/button{Development,Sandbox,Staging,Production}.</summary>
+        static void AppDevSetup()
+        {
+            Build.Context(typeof(AppDevSetupInstaller));
+            Build.MainCamera();
+            Build.Object<AppDevSetupSceneController>("Canvas", null, c =>
+            {
+                c.gameObject.AddComponent<Canvas>();
+                // The cheat prefabs' own components are not in the game's code: blank objects stand in.
+                c.cheatMediatorPrefab = Engine.Prefab(() => new GameObject("CheatMediator"));
+                c.cheatScriptPrefab = Engine.Prefab(() => new GameObject("CheatScript"));
+                c.canvasSaveLoadIndicatorPrefab = Build.Prefab<Fentaza.Dreamscapes.CanvasSaveIndicator>("CanvasSaveIndicator",
+                    s => s.gameObject.AddComponent<Canvas>().enabled = false);
+            });
+        }
+
+        /// <summary>The controller on Canvas; its windows are Canvas/&lt;field name&gt; (disclaimerWindow/okButton, ...).</summary>
+        static void Disclaimer()
+        {
+            Build.Context();
+            Build.MainCamera();
+            Build.Object<DisclaimerSceneController>("Canvas", null, c =>
+            {
+                c.gameObject.AddComponent<Canvas>();
+                c.changeLanguageWindow = Build.Object<UIChangeLanguageWindow>("changeLanguageWindow", c.transform, w =>
+                {
+                    w.toggleLanguageGroup = w.gameObject.AddComponent<ToggleGroup>();
+                    w.changeLanguageLayoutElementPrefab = Build.Prefab<UIChangeLanguageLayoutElement>("LanguageRow",
+                        row => row.toggleLanguage = row.gameObject.AddComponent<Toggle>());
+                });
+            });
+        }
+
+        /// <summary>Loaded over the current scene: the loading view with one tip, then the target scene.</summary>
+        static void Loading()
+        {
+            var installer = Build.Context(typeof(LoadingSceneInstaller)).GetComponent<LoadingSceneInstaller>();
+            installer.loadingViewController = Build.Object<LoadingViewController>("LoadingCanvas", null, v => v.gameObject.AddComponent<Canvas>());
+            installer.tipsSettings = new TipsSystem.Settings
+            {
+                tipsPrefabs = new List<BasicTips>
+                {
+                    Tip<BasicTips>("BasicTips", "Match four tiles in a row to make a striped tile."),
+                    Tip<AnnouncementTips>("AnnouncementTips", "Check the garden every day for news."),
+                },
+            };
+            Build.Object(Build.GameType("AsyncSceneLoader"), "AsyncSceneLoader");
+        }
+
+        static BasicTips Tip<T>(string name, string text) where T : BasicTips =>
+            Build.Prefab<T>(name, t => t.gameObject.AddComponent<Text>().text = text).GetComponent<BasicTips>();
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+/// <summary>
+/// Runs in the loading scene: makes it the active scene, so SceneLoaderWrapper unloads the scene
+/// below it one second after it loaded, then loads the scene LoadingScreenData names, with the
+/// level and boosters for a match-three scene.
+/// </summary>
+public class AsyncSceneLoader : MonoBehaviour
+{
+    [Inject]
+    private SceneLoaderWrapper.LoadingScreenData loadingScreenData;
+    [Inject]
+    private ZenjectSceneLoader sceneLoader;
+
+    /// <summary>
+    /// Longer than the wrapper's one-second wait, so the previous scene is gone before the target loads.
+    /// </summary>
+    public float minimumDisplaySeconds = 1.5f;
+
+    private void Start()
+    {
+        SceneManager.SetActiveScene(gameObject.scene);
+        StartCoroutine(LoadTargetScene());
+    }
+
+    private IEnumerator LoadTargetScene()
+    {
+        yield return new WaitForSeconds(minimumDisplaySeconds);
+
+        if (loadingScreenData.levelData != null)
+        {
+            SceneLoaderWrapper.LoadGameplay(sceneLoader, loadingScreenData.levelData, loadingScreenData.boosterData);
+        }
+        else if (loadingScreenData.levelTextData != null)
+        {
+            SceneLoaderWrapper.LoadGameplay(sceneLoader, loadingScreenData.levelTextData, loadingScreenData.boosterData);
+        }
+        else
+        {
+            SceneLoaderWrapper.LoadScene(loadingScreenData.sceneName, sceneLoader);
+        }
+    }
+}

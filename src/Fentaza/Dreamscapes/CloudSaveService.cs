@@ -1,0 +1,76 @@
+using System;
+using Fentaza.CloudSave;
+using Zenject;
+
+namespace Fentaza.Dreamscapes
+{
+    /// <summary>
+    /// The player data as JSON under one cloud key. Without a key-value store bound (no cloud
+    /// backend signed in), every call ends in a service error.
+    /// </summary>
+    public class CloudSaveService : Fentaza.Dreamscapes.ICloudSaveService
+    {
+        public const string CLOUD_SAVE_KEY = "CloudSave";
+
+        [InjectOptional]
+        private Fentaza.CloudSave.ICloudSaveService cloudStore = null;
+
+        [Inject]
+        private PlayerDataManager playerDataManager = null;
+
+        [Inject]
+        private BookKeepingLoadData bookKeepingLoadData = null;
+
+        public void SaveToCloud(Action<CloudSaveSetResult> onSuccess, Action<CloudSaveErrorResult> onError, Action<CloudSaveInvalidResult> onInvalid)
+        {
+            if (!bookKeepingLoadData.playerDataLoadedProperly)
+            {
+                if (onInvalid != null) onInvalid(new CloudSaveInvalidResult(CloudSaveInvalidResult.InvalidReason.PLAYER_DATA_NOT_LOADED));
+                return;
+            }
+            if (cloudStore == null)
+            {
+                if (onError != null) onError(NoStoreError());
+                return;
+            }
+            cloudStore.SaveToCloud(CLOUD_SAVE_KEY, playerDataManager.LoadLocalPlayerDataJSON(), result =>
+            {
+                if (result.IsSuccess)
+                {
+                    if (onSuccess != null) onSuccess(new CloudSaveSetResult(result));
+                }
+                else if (onError != null)
+                {
+                    onError(new CloudSaveErrorResult(result.ErrorType, result.ErrorMessage));
+                }
+            });
+        }
+
+        public void LoadFromCloud(Action<CloudSaveGetResult> onSuccess, Action<CloudSaveErrorResult> onError)
+        {
+            if (cloudStore == null)
+            {
+                if (onError != null) onError(NoStoreError());
+                return;
+            }
+            cloudStore.LoadFromCloud(CLOUD_SAVE_KEY, result =>
+            {
+                if (result.IsSuccess && !string.IsNullOrEmpty(result.Value))
+                {
+                    if (onSuccess != null) onSuccess(new CloudSaveGetResult(result.Value));
+                }
+                else if (onError != null)
+                {
+                    onError(result.IsSuccess
+                        ? new CloudSaveErrorResult(CloudSaveErrorType.CloudSaveEmpty, "No player data in the cloud")
+                        : new CloudSaveErrorResult(result.ErrorType, result.ErrorMessage));
+                }
+            });
+        }
+
+        private static CloudSaveErrorResult NoStoreError()
+        {
+            return new CloudSaveErrorResult(CloudSaveErrorType.ServiceError, "No cloud save store");
+        }
+    }
+}

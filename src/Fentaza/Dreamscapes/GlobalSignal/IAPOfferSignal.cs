@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes.GlobalSignal
+{
+    public class IAPOfferSignal : Signal<IAPOfferSignal, IAPOfferData>
+    {
+    }
+}

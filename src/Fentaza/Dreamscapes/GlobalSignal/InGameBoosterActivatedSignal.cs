@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes.GlobalSignal
+{
+    public class InGameBoosterActivatedSignal : Signal<InGameBoosterActivatedSignal, BoosterType>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes.GlobalSignal
+{
+    /// <summary>
+    /// Carries the save key and whether it was a save or a load.
+    /// </summary>
+    public class SaveLoadFailSignal : Signal<SaveLoadFailSignal, string, AnalyticsConst.SaveLoadType>
+    {
+    }
+}

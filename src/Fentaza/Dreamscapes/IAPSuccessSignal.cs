@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes
+{
+    public class IAPSuccessSignal : Signal<IAPSuccessSignal, IAPPrizeData>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes.MatchThreeSignal
+{
+    public class PlayerFirstMoveSignal : Signal<PlayerFirstMoveSignal>
+    {
+    }
+}

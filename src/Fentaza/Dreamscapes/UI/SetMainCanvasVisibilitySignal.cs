@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes.UI
+{
+    public class SetMainCanvasVisibilitySignal : Signal<SetMainCanvasVisibilitySignal, bool>
+    {
+    }
+}

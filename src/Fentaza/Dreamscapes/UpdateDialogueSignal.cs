@@ -1,0 +1,8 @@
+using Zenject;
+
+namespace Fentaza.Dreamscapes
+{
+    public class UpdateDialogueSignal : Signal<UpdateDialogueSignal>
+    {
+    }
+}

@@ -1,0 +1,5 @@
+using Zenject;
+
+public class GridSignal : Signal<GridSignal, GridTile>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Something a level goal counts: a tile or grid asset, or a gnome. Reported by GoalObjectSignal.
+/// </summary>
+public interface IGoalObject
+{
+}

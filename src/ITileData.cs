@@ -1,0 +1,6 @@
+/// <summary>
+/// Asset data that AbstractAssetDataLoader can look up by key.
+/// </summary>
+public interface ITileData
+{
+}

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the last good game config in a file in the save folder; the built-in default comes from
+/// the "Global Settings" resources.
+/// </summary>
+public class LocalConfigManager
+{
+    private const string LOCAL_CONFIG_FILE_NAME = "GameConfig.json";
+    private const string DEFAULT_CONFIG_PATH = "Global Settings/";
+
+    private string LocalConfigPath
+    {
+        get { return Path.Combine(Application.persistentDataPath, LOCAL_CONFIG_FILE_NAME); }
+    }
+
+    public bool SaveLocalConfig(GameConfigJson configJson)
+    {
+        try
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(LocalConfigPath, JsonConvert.SerializeObject(configJson));
+            return true;
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError("Save Local Config Error : " + ex.Message);
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// False when no config was saved yet or the saved one cannot be read.
+    /// </summary>
+    public bool LoadLocalConfig(out GameConfigJson configJson)
+    {
+        configJson = null;
+        try
+        {
+            if (!File.Exists(LocalConfigPath))
+                return false;
+            configJson = JsonConvert.DeserializeObject<GameConfigJson>(File.ReadAllText(LocalConfigPath));
+            return configJson != null;
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError("Load Local Config Error : " + ex.Message);
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// Throws when a default part is missing from the resources.
+    /// </summary>
+    public GameConfigJson LoadDefaultConfig()
+    {
+        return new GameConfigJson(
+            LoadDefaultPart("Version"),
+            LoadDefaultPart("Ads"),
+            LoadDefaultPart("Analytics"),
+            LoadDefaultPart("Boosters"),
+            LoadDefaultPart("Gameplay"),
+            LoadDefaultPart("Localization"),
+            LoadDefaultPart("Misc"));
+    }
+
+    private string LoadDefaultPart(string name)
+    {
+        TextAsset text = Resources.Load<TextAsset>(DEFAULT_CONFIG_PATH + name);
+        if (text == null)
+            throw new FileNotFoundException("Default config part not found: " + DEFAULT_CONFIG_PATH + name);
+        return text.text;
+    }
+}

@@ -1,0 +1,20 @@
+using Zenject;
+
+/// <summary>
+/// Builds the level's board when the scene starts, then runs the match-three loop every frame.
+/// </summary>
+public class MatchThreeIniator : IInitializable, ITickable
+{
+    [Inject] private MatchThreeBoardIniatorSystem _boardIniatorSystem;
+    [Inject] private MatchThreeRunningSystem _runningSystem;
+
+    public void Initialize()
+    {
+        _boardIniatorSystem.Execute();
+    }
+
+    public void Tick()
+    {
+        _runningSystem.Execute();
+    }
+}

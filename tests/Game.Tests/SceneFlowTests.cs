@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Host;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+using Zenject;
+using Dev = SOLLERIOConstants.Scenes.Developments;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J01 boot and scene switching, J02 disclaimer, J05 loading screen: from the start's scene table.</summary>
+    public class SceneFlowTests : IDisposable
+    {
+        readonly List<string> loaded = new List<string>();
+
+        /// <summary>A first run (empty data folder) of the start with the given first scene and system language.</summary>
+        void Boot(string firstScene, string systemLanguage = "English")
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
+            Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", systemLanguage);
+            Engine.Reset();
+            SceneTable.RegisterAll(firstScene);
+            ProjectInstallers.Register();
+            SceneManager.sceneLoaded += OnLoaded;
+            Engine.Start(SceneTable.Startup);
+            Engine.Run(0.5f);
+        }
+
+        void OnLoaded(Scene scene, LoadSceneMode mode) => loaded.Add(scene.name);
+
+        public void Dispose()
+        {
+            SceneManager.sceneLoaded -= OnLoaded;
+            Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", null);
+        }
+
+        static T Resolve<T>() => ProjectContext.Instance.Container.Resolve<T>();
+
+        static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+        /// <summary>The first run's storage-permission disclaimer: OK asks Android, which grants, and the splash loads.</summary>
+        static void AcceptDisclaimer()
+        {
+            Program.Run("click Canvas/disclaimerWindow/okButton");
+            Engine.Run(1.5f);
+        }
+
+        [Fact]
+        public void TesterPicksAnEnvironmentAndTheGameGoesOnToTheSplash()
+        {
+            Boot(Dev.APP_SETUP);
+            Program.Run("click Canvas/uiSelectAppEnv/buttonStaging");
+            Engine.Run(1f);
+            AcceptDisclaimer();
+
+            Assert.Equal(new[] { SceneTable.Startup, Dev.APP_SETUP, Dev.ANNOUNCEMENT_DATE_SETTER, Prod.DISCLAIMER, Prod.SPLASH }, loaded);
+            Assert.Equal(AppENV.STAGING, Resolve<AppEnvironmentData>().ENV);
+        }
+
+        [Fact]
+        public void UnsupportedSystemLanguageAsksForALanguageThenTheDisclaimerLeadsToTheSplash()
+        {
+            Boot(Prod.DISCLAIMER, "Japanese");
+            Assert.NotNull(Engine.Find("Canvas/changeLanguageWindow"));
+            Assert.Null(Engine.Find("Canvas/disclaimerWindow"));
+
+            // The rows are sorted by asset name: the first is Chinese.
+            Program.Run("click Canvas/changeLanguageWindow/layoutElementContainer/LanguageRow(Clone)[0]");
+            Program.Run("click Canvas/changeLanguageWindow/buttonOK");
+            Engine.Run(0.2f);
+            Assert.Null(Engine.Find("Canvas/changeLanguageWindow"));
+            Assert.NotNull(Engine.Find("Canvas/disclaimerWindow"));
+
+            // Back opens the quit prompt; cancel closes it and the disclaimer stays.
+            Program.Run("key Escape");
+            Assert.NotNull(Engine.Find("Canvas/quitConfirmationViewController"));
+            Program.Run("click Canvas/quitConfirmationViewController/cancelButton");
+            Assert.Null(Engine.Find("Canvas/quitConfirmationViewController"));
+            Assert.False(Engine.HasQuit);
+
+            AcceptDisclaimer();
+            Assert.Equal(Prod.SPLASH, SceneManager.GetActiveScene().name);
+            Assert.Equal("zh", Resolve<Fentaza.Dreamscapes.PlayerStateData>().currentLanguage.Value);
+            Assert.Equal("zh", I2.Loc.LocalizationManager.CurrentLanguage);
+        }
+
+        [Fact]
+        public void LoadingScreenShowsATipUnloadsThePreviousSceneAndLoadsTheTarget()
+        {
+            Boot(Dev.APP_SETUP);
+            SceneLoaderWrapper.LoadLoadingScreenToScene(Prod.DISCLAIMER, Resolve<ZenjectSceneLoader>());
+            Engine.Run(0.5f);
+
+            Assert.True(IsLoaded(Prod.LOADING) && IsLoaded(Dev.APP_SETUP));
+            var tip = Engine.Find("LoadingCanvas/tipsParent").transform.GetChild(0);
+            Assert.NotEmpty(tip.GetComponent<UnityEngine.UI.Text>().text);
+
+            Engine.Run(0.7f);
+            Assert.False(IsLoaded(Dev.APP_SETUP));
+            Assert.Equal(Prod.LOADING, SceneManager.GetActiveScene().name);
+
+            Engine.Run(1f);
+            Assert.False(IsLoaded(Prod.LOADING));
+            Assert.Contains(Prod.DISCLAIMER, loaded);
+        }
+    }
+}
