@@ -87,12 +87,14 @@ namespace Game.Tests
             var lives = c.Resolve<LifeSystem>();
             // 1 life left, last changed 2.5 refresh times (1800 s each) ago: two lives come back, the third is 900 s away.
             mutator.SetLife(1);
-            mutator.SetLifeLastChanged(LifeSystem.GetUnixTimestampNow() - 4500);
+            double changed = LifeSystem.GetUnixTimestampNow() - 4500;
+            mutator.SetLifeLastChanged(changed);
             lives.CheckLifeCountdown();
             Assert.Equal(3, (int)state.life.Value);
             Assert.True(lives.IsCountDown());
-            Assert.InRange(LifeSystem.GetUnixTimestampNow() - state.lifeLastChanged.Value, 899, 901);
-            Assert.InRange(lives.TimeUntilLifeFull, 900 + 1800 - 2, 900 + 1800 + 1);
+            Assert.Equal(changed + 2 * 1800, state.lifeLastChanged.Value);
+            // 900 s to the next life, then 1800 s more (the clock has only moved on since: a minute of slack).
+            Assert.InRange(lives.TimeUntilLifeFull, 900 + 1800 - 60, 900 + 1800);
 
             // Long enough to fill up: stops at the maximum and the countdown ends.
             mutator.SetLifeLastChanged(LifeSystem.GetUnixTimestampNow() - 100000);
