@@ -2,6 +2,9 @@
 // startup scene, runs the player loop and reads typed commands from standard input, one a line.
 using System;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
@@ -14,6 +17,7 @@ namespace Host
             SceneTable.RegisterAll(args.Length > 0 ? args[0] : SceneTable.FirstScene);
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[Scene] loaded {scene.name} ({mode})");
             ProjectInstallers.Register();
+            StartFileServer();
             Engine.Start(SceneTable.Startup);
             string line;
             while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
@@ -24,6 +28,24 @@ namespace Host
             if (!Engine.HasQuit)
                 Engine.Quit();
             return 0;
+        }
+
+        /// <summary>Serves the repo's stubs/server (the remote files), found from the program's folder upwards, else from
+        /// the repo the program was built from.</summary>
+        public static void StartFileServer()
+        {
+            string repo = typeof(Program).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RepoRoot").Value;
+            foreach (string start in new[] { AppContext.BaseDirectory, repo })
+                for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string folder = Path.Combine(dir.FullName, "stubs", "server");
+                    if (Directory.Exists(folder))
+                    {
+                        FileServer.Start(folder);
+                        return;
+                    }
+                }
+            Console.WriteLine("[Server] stubs/server not found: remote files are not served");
         }
 
         /// <summary>Runs one typed command; false ends the program.</summary>

@@ -1,10 +1,13 @@
 // The start's ProjectContext: the project-wide installers of the game, with the serialized values the Unity
-// project gives them. Installers are named by type: one whose file is not built yet is left out with a warning,
-// so the start runs with whatever part of the game compiles.
+// project gives them.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
+using Dreamscapes.Dialogue.Settings;
+using Fentaza.Analytics;
+using Fentaza.Auth;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using Fentaza.Leaderboard;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Zenject;
@@ -13,116 +16,77 @@ namespace Host
 {
     public static class ProjectInstallers
     {
-        static readonly Assembly Game = typeof(StartupLoader).Assembly;
-
         /// <summary>Fills ZenjectSetup.ProjectInstallers; call before the first scene loads.</summary>
         public static void Register()
         {
             List<object> list = ZenjectSetup.ProjectInstallers;
             list.Clear();
 
-            // GlobalConstantInstaller is left out: it binds GameEconomyConfig a second time beside GlobalDataInstaller
-            // (whose GameSettingManager loads the same Global Settings files).
-            AddScriptable(list, "GlobalDataInstaller");
-            AddScriptable(list, "AppBuildIdentifierInstaller", i => Set(i, "appBuildIdentifier", New("AppBuildIdentifier", ("appVersion", Application.version))));
-            AddScriptable(list, "DialogueSettingsInstaller", i => Set(i, "dialogueSettings", New("Dreamscapes.Dialogue.Settings.DialogueSettings")));
-            AddScriptable(list, "RewardInstaller", i => Set(i, "rewardSpriteData", RewardSprites()));
-            AddScriptable(list, "MatchThreeGlobalAssetInstaller", i => Set(i, "goalObjectMapData", New("GoalSpriteMapData")));
-            AddScriptable(list, "UISettingsInstaller", i => Set(i, "uiSettings", New("Fentaza.Dreamscapes.UI.UISettings")));
-
-            AddMono(list, "GlobalInitInstaller");
-            AddMono(list, "QuestDialogInstaller");
-            AddMono(list, "CotcInstaller", i =>
+            list.Add(Scriptable<GlobalDataInstaller>());
+            list.Add(Scriptable<GlobalConstantInstaller>());
+            list.Add(Scriptable<AppBuildIdentifierInstaller>(i => i.appBuildIdentifier = new AppBuildIdentifier { appVersion = Application.version }));
+            list.Add(Scriptable<DialogueSettingsInstaller>(i => i.dialogueSettings = new DialogueSettings
             {
-                Set(i, "cotcGameObject", Prefab("COTC", "CotcSdk.CotcGameObject"));
-                Set(i, "cotcFacebook", Prefab("COTC Facebook"));
-            });
-            AddMono(list, "AdsInstaller", i => Set(i, "ironSourceSettings", New("AdsServiceSettings+IronSource",
-                ("ironSourceEvents", Prefab("IronSourceEvents", "IronSourceEvents").GetComponent("IronSourceEvents")),
-                ("ironSourcePauseHandler", Prefab("IronSourcePauseHandler", "IronSourcePauseHandler").GetComponent("IronSourcePauseHandler")))));
-            AddMono(list, "AppStoreServicesInstaller");
-            AddMono(list, "TTSDKInstaller", i => Set(i, "ttSdkPrefab", Prefab("TT-SDK")));
-            AddMono(list, "LocalNotificationInstaller");
-            AddMono(list, "SegmentedOfferInstaller");
+                languages = new List<string> { "en-US" }, currentLanguage = "en-US", actorPortraitDictionary = new ActorDict(),
+            }));
+            list.Add(Scriptable<RewardInstaller>(i => i.rewardSpriteData = RewardSprites()));
+            list.Add(Scriptable<MatchThreeGlobalAssetInstaller>(i => i.goalObjectMapData = new GoalSpriteMapData
+                { defaultGoalObjectData = new GoalObjectSpriteData(), goalObjectDataList = new List<GoalObjectSpriteData>() }));
+            list.Add(Scriptable<UISettingsInstaller>(i => i.uiSettings = ScriptableObject.CreateInstance<UISettings>()));
+
+            // The TT SDK starts first: the Initialize of later installers' classes (analytics) uses it.
+            list.Add(Mono<TTSDKInstaller>(i => i.ttSdkPrefab = TTSdk()));
+            list.Add(Mono<GlobalInitInstaller>());
+            list.Add(Mono<QuestDialogInstaller>());
+            list.Add(Mono<CotcInstaller>(i =>
+            {
+                i.cotcGameObject = Engine.Prefab(() => new GameObject("COTC", typeof(CotcSdk.CotcGameObject)));
+                i.cotcFacebook = Engine.Prefab(() => new GameObject("COTC Facebook"));
+            }));
+            list.Add(Mono<AdsInstaller>(i => i.ironSourceSettings = new AdsServiceSettings.IronSource
+            {
+                ironSourceEvents = Engine.Prefab(() => new GameObject("IronSourceEvents", typeof(IronSourceEvents))).GetComponent<IronSourceEvents>(),
+                ironSourcePauseHandler = Engine.Prefab(() => new GameObject("IronSourcePauseHandler", typeof(IronSourcePauseHandler))).GetComponent<IronSourcePauseHandler>(),
+            }));
+            list.Add(Mono<AppStoreServicesInstaller>());
+            list.Add(Mono<LocalNotificationInstaller>());
+            list.Add(Mono<SegmentedOfferInstaller>());
             list.Add(typeof(GlobalSystemsInstaller));
         }
 
-        internal static Type Find(string name)
+        static ScriptableObjectInstaller Scriptable<T>(Action<T> setup = null) where T : ScriptableObjectInstaller
         {
-            Type type = Game.GetType(name);
-            if (type == null)
-                Debug.LogWarning("[ProjectContext] " + name + " is not built yet: left out");
-            return type;
-        }
-
-        static void AddScriptable(List<object> list, string name, Action<object> setup = null)
-        {
-            Type type = Find(name);
-            if (type == null) return;
-            var installer = ScriptableObject.CreateInstance(type);
-            installer.name = name;
+            var installer = ScriptableObject.CreateInstance<T>();
+            installer.name = typeof(T).Name;
             setup?.Invoke(installer);
-            list.Add(installer);
+            return installer;
         }
 
-        static void AddMono(List<object> list, string name, Action<object> setup = null)
-        {
-            Type type = Find(name);
-            if (type == null) return;
-            list.Add((Func<GameObject, MonoInstaller>)(go =>
+        static Func<GameObject, MonoInstaller> Mono<T>(Action<T> setup = null) where T : MonoInstaller =>
+            go =>
             {
-                var installer = (MonoInstaller)go.AddComponent(type);
+                var installer = go.AddComponent<T>();
                 setup?.Invoke(installer);
                 return installer;
-            }));
-        }
+            };
 
-        /// <summary>Sets a serialized field (public or [SerializeField]) by name.</summary>
-        static void Set(object target, string field, object value)
+        /// <summary>The TT SDK prefab: the login (TTAuth over a COTC auth), the analytics (AppsFlyer) and the
+        /// leaderboards and achievements (Google Play games).</summary>
+        static GameObject TTSdk() => Engine.Prefab(() =>
         {
-            FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                ?? throw new MissingFieldException(target.GetType().Name, field);
-            info.SetValue(target, value);
-        }
-
-        /// <summary>A new object of the named type (a ScriptableObject is created as one), with fields set; null if the
-        /// type is not built.</summary>
-        static object New(string name, params (string field, object value)[] fields)
-        {
-            Type type = Game.GetType(name) ?? typeof(Engine).Assembly.GetType(name);
-            if (type == null) return null;
-            object o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Activator.CreateInstance(type);
-            foreach (var (field, value) in fields)
-                Set(o, field, value);
-            return o;
-        }
-
-        /// <summary>A prefab (asset object) named so, holding a component of each named type that is built.</summary>
-        static GameObject Prefab(string name, params string[] components)
-        {
-            return Engine.Prefab(() =>
-            {
-                var go = new GameObject(name);
-                foreach (string c in components)
-                {
-                    Type type = Game.GetType(c) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c)).FirstOrDefault(t => t != null);
-                    if (type != null) go.AddComponent(type);
-                }
-                return go;
-            });
-        }
+            var go = new GameObject("TT-SDK");
+            go.AddComponent<TTAuth>().primaryAuthPrefab = Engine.Prefab(() => new GameObject("CotcAuth", typeof(CotcAuth)));
+            go.AddComponent<TTAnalytics>().analyticsPrefabs = new[] { Engine.Prefab(() => new GameObject("AFAnalytics", typeof(AFAnalytics))) };
+            go.AddComponent<TTLeaderboard>().leaderboardPrefab = Engine.Prefab(() => new GameObject("ULeaderboard", typeof(ULeaderboard)));
+            return go;
+        });
 
         /// <summary>The reward pictures: one blank sprite per reward kind (the art is not in the project).</summary>
-        static object RewardSprites()
+        static RewardSpriteData RewardSprites()
         {
-            Type spriteData = Game.GetType("Fentaza.Dreamscapes.RewardSpriteData");
-            Type prizeType = Game.GetType("Fentaza.Dreamscapes.IAPPrizeType");
-            if (spriteData == null || prizeType == null) return null;
-            var data = ScriptableObject.CreateInstance(spriteData);
-            var entries = (System.Collections.IList)spriteData.GetField("rewardSprites").GetValue(data);
-            Type entryType = spriteData.GetNestedType("RewardSprite");
-            foreach (object kind in Enum.GetValues(prizeType))
-                entries.Add(New(entryType.FullName, ("rewardType", kind), ("sprite", Resources.Load<Sprite>("Reward Sprites/" + kind))));
+            var data = ScriptableObject.CreateInstance<RewardSpriteData>();
+            foreach (IAPPrizeType kind in Enum.GetValues(typeof(IAPPrizeType)))
+                data.rewardSprites.Add(new RewardSpriteData.RewardSprite { rewardType = kind, sprite = Resources.Load<Sprite>("Reward Sprites/" + kind) });
             return data;
         }
     }
@@ -130,20 +94,20 @@ namespace Host
     /// <summary>The game's Installer&lt;&gt;s that no installer of the game installs, joined to the ProjectContext.</summary>
     public class GlobalSystemsInstaller : MonoInstaller
     {
-        static readonly string[] Installers =
-        {
-            "DailyRewardSystemInstaller", "DailyDealSystemInstaller", "SocialSystemInstaller", "GlobalWinLevelRewardInstaller",
-            "GlobalWinStreakInstaller", "PeriodicChallengeGlobalInstaller", "CloudDataMigrationInstaller",
-        };
-
         public override void InstallBindings()
         {
-            foreach (string name in Installers)
-            {
-                Type type = ProjectInstallers.Find(name);
-                if (type != null)
-                    ((Installer)Container.Instantiate(type)).InstallBindings();
-            }
+            // The coroutine host the game injects and binds nowhere: one object that lives with the context.
+            var processor = new GameObject("AsyncProcessor");
+            processor.transform.SetParent(transform, false);
+            Container.BindInstance(processor.AddComponent<AsyncProcessor>());
+
+            DailyRewardSystemInstaller.Install(Container);
+            DailyDealSystemInstaller.Install(Container);
+            SocialSystemInstaller.Install(Container);
+            GlobalWinLevelRewardInstaller.Install(Container);
+            GlobalWinStreakInstaller.Install(Container);
+            PeriodicChallengeGlobalInstaller.Install(Container);
+            CloudDataMigrationInstaller.Install(Container);
         }
     }
 }

@@ -20,6 +20,8 @@ namespace Host
             });
             Scenes.StartScenes.Register();
             Scenes.SplashScene.Register();
+            Scenes.EnvironmentScene.Register();
+            Scenes.MatchThreeScene.Register();
         }
     }
 }

@@ -50,7 +50,7 @@ public class AgentAnimation : MonoBehaviour
         _agentAnimator.SetAnimationDirection(_simpleAgentDirection.Direction);
     }
 
-    private void TeleportCutsceneEventOnOnTeleportPlayerCompleted(Direction targetdir)
+    private void TeleportCutsceneEventOnOnTeleportPlayerCompleted(Fentaza.Dreamscapes.Direction targetdir)
     {
         _agentAnimator.SetAnimationDirection(targetdir);
     }

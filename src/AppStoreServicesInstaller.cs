@@ -9,5 +9,8 @@ public class AppStoreServicesInstaller : MonoInstaller<AppStoreServicesInstaller
         Container
             .Bind<AppStoreServices>()
             .AsSingle();
+
+        // The store purchase service the offer widgets hold.
+        Container.Bind<IAPService>().AsSingle();
     }
 }

@@ -14,6 +14,10 @@ public class AsyncSceneLoader : MonoBehaviour
     private SceneLoaderWrapper.LoadingScreenData loadingScreenData;
     [Inject]
     private ZenjectSceneLoader sceneLoader;
+    [Inject]
+    private Fentaza.Dreamscapes.BookKeepingLoadData bookKeepingLoadData;
+    [InjectOptional]
+    private LoadingViewController loadingViewController;
 
     /// <summary>
     /// Longer than the wrapper's one-second wait, so the previous scene is gone before the target loads.
@@ -37,6 +41,11 @@ public class AsyncSceneLoader : MonoBehaviour
         else if (loadingScreenData.levelTextData != null)
         {
             SceneLoaderWrapper.LoadGameplay(sceneLoader, loadingScreenData.levelTextData, loadingScreenData.boosterData);
+        }
+        else if (loadingScreenData.sceneName == SOLLERIOConstants.Scenes.Productions.ENVIRONMENT)
+        {
+            // Times the environment's load (EnvironmentController logs it when the scene starts).
+            SceneLoaderWrapper.LoadEnvironment(sceneLoader, bookKeepingLoadData.lastGameState, loadingViewController);
         }
         else
         {

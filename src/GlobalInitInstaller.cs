@@ -17,6 +17,11 @@ public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
         Container.Install<AssetLoaderInstaller>();
         Container.Bind<ImageDownloader>().AsSingle();
 
+        // Analytics: events built from the player data go out through the TT SDK's analytics.
+        Container.Bind<IAnalyticsModule>().To<TTAnalyticsModule>().AsSingle();
+        Container.Bind<AnalyticsService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<AnalyticsEventListener>().AsSingle();
+
         InstallGlobalSignals(Container);
         Container.Install<LocalizationInstaller>();
     }

@@ -16,8 +16,8 @@ public class GoalProgress
     {
         goal = g;
 
+        // MatchThreeGoalController hands each despawned goal object to CheckGoalObject.
         _goalObjectDespawnedSignal = signal;
-        _goalObjectDespawnedSignal.Listen(CheckGoalObject);
     }
 
     public int Target
@@ -35,10 +35,23 @@ public class GoalProgress
         get { return goal.GoalIcon; }
     }
 
-    void CheckGoalObject(IGoalObject goalObj)
+    public void CheckGoalObject(IGoalObject goalObj)
     {
-        if (goal.dataTarget.Equals(goalObj))
+        if (IsGoalObjectEqual(goalObj))
             AddProgress(1);
+    }
+
+    public bool IsGoalObjectEqual(IGoalObject goalObj)
+    {
+        return goal.dataTarget.Equals(goalObj);
+    }
+
+    /// <summary>
+    /// More to collect, e.g. a new tile of a clear-tile goal spawned.
+    /// </summary>
+    public void AddTarget(int value)
+    {
+        goal.target += value;
     }
 
     public void SetProgress(int value)

@@ -13,6 +13,8 @@ public class InitialLoadInstaller : MonoInstaller<InitialLoadInstaller>
 		Installer<AnnouncementInstaller>.Install(Container);
 		Container.DeclareSignal<InitialLoadSignal.Progress_Signal>();
 		Container.DeclareSignal<InitialLoadSignal.Error_Signal>();
+		// Nothing else declares the cloud-save step's error signal, which InitialLoadSystem listens to.
+		Container.DeclareSignal<InitialLoadSignal.CloudSaveSystemSignal.ConfigStream_Error_Signal>();
 		Container.BindInterfacesAndSelfTo<InitialLoadSystem>().AsSingle();
 	}
 

@@ -2,6 +2,7 @@ using Fentaza.Dreamscapes;
 using UnityEngine;
 using Zenject;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UniRx;
 
@@ -31,7 +32,20 @@ public class InitialLoadSystem : IInitializable, IDisposable
 	[Inject] private InitialLoadSignal.LoadIAPLocalScheduleSystemSignal.ConfigStream_Error_Signal iapLocalSchedule_ConfigStream_Error_Signal;
 	[Inject] private InitialLoadSignal.AnnouncementSystemSignal.ConfigStream_Error_Signal announcement_ConfigStream_Error_Signal;
 
-	private ProgressNotifier progress;
+	[Inject] private InitialLoadSignal.CheckLoginSystemSignal.ConfigStream_Progress_Signal checkLogin_ConfigStream_Progress_Signal;
+	[Inject] private InitialLoadSignal.PatchSystemSignal.ConfigStream_Progress_Signal patch_ConfigStream_Progress_Signal;
+	[Inject] private InitialLoadSignal.LoadIAPLocalScheduleSystemSignal.ConfigStream_Progress_Signal iapLocalSchedule_ConfigStream_Progress_Signal;
+	[Inject] private InitialLoadSignal.AnnouncementSystemSignal.ConfigStream_Progress_Signal announcement_ConfigStream_Progress_Signal;
+
+	[Inject] private InitialLoadSignal.Progress_Signal progress_Signal;
+	[Inject] private InitialLoadSignal.Error_Signal error_Signal;
+
+	/// <summary>
+	/// The whole load: the four steps that report progress, each worth 100.
+	/// </summary>
+	private const int STEP_COUNT = 4;
+	private ProgressNotifier progress = new ProgressNotifier (STEP_COUNT * 100, 0, string.Empty);
+	private readonly Dictionary<ProgressNotifier, float> stepPercents = new Dictionary<ProgressNotifier, float> ();
 	/// <summary>
 	/// Timeout measures the wait for each value. The chain emits only after announcements arrive,
 	/// so these 30 seconds cover all the steps together.
@@ -45,6 +59,11 @@ public class InitialLoadSystem : IInitializable, IDisposable
 		cloudSave_ConfigStream_Error_Signal.Listen (HandleConfigStreamError);
 		iapLocalSchedule_ConfigStream_Error_Signal.Listen (HandleConfigStreamError);
 		announcement_ConfigStream_Error_Signal.Listen (HandleConfigStreamError);
+
+		checkLogin_ConfigStream_Progress_Signal.Listen (HandleConfigStreamProgress);
+		patch_ConfigStream_Progress_Signal.Listen (HandleConfigStreamProgress);
+		iapLocalSchedule_ConfigStream_Progress_Signal.Listen (HandleConfigStreamProgress);
+		announcement_ConfigStream_Progress_Signal.Listen (HandleConfigStreamProgress);
 	}
 	public void Dispose()
 	{
@@ -53,21 +72,43 @@ public class InitialLoadSystem : IInitializable, IDisposable
 		cloudSave_ConfigStream_Error_Signal.Unlisten (HandleConfigStreamError);
 		iapLocalSchedule_ConfigStream_Error_Signal.Unlisten (HandleConfigStreamError);
 		announcement_ConfigStream_Error_Signal.Unlisten (HandleConfigStreamError);
+
+		checkLogin_ConfigStream_Progress_Signal.Unlisten (HandleConfigStreamProgress);
+		patch_ConfigStream_Progress_Signal.Unlisten (HandleConfigStreamProgress);
+		iapLocalSchedule_ConfigStream_Progress_Signal.Unlisten (HandleConfigStreamProgress);
+		announcement_ConfigStream_Progress_Signal.Unlisten (HandleConfigStreamProgress);
 	}
 
 	private void HandleConfigStreamError (Exception ex)
 	{
-		Debug.LogError ("Init Load Error : " + ex.Message);
+		HandleConfigStreamError (new InitialLoadError (ex));
 	}
 
+	/// <summary>
+	/// Hands the error on to the splash, which shows it only when the error asks for its window.
+	/// </summary>
 	private void HandleConfigStreamError (InitialLoadError error)
 	{
-		HandleConfigStreamError (error.error);
+		Debug.LogError ("Init Load Error : " + error.error.Message);
+		error_Signal.Fire (error);
+	}
+
+	/// <summary>
+	/// Each step reports its own progress from 0 to 1; the splash sees their sum over all steps,
+	/// with the message of the step that reported last.
+	/// </summary>
+	private void HandleConfigStreamProgress (ProgressNotifier stepProgress)
+	{
+		stepPercents[stepProgress] = stepProgress.CurrentPercent;
+		progress.Update ((int)(stepPercents.Values.Sum () * 100), STEP_COUNT * 100, stepProgress.CurrentMessage);
+		progress_Signal.Fire (progress);
 	}
 
 	public IObservable<Unit> StartLoadData ()
 	{
 		return Observable.Create<Unit> (obs => {
+			progress = new ProgressNotifier (STEP_COUNT * 100, 0, string.Empty);
+			stepPercents.Clear ();
 
 			var stream = InitLoadStream ().Timeout (TimeSpan.FromSeconds (timeoutThreshold));
 			// Finally runs whether the chain completes, errors or times out.

@@ -14,6 +14,10 @@ public class MatchThreeAssets {
 	[Header ("Explosives")]
 	public List<ExplosiveData> explosives;
 
+	[Header ("Particles")]
+	public GameObject particleSelectionPrefab;
+	public int particleSelectionInitPoolSize;
+
 	/// <summary>
 	/// Takes the last entry whose requiredTile is at most tileCount, so explosives must be sorted
 	/// by requiredTile; e.g. 4, 5, 7 with 6 tiles gives index 1. Below all of them, index 0.

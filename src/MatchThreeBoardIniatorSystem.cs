@@ -398,7 +398,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
                     }
                     else if (!grids[i][j].HasTile())
                     {
-                        grids[i][j].SetNumb(true);
+                        grids[i][j].SetNumb(true, true);
                     }
                 }
                 else

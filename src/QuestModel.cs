@@ -6,7 +6,7 @@ using UnityEngine;
 using Dreamscapes.Quest;
 
 [CreateAssetMenu(fileName = "QuestData", menuName = "Dreamscapes/Environment/Data/Quest Data")]
-public class QuestModel : ScriptableObject
+public class QuestModel : ScriptableObject, IResourcesDataModel<QuestModelStructure>
 {
     /// <summary>
     /// QuestId doubles as the dialogue id and as the key stored in the decoration objects' quest
@@ -33,6 +33,10 @@ public class QuestModel : ScriptableObject
     public bool IsOverrideCameraTarget;
     public Vector3 CameraTargetPosition;
 
+    [Header("Decorate Edit"), Space]
+    public Vector3 DecorateEditPosition;
+    public Sprite DecorateEditIcon;
+
     [Header("Npc"), Space]
     public List<NpcsQuestManager.NpcData> CinematicNpcDatas;
     
@@ -42,6 +46,20 @@ public class QuestModel : ScriptableObject
         {
             return QuestId;
         }
+    }
+
+    public void SetData(string id, QuestModelStructure data)
+    {
+        QuestId = id;
+        Goal = data.Goal;
+        GroupId = data.GroupId;
+        Prerequisite = data.Prerequisite;
+        ActiveNpcs = data.ActiveNpcs;
+        Area = data.Area;
+        Day = data.Day;
+        Cost = data.Cost;
+        WaitingTime = data.WaitingTime;
+        IsAreaRestored = data.IsAreaRestored;
     }
 
     /// <summary>

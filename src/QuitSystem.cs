@@ -86,6 +86,14 @@ public class QuitSystem : BaseSystem
         }
     }
 
+    /// <summary>
+    /// Leaves the level for the scene it was started from: the garden.
+    /// </summary>
+    public void QuitFromMatchThree()
+    {
+        QuitToEnvironment();
+    }
+
     public void QuitSurrender()
     {
         // Both flags are set before LoseSystem runs, so they are already in place while it

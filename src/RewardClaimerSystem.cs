@@ -64,7 +64,7 @@ public class RewardClaimerSystem
 	/// The count is read once, so the list must not change size during the loop. The same claimer
 	/// is applied to every reward.
 	/// </summary>
-	public void ClaimRewardList(List<IRewardData> rewards, RewardAmountClaimer rewardClaimer = null)
+	public void ClaimRewardList<T>(List<T> rewards, RewardAmountClaimer rewardClaimer = null) where T : IRewardData
 	{
 		for (int i = 0, len = rewards.Count; i < len; i++)
 		{

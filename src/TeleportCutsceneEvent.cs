@@ -6,13 +6,13 @@ public class TeleportCutsceneEvent
 {
     public static event OnTeleportPlayer OnTeleportPlayerCompleted;
 
-    public delegate void OnTeleportPlayer(Direction targetDir);
+    public delegate void OnTeleportPlayer(Fentaza.Dreamscapes.Direction targetDir);
 
 
     /// <summary>
     /// Does nothing when there are no subscribers.
     /// </summary>
-    public static void TeleportPlayerComplete(Direction targetDir)
+    public static void TeleportPlayerComplete(Fentaza.Dreamscapes.Direction targetDir)
     {
         if (OnTeleportPlayerCompleted != null)
             OnTeleportPlayerCompleted(targetDir);

@@ -59,6 +59,8 @@ public class TileSpawnerSystem
     {
         Tile tile = _dynamicPoolTileManager.SpawnObject(tileData.dataPrefab, position).GetComponent<Tile>();
         tile.Init(tileData);
+        // Init places the tile on its new data's cell; it starts where it was spawned.
+        tile.transform.position = position;
         _boardPool.AddTileOnBoardCount(tileData, 1);
         tileSpawnedSignal.Fire(tile);
         return tile;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class WidgetLayoutElementView : MonoBehaviour, IResetAble
+public class WidgetLayoutElementView : MonoBehaviour, IResetAble, IWidgetLayoutElementView
 {
   public event Action OnWidgetButtonClicked;
 

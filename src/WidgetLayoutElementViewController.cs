@@ -15,13 +15,13 @@ public class WidgetLayoutElementViewController : MonoBehaviour
   private PlayerIAPDataMutator playerIAPDataMutator;
 
   [Inject]
-  private BookKeepingLoadData bookKeepingLoadData;
+  protected BookKeepingLoadData bookKeepingLoadData;
   [Inject]
   private BookKeepingRewardData bookKeepingRewardData;
   [Inject]
   private RewardSpriteData rewardSpriteData;
   [Inject]
-  private UIEvent _uiEvent;
+  protected UIEvent _uiEvent;
   [Inject]
   private IAPService _iapService;
   [Inject]
@@ -39,8 +39,8 @@ public class WidgetLayoutElementViewController : MonoBehaviour
   [Inject]
   private IAPSuccessSignal iapSuccessSignal;
 
-  private WidgetLayoutElementView widgetLayoutElementView;
-  private WidgetViewModelData widgetViewModelData;
+  protected IWidgetLayoutElementView widgetLayoutElementView;
+  protected WidgetViewModelData widgetViewModelData;
 
   private const string strReward = "Rewards";
 
@@ -48,16 +48,16 @@ public class WidgetLayoutElementViewController : MonoBehaviour
 
   private void Awake()
   {
-    widgetLayoutElementView = GetComponent<WidgetLayoutElementView>();
+    widgetLayoutElementView = GetComponent<IWidgetLayoutElementView>();
   }
 
-  private void OnEnable()
+  protected virtual void OnEnable()
   {
     widgetLayoutElementView.OnWidgetButtonClicked += WidgetLayoutElementView_OnWidgetButtonClicked;
     iapSuccessSignal.Listen(HandleOnIAPSuccess);
   }
 
-  private void OnDisable()
+  protected virtual void OnDisable()
   {
     widgetLayoutElementView.OnWidgetButtonClicked -= WidgetLayoutElementView_OnWidgetButtonClicked;
     iapSuccessSignal.Unlisten(HandleOnIAPSuccess);
@@ -113,7 +113,7 @@ public class WidgetLayoutElementViewController : MonoBehaviour
   /// <summary>
   /// Taps before data is set are ignored.
   /// </summary>
-  private void WidgetLayoutElementView_OnWidgetButtonClicked()
+  protected virtual void WidgetLayoutElementView_OnWidgetButtonClicked()
   {
     if (widgetViewModelData != null)
     {

@@ -92,7 +92,7 @@ namespace Game.Tests
             lives.CheckLifeCountdown();
             Assert.Equal(3, (int)state.life.Value);
             Assert.True(lives.IsCountDown());
-            Assert.Equal(changed + 2 * 1800, state.lifeLastChanged.Value);
+            Assert.Equal(changed + 2 * 1800, (double)state.lifeLastChanged.Value);
             // 900 s to the next life, then 1800 s more (the clock has only moved on since: a minute of slack).
             Assert.InRange(lives.TimeUntilLifeFull, 900 + 1800 - 60, 900 + 1800);
 

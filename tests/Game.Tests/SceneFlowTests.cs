@@ -24,6 +24,7 @@ namespace Game.Tests
             Engine.Reset();
             SceneTable.RegisterAll(firstScene);
             ProjectInstallers.Register();
+            Program.StartFileServer();
             SceneManager.sceneLoaded += OnLoaded;
             Engine.Start(SceneTable.Startup);
             Engine.Run(0.5f);
@@ -85,6 +86,33 @@ namespace Game.Tests
             Assert.Equal(Prod.SPLASH, SceneManager.GetActiveScene().name);
             Assert.Equal("zh", Resolve<Fentaza.Dreamscapes.PlayerStateData>().currentLanguage.Value);
             Assert.Equal("zh", I2.Loc.LocalizationManager.CurrentLanguage);
+        }
+
+        /// <summary>J03: the splash's initial load runs against the stand-ins (store sign-in, offer schedule, the remote
+        /// config from the file server, login, announcements), then a returning player's Play goes through 03-Loading to
+        /// the garden.</summary>
+        [Fact]
+        public void SplashLoadsTheRemoteDataThenPlayGoesThroughTheLoadingScreenToTheGarden()
+        {
+            Boot(Prod.DISCLAIMER);
+            AcceptDisclaimer();
+            Engine.Run(5f);
+
+            const string menu = "UI/Splash/MainMenuWindow(Clone)/";
+            Assert.Equal(1f, Engine.Find(menu + "loadingBar").GetComponent<UnityEngine.UI.Slider>().value);
+            Assert.True(Engine.Find(menu + "playButton").GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.True(Fentaza.Auth.TTAuth.Instance.IsPrimaryLoggedIn);
+            Assert.Equal(2, Resolve<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
+
+            // Level 1 plays the intro cutscene first; a returning player goes straight to the garden.
+            Resolve<Fentaza.Dreamscapes.PlayerStateDataMutator>().SetLevel(2);
+            Program.Run("click " + menu + "playButton");
+            Engine.Run(1.5f);
+            Assert.True(IsLoaded(Prod.LOADING) && IsLoaded(Prod.SPLASH));
+
+            Engine.Run(3f);
+            Assert.True(IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(IsLoaded(Prod.SPLASH) || IsLoaded(Prod.LOADING));
         }
 
         [Fact]

@@ -234,6 +234,11 @@ namespace Dreamscapes.Quest
 			return finishedQuest;
 		}
 
+		public ObscuredStringReactiveCollection GetFinishedQuestIds()
+		{
+			return finishedQuest;
+		}
+
 		public Sprite GetQuestIcon(global::Dreamscapes.Quest.Quest questInstance)
 		{
 			Sprite result = null;
@@ -506,9 +511,11 @@ namespace Dreamscapes.Quest
 							CurrentDayIndex = 0;
 							TotalFinishedQuestsCurrentDay = 0;
 
-							// Needs at least one quest in the data.
+							// Needs at least one quest in the data. The quests without prerequisites
+							// become the first active ones.
 							string questId = allQuests[0].Keys.ElementAt(0);
 							CurrentDayPrefix = GetDayPrefixFromQuestID(questId);
+							AddQuest(string.Empty);
 						}
 						else if (finishedQuest.Count >= allQuests.Sum((item) => item.Count))
 						{

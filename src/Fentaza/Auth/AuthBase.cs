@@ -6,12 +6,13 @@ namespace Fentaza.Auth
     public abstract class AuthBase : MonoBehaviour
     {
         protected IAuthService _authService;
+        protected IFacebookAuthService _facebookService;
 
         /// <summary>
         /// Forwards to the service, so reading or setting OnLogin before Init has created
         /// _authService throws NullReferenceException.
         /// </summary>
-        public Action<bool, string> OnLogin
+        public Action<IAuthResult> OnLogin
         {
             get
             {
@@ -24,11 +25,38 @@ namespace Fentaza.Auth
             }
         }
 
+        public Action<bool> OnLogout
+        {
+            get { return _authService.OnLogout; }
+            set { _authService.OnLogout = value; }
+        }
+
+        /// <summary>
+        /// Forward to the Facebook service; only auths with Facebook sign-in create one.
+        /// </summary>
+        public Action<IFacebookAuthResult> OnFacebookLogin
+        {
+            get { return _facebookService.OnFacebookLogin; }
+            set { _facebookService.OnFacebookLogin = value; }
+        }
+
+        public Action<IFacebookLogoutResult> OnFacebookLogout
+        {
+            get { return _facebookService.OnFacebookLogout; }
+            set { _facebookService.OnFacebookLogout = value; }
+        }
+
         public bool IsInitialized { get; protected set; }
 
         public bool IsLoggedIn { get; protected set; }
 
         public string UserId { get; protected set; }
+
+        public string FacebookId { get; protected set; }
+
+        public virtual bool IsFacebookLoggedIn { get { return false; } }
+
+        public virtual AppENV Env { get; set; }
 
         public abstract void Init();
 
@@ -53,6 +81,22 @@ namespace Fentaza.Auth
                 this.IsLoggedIn = false;
                 this.UserId = null;
             }
+        }
+
+        /// <summary>
+        /// Auths without Facebook sign-in ignore these.
+        /// </summary>
+        public virtual void LoginWithFacebook()
+        {
+        }
+
+        public virtual void LogoutFromFacebook()
+        {
+        }
+
+        public virtual void GetServerTime(Action<IGetTimeResult> onGetTime)
+        {
+            _authService.GetServerTime(onGetTime);
         }
     }
 }

@@ -28,10 +28,10 @@ namespace Fentaza.Auth
 
                 // The in-progress flag is cleared on both success and failure, so Login can be
                 // retried after a failed attempt.
-                _authService.OnLogin += delegate (bool result, string userId) {
+                _authService.OnLogin += delegate (IAuthResult result) {
                     _isLoggingIn = false;
-                    this.UserId = userId;
-                    this.IsLoggedIn = result;
+                    this.UserId = result.UserId;
+                    this.IsLoggedIn = result.IsSuccess;
                 };
             }
         }

@@ -7,12 +7,13 @@ using System;
 namespace Fentaza.Auth
 {
     /// <summary>
-    /// Signs in to PlayFab with the device id. OnLogin gets true and the PlayFab id on success, or
-    /// false and null on any failure.
+    /// Signs in to PlayFab with the device id. OnLogin gets a result with the PlayFab id on success,
+    /// or a failed result with the error.
     /// </summary>
     public class PFAuthService : IAuthService
     {
-        public Action<bool, string> OnLogin { get; set; }
+        public Action<IAuthResult> OnLogin { get; set; }
+        public Action<bool> OnLogout { get; set; }
         
         string _deviceId;
         string _deviceModel;
@@ -46,7 +47,7 @@ namespace Fentaza.Auth
                 Debug.LogError (ex.Message);
 
                 if (OnLogin != null) {
-                    OnLogin.Invoke(false, null);
+                    OnLogin.Invoke(new PFAuthResult(ex));
                 }
             }
         }
@@ -67,11 +68,21 @@ namespace Fentaza.Auth
                 
                 // A logout exception is reported through OnLogin as a failed login.
                 if (OnLogin != null) {
-                    OnLogin (false, null);
+                    OnLogin (new PFAuthResult(ex));
                 }
             }
 
             Debug.Log("PFAuthService: Logged out!");
+        }
+
+        /// <summary>
+        /// The time of the PlayFab server, in UTC.
+        /// </summary>
+        public void GetServerTime(Action<IGetTimeResult> onGetTime)
+        {
+            PlayFabClientAPI.GetTime (new GetTimeRequest (),
+                result => onGetTime (new CotcGetTimeResult (result.Time)),
+                error => onGetTime (new CotcGetTimeResult (false, new Exception (error.ErrorMessage))));
         }
 
         private void OnLoginSuccess (LoginResult result)
@@ -79,7 +90,7 @@ namespace Fentaza.Auth
             Debug.Log ("PFAuthService: Logged in with PlayFab ID:" + result.PlayFabId + "\nDevice ID: " + _deviceId);
             
             if (OnLogin != null) {
-                OnLogin (true, result.PlayFabId);
+                OnLogin (new PFAuthResult(result.PlayFabId));
             }
         }
 
@@ -89,13 +100,13 @@ namespace Fentaza.Auth
                 Debug.LogError ("PFAuthService: Failed to Login:" + error.ErrorMessage);
 
                 if (OnLogin != null) {
-                    OnLogin (false, null);
+                    OnLogin (new PFAuthResult(new Exception(error.ErrorMessage)));
                 }
             } catch (System.Exception ex) {
                 Debug.LogError (ex.Message);
                 
                 if (OnLogin != null) {
-                    OnLogin (false, null);
+                    OnLogin (new PFAuthResult(ex));
                 }
             }
         }

@@ -35,6 +35,54 @@ namespace Fentaza.Auth
             }
         }
 
+        /// <summary>
+        /// Raised on every successful login and logout of the primary auth.
+        /// </summary>
+        public static event Action OnLoginE;
+        public static event Action OnLogoutE;
+
+        public bool IsFacebookLoggedIn
+        {
+            get {
+                return _primaryAuth.IsFacebookLoggedIn;
+            }
+        }
+
+        public void Login ()
+        {
+            _primaryAuth.Login ();
+        }
+
+        /// <summary>
+        /// The callback gets the result of this login only; it is then detached.
+        /// </summary>
+        public void LoginWithFacebook (Action<IFacebookAuthResult> callback)
+        {
+            Action<IFacebookAuthResult> handler = null;
+            handler = result => {
+                _primaryAuth.OnFacebookLogin -= handler;
+                callback (result);
+            };
+            _primaryAuth.OnFacebookLogin += handler;
+            _primaryAuth.LoginWithFacebook ();
+        }
+
+        public void LogoutFacebook (Action<IFacebookLogoutResult> callback)
+        {
+            Action<IFacebookLogoutResult> handler = null;
+            handler = result => {
+                _primaryAuth.OnFacebookLogout -= handler;
+                callback (result);
+            };
+            _primaryAuth.OnFacebookLogout += handler;
+            _primaryAuth.LogoutFromFacebook ();
+        }
+
+        public void GetServerTime (Action<IGetTimeResult> onGetTime)
+        {
+            _primaryAuth.GetServerTime (onGetTime);
+        }
+
         // Start login as soon as possible after all services are started
         void Awake()
         {
@@ -49,6 +97,12 @@ namespace Fentaza.Auth
                 
                 _primaryAuth = primaryAuthInstance.GetComponent<AuthBase> ();
                 _primaryAuth.Init ();
+                _primaryAuth.OnLogin += result => {
+                    if (result.IsSuccess && OnLoginE != null) OnLoginE ();
+                };
+                _primaryAuth.OnLogout += isSuccess => {
+                    if (isSuccess && OnLogoutE != null) OnLogoutE ();
+                };
                 _primaryAuth.Login ();
             }
         }
@@ -60,13 +114,13 @@ namespace Fentaza.Auth
                 // handler added here stays attached after the stream ends, and disposing the
                 // subscription does not remove it.
                 if (_primaryAuth.UserId == null) {
-                    _primaryAuth.OnLogin += delegate(bool isSuccess, string message) {
-                        if (isSuccess) {
+                    _primaryAuth.OnLogin += delegate(IAuthResult result) {
+                        if (result.IsSuccess) {
                             o.OnNext(new AuthResult(true, null));
                             o.OnCompleted();
                         } else {
                             // Per Rx rules, OnCompleted after OnError has no effect.
-                            o.OnError(new Exception(message));
+                            o.OnError(result.Error ?? new Exception("Login failed"));
                             o.OnCompleted();
                         }
                     };

@@ -13,5 +13,7 @@ namespace Fentaza.Dreamscapes {
 		public BoosterType boosterType;
 
 		public string boosterDescription;
+
+		public GameObject boosterViewPrefab;
 	}
 }

@@ -7,6 +7,7 @@ namespace Fentaza.Dreamscapes
     {
         public string environmentId;
         public string questId;
+        public global::Dreamscapes.Quest.Quest.GoalType goal;
         public int pickedDecorationIndex;
         public int coinUsed;
 

@@ -20,6 +20,22 @@ namespace Fentaza.Dreamscapes
 			return I2.Loc.LocalizationManager.GetTranslation (term);
 		}
 
+		// Splash texts keep their {0} placeholders for string.Format, so they are not parsed.
+		public static string GetSplashTranslation(string term)
+		{
+			return GetTranslation ("Splash/" + term, false);
+		}
+
+		public static string GetDialogueTranslation(string dialogueId, bool parse)
+		{
+			return GetTranslation ("Dialogues/" + dialogueId, parse);
+		}
+
+		public static string GetIAPTitleTranslation(string iapId)
+		{
+			return GetTranslation ("IAP/" + iapId + "/title");
+		}
+
 		public static string ParseTranslation(string input)
 		{
 			// The odd-indexed pieces sat between braces and are looked up as terms. For example,

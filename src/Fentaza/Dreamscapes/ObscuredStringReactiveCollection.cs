@@ -31,6 +31,11 @@ namespace Fentaza.Dreamscapes
             return this.Select(s => (string)s).ToList();
         }
 
+        public string[] ToStringArray()
+        {
+            return this.Select(s => (string)s).ToArray();
+        }
+
         public HashSet<string> ToStringHashSet()
         {
             return new HashSet<string>(this.Select(s => (string)s));

@@ -122,6 +122,23 @@ namespace Fentaza.Dreamscapes
             return endDate;
         }
 
+        /// <summary>
+        /// The same for a segmented offer: the first call saves now plus duration, and an online
+        /// offer ends at its expiryDate if that is earlier.
+        /// </summary>
+        public DateTime IapOffer_GetEndDate(OfferBundle offerBundle)
+        {
+            this.IAPLevelSchedule_SaveEncounterIAP(offerBundle.ID, DateTime.UtcNow.AddSeconds(offerBundle.duration));
+            var endDate = DateTime.Parse(this.playerIAPData.iapScheduleEndDate[offerBundle.ID]);
+
+            if (offerBundle.expiryDate.HasValue && offerBundle.expiryDate.Value < endDate)
+            {
+                endDate = offerBundle.expiryDate.Value;
+            }
+
+            return endDate;
+        }
+
         public Boolean IAPLevelSchedule_IsIAPDateStillValid(IAPScheduleData iapScheduleData)
         {
             if (DateTime.UtcNow.CompareTo(this.IAPLevelSchedule_GetEndDate(iapScheduleData)) < 0)

@@ -12,11 +12,23 @@ namespace UnityEngine
     {
         sealed class UnityFieldsResolver : DefaultContractResolver
         {
+            /// <summary>For asset files (Resources): references to other assets are their Resources paths.</summary>
+            readonly bool assets;
+
+            public UnityFieldsResolver(bool assets) { this.assets = assets; }
+
+            static Type Element(Type t) => t.IsArray ? t.GetElementType() : SerializationRules.IsList(t) ? t.GetGenericArguments()[0] : null;
+
+            static bool IsReference(Type t) => typeof(Object).IsAssignableFrom(t);
+
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
                 var list = new List<MemberInfo>();
                 foreach (FieldInfo f in SerializationRules.Fields(objectType))
-                    if (!typeof(Object).IsAssignableFrom(f.FieldType)) list.Add(f);
+                {
+                    Type element = Element(f.FieldType);
+                    if (assets || !IsReference(f.FieldType) && (element == null || !IsReference(element))) list.Add(f);
+                }
                 return list;
             }
 
@@ -28,13 +40,17 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 p.Converter = null;
                 p.Required = Required.Default;
+                if (assets && IsReference(p.PropertyType)) p.Converter = AssetPath.Instance;
+                else if (assets && Element(p.PropertyType) is Type e && IsReference(e)) p.ItemConverter = AssetPath.Instance;
                 return p;
             }
 
             protected override JsonObjectContract CreateObjectContract(Type objectType)
             {
                 JsonObjectContract c = base.CreateObjectContract(objectType);
-                if (!typeof(Object).IsAssignableFrom(objectType)) c.DefaultCreator = () => SerializationRules.New(objectType);
+                // As Unity stores serializable classes inline, a nested one never has null strings, lists or classes.
+                if (!typeof(Object).IsAssignableFrom(objectType))
+                    c.DefaultCreator = () => { object o = SerializationRules.New(objectType); Cloner.FillNulls(o); return o; };
                 c.DefaultCreatorNonPublic = false;
                 // Game types follow Unity's field rules; stand-in value types (ObscuredInt, ...) keep their converter.
                 if (objectType.Assembly != SerializationRules.StandIns) c.Converter = null;
@@ -44,9 +60,31 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>An asset reference in an asset file: the Resources path of the asset it points at.</summary>
+        sealed class AssetPath : JsonConverter
+        {
+            internal static readonly AssetPath Instance = new AssetPath();
+            public override bool CanConvert(Type objectType) => typeof(Object).IsAssignableFrom(objectType);
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) =>
+                reader.Value is string path && path.Length > 0 ? Resources.Load(path, objectType) : null;
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) =>
+                writer.WriteValue(value is Object o && o != null ? o.name : null);
+        }
+
+        static readonly JsonSerializerSettings AssetSettings = new JsonSerializerSettings
+        {
+            ContractResolver = new UnityFieldsResolver(true),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            NullValueHandling = NullValueHandling.Ignore,
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+        };
+
+        /// <summary>Resources: an asset file's fields into the asset, other assets referenced by path.</summary>
+        internal static void FromAssetJson(string json, object asset) => JsonConvert.PopulateObject(json, asset, AssetSettings);
+
         static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
-            ContractResolver = new UnityFieldsResolver(),
+            ContractResolver = new UnityFieldsResolver(false),
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             NullValueHandling = NullValueHandling.Ignore,
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore,

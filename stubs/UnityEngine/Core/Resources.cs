@@ -75,7 +75,10 @@ namespace UnityEngine
                 if (type != typeof(Object)) return null;
                 type = typeof(TextAsset);
             }
-            if (s_Cache.TryGetValue((key, type), out Object cached) && cached != null) return cached;
+            // One object per asset file, whatever type it is asked as (a ScriptableObject by its base class too).
+            Type cacheType = typeof(ScriptableObject).IsAssignableFrom(type) ? typeof(ScriptableObject) : type;
+            if (s_Cache.TryGetValue((key, cacheType), out Object cached) && cached != null)
+                return type.IsInstanceOfType(cached) ? cached : null;
             Object asset = null;
             if (type == typeof(TextAsset))
             {
@@ -93,7 +96,7 @@ namespace UnityEngine
                 asset = (Object)SerializationRules.New(type);
                 asset.name = LastPart(path);
             }
-            if (asset != null) s_Cache[(key, type)] = asset;
+            if (asset != null) s_Cache[(key, cacheType)] = asset;
             return asset;
         }
 
@@ -112,7 +115,7 @@ namespace UnityEngine
             }
             ScriptableObject so = ScriptableObject.Create(type);
             if (so == null) return null;
-            try { JsonUtility.FromJsonOverwrite(json, so); }
+            try { JsonUtility.FromAssetJson(json, so); }
             catch (Exception e)
             {
                 Debug.LogError("Resources: " + file + " is not a " + type.Name + ": " + e.Message);

@@ -175,12 +175,12 @@ namespace Fentaza.Auth.Cotc
 
                                     if (OnLogin != null)
                                     {
-                                        OnLogin(new CotcAuthResult(gamerId: result.gamer.GamerId, email: email));
+                                        OnLogin(new CotcAuthResult(userId: result.gamer.GamerId, email: email));
                                     }
 
                                     if (OnFacebookLogin != null)
                                     {
-                                        OnFacebookLogin(new CotcFacebookAuthResult(fbAccessToken: token.TokenString, fbUserId: token.UserId, isFirstLogin: result.IsFirstLogin));
+                                        OnFacebookLogin(new CotcFacebookAuthResult(accessToken: token.TokenString, userId: token.UserId, isFirstLogin: result.IsFirstLogin));
                                     }
 
                                 });
@@ -226,12 +226,12 @@ namespace Fentaza.Auth.Cotc
                     }
 
                     OnLogout.SafeInvokeCallback(true);
-                    OnFacebookLogout.SafeInvokeCallback(new CotcFacebookLogoutResult(true));
+                    OnFacebookLogout.SafeInvokeCallback(new CotcFacebookLogoutResult(true, null));
                 },
                 ex =>
                 {
                     OnLogout.SafeInvokeCallback(false);
-                    OnFacebookLogout.SafeInvokeCallback(new CotcFacebookLogoutResult(false));
+                    OnFacebookLogout.SafeInvokeCallback(new CotcFacebookLogoutResult(false, null));
                 });
         }
 

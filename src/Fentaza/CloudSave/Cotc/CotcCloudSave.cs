@@ -1,16 +1,19 @@
 using System;
 using CotcSdk;
+using Fentaza.Auth.Cotc;
+using Fentaza.Dreamscapes;
 using Newtonsoft.Json;
 using UniRx;
 
 using UnityEngine;
+using Zenject;
 
 namespace Fentaza.CloudSave.Cotc
 {
     /// <summary>
-    /// Cotc cloud save.
+    /// Cotc cloud save: the key-value store of the signed-in gamer, set up on every login.
     /// </summary>
-    public class CotcCloudSave
+    public class CotcCloudSave : ICloudSaveService, IInitializable, IDisposable
     {
         #region CONST
         /// <summary>
@@ -18,7 +21,17 @@ namespace Fentaza.CloudSave.Cotc
         /// share it or loads will miss saved data.
         /// </summary>
         private const string CLOUD_SAVE_DOMAIN = "private";
+
+        /// <summary>
+        /// The player data key, and the value the login batch stores under it for a new gamer.
+        /// </summary>
+        private const string PLAYER_DATA_KEY = "CloudSave";
+        private const string EMPTY_VALUE = "Empty value";
+        private const string LOGIN_VERSION_KEY = "LoginVersion";
         #endregion
+
+        [Inject]
+        private PlayerDataManager playerDataManager = null;
 
         #region PRIVATES
         private Gamer player;
@@ -34,6 +47,21 @@ namespace Fentaza.CloudSave.Cotc
         }
 
         public bool Initialized { get; private set; }
+
+        public void Initialize()
+        {
+            CotcService.OnLoggedIn += CotcService_OnLoggedIn;
+        }
+
+        public void Dispose()
+        {
+            CotcService.OnLoggedIn -= CotcService_OnLoggedIn;
+        }
+
+        private void CotcService_OnLoggedIn(Gamer gamer, bool isResumeSession)
+        {
+            Init(gamer);
+        }
 
         /// <summary>
         /// Must be called before any Save or Load runs; until then player is null and the backend
@@ -173,6 +201,88 @@ namespace Fentaza.CloudSave.Cotc
                 if (resultCallback != null)
                     resultCallback(obj);
             });
+        }
+
+        /// <summary>
+        /// Before any login the store answers with a service error.
+        /// </summary>
+        public void SaveToCloud(string key, string value, Action<ICloudSaveResult<string>> resultCallback)
+        {
+            if (!Initialized)
+            {
+                resultCallback.SafeInvokeCallback(NotLoggedIn(key));
+                return;
+            }
+            Save(key, value).Subscribe(resultCallback);
+        }
+
+        public void LoadFromCloud(string key, Action<ICloudSaveResult<string>> resultCallback)
+        {
+            if (!Initialized)
+            {
+                resultCallback.SafeInvokeCallback(NotLoggedIn(key));
+                return;
+            }
+            LoadFromCloud<string>(key, resultCallback);
+        }
+
+        /// <summary>
+        /// Compares the cloud player data with the local one: a save from a newer app version is
+        /// InvalidVersion, last update times more than a minute apart are DataConflict.
+        /// </summary>
+        public void CheckDataConflict(Action<CloudSaveErrorType> onCheckComplete)
+        {
+            LoadFromCloud(PLAYER_DATA_KEY, result =>
+            {
+                if (!result.IsSuccess)
+                {
+                    onCheckComplete(CloudSaveErrorType.ServiceError);
+                    return;
+                }
+                if (string.IsNullOrEmpty(result.Value) || result.Value == EMPTY_VALUE)
+                {
+                    onCheckComplete(CloudSaveErrorType.CloudSaveEmpty);
+                    return;
+                }
+
+                PlayerData localData = playerDataManager.LoadLocalPlayerDataObject();
+                PlayerData cloudData = playerDataManager.LoadPlayerDataFromJSON(result.Value);
+                if (PlayerDataUtility.PlayerData_CompareAppVersion(cloudData, localData) == ResultCompare.NEWER)
+                    onCheckComplete(CloudSaveErrorType.InvalidVersion);
+                else if (PlayerDataUtility.PlayerData_IsConflict(localData, cloudData))
+                    onCheckComplete(CloudSaveErrorType.DataConflict);
+                else
+                    onCheckComplete(CloudSaveErrorType.None);
+            });
+        }
+
+        /// <summary>
+        /// Writes the local player data over the cloud one, then records the login version.
+        /// </summary>
+        public IObservable<Unit> MigrateCloudData()
+        {
+            return Observable.Defer(() => Save(PLAYER_DATA_KEY, playerDataManager.LoadLocalPlayerDataJSON()))
+                .SelectMany(_ => SaveLoginVersionData());
+        }
+
+        /// <summary>
+        /// True while no app version has logged in to the account yet.
+        /// </summary>
+        public IObservable<bool> IsAccountNeedingDataMigration()
+        {
+            return Load<string>(LOGIN_VERSION_KEY)
+                .Select(result => !result.IsSuccess || string.IsNullOrEmpty(result.Value));
+        }
+
+        public IObservable<Unit> SaveLoginVersionData()
+        {
+            return Save(LOGIN_VERSION_KEY, Application.version)
+                .Select(_ => Unit.Default);
+        }
+
+        private static ICloudSaveResult<string> NotLoggedIn(string key)
+        {
+            return new CotcCloudSaveResult<string>(0, false, key, null, "Player Not Logged In", CloudSaveErrorType.ServiceError);
         }
 
         /// <summary>

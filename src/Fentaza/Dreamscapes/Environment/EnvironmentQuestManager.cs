@@ -48,13 +48,13 @@ namespace Fentaza.Dreamscapes.Environment
         LandmarksContainer landmarkContainer;
 
         [Inject]
-        CinematicsController cinematicsController;
+        NewCinematicsController cinematicsController;
 
         [Inject]
         SlateCinematicsController slateCinematicsController;
 
         [Inject]
-        TransitionsController transitionsController;
+        NewTransitionsController transitionsController;
 
         [Inject]
         UIModel uiModel;
@@ -82,7 +82,7 @@ namespace Fentaza.Dreamscapes.Environment
         GlobalSignal.QuestFinishedSignal questFinishSignal;
 
         [Inject]
-        AreaLockManager areaLockManager;
+        AreaLockController areaLockManager;
 
         [Inject]
         PlayerStateData playerStateData;
@@ -288,7 +288,7 @@ namespace Fentaza.Dreamscapes.Environment
             {
                 // Progress goes up first, so UnlockArea receives the new value.
                 playerStateDataMutator.AddAreaProgress(1);
-                areaLockManager.UnlockArea(playerStateData.currentAreaProgress.Value, true, true, true);
+                areaLockManager.UnlockArea(playerStateData.currentAreaProgress.Value, true, true);
             }
         }
 

@@ -5,8 +5,8 @@ using Zenject;
 namespace Fentaza.Dreamscapes.Environment
 {
     /// <summary>
-    /// Free-roam mode. Player movement, interactables and quest-finish listening run only while
-    /// this state is active.
+    /// Free-roam mode. Player movement, interactables, quest-finish listening and the switch to
+    /// decorate-edit mode run only while this state is active.
     /// </summary>
     public class EnvironmentStateDefault : EnvironmentState
     {
@@ -14,6 +14,9 @@ namespace Fentaza.Dreamscapes.Environment
         readonly InteractableController interactableController;
         readonly PlayerMovementController playerMovementController;
         readonly DecorationsManager decorationsManager;
+
+        [Inject]
+        DecorateEditController decorateEditController;
 
         public EnvironmentStateDefault(
             EnvironmentStateHandler stateHandler,
@@ -35,6 +38,7 @@ namespace Fentaza.Dreamscapes.Environment
             questController.Start();
             interactableController.Activate();
             playerMovementController.Activate();
+            decorateEditController.Activate();
         }
 
         public override void Deactivate()
@@ -42,6 +46,7 @@ namespace Fentaza.Dreamscapes.Environment
             questController.Stop();
             playerMovementController.Deactivate();
             interactableController.Deactivate();
+            decorateEditController.Deactivate();
         }
 
         /// <summary>
@@ -53,6 +58,7 @@ namespace Fentaza.Dreamscapes.Environment
             questController.Stop();
             playerMovementController.Deactivate();
             interactableController.Deactivate();
+            decorateEditController.Deactivate();
         }
     }
 }

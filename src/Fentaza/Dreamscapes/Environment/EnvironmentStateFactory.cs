@@ -33,6 +33,8 @@ namespace Fentaza.Dreamscapes.Environment
                     return container.Instantiate<EnvironmentStateEndDay>(constructorArgs);
                 case EnvironmentStates.Dialogue:
                     return container.Instantiate<EnvironmentStateDialogue>(constructorArgs);
+                case EnvironmentStates.DecorateEditMode:
+                    return container.Instantiate<EnvironmentStateDecorateEdit>(constructorArgs);
                 default:
                     throw Assert.CreateException("Error creating EnvironmentState: " + state);
             }

@@ -12,6 +12,7 @@ namespace Fentaza.Dreamscapes.Environment
 		Decorate,
 		Fix,
 		EndDay,
-		Dialogue
+		Dialogue,
+		DecorateEditMode
 	}
 }

@@ -23,6 +23,7 @@ namespace Fentaza.Dreamscapes.Environment
 		readonly SceneSettings sceneSettings;
 		[Inject] ProCamera2DPanAndZoom pc2dPanAndZoom;
 		[Inject] ProCamera2DCinematics pc2dCinematics;
+		[InjectOptional] LandmarksContainer landmarksContainer;
 		float initialCamSize;
 
 		public NewCinematicsController(DataSettings dataSettings, SceneSettings sceneSettings)
@@ -32,6 +33,8 @@ namespace Fentaza.Dreamscapes.Environment
 		}
 
 		public Camera GameCamera { get { return ProCamera2D.Instance.GameCamera; } }
+
+		public ProCamera2DCinematics Cinematics { get { return sceneSettings.Cinematics; } }
 
 		public void Initialize()
 		{
@@ -84,6 +87,20 @@ namespace Fentaza.Dreamscapes.Environment
 			}
 
 			sceneSettings.Cinematics.Play();
+		}
+
+		/// <summary>
+		/// Plays the camera over the quest's landmark; without one the callback runs at once.
+		/// </summary>
+		public void PlayQuestCinematics(global::Dreamscapes.Quest.Quest quest, Action onFinishedCallback)
+		{
+			var landmark = landmarksContainer != null ? landmarksContainer.GetLandmark(quest.LandmarkId) : null;
+			if(landmark == null)
+			{
+				onFinishedCallback();
+				return;
+			}
+			Play(new[] { landmark.transform }, onFinishedCallback);
 		}
 
 		public void MoveCameraTo(Transform target, float duration, Action onFinishedCallback = null)

@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using UniRx;
 using UnityEngine.UI;
 
 namespace Fentaza.Dreamscapes.UI.DataBinding
@@ -14,12 +14,28 @@ namespace Fentaza.Dreamscapes.UI.DataBinding
         public event Action<DecoratePreviewItemContext> OnItemSelected;
         public event Action<bool> OnFinishSelection;
 
-        public List<DecoratePreviewItemContext> PreviewItems { get; private set; }
+        public ReactiveCollection<DecoratePreviewItemContext> PreviewItems { get; private set; }
         public ToggleGroup ToggleGroup { get; set; }
 
         public DecorateWindowContext()
         {
-            PreviewItems = new List<DecoratePreviewItemContext>();
+            PreviewItems = new ReactiveCollection<DecoratePreviewItemContext>();
+        }
+
+        public void SelectItem(DecoratePreviewItemContext item)
+        {
+            if (OnItemSelected != null)
+            {
+                OnItemSelected(item);
+            }
+        }
+
+        public void FinishSelection(bool isConfirmed)
+        {
+            if (OnFinishSelection != null)
+            {
+                OnFinishSelection(isConfirmed);
+            }
         }
     }
 }

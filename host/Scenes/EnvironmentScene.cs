@@ -1,0 +1,305 @@
+// 04-Environment, the garden hub: its SceneContext with the scene's installers (EnvironmentInstaller,
+// EnvironmentAudioInstaller, UIFrameworkInstaller), the camera with ProCamera2D, the sound hub, the player (a tap on the
+// pathable ground walks it there) and the fairy, a small garden of two areas (a bench and a fountain in the first, an arch in the locked second, Amelia standing in the
+// first) and the hub's windows: UI/MainMenu/HeaderWindow(Clone) (coin, star and life labels),
+// UI/MainMenu/FooterWindow(Clone)/{playButton,questButton,editButton}, UI/MainMenu/QuestWindow(Clone)/buttonFinishQuest and the
+// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea. The quests, dialogues and quest models are data under
+// src/Resources (Quest/, Dialogue/, AssetBundles/Android/questdata/).
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.UltimateIsometricToolkit.Scripts.Core;
+using Com.LuisPedroFonseca.ProCamera2D;
+using Dreamscapes.Dialogue;
+using Dreamscapes.Quest;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Audio;
+using Fentaza.Dreamscapes.Environment;
+using Fentaza.Dreamscapes.Environment.Cinematic;
+using Fentaza.Dreamscapes.Environment.UI;
+using Fentaza.Dreamscapes.Tutorial;
+using Fentaza.Dreamscapes.UI;
+using Fentaza.Dreamscapes.UI.DataBinding;
+using Pathfinding;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Zenject;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Host.Scenes
+{
+    static class EnvironmentScene
+    {
+        const string QuestModels = "AssetBundles/Android/questdata/";
+
+        public static void Register() => Engine.RegisterScene(Prod.ENVIRONMENT, Build04);
+
+        static void Build04()
+        {
+            LoadWhatTheSplashLoads();
+
+            var context = Build.Context(typeof(EnvironmentInstaller), typeof(EnvironmentAudioInstaller));
+            var audio = context.GetComponent<EnvironmentAudioInstaller>();
+            audio.audioFootStepMapPrefab = Engine.Prefab(() => new GameObject("AudioFootStepMap"));
+            audio.audioEnvironmentObjectPrefab = Engine.Prefab(() => new GameObject("AudioEnvironmentObject"));
+
+            Camera camera = Build.MainCamera();
+            camera.orthographic = true;
+            camera.orthographicSize = 5;
+            camera.transform.position = new Vector3(0, 0, -10);
+            camera.gameObject.AddComponent<ProCamera2D>();
+            camera.gameObject.AddComponent<ProCamera2DTransitionsFX>();
+            // The canvases' camera, which EnvironmentController assigns once the garden has faded in.
+            new GameObject("UICamera-Environment").AddComponent<Camera>().enabled = false;
+            Build.Object<AudioControlManager>("AudioControlManager");
+
+            var installer = context.GetComponent<EnvironmentInstaller>();
+            Garden(installer, camera);
+            Characters(installer);
+
+            UiFramework.Add(context, Prod.ENVIRONMENT, EnumState.MainMenu, UiFramework.Group("MainMenu",
+                UiFramework.Window(typeof(HeaderUIViewController), "HeaderWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(UIOpenLoadout), "FooterWindow", EnumState.MainMenu, true, setup: Footer),
+                UiFramework.Window(typeof(QuestViewController), "QuestWindow", EnumState.Encyclopedia_Quest),
+                UiFramework.Window(typeof(UIWindowBehaviour), "NotEnoughStarsWindow", EnumState.Encyclopedia_NotEnoughDust, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(TextDialogueAnimator), "DialogWindow", EnumState.MainMenu_Dialog, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(DecorateWindowController), "DecorateWindow", EnumState.Decorate, setup: DecorateWindow),
+                UiFramework.Window(typeof(EnvironmentEditModeWindowController), "EditModeWindow", EnumState.DecorateEdit),
+                UiFramework.Window(typeof(UIWindowBehaviour), "AreaRestoredWindow", EnumState.MainMenu_AreaRestored),
+                UiFramework.Window(typeof(UIWindowBehaviour), "DayCompleteWindow", EnumState.MainMenu_DayComplete),
+                UiFramework.Window(typeof(UIWindowBehaviour), "NewDayWindow", EnumState.MainMenu_NewDay),
+                UiFramework.Window(typeof(UIWindowBehaviour), "EmptyWindow", EnumState.Empty)));
+            Build.Object<MainMenuWindowGroupViewController>("MainMenuWindowGroup");
+        }
+
+        /// <summary>Scene 04 started directly (no splash before it) is timed and loads what 02-Splash loads: the player
+        /// data, the quest data bundle and the quests, then, once the ProjectContext has initialized (its DialogueSystem),
+        /// the dialogues.</summary>
+        static void LoadWhatTheSplashLoads()
+        {
+            DiContainer project = ProjectContext.Instance.Container;
+            var questSystem = project.Resolve<QuestSystem>();
+            if (questSystem.IsLoaded) return;
+            // As SceneLoaderWrapper.LoadEnvironment does for the game's own loads of the scene.
+            SimpleStopwatch.Start(EnvironmentController.StopwatchKey);
+            AssetBundles.AssetBundleManager.SetSourceAssetBundleDirectory("/AssetBundles/Android/");
+            AssetBundles.AssetBundleManager.LoadAssetAsync("questdata", "A01-D01-01", typeof(QuestModel));
+            project.Resolve<PlayerDataManager>().LoadLocalPlayerData();
+            questSystem.Init(null);
+            new GameObject("SplashLoads").AddComponent<SplashLoads>();
+        }
+
+        /// <summary>Starts right after the SceneContext (which initializes the ProjectContext), before the scene's
+        /// other objects.</summary>
+        [DefaultExecutionOrder(-9998)]
+        class SplashLoads : MonoBehaviour
+        {
+            void Start()
+            {
+                var dialogueSystem = ProjectContext.Instance.Container.Resolve<DialogueSystem>();
+                dialogueSystem.Init(LocalizationLang.en_US, (ok, error) => dialogueSystem.SetLanguage(LocalizationLang.en_US));
+            }
+        }
+
+        /// <summary>Footer: Play opens the loadout (UIOpenLoadout), the quest button the quest window, the edit button
+        /// the decorate-edit mode.</summary>
+        static void Footer(Component footer)
+        {
+            Button(footer.transform, "playButton").AddComponent<PersistentClick>().target = (UIOpenLoadout)footer;
+            Button(footer.transform, "questButton").AddComponent<PersistentClick>().pushState = EnumState.Encyclopedia_Quest;
+            Button(footer.transform, "editButton").AddComponent<PersistentClick>().pushState = EnumState.DecorateEdit;
+        }
+
+        /// <summary>The decorate window: its controller (bound to the scene's container) and the view of its context,
+        /// one toggle per variant under items, confirm and cancel.</summary>
+        static void DecorateWindow(Component controller)
+        {
+            controller.gameObject.AddComponent<CanvasGroup>();
+            controller.gameObject.AddComponent<ZenjectBinding>().Components = new[] { controller };
+            Transform items = Child(controller.transform, "items");
+            items.gameObject.AddComponent<ToggleGroup>();
+            var view = controller.gameObject.AddComponent<DecoratePreviewItemsView>();
+            Set(view, "itemPrefab", Build.Prefab<Toggle>("DecorationItem").GetComponent<Toggle>());
+            Set(view, "itemContainer", items);
+            foreach (string button in new[] { "buttonConfirm", "buttonCancel" })
+            {
+                Button b = Button(controller.transform, button).GetComponent<Button>();
+                Set(controller, button, b);
+                Set(view, button, b);
+            }
+        }
+
+        static GameObject Button(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>();
+            return go;
+        }
+
+        /// <summary>A button's persistent OnClick call as the scene stores it: UIOpenLoadout.OpenLoadoutWindow on the
+        /// target, or else a push of a UI state.</summary>
+        class PersistentClick : MonoBehaviour
+        {
+            public UIOpenLoadout target;
+            public EnumState pushState;
+            [Inject] UIEvent uiEvent;
+
+            void Awake() => GetComponent<Button>().onClick.AddListener(() =>
+            {
+                if (target != null) target.OpenLoadoutWindow();
+                else uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, pushState);
+            });
+        }
+
+        /// <summary>The areas (from the area model), decorations, particles and the environment's data and
+        /// settings.</summary>
+        static void Garden(EnvironmentInstaller installer, Camera camera)
+        {
+            var world = new GameObject("Environment").transform;
+            var questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
+            var models = new List<QuestModel>();
+            Set(questDatabase, "questModels", models);
+
+            var areaModel = ScriptableObject.CreateInstance<AreaModel>();
+            areaModel.AreaDatas = new List<AreaModel.AreaData>
+            {
+                AreaData("Garden", Vector3.zero, models, ("Bench", "A01-D01-01", new Vector3(2, 1)), ("Fountain", "A01-D01-02", new Vector3(-2, 1))),
+                AreaData("Orchard", new Vector3(0, 6), models, ("Arch", "A02-D02-01", new Vector3(0, 6))),
+            };
+            // The end-of-day quest has no decoration of its own.
+            models.Add(Model("A01-D01-03"));
+
+            Set(installer.areasDataSettings, "areaModel", areaModel);
+            Set(installer.areasSceneSettings, "areasContainer", Child(world, "Areas"));
+            Set(installer.decorationsDataSettings, "questDatabase", questDatabase);
+            Set(installer.decorationsDataSettings, "decorationColliderDatabase", ScriptableObject.CreateInstance<DecorationColliderDatabase>());
+            Set(installer.npcsQuestDataSettings, "questDatabase", questDatabase);
+
+            var particlePositions = ScriptableObject.CreateInstance<ParticlePositionDatabase>();
+            particlePositions.ParticlePosList = new List<ParticleQuestDecorationPair>();
+            Set(installer.particlesDataSettings, "particlePositionDatabase", particlePositions);
+            var pool = Child(world, "ParticlesPool").gameObject.AddComponent<DynamicPoolManager>();
+            Set(installer.particlesSceneSettings, "particlesPoolManager", pool);
+            installer.cinematicTarget = Child(world, "CinematicTarget");
+            var ground = Child(world, "Ground").gameObject;
+            ground.layer = LayerMask.NameToLayer("Pathable");
+            ground.AddComponent<BoxCollider>().size = new Vector3(40, 40, 0);
+
+            installer.endDayDataSettings.Rewards = new List<GenericReward> { new GenericReward { RewardType = IAPPrizeType.COIN, Amount = 250 } };
+            Set(installer.decorateEditDataSettings, "decorateEditViewModelPrefab", Build.Prefab<DecorateEditViewModel>("DecorateEditButtons").GetComponent<DecorateEditViewModel>());
+            Set(installer.decorateEditDataSettings, "editButtonPrefab", Build.Prefab<DecorateEditButton>("DecorateEditButton").GetComponent<DecorateEditButton>());
+            Set(installer.decorateEditDataSettings, "environmentPoolManager", pool);
+            Set(installer.tutorialDataSettings, "tutorialSequenceDatas", new List<EnvironmentTutorialSequenceData>());
+            Set(installer.tutorialSceneSettings, "view", Build.Object<EnvironmentTutorialView>("EnvironmentTutorialView"));
+
+            installer.cinematicsSceneSettings.Cinematics = camera.gameObject.AddComponent<ProCamera2DCinematics>();
+            installer.cinematicsSceneSettings.PanAndZoom = camera.gameObject.AddComponent<ProCamera2DPanAndZoom>();
+            installer.cinematicsSceneSettings.Boundaries = camera.gameObject.AddComponent<ProCamera2DNumericBoundaries>();
+            installer.cinematicDatabase = ScriptableObject.CreateInstance<EnvironmentCinematicDatabase>();
+            installer.cinematicAudioDatabase = ScriptableObject.CreateInstance<EnvironmentCinematicAudioDatabase>();
+        }
+
+        /// <summary>An area prefab holding one decoration per (name, quest, position); the quest's model gets the
+        /// decoration's two variants.</summary>
+        static AreaModel.AreaData AreaData(string name, Vector3 focus, List<QuestModel> models, params (string name, string questId, Vector3 position)[] decorations)
+        {
+            var prefab = Engine.Prefab(() =>
+            {
+                var area = new GameObject(name).AddComponent<Area>();
+                area.PlayerSpawnPoint = focus;
+                area.CameraFocusPoint = focus;
+                area.NpcDatas.Add(new NpcsQuestManager.NpcData { Id = GameConstants.NpcId.Amelia, InitPosition = focus + new Vector3(1, -1), Direction = Fentaza.Dreamscapes.Direction.South });
+                foreach (var d in decorations)
+                {
+                    QuestModel model = Model(d.questId);
+                    model.DecorationModelsGroup = new List<QuestModel.StringDecorationModelsPair>
+                    {
+                        new QuestModel.StringDecorationModelsPair { Key = "Main", IsMain = true, Value = new List<DecorationModel> { Variant(d.name, 1), Variant(d.name, 2) } },
+                    };
+                    model.DecorationIcons = new List<Sprite> { Resources.Load<Sprite>("Decorations/" + d.name + "_1"), Resources.Load<Sprite>("Decorations/" + d.name + "_2") };
+                    models.Add(model);
+
+                    var decoration = new GameObject(d.name);
+                    decoration.transform.SetParent(area.transform, false);
+                    decoration.transform.localPosition = d.position - focus;
+                    var state = new DecorationObject.QuestState { QuestModel = model, Group = "Main" };
+                    Set(decoration.AddComponent<DecorationObject>(), "questStates", new List<DecorationObject.QuestState> { state });
+                    Child(decoration.transform, "Sprite").gameObject.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Decorations/" + d.name);
+                }
+                return area.gameObject;
+            });
+            return new AreaModel.AreaData { Area = prefab.GetComponent<Area>(), Addons = new List<GameObject>() };
+        }
+
+        static QuestModel Model(string questId) => Resources.Load<QuestModel>(QuestModels + questId);
+
+        static DecorationModel Variant(string name, int variation)
+        {
+            var model = ScriptableObject.CreateInstance<DecorationModel>();
+            model.name = model.FileName = name + "_" + variation;
+            model.Category = name;
+            model.SubCategory = variation.ToString();
+            model.Variation = variation;
+            model.DecorationObject = Engine.Prefab(() =>
+            {
+                var go = new GameObject(model.FileName);
+                go.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Decorations/" + model.FileName);
+                return go;
+            });
+            return model;
+        }
+
+        /// <summary>The player (walks where the ground is tapped), the fairy following it, and Amelia's prefab.</summary>
+        static void Characters(EnvironmentInstaller installer)
+        {
+            var player = new GameObject("Player");
+            player.AddComponent<IsoTransform>();
+            player.AddComponent<Seeker>();
+            Character(player.transform);
+            var pivot = Child(player.transform, "FairyPivot");
+            Set(player.AddComponent<WaypointAgentNew>(), "fairyPivot", pivot);
+            installer.player = player.AddComponent<PlayerMovementController>();
+            installer.fairyTarget = Child(pivot, "FairyTarget");
+            installer.fairyTarget.localPosition = new Vector3(-1, 1);
+
+            var fairy = new GameObject("Fairy");
+            fairy.transform.position = new Vector3(-1, 1);
+            fairy.AddComponent<FollowTarget2D>();
+            fairy.AddComponent<BoxCollider2D>();
+            fairy.AddComponent<FairyInteractablePicker>();
+            installer.fairy = fairy.AddComponent<FairyMovement>();
+
+            var npc = Engine.Prefab(() =>
+            {
+                var go = new GameObject("Amelia");
+                go.AddComponent<IsoTransform>();
+                Character(go.transform);
+                Set(go.AddComponent<Npc>(), "id", GameConstants.NpcId.Amelia);
+                return go;
+            }).GetComponent<Npc>();
+            Set(installer.gameNpcsDataSettings, "npcs", new List<Npc> { npc });
+            Set(installer.cinematicsNpcsDataSettings, "npcs", new List<Npc> { npc });
+        }
+
+        static void Character(Transform parent)
+        {
+            var body = Child(parent, "Character").gameObject;
+            body.AddComponent<SkeletonAnimation>();
+            body.AddComponent<CharacterAnimatorEightDirection>();
+        }
+
+        static Transform Child(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.transform;
+        }
+
+        /// <summary>Sets a serialized field (public or [SerializeField]) by name, as the inspector does.</summary>
+        static void Set(object target, string field, object value) =>
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}

@@ -1,0 +1,297 @@
+// 05-Match-Three: a level's board, its systems and its UI. The level comes as SceneLoaderWrapper.LoadGameplay hands it
+// (LevelData for MatchThreeSettingInstaller); loaded by name (the first argument), the scene hands level 1 on that way.
+// The board's art is blank: tiles and cells are named objects with colliders on the stand-in's Tile and Grid layers.
+using System;
+using System.Collections.Generic;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Audio;
+using Fentaza.Dreamscapes.UI;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Zenject;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Host.Scenes
+{
+    public static class MatchThreeScene
+    {
+        const int TileLayer = 11, GridLayer = 12;
+        static readonly string[] Colors = { "Red", "Blue", "Green", "Yellow", "Purple" };
+        static readonly string[] Explosives = { "Stripe", "Area", "Rainbow" };
+
+        public static void Register() => Engine.RegisterScene(Prod.GAMEPLAY, Build05);
+
+        /// <summary>Starts a level as the debug level select does: the level files are read, SceneLoaderWrapper loads the
+        /// scene with the level's data.</summary>
+        public static void Play(int level)
+        {
+            LevelDataContainer.ReloadLevel();
+            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), level);
+        }
+
+        /// <summary>The screen point (1080x1920) of a board cell, from the camera and MatchThreeSetting's layout.</summary>
+        public static Vector2 CellOnScreen(int column, int row)
+        {
+            var setting = UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<MatchThreeSetting>();
+            return Camera.main.WorldToScreenPoint(setting.GetTilePosition(column, row));
+        }
+
+        static void Build05()
+        {
+            if (!SceneLoaderWrapper.isLoading)
+            {
+                new GameObject("LevelStarter").AddComponent<LevelStarter>();
+                return;
+            }
+            var context = Build.Context(typeof(MatchThreeInstaller), typeof(MatchThreeSystemsInstaller), typeof(GameplayUIInstaller));
+            context.GetComponent<MatchThreeSystemsInstaller>().matchThreeAudioData.tileAudioClipDataSpawn = new List<TileAudioClipData>();
+            context.ScriptableObjectInstallers.Add(Resources.Load<MatchThreeSettingInstaller>("Installers/MatchThreeSettingInstaller"));
+            context.ScriptableObjectInstallers.Add(Installer<MatchThreeAssetsInstaller>(i => i.matchThreeAssets = Assets()));
+            context.ScriptableObjectInstallers.Add(Installer<MatchThreeGoalAssetInstaller>(i => i.goalObjectMapData = new GoalObjectMapData
+            {
+                defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop() },
+                goalObjectDataList = new List<GoalObjectData>(),
+            }));
+            context.ScriptableObjectInstallers.Add(Installer<SpecialInstaller>());
+            new GameObject("MatchThreeStateIniator").AddComponent<MatchThreeStateIniator>().initialGameState = GameState.ON_AFTER_START;
+            Build.MainCamera();
+            new GameObject("Tiles");
+            Bound(Build.Object<DynamicPoolManager>("DynamicPoolTile"), "DynamicPoolTile");
+            Bound(Build.Object<DynamicPoolManager>("DynamicPoolExplosion"), "DynamicPoolExplosion");
+            Bound(Build.Object<Hammer>("Hammer"));
+            Bound(Build.Object<SolutionTracker>("SolutionTracker"));
+            Bound(Build.Object<GoalObjectPool>("GoalObjectPool", null, p => p.goalObjectPopPrefab = GoalPop()));
+            Bound(Build.Object<BonusBombSpawner>("BonusBombSpawner", null,
+                s => s.bonusBombParticlePrefab = Build.Prefab<BonusBombParticle>("BonusBombParticle")));
+            Bound(Build.Object<HeaderUIViewController>("HeaderWindow", null, h =>
+            {
+                h.gameObject.AddComponent<Canvas>();
+                h.gameObject.AddComponent<Animator>();
+            }));
+            Audio();
+
+            UiFramework.Add(context, Prod.GAMEPLAY, EnumState.MatchThree_InGame, UiFramework.Group("MatchThree",
+                UiFramework.Window(typeof(CanvasGUIResult), "ResultWindow", EnumState.MatchThree_Result, setup: c =>
+                    ((CanvasGUIResult)c).buttonBackToEnvironment = Button(c.transform, "buttonBackToEnvironment", "BackToEnvironment")),
+                UiFramework.Window(typeof(GUIPanelPlayOn), "OutOfMovesWindow", EnumState.MatchThree_OutOfMoves),
+                UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: Bound),
+                UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: Bound),
+                UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: Bound),
+                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, setup: Bound)));
+            Bound(Build.Object<CanvasReshuffle>("CanvasReshuffle", null, c => c.gameObject.AddComponent<Animator>()));
+            Build.Object<GUISuccessMessage>("SuccessMessage");
+            Bound(Build.Object<CanvasGUIGame>("CanvasGame", null, c =>
+            {
+                c.gameObject.AddComponent<Canvas>();
+                c.goalPanelPrefab = Build.Prefab<GUIPanelGoal>("PanelGoal");
+            }));
+        }
+
+        /// <summary>A component bound by its type in the scene's container (ZenjectBinding), as the scene holds it.</summary>
+        static void Bound(Component c) => Bound(c, "");
+
+        static void Bound(Component c, string id)
+        {
+            var binding = c.gameObject.AddComponent<ZenjectBinding>();
+            binding.Components = new[] { c };
+            binding.Identifier = id;
+        }
+
+        static T Installer<T>(Action<T> setup = null) where T : ScriptableObjectInstaller
+        {
+            var installer = ScriptableObject.CreateInstance<T>();
+            setup?.Invoke(installer);
+            return installer;
+        }
+
+        /// <summary>The sound hub and the match sounds: each pool holds one source with a clip.</summary>
+        static void Audio()
+        {
+            Build.Object<AudioControlManager>("AudioControlManager");
+            Bound(Build.Object<MatchPoolAudioControlSystem>("MatchPoolAudioControlSystem", null, m =>
+            {
+                foreach (var f in typeof(MatchPoolAudioControlSystem).GetFields())
+                    if (f.FieldType == typeof(AudioPool)) f.SetValue(m, Pool(m.transform, f.Name));
+                m.normalMatchSoundController = new GameObject("normalMatchSoundController").AddComponent<MatchSoundController>();
+                m.normalMatchSoundController.transform.SetParent(m.transform, false);
+                var levels = new AudioPool[5];
+                for (int i = 0; i < levels.Length; i++) levels[i] = Pool(m.normalMatchSoundController.transform, "match " + (i + 1));
+                m.normalMatchSoundController.matchLevelAudios = levels;
+            }));
+        }
+
+        static AudioPool Pool(Transform parent, string name)
+        {
+            var pool = new GameObject(name).AddComponent<AudioPool>();
+            pool.transform.SetParent(parent, false);
+            var source = new GameObject("source").AddComponent<AudioSource>();
+            source.transform.SetParent(pool.transform, false);
+            source.clip = Resources.Load<AudioClip>("Audio/" + name);
+            return pool;
+        }
+
+        // --- The board's assets -------------------------------------------------------------------------------
+
+        static GameObject s_Tile, s_Grid, s_GoalPop;
+
+        /// <summary>MatchThreeAssets, with the references the stand-in's JSON assets can't hold set on the loaded
+        /// assets (Resources keeps them): each asset's prefab and sprite, each bomb's radius and colour sprites.</summary>
+        static MatchThreeAssets Assets()
+        {
+            foreach (string color in Colors)
+                Link(color, a => { a.dataPrefab = TilePrefab(); ((SpritedAssetData)a).dataSprite = Sprite(color); });
+            Link("None", a => a.dataPrefab = TilePrefab());
+            Link("Grid", a => { a.dataPrefab = GridPrefab(); ((SpritedAssetData)a).dataSprite = Sprite("Grid"); });
+            Link("None Grid", a => a.dataPrefab = GridPrefab());
+            var explosives = new List<ExplosiveData>();
+            foreach (string name in Explosives)
+            {
+                GameObject prefab = ExplosivePrefab(name), radius = RadiusPrefab(name);
+                Link(name, a =>
+                {
+                    var e = (ExplosiveData)a;
+                    e.dataPrefab = prefab;
+                    e.explosiveRadiusPrefab = radius;
+                    e.explosiveColorSprite = new List<ExplosiveColorPair>();
+                    foreach (string color in Colors)
+                        e.explosiveColorSprite.Add(new ExplosiveColorPair { explosiveColorKey = Data(color), explosiveColorSprite = Sprite(name + " " + color) });
+                });
+                explosives.Add((ExplosiveData)Data(name));
+            }
+            return new MatchThreeAssets
+            {
+                tilePrefab = TilePrefab(),
+                noneTileData = Data("None"),
+                gridNone = (GridData)TileDataCenter.Instance.GetData<AbstractAssetData>("None Grid", false),
+                explosives = explosives,
+            };
+        }
+
+        static TileData Data(string key) => TileDataCenter.Instance.GetData<TileData>(key, false);
+
+        /// <summary>The game loads an asset as TileData (tiles) or AbstractAssetData (goals, cells): the stand-in keeps one
+        /// object for each, so both get the references.</summary>
+        static void Link(string key, Action<AbstractAssetData> link)
+        {
+            AbstractAssetData asAsset = TileDataCenter.Instance.GetData<AbstractAssetData>(key, false);
+            link(asAsset);
+            TileData asTile = Data(key);
+            if (asTile != null && asTile != asAsset) link(asTile);
+        }
+
+        static Sprite Sprite(string name) => Resources.Load<Sprite>(name);
+
+        static GameObject TilePrefab() => s_Tile != null ? s_Tile : s_Tile = Engine.Prefab(() => Tile<Tile>("Tile").gameObject);
+
+        static GameObject ExplosivePrefab(string name) => Engine.Prefab(() =>
+        {
+            if (name != "Stripe") return Tile<ExplosiveTile>(name).gameObject;
+            StripeExplosiveTile stripe = Tile<StripeExplosiveTile>(name);
+            stripe.hStaffSpriteRenderer = Child<SpriteRenderer>(stripe.transform, "hStaff");
+            stripe.vStaffSpriteRenderer = Child<SpriteRenderer>(stripe.transform, "vStaff");
+            return stripe.gameObject;
+        });
+
+        /// <summary>A tile as the game's tile prefabs hold it: its sprite, a collider on the Tile layer, selection, sounds and
+        /// the frame animator of this tile.</summary>
+        static T Tile<T>(string name) where T : Tile
+        {
+            var go = new GameObject(name) { layer = TileLayer };
+            go.AddComponent<BoxCollider2D>();
+            T tile = go.AddComponent<T>();
+            tile.spriteRenderer = go.AddComponent<SpriteRenderer>();
+            TileFrameAnimator frame = go.AddComponent<TileFrameAnimator>();
+            frame.tile = tile;
+            tile.tileFrameAnimator = frame;
+            go.AddComponent<TileSelectable>().tileFrameAnimator = frame;
+            go.AddComponent<TileAudioController>();
+            return tile;
+        }
+
+        static GameObject GridPrefab() => s_Grid != null ? s_Grid : s_Grid = Engine.Prefab(() =>
+        {
+            var go = new GameObject("Cell") { layer = GridLayer };
+            go.AddComponent<BoxCollider2D>();
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<GridTile>();
+            // The cell's border pieces (blank art), all on one child.
+            GridBorder border = go.AddComponent<GridBorder>();
+            var pieces = new GameObject("Border");
+            pieces.transform.SetParent(go.transform, false);
+            foreach (var f in typeof(GridBorder).GetFields())
+                if (f.FieldType == typeof(SpriteRenderer)) f.SetValue(border, pieces.AddComponent<SpriteRenderer>());
+            return go;
+        });
+
+        /// <summary>The blast a bomb sets off; the stripe's flies across the board as a kinematic body.</summary>
+        static GameObject RadiusPrefab(string name) => Engine.Prefab(() =>
+        {
+            var go = new GameObject(name + " Radius");
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            if (name == "Stripe")
+            {
+                var body = go.AddComponent<Rigidbody2D>();
+                body.gravityScale = 0;
+                body.isKinematic = true;
+                go.AddComponent<StripeBombRadius>();
+            }
+            else if (name == "Rainbow")
+            {
+                RainbowRadius rainbow = go.AddComponent<RainbowRadius>();
+                rainbow.rainbowLinePrefab = Build.Prefab<RainbowLine>("RainbowLine", l => l.gameObject.AddComponent<LineRenderer>());
+                rainbow.rainbowTrailEffectPrefab = Build.Prefab<RainbowTrailEffect>("RainbowTrail");
+            }
+            else go.AddComponent<ExplosionRadius>();
+            return go;
+        });
+
+        /// <summary>The goal piece that flies from a matched tile to its goal panel: "Pop" plays, then OnAnimationEnd.</summary>
+        static GameObject GoalPop()
+        {
+            if (s_GoalPop != null) return s_GoalPop;
+            var pop = new AnimatorState("Pop", 0.3f) { next = "Idle" };
+            pop.events.Add(new KeyValuePair<float, string>(0.3f, "OnAnimationEnd"));
+            AnimatorControllers.Define("GoalPop", new AnimatorState("Idle"), pop);
+            return s_GoalPop = Engine.Prefab(() =>
+            {
+                var go = new GameObject("GoalPop");
+                go.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("GoalPop");
+                GoalObjectPop p = go.AddComponent<GoalObjectPop>();
+                p.goalObjectTransform = go.transform;
+                p.spriteRenderer = go.AddComponent<SpriteRenderer>();
+                return go;
+            });
+        }
+
+        /// <summary>A button whose OnClick the scene wires to a method of the window it sits in.</summary>
+        static Button Button(Transform window, string name, string method)
+        {
+            Button button = Child<Button>(window, name);
+            button.gameObject.AddComponent<Image>();
+            button.gameObject.AddComponent<PersistentClick>().method = method;
+            return button;
+        }
+
+        /// <summary>A button's persistent OnClick call, as the scene stores it: the named method of its window.</summary>
+        class PersistentClick : MonoBehaviour
+        {
+            public string method;
+
+            void Awake() => GetComponent<Button>().onClick.AddListener(() => transform.parent.SendMessage(method));
+        }
+
+        static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        /// <summary>The scene loaded by name, without a level: level 1 is played.</summary>
+        class LevelStarter : MonoBehaviour
+        {
+            void Start() => Play(1);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fentaza.IAP {
+	/// <summary>
+	/// How the store treats a bought item.
+	/// </summary>
+	public enum ItemType {
+		Consumable,
+		NonConsumable,
+		Subscription
+	}
+}

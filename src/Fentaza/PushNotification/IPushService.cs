@@ -1,0 +1,9 @@
+namespace Fentaza.PushNotification
+{
+    /// <summary>
+    /// A push notification backend; PushBase subclasses hold one.
+    /// </summary>
+    public interface IPushService
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using Host;
+using Host.Scenes;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using Zenject;
+using Fentaza.Dreamscapes;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J20: a level played from the start's scene table with the player's swipes.</summary>
+    public class MatchThreeTests
+    {
+        static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+
+        static GameState State => Scene.Resolve<GameController>().currentGameState;
+
+        [Fact]
+        public void LevelOneIsHandedToTheSceneAndPlayedWithSwipesUntilItEnds()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
+            Engine.Reset();
+            // Loaded by name, the scene hands level 1 on as the loadout does (SceneLoaderWrapper.LoadGameplay).
+            SceneTable.RegisterAll(Prod.GAMEPLAY);
+            ProjectInstallers.Register();
+            Engine.Start(SceneTable.Startup);
+            Engine.Run(3f);
+
+            // Issue 4: the LevelData LoadGameplay hands on reaches MatchThreeSettingInstaller, which binds it and its rule.
+            LevelData level = Scene.Resolve<LevelData>();
+            Assert.Equal("Level 1", level.LevelName);
+            Assert.Same(level, Scene.Resolve<MatchThreeSetting>().levelData);
+            GameRule moves = Scene.Resolve<GameRule>();
+            Assert.IsType<MoveLimitRule>(moves);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+
+            int cleared = 0;
+            Scene.ResolveId<GoalObjectSignal>("GoalObjectDespawned").Listen(_ => cleared++);
+            Swipe();
+            Assert.True(cleared >= 3, "a match clears at least three tiles");
+            Assert.Equal(19f, moves.currentProgress);
+            Assert.Equal("19", Engine.Find("CanvasGame/textRuleLimit").GetComponent<UnityEngine.UI.Text>().text);
+
+            for (int turn = 0; turn < 20 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                Swipe();
+            Assert.Contains(State, new[] { GameState.ON_SUCCESS, GameState.ON_FINISHING, GameState.ON_WIN });
+        }
+
+        /// <summary>Swipes the best swap the board offers, from one tile's screen point to the other's, then runs until the
+        /// board has settled.</summary>
+        static void Swipe()
+        {
+            SwapTilePair pair = Scene.Resolve<SolutionCheckerSystem>().GetBestSwapTile(false);
+            Vector2 from = MatchThreeScene.CellOnScreen(pair.tile1.column, pair.tile1.row);
+            Vector2 to = MatchThreeScene.CellOnScreen(pair.tile2.column, pair.tile2.row);
+            Program.Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}"));
+            for (int frame = 0; frame < 900 && State != GameState.ON_PLAYER_CHOOSE && State != GameState.ON_LOSE; frame++)
+                Engine.Step();
+        }
+    }
+}
