@@ -22,6 +22,7 @@ namespace Host
             Scenes.SplashScene.Register();
             Scenes.EnvironmentScene.Register();
             Scenes.MatchThreeScene.Register();
+            Scenes.ChooseLevelScene.Register();
         }
     }
 }

@@ -59,6 +59,31 @@ public class BoardPool
 		}
 	}
 
+	public void ExecuteActionOnAllSpecials(System.Action<EntityBehaviour> action)
+	{
+		specialTiles.ForEach(action);
+	}
+
+	/// <summary>
+	/// A controller joining the end-turn pass (chocolate, hoppler) takes its place by endTurnOrder;
+	/// the running system runs the pass while any is listed.
+	/// </summary>
+	public void AddSpecialEndTurn(ISpecialEndTurn specialEndTurn)
+	{
+		if(!specialEndTurns.Contains(specialEndTurn))
+		{
+			int index = specialEndTurns.FindIndex(x => x.endTurnOrder > specialEndTurn.endTurnOrder);
+			specialEndTurns.Insert(index < 0 ? specialEndTurns.Count : index, specialEndTurn);
+		}
+		container.Resolve<MatchThreeRunningSystem>().hasSpecialEndTurn = specialEndTurns.Count > 0;
+	}
+
+	public void RemoveSpecialEndTurn(ISpecialEndTurn specialEndTurn)
+	{
+		specialEndTurns.Remove(specialEndTurn);
+		container.Resolve<MatchThreeRunningSystem>().hasSpecialEndTurn = specialEndTurns.Count > 0;
+	}
+
 	/// <summary>
 	/// Records every distinct asset in the level layout: grid, grid decorations, tile, tile
 	/// decorations and special entities. BoardHasEntityType can then answer without scanning the

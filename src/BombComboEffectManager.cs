@@ -5,7 +5,7 @@ using Fentaza.Dreamscapes.MatchThreeSignal;
 
 /// <summary>
 /// Spawns the combo effect for a pair of bombs set off together; exp1 is the source, exp2 the
-/// target.
+/// target, comboGrid the cell the combo goes off at (the source's place).
 /// </summary>
 public class BombComboEffectManager : IInitializable, IDisposable {
 
@@ -31,7 +31,7 @@ public class BombComboEffectManager : IInitializable, IDisposable {
         bombComboExecutedSignal.Unlisten(HandleBombComboExecuted);
     }
 
-    private void HandleBombComboExecuted(ExplosiveTile exp1, ExplosiveTile exp2) {
+    private void HandleBombComboExecuted(ExplosiveTile exp1, ExplosiveTile exp2, GridTile comboGrid) {
         var data = matchThreeBombComboDataCollection.GetCombo(exp1.ExplosiveData.explosiveType, exp2.ExplosiveData.explosiveType);
         // No combo entry or no prefab means no effect.
         if (data == null) {
@@ -46,7 +46,7 @@ public class BombComboEffectManager : IInitializable, IDisposable {
         Vector3 spawnPosition = Vector3.zero;
         switch (data.explosionComboPosition) {
             case ExplosionComboPosition.SOURCE_TILE:
-                spawnPosition = exp1.grid.transform.position;
+                spawnPosition = comboGrid.transform.position;
                 break;
             case ExplosionComboPosition.TARGET_TILE:
                 spawnPosition = exp2.grid.transform.position;

@@ -34,6 +34,7 @@ public class BonusBombSystem : BaseSystem
 	private int expectedExplosiveCount;
 	private bool despawningBomb;
 	private float delayWinSeconds = 1.5f;
+	private Coroutine coroutineBonusBomb, coroutineBonusBombLevel, coroutineDespawnExplosive;
 	public BonusBombSystem()
 	{
 		chosenPromotedTile = new List<Tile>();
@@ -67,7 +68,7 @@ public class BonusBombSystem : BaseSystem
 					_matchThreeRunningSystem.turnEnd = true;
 					if(!bookKeepingMatchThreeData.bombSpawnerStart || expectedExplosiveCount > 0)
 					{
-						_coroutineManager.StartCoroutine(SpawningBonusBomb());
+						coroutineBonusBomb = _coroutineManager.StartCoroutine(SpawningBonusBomb());
 					}
 					else
 					{
@@ -75,6 +76,26 @@ public class BonusBombSystem : BaseSystem
 					}
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// Stops the sugar rush where it stands (skipped): no more bombs are set off or spawned, and a
+	/// board held still for the bombs pulls again.
+	/// </summary>
+	public void StopCoroutineBonusBomb()
+	{
+		foreach(Coroutine coroutine in new[] { coroutineBonusBomb, coroutineBonusBombLevel, coroutineDespawnExplosive })
+		{
+			if(coroutine != null)
+			{
+				_coroutineManager.StopCoroutine(coroutine);
+			}
+		}
+		if(despawningBomb)
+		{
+			this.grids.SetGridEnablePull(true);
+			despawningBomb = false;
 		}
 	}
 
@@ -100,7 +121,7 @@ public class BonusBombSystem : BaseSystem
 				if(tempGrids[row].HasTile() && tempGrids[row].tile.IsExplosive && !tempGrids[row].HasTileDecoration())
 				{
 					despawningBomb = true;
-					_coroutineManager.StartCoroutine(Coroutine_DespawnExplosive());
+					coroutineDespawnExplosive = _coroutineManager.StartCoroutine(Coroutine_DespawnExplosive());
 					return true;
 				}
 			}
@@ -186,11 +207,11 @@ public class BonusBombSystem : BaseSystem
 			// Example: 0.3 × 7 gives floor(2.1) = 2 level-two bombs, then 5 level-zero bombs. Both
 			// passes share tileCandidates, so no tile is picked twice.
 			int bomb2Count = (int)Mathf.Floor(_matchThreeSetting.bonusExplosionLevelTwoPercentage * this.expectedExplosiveCount);
-			yield return _coroutineManager.StartCoroutine(SpawningBonusBombWithLevel(tileCandidates, 2, bomb2Count));
+			yield return coroutineBonusBombLevel = _coroutineManager.StartCoroutine(SpawningBonusBombWithLevel(tileCandidates, 2, bomb2Count));
 			if(tileCandidates.Count > 0)
 			{
 				int bomb1Count = this.expectedExplosiveCount - bomb2Count;
-				yield return _coroutineManager.StartCoroutine(SpawningBonusBombWithLevel(tileCandidates, 0, bomb1Count));
+				yield return coroutineBonusBombLevel = _coroutineManager.StartCoroutine(SpawningBonusBombWithLevel(tileCandidates, 0, bomb1Count));
 			}
 			// Re-read so the next ExecuteSystem knows whether progress still allows bombs.
 			expectedExplosiveCount = _gameRule.GetExplosiveBonus();

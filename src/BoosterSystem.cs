@@ -15,6 +15,8 @@ public class BoosterSystem : BaseSystem, IInitializable, System.IDisposable
 	private PlayerBoosterDataMutator playerBoosterDataMutator;
 	[Inject]
 	private MatchThreeBoard grids;
+	[Inject]
+	private MatchThreeAssets matchThreeAssets;
 	[InjectOptional(Id = "InitBoosters")]
 	private List<BoosterData> initBoosters;
 
@@ -60,44 +62,52 @@ public class BoosterSystem : BaseSystem, IInitializable, System.IDisposable
 	{
 		if(booster != null && booster.Count > 0)
 		{
-			List<Tile> candidates = new List<Tile>();
-			for(int c = 0, tileGridCount = this.grids.Count; c < tileGridCount; c++)
+			List<ExplosiveData> explosives = new List<ExplosiveData>();
+			for(int b = booster.Count, tempCount = 0; tempCount < b; tempCount++)
 			{
-				var rows = this.grids[c].Count;
-				List<GridTile> gridTiles = this.grids[c];
-				for(int r = 0; r < rows; r++)
-				{
-					bool candidated = gridTiles[r].HasTile() && gridTiles[r].tile.IsMatchable() && gridTiles[r].tile.IsEntityMatchable() && !gridTiles[r].tile.HasDecoration();
-					if(candidated && !gridTiles[r].tile.IsExplosive)
-					{
-						candidates.Add(gridTiles[r].tile);
-					} 
-				}
+				explosives.AddRange(booster[tempCount].explosives);
 			}
-			if(candidates.Count > 0)
+			SpawnExplosives(explosives);
+		}
+	}
+
+	/// <summary>
+	/// The explosives of these kinds (win streak rewards), placed as the loadout's are; returns the
+	/// explosives made.
+	/// </summary>
+	public List<ExplosiveTile> SpawnInitBooster(List<ExplosiveType> explosiveTypes)
+	{
+		return SpawnExplosives(explosiveTypes.ConvertAll(matchThreeAssets.GetExplosiveData));
+	}
+
+	private List<ExplosiveTile> SpawnExplosives(List<ExplosiveData> explosives)
+	{
+		List<ExplosiveTile> spawned = new List<ExplosiveTile>();
+		List<Tile> candidates = new List<Tile>();
+		for(int c = 0, tileGridCount = this.grids.Count; c < tileGridCount; c++)
+		{
+			var rows = this.grids[c].Count;
+			List<GridTile> gridTiles = this.grids[c];
+			for(int r = 0; r < rows; r++)
 			{
-				for(int b = booster.Count, tempCount = 0; tempCount < b; tempCount++)
+				bool candidated = gridTiles[r].HasTile() && gridTiles[r].tile.IsMatchable() && gridTiles[r].tile.IsEntityMatchable() && !gridTiles[r].tile.HasDecoration();
+				if(candidated && !gridTiles[r].tile.IsExplosive)
 				{
-					for(int i = booster[tempCount].explosives.Count, tempExplosiveCount = 0; tempExplosiveCount < i; tempExplosiveCount++)
-					{
-						Tile chosen = candidates[Random.Range(0, candidates.Count)];
-						chosen.DespawnTileOnly();
-						ExplosiveTile newExplosive = chosen.TurnToNewExplosive(booster[tempCount].explosives[tempExplosiveCount]);
-						newExplosive.analytics_bombSource = AnalyticsConst.BombSource.BOOSTER;
-						newExplosive.FireBombSpawnedEvent();
-						candidates.Remove(chosen);
-						if(candidates.Count == 0)
-						{
-							break;
-						}
-					}
-					if(candidates.Count == 0)
-					{
-						break;
-					}
-				}
+					candidates.Add(gridTiles[r].tile);
+				} 
 			}
 		}
+		for(int i = explosives.Count, tempExplosiveCount = 0; tempExplosiveCount < i && candidates.Count > 0; tempExplosiveCount++)
+		{
+			Tile chosen = candidates[Random.Range(0, candidates.Count)];
+			chosen.DespawnTileOnly();
+			ExplosiveTile newExplosive = chosen.TurnToNewExplosive(explosives[tempExplosiveCount]);
+			newExplosive.analytics_bombSource = AnalyticsConst.BombSource.BOOSTER;
+			newExplosive.FireBombSpawnedEvent();
+			candidates.Remove(chosen);
+			spawned.Add(newExplosive);
+		}
+		return spawned;
 	}
 
 	/// <summary>

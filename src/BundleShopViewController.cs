@@ -50,7 +50,7 @@ public class BundleShopViewController : CoinShopViewController
             {
                 // NONE prizes get no element but still use their index, so later prizes stay
                 // aligned.
-                if(model.IapPrizes[l].RewardType == RewardType.NONE) continue;
+                if(model.IapPrizes[l].RewardType == IAPPrizeType.NONE) continue;
 
                 DayCompleteRewardViewController item = _container.InstantiatePrefab(rewardLayoutElementPrefab, rewardParent).GetComponent<DayCompleteRewardViewController>();
                 item.SetReward(rewardDataList[l]);

@@ -10,6 +10,6 @@ public class ButtonDebugLevelSelect : MonoBehaviour
     /// </summary>
     public void OnClicked()
     {
-        SceneLoaderWrapper.LoadLoadingScreen("Choose Level", _sceneLoader);
+        SceneLoaderWrapper.LoadLoadingScreen(SceneLoaderWrapper.SCENE_ID_CHOOSE_LEVEL, _sceneLoader);
     }
 }

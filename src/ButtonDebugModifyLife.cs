@@ -12,7 +12,7 @@ public class ButtonDebugModifyLife : MonoBehaviour
     /// </summary>
     public void IncreaseLife()
     {
-        if (_lifeSystem.CurrentLife.Value < (int)gameConfigGetter.GameConfig_Misc_GetLifeMaximum().Value)
+        if (_lifeSystem.CurrentLife().Value < (int)gameConfigGetter.GameConfig_Misc_GetLifeMaximum().Value)
         {
             _lifeSystem.IncreaseLife(1);
         }
@@ -20,7 +20,7 @@ public class ButtonDebugModifyLife : MonoBehaviour
 
     public void DecreaseLife()
     {
-        if (_lifeSystem.CurrentLife.Value > 0)
+        if (_lifeSystem.CurrentLife().Value > 0)
         {
             _lifeSystem.DecreaseLife(1);
         }

@@ -32,6 +32,8 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 	[Inject] private PlayerBoosterData playerBoosterData;
 	[Inject] private PlayerBoosterDataMutator playerBoosterDataMutator;
 	[Inject] private PlayerPlayMatchThreeSignal playerPlayMatchThreeSignal;
+	[InjectOptional] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
+	protected LoadoutData loadoutData;
 	private TextAsset _levelTextAsset;
 	private LevelData _levelData;
 
@@ -75,7 +77,7 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 		get { return string.Empty; }
 	}
 
-	public void Reset() {
+	public virtual void Reset() {
 		
 	}
 
@@ -112,6 +114,17 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 		_levelData = LevelDataContainer.GetLevelData(levelTextAsset);
 		textLevelName.text = localizationSystem.ParseLevelCount("UI-new/loadout/window/title");
 		SetupContent(onPlayClicked, onCloseClicked);
+	}
+
+	/// <summary>
+	/// Opens with the loadout its caller left in BookKeepingMatchThreeLoadData (UIOpenLoadout, the
+	/// event footer): its level, actions and retry flag.
+	/// </summary>
+	public virtual void Open() {
+		loadoutData = bookKeepingMatchThreeLoadData.currentLoadoutData;
+		LevelContentData content = loadoutData.levelGoalModel.levelContentData;
+		Open(LevelDataContainer.GetLevelData(new TextAsset(content.levelContent) { name = content.levelName }),
+			loadoutData.onPlayClicked, loadoutData.onCloseClicked, loadoutData.retry);
 	}
 
 	/// <summary>

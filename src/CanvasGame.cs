@@ -74,7 +74,7 @@ public class CanvasGame : MonoBehaviour
         {
             textRuleType.text = "MOVES";
         }
-        else if (_levelData.Rule == RuleType.TIME_COUNTDOWN)
+        else if (_levelData.Rule == RuleType.TIME)
         {
             textRuleType.text = "TIME";
         }

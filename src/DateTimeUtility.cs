@@ -31,7 +31,7 @@ public static class DateTimeUtility
     /// "mm:ss" under an hour, "hh:mm:ss" under a day, "Nd hh:mm:ss" beyond; negative spans read as
     /// zero.
     /// </summary>
-    public static string ToTimeString(TimeSpan timeSpan)
+    public static string ToTimeString(this TimeSpan timeSpan)
     {
         if (timeSpan < TimeSpan.Zero)
             timeSpan = TimeSpan.Zero;

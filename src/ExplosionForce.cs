@@ -23,12 +23,14 @@ public struct ExplosionForceData
 	public float range;
 	public Vector2 forcePosition;
 	public Vector2 direction;
+	public float forceMultiplier;
 
 	public ExplosionForceData(float range, Vector2 forcePosition)
 	{
 		this.range = range;
 		this.forcePosition = forcePosition;
 		this.direction = Vector2.zero;
+		this.forceMultiplier = 1f;
 	}
 
 	/// <summary>
@@ -39,6 +41,16 @@ public struct ExplosionForceData
 		this.range = range;
 		this.forcePosition = new Vector2(column, row);
 		this.direction = Vector2.zero;
+		this.forceMultiplier = 1f;
+	}
+
+	/// <summary>
+	/// A stronger (or weaker) push: the receivers' power is multiplied by forceMultiplier.
+	/// </summary>
+	public ExplosionForceData(float range, int column, int row, float forceMultiplier)
+		: this (range, column, row)
+	{
+		this.forceMultiplier = forceMultiplier;
 	}
 
 	public ExplosionForceData(float range, Vector2 forcePosition, Vector2 direction) 

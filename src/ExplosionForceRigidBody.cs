@@ -59,7 +59,7 @@ public class ExplosionForceRigidBody : MonoBehaviour
 			float distance = Math.Abs (Vector2.Distance(explosionForceData.forcePosition, targetPosition));
 			if(distance <= explosionForceData.range)
 			{
-				float power = ((explosionForceData.range - distance) / explosionForceData.range) + 1;
+				float power = (((explosionForceData.range - distance) / explosionForceData.range) + 1) * explosionForceData.forceMultiplier;
 
 				Vector2 direction = Vector2.zero;
 				if (explosionForceData.UseDirection)

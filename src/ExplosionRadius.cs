@@ -104,7 +104,7 @@ public class ExplosionRadius : MonoBehaviour
         if (partner != null && partner.ExplosiveData.explosiveType == ExplosiveType.AREA)
         {
             partner.isExploded = true;
-            bombComboExecutedSignal.Fire(explosionData, partner);
+            bombComboExecutedSignal.Fire(explosionData, partner, grid);
             partner.Disappear(true);
             return AreaBlast(grid, _areaSetting.doubleAreaBombRange, useDelay);
         }

@@ -161,6 +161,15 @@ public class GameConfigGetter
         return new MultipliedObscuredInt(1f, Random.Range(GameConfig_Gameplay_GetSugarRushCoinPerBombMin().Value, GameConfig_Gameplay_GetSugarRushCoinPerBombMax().Value + 1));
     }
 
+    /// <summary>
+    /// The fixed coins a bomb of this kind is worth when the sugar rush is counted up at once
+    /// (skipped); the config sets one rate, sugarRushCoinPerBomb, for every kind.
+    /// </summary>
+    public MultipliedObscuredInt GameConfig_Gameplay_GetSugarRushCoinPerBomb(ExplosiveType explosiveType)
+    {
+        return new MultipliedObscuredInt(1f, gameEconomyConfig.GamePlayCurrencyConstant.sugarRushCoinPerBomb);
+    }
+
     public MultipliedObscuredInt GameConfig_Gameplay_GetAddTurnPerContinue()
     {
         return new MultipliedObscuredInt(1f, gameEconomyConfig.GamePlayCurrencyConstant.addTurnPerContinue);

@@ -21,6 +21,9 @@ public class GoalObjectPop : MonoBehaviour
 
     public Animator additionalAnimator;
 
+    public event System.Action eventOnShow;
+    public event System.Action eventOnArrive;
+
     public float startDelay;
     public Vector3 additionalScale;
 
@@ -66,6 +69,7 @@ public class GoalObjectPop : MonoBehaviour
         _targetPanel = targetPanel;
 
         _animator.SetTrigger("Pop");
+        if (eventOnShow != null) eventOnShow();
     }
 
     /// <summary>
@@ -117,6 +121,7 @@ public class GoalObjectPop : MonoBehaviour
         }
 
         _targetPanel.Receive();
+        if (eventOnArrive != null) eventOnArrive();
 
         // Receive runs once on arrival, and then the object is deactivated.
         gameObject.SetActive(false);

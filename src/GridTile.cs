@@ -423,7 +423,7 @@ public class GridTile : EntityBehaviour, IImportantGrid
   /// <summary>
   /// Determine if this grid is moveable
   /// </summary>
-  public virtual bool IsMoveAble(bool gridOnly = false)
+  public virtual bool IsMoveAble(bool gridOnly = false, bool tileOnly = false)
   {
     bool gridMoveable = gridData.moveable;
     if (gridDecorationList.Count > 0)
@@ -432,7 +432,7 @@ public class GridTile : EntityBehaviour, IImportantGrid
     }
     if(HasTile() && !gridOnly)
     {
-      return tile.IsMoveable() && gridMoveable;
+      return tile.IsMoveable(tileOnly) && gridMoveable;
     }
     return gridMoveable;
   }

@@ -3,15 +3,17 @@ using Zenject;
 using Random = UnityEngine.Random;
 using UnityEngine;
 using Fentaza.Dreamscapes;
+using DG.Tweening;
 
 /// <summary>
-/// Rides a layered cake and hops to a random unreserved cake of the same type at each end of turn.
+/// Rides a layered cake; at each end of turn HopplerController flies it to a free cake of the same
+/// type.
 /// </summary>
 public class Hoppler : EntityBehaviour, IImportantGrid
 {
     [Inject] private MatchThreeBoard _board;
     [Inject] private BoardPool _boardPool;
-    [Inject] private EndTurnSignal _endTurnSignal;
+    [Inject] private Fentaza.Dreamscapes.MatchThreeSignal.EntityDespawnedSignal _entityDespawnedSignal;
 
     /// <summary>
     /// Shared by all hopplers so that no two sit on the same cake. Init empties it between uses,
@@ -23,15 +25,14 @@ public class Hoppler : EntityBehaviour, IImportantGrid
     public SpriteRenderer hopplerSpriteRenderer;
     public TileData hopplerTileData;
     public TileData layeredCakeTileData;
+    public float flyDuration = 0.5f;
+
+    public Tile currentLayeredCake { get { return _currentLayeredCake; } }
+    public bool isFlying { get; private set; }
 
     public static void Init()
     {
         if (reservedCakes != null) reservedCakes.Clear();
-    }
-
-    private void Start()
-    {
-        _endTurnSignal.Listen(OnEndTurn);
     }
 
     private void OnDestroy()
@@ -39,7 +40,6 @@ public class Hoppler : EntityBehaviour, IImportantGrid
         _boardPool.RemoveSpecialTile(this);
         // Frees this hoppler's cake so other hopplers can move onto it.
         reservedCakes.Remove(_currentLayeredCake);
-        _endTurnSignal.Unlisten(OnEndTurn);
     }
 
     public override void SetEntityData(Fentaza.Dreamscapes.EntityBehaviourData en)
@@ -51,7 +51,10 @@ public class Hoppler : EntityBehaviour, IImportantGrid
         MoveToCake(null);
     }
 
-    private void MoveToCake(TileProducerEntityBehaviour newCake)
+    /// <summary>
+    /// Null takes the cake at the hoppler's own cell at once; another cake is flown to.
+    /// </summary>
+    public void MoveToCake(Tile newCake)
     {
         // Drops the old listener and reservation first, so each hoppler holds at most one cake.
         if (_currentLayeredCake != null)
@@ -66,13 +69,21 @@ public class Hoppler : EntityBehaviour, IImportantGrid
         }
         else
         {
-            _currentLayeredCake = newCake;
+            _currentLayeredCake = (TileProducerEntityBehaviour) newCake;
         }
 
         // Parented to the cake so it follows the cake. A zero local position centres it on the
         // cake.
         transform.SetParent(_currentLayeredCake.transform, true);
-        transform.localPosition = Vector3.zero;
+        if (newCake == null)
+        {
+            transform.localPosition = Vector3.zero;
+        }
+        else
+        {
+            isFlying = true;
+            transform.DOLocalMove(Vector3.zero, flyDuration).OnComplete(() => isFlying = false);
+        }
 
         if (reservedCakes == null)
         {
@@ -90,34 +101,10 @@ public class Hoppler : EntityBehaviour, IImportantGrid
         if (_currentLayeredCake.Hp == 0)
         {
             _currentLayeredCake.ChangeToTile(hopplerTileData);
+            _entityDespawnedSignal.Fire(this);
             Destroy(gameObject);
         }
     }
-
-    private void OnEndTurn()
-    {
-        var cakes = new List<TileProducerEntityBehaviour>();
-        // reservedCakes includes this hoppler's own cake, so it never picks the cake it stands on.
-        // If every cake is reserved, it stays put.
-        var producers = TileProducerEntityBehaviour.allProducers[layeredCakeTileData];
-        var q = producers.Count;
-        //Random all available cake
-        for (var i = 0; i < q; i++)
-        {
-            var cake = producers[i];
-            if (!reservedCakes.Contains(cake))
-            {
-                cakes.Add(cake);
-            }
-        }
-
-        if (cakes.Count > 0)
-        {
-            var randomnCake = Random.Range(0, cakes.Count);
-            MoveToCake(cakes[randomnCake]);
-        }
-    }
-
 
     public GridTile ImportantTargetGrid
     {

@@ -23,6 +23,24 @@ public static class LevelDataContainer
     }
 
     /// <summary>
+    /// A level from its name and JSON (a downloaded level), named as GetLevelData(TextAsset) names it.
+    /// </summary>
+    public static LevelData GetLevelData(string levelName, string levelJson)
+    {
+        LevelData levelData = JsonConvert.DeserializeObject<LevelData>(levelJson, LevelDataContainer.SerializerSettings);
+        levelData.LevelName = levelName;
+        return levelData;
+    }
+
+    /// <summary>
+    /// The built-in text of level N ("Data/LevelData/Level N"), or null when there is none.
+    /// </summary>
+    public static TextAsset GetLevelTextFromLevelNumber(int levelNumber)
+    {
+        return Resources.Load<TextAsset>("Data/LevelData/Level " + levelNumber);
+    }
+
+    /// <summary>
     /// Previous/next stepping follows the order Resources.LoadAll returns here.
     /// </summary>
     public static void ReloadLevel()

@@ -17,6 +17,7 @@ public class MatchThreeAssets {
 	[Header ("Particles")]
 	public GameObject particleSelectionPrefab;
 	public int particleSelectionInitPoolSize;
+	public GameObject particleGridGlowPrefab;
 
 	/// <summary>
 	/// Takes the last entry whose requiredTile is at most tileCount, so explosives must be sorted

@@ -21,14 +21,19 @@ public class MatchThreeSystemsInstaller : MonoInstaller<MatchThreeSystemsInstall
 
         Container.BindInterfacesAndSelfTo<MatchThreeTilePickHandler>().AsSingle();
         Container.BindInterfacesAndSelfTo<MatchThreeComboViewController>().AsSingle();
+        Container.BindInterfacesAndSelfTo<MatchThreeTileMatchViewController>().AsSingle();
         Container.BindInterfacesAndSelfTo<TileAudioEffectOnSpawnPlayer>().AsSingle();
 
         // Post-start steps run in the order they are bound, before the player's first move.
         Container.BindInterfacesAndSelfTo<MatchThreePostStartManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<BoosterViewSystem>().AsSingle();
         Container.BindInterfacesAndSelfTo<LoadoutBonusRewardSystem>().AsSingle();
+        Container.BindInterfacesAndSelfTo<MatchThreeWinStreakRewardSystem>().AsSingle();
 
         Container.BindInterfacesAndSelfTo<MatchThreePostWinManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<SkipSugarRushSystem>().AsSingle();
+
+        MatchThreeSpecialEntityInstaller.Install(Container);
 
         Container.Install<WinLevelUIInstaller>();
     }

@@ -11,6 +11,8 @@ public class PeriodicChallengeGlobalInstaller : Installer<PeriodicChallengeGloba
         Container.BindInterfacesAndSelfTo<PlayerLevelProgressSystem>().AsSingle();
         Container.DeclareSignal<PeriodicChallengeSignal.LevelChangedSignal>();
         Container.DeclareSignal<PeriodicChallengeSignal.PeriodicChallengeFinishedSignal>();
+        Container.DeclareSignal<PeriodicChallengeSignal.PeriodicLevelCheckSignal>();
+        Container.DeclareSignal<PeriodicChallengeSignal.PeriodicLevelCheckResultSignal>();
         Container.BindInterfacesAndSelfTo<PeriodicChallengeSystem>().AsSingle();
     }
 }

@@ -21,9 +21,9 @@ public class ProgressEventUIViewController : PrefabBasedMono
 	private void Init()
 	{
 		ProgressCheckPointViewData progressCheckPointData = new ProgressCheckPointViewData(
-			base_reachedIndex: playerLevelProgressSystem.GetLevelValue(periodicChallengeSystem.CurrentChallengeID)-1,
-			configRewards: periodicChallengeSystem.CurrentPeriodicChallengeData.periodicChallengeData.levelRewardData,
-			playerReceivedRewards: playerPeriodicChallengeDataMutator.GetPeriodicChallengeData(periodicChallengeSystem.CurrentChallengeID).claimRewardList.ToStringList()
+			currentProgress: playerLevelProgressSystem.GetLevelValue(periodicChallengeSystem.CurrentChallengeID)-1,
+			levels: periodicChallengeSystem.CurrentPeriodicChallengeData.periodicChallengeData.levelRewardData,
+			claimedReward: playerPeriodicChallengeDataMutator.GetPeriodicChallengeData(periodicChallengeSystem.CurrentChallengeID).claimRewardList.ToStringList()
 		);
 
 		progressBar.SetData(progressCheckPointData);

@@ -180,7 +180,7 @@ public class RainbowRadius : ExplosionRadius {
                 }
                 // Fired while both bombs and their grids are still in place, since the combo
                 // effect is positioned from their grids.
-                bombComboExecutedSignal.Fire(explosionData, expt);
+                bombComboExecutedSignal.Fire(explosionData, expt, grid);
 				explosionData.SetMatchIdleAnimation(false);
                 expt.SetMatchIdleAnimation(false);
                 grid.Despawn(true);

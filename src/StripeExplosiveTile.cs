@@ -11,7 +11,7 @@ using Zenject;
 public class StripeExplosiveTile : ExplosiveTile
 {
 	[Inject] private MatchThreeSpecialSetting _specialSetting;
-	private GridTile stripeAreaGrid = null;
+	[HideInInspector] public GridTile stripeAreaGrid = null;
 
 	public SpriteRenderer hStaffSpriteRenderer;
 	public SpriteRenderer vStaffSpriteRenderer;

@@ -233,6 +233,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 					}
 
 					OnDespawnEvent.Invoke();
+					tileInjectContainer.tileDespawnedSignal.Fire( this, despawner );
 
 					// Tiles removed by adjacency leave their grid cell alone here.
 					if(!IsDestroyByAdjacent()){
@@ -366,6 +367,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 			// The cell is captured now because grid is looked up from the current coordinates,
 			// which the animation changes.
 			originGatherGridTile = grid;
+			tileInjectContainer.tileGatherSignal.Fire( this );
 		}
 	}
 	private IEnumerator GatherAnimation( Action OnGatherFinished ){
@@ -578,8 +580,8 @@ public class Tile : EntityBehaviour, IImportantGrid {
 		return exp;
 	}
 
-	public void ChangeToTile( TileData tileData ){
-		_tileSpawnerSystem.SpawnTileOn(column, row, tileData, true);
+	public Tile ChangeToTile( TileData tileData ){
+		return _tileSpawnerSystem.SpawnTileOn(column, row, tileData, true);
 	}
 
 	#region Tile Decor

@@ -25,4 +25,10 @@ public class TileInjectContainer
 
     [Inject]
     public TileSpawnerSystem _tileSpawnerSystem;
+
+    [Inject]
+    public Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal tileDespawnedSignal;
+
+    [Inject]
+    public Fentaza.Dreamscapes.MatchThreeSignal.TileGatherSignal tileGatherSignal;
 }

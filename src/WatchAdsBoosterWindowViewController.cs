@@ -83,7 +83,7 @@ public class WatchAdsBoosterWindowViewController : UnityEngine.MonoBehaviour
                     uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.Modal, new ModalStruct("notif-ads-failed"));
                 }
             }
-        });
+        }, AnalyticsConst.IncentAdsSource.LOADOUT_BOOSTER);
     }
 
     private void HandleOnButtonCancelClicked()

@@ -5,7 +5,8 @@ using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 
 /// <summary>
 /// The win of a level: goals done start the success message and the sugar rush; the level ends on
-/// ON_WIN (reached by the bonus bombs or by skipping them), which ends the play as WIN.
+/// ON_WIN (reached by the bonus bombs or by skipping them), which grants its rewards and ends the
+/// play as WIN.
 /// </summary>
 public class WinSystem : IInitializable, IDisposable
 {
@@ -14,6 +15,11 @@ public class WinSystem : IInitializable, IDisposable
     [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
     [Inject] private MatchThreeSignal.SugarRushBeginSignal sugarRushBeginSignal;
     [Inject] private MatchThreeSignal.EndPlaySignal endPlaySignal;
+    [Inject] private LevelData levelData;
+    [Inject] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
+    [Inject] private PlayerLevelProgressSystem playerLevelProgressSystem;
+    [Inject] private PlayerStateDataMutator playerStateDataMutator;
+    [Inject] private GameConfigGetter gameConfigGetter;
 
     public void Initialize()
     {
@@ -45,6 +51,12 @@ public class WinSystem : IInitializable, IDisposable
     {
         if (gameState == GameState.ON_WIN)
         {
+            // The level's rewards, saved with the player data when the play ends: the next level (of the
+            // event, for an event level), the coins collected and the level's stars.
+            playerLevelProgressSystem.AddLevel(bookKeepingMatchThreeLoadData.currentStateId, 1);
+            playerStateDataMutator.AddCoin(bookKeepingMatchThreeData.collectedCoin.Value, AnalyticsConst.CoinSource.COMPLETE_LEVEL);
+            playerStateDataMutator.AddStar((int)(levelData.IsHardLevel ? gameConfigGetter.GameConfig_Gameplay_GetStarPerHardLevel()
+                : gameConfigGetter.GameConfig_Gameplay_GetStarPerNormalLevel()).Value);
             endPlaySignal.Fire(MatchThreeSignal.EndPlaySignal.EndPlaySource.WIN);
         }
     }

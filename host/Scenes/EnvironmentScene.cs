@@ -3,9 +3,11 @@
 // pathable ground walks it there) and the fairy, a small garden of two areas (a bench and a fountain in the first, an arch in the locked second, Amelia standing in the
 // first) and the hub's windows: UI/MainMenu/HeaderWindow(Clone) (coin, star and life labels),
 // UI/MainMenu/FooterWindow(Clone)/{playButton,questButton,editButton}, UI/MainMenu/QuestWindow(Clone)/buttonFinishQuest and the
-// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea. The quests, dialogues and quest models are data under
+// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea, the loadout UI/MainMenu/LoadoutWindow(Clone) and the lives
+// and coming-soon windows. The quests, dialogues and quest models are data under
 // src/Resources (Quest/, Dialogue/, AssetBundles/Android/questdata/).
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.UltimateIsometricToolkit.Scripts.Core;
 using Com.LuisPedroFonseca.ProCamera2D;
@@ -69,7 +71,10 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(UIWindowBehaviour), "AreaRestoredWindow", EnumState.MainMenu_AreaRestored),
                 UiFramework.Window(typeof(UIWindowBehaviour), "DayCompleteWindow", EnumState.MainMenu_DayComplete),
                 UiFramework.Window(typeof(UIWindowBehaviour), "NewDayWindow", EnumState.MainMenu_NewDay),
-                UiFramework.Window(typeof(UIWindowBehaviour), "EmptyWindow", EnumState.Empty)));
+                UiFramework.Window(typeof(UIWindowBehaviour), "EmptyWindow", EnumState.Empty),
+                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, behavior: EnumWindowBehavior.Overlay, setup: Loadout),
+                UiFramework.Window(typeof(UIWindowBehaviour), "LivesWindow", EnumState.Lives, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay)));
             Build.Object<MainMenuWindowGroupViewController>("MainMenuWindowGroup");
         }
 
@@ -81,8 +86,8 @@ namespace Host.Scenes
             DiContainer project = ProjectContext.Instance.Container;
             var questSystem = project.Resolve<QuestSystem>();
             if (questSystem.IsLoaded) return;
-            // As SceneLoaderWrapper.LoadEnvironment does for the game's own loads of the scene.
-            SimpleStopwatch.Start(EnvironmentController.StopwatchKey);
+            // As SceneLoaderWrapper.LoadEnvironment does for the game's own loads of the scene (which started it already).
+            if (!SceneLoaderWrapper.isLoading) SimpleStopwatch.Start(EnvironmentController.StopwatchKey);
             AssetBundles.AssetBundleManager.SetSourceAssetBundleDirectory("/AssetBundles/Android/");
             AssetBundles.AssetBundleManager.LoadAssetAsync("questdata", "A01-D01-01", typeof(QuestModel));
             project.Resolve<PlayerDataManager>().LoadLocalPlayerData();
@@ -109,6 +114,24 @@ namespace Host.Scenes
             Button(footer.transform, "playButton").AddComponent<PersistentClick>().target = (UIOpenLoadout)footer;
             Button(footer.transform, "questButton").AddComponent<PersistentClick>().pushState = EnumState.Encyclopedia_Quest;
             Button(footer.transform, "editButton").AddComponent<PersistentClick>().pushState = EnumState.DecorateEdit;
+        }
+
+        /// <summary>The loadout (UI/MainMenu/LoadoutWindow(Clone)): showing it opens the loadout UIOpenLoadout left; the level's
+        /// goals, a toggle per booster (boosterStripeArea, boosterRainbow), buttonPlay and buttonClose.</summary>
+        static void Loadout(Component window)
+        {
+            var loadout = (CanvasGUILoadoutBooster)window;
+            Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, loadout, "Open");
+            loadout.goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
+            loadout.toggleBoosters = new[] { ("boosterStripeArea", "Stripe Area"), ("boosterRainbow", "Rainbow") }
+                .Select(b => Build.Object<GUIToggleBooster>(b.Item1, loadout.transform, t =>
+                {
+                    t.gameObject.AddComponent<Toggle>();
+                    t.boosterData = Resources.Load<BoosterData>("ScriptableObject/Booster Data/" + b.Item2);
+                    t.canvasLoadoutBooster = loadout;
+                })).ToArray();
+            Inspector.Wire(Button(loadout.transform, "buttonPlay").GetComponent<Button>().onClick, loadout, nameof(CanvasGUILoadoutBooster.ClickPlayButton));
+            Inspector.Wire(Button(loadout.transform, "buttonClose").GetComponent<Button>().onClick, loadout, nameof(CanvasGUILoadoutBooster.Close));
         }
 
         /// <summary>The decorate window: its controller (bound to the scene's container) and the view of its context,

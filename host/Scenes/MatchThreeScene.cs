@@ -59,7 +59,8 @@ namespace Host.Scenes
             new GameObject("Tiles");
             Bound(Build.Object<DynamicPoolManager>("DynamicPoolTile"), "DynamicPoolTile");
             Bound(Build.Object<DynamicPoolManager>("DynamicPoolExplosion"), "DynamicPoolExplosion");
-            Bound(Build.Object<Hammer>("Hammer"));
+            Bound(Build.Object<Hammer>("Hammer", null, h => Smasher(h.gameObject)));
+            InGameBoosters(context);
             Bound(Build.Object<SolutionTracker>("SolutionTracker"));
             Bound(Build.Object<GoalObjectPool>("GoalObjectPool", null, p => p.goalObjectPopPrefab = GoalPop()));
             Bound(Build.Object<BonusBombSpawner>("BonusBombSpawner", null,
@@ -78,15 +79,90 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: Bound),
                 UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: Bound),
                 UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: Bound),
-                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, setup: Bound)));
+                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, setup: Loadout)));
+            Bound(GameObject.Find("UI").GetComponent<UIHierarchyGenerator>());
             Bound(Build.Object<CanvasReshuffle>("CanvasReshuffle", null, c => c.gameObject.AddComponent<Animator>()));
             Build.Object<GUISuccessMessage>("SuccessMessage");
             Bound(Build.Object<CanvasGUIGame>("CanvasGame", null, c =>
             {
                 c.gameObject.AddComponent<Canvas>();
                 c.goalPanelPrefab = Build.Prefab<GUIPanelGoal>("PanelGoal");
+                // The hammer toggle's persistent OnValueChanged: CanvasGUIGame.DoToggleHammer.
+                c.toggleHammer = Child<Toggle>(c.transform, "toggleHammer");
+                c.toggleHammer.gameObject.AddComponent<PersistentToggle>().method = nameof(CanvasGUIGame.DoToggleHammer);
             }));
         }
+
+        // --- Boosters -----------------------------------------------------------------------------------------
+
+        /// <summary>A booster's smash: the Smash trigger plays a short clip whose event calls OnSmash, with its sound.</summary>
+        static void Smasher(GameObject go)
+        {
+            var smash = new AnimatorState("Smash", 0.4f) { next = "Idle" };
+            smash.events.Add(new KeyValuePair<float, string>(0.2f, "OnSmash"));
+            AnimatorControllers.Define("Smasher", new AnimatorState("Idle"), smash);
+            go.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("Smasher");
+            go.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Audio/smash");
+        }
+
+        /// <summary>The in-game boosters besides the hammer (the shovels), each bound as an IInGameBooster for
+        /// InGameBoosterController, as the scene's bindings hold them.</summary>
+        static void InGameBoosters(SceneContext context)
+        {
+            GameObject blast = Engine.Prefab(() => new GameObject("ShovelBlast"));
+            var area = Build.Object<ShovelArea>("ShovelArea", null, a =>
+            {
+                Smasher(a.gameObject);
+                a.ExplosionPrefab = Build.Prefab<ShovelAreaRadius>("ShovelAreaRadius", r => r.explosionParticle = blast);
+            });
+            var stripe = Build.Object<ShovelStripe>("ShovelStripe", null, a =>
+            {
+                Smasher(a.gameObject);
+                a.ShovelStripeRadius = Build.Prefab<ShovelStripeRadius>("ShovelStripeRadius",
+                    r => r.stripeBombRadiusPrefab = RadiusPrefab("Stripe"));
+            });
+            var boosters = context.gameObject.AddComponent<InGameBoosterBinding>();
+            boosters.boosters = new IInGameBooster[] { area, stripe };
+            context.Installers.Add(boosters);
+            Bound(Build.Object<InGameBoosterController>("InGameBoosterController"));
+        }
+
+        /// <summary>The scene's bindings of the shovels by their interface (ZenjectBinding's AllInterfaces).</summary>
+        class InGameBoosterBinding : MonoInstaller
+        {
+            public IInGameBooster[] boosters;
+
+            public override void InstallBindings()
+            {
+                foreach (IInGameBooster booster in boosters)
+                    Container.Bind<IInGameBooster>().FromInstance(booster);
+            }
+        }
+
+        /// <summary>The loadout for a retry: the level's goals, a toggle per booster (boosterStripeArea,
+        /// boosterRainbow), buttonPlay and buttonClose.</summary>
+        static void Loadout(Component window)
+        {
+            var loadout = (CanvasGUILoadoutBooster)window;
+            Bound(loadout);
+            loadout.goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
+            loadout.toggleBoosters = new[]
+            {
+                Build.Object<GUIToggleBooster>("boosterStripeArea", loadout.transform, t => Toggle(t, loadout, "Stripe Area")),
+                Build.Object<GUIToggleBooster>("boosterRainbow", loadout.transform, t => Toggle(t, loadout, "Rainbow")),
+            };
+            Button(loadout.transform, "buttonPlay", nameof(CanvasGUILoadoutBooster.ClickPlayButton));
+            Button(loadout.transform, "buttonClose", nameof(CanvasGUILoadoutBooster.Close));
+        }
+
+        static void Toggle(GUIToggleBooster toggle, CanvasGUILoadoutBooster loadout, string booster)
+        {
+            toggle.gameObject.AddComponent<Toggle>();
+            toggle.boosterData = Booster(booster);
+            toggle.canvasLoadoutBooster = loadout;
+        }
+
+        public static BoosterData Booster(string name) => Resources.Load<BoosterData>("ScriptableObject/Booster Data/" + name);
 
         /// <summary>A component bound by its type in the scene's container (ZenjectBinding), as the scene holds it.</summary>
         static void Bound(Component c) => Bound(c, "");
@@ -133,7 +209,7 @@ namespace Host.Scenes
 
         // --- The board's assets -------------------------------------------------------------------------------
 
-        static GameObject s_Tile, s_Grid, s_GoalPop;
+        static GameObject s_Tile, s_Chocolate, s_Grid, s_GoalPop;
 
         /// <summary>MatchThreeAssets, with the references the stand-in's JSON assets can't hold set on the loaded
         /// assets (Resources keeps them): each asset's prefab and sprite, each bomb's radius and colour sprites.</summary>
@@ -142,6 +218,7 @@ namespace Host.Scenes
             foreach (string color in Colors)
                 Link(color, a => { a.dataPrefab = TilePrefab(); ((SpritedAssetData)a).dataSprite = Sprite(color); });
             Link("None", a => a.dataPrefab = TilePrefab());
+            Link("Chocolate", a => { a.dataPrefab = ChocolatePrefab(); ((SpritedAssetData)a).dataSprite = Sprite("Chocolate"); });
             Link("Grid", a => { a.dataPrefab = GridPrefab(); ((SpritedAssetData)a).dataSprite = Sprite("Grid"); });
             Link("None Grid", a => a.dataPrefab = GridPrefab());
             var explosives = new List<ExplosiveData>();
@@ -165,6 +242,7 @@ namespace Host.Scenes
                 noneTileData = Data("None"),
                 gridNone = (GridData)TileDataCenter.Instance.GetData<AbstractAssetData>("None Grid", false),
                 explosives = explosives,
+                particleGridGlowPrefab = Engine.Prefab(() => new GameObject("GridGlow")),
             };
         }
 
@@ -183,6 +261,8 @@ namespace Host.Scenes
         static Sprite Sprite(string name) => Resources.Load<Sprite>(name);
 
         static GameObject TilePrefab() => s_Tile != null ? s_Tile : s_Tile = Engine.Prefab(() => Tile<Tile>("Tile").gameObject);
+
+        static GameObject ChocolatePrefab() => s_Chocolate != null ? s_Chocolate : s_Chocolate = Engine.Prefab(() => Tile<ChocolateTile>("Chocolate").gameObject);
 
         static GameObject ExplosivePrefab(string name) => Engine.Prefab(() =>
         {
@@ -246,7 +326,8 @@ namespace Host.Scenes
             return go;
         });
 
-        /// <summary>The goal piece that flies from a matched tile to its goal panel: "Pop" plays, then OnAnimationEnd.</summary>
+        /// <summary>The goal piece that flies from a matched tile to its goal panel: "Pop" plays, then OnAnimationEnd; its
+        /// sounds on showing and arriving.</summary>
         static GameObject GoalPop()
         {
             if (s_GoalPop != null) return s_GoalPop;
@@ -260,6 +341,9 @@ namespace Host.Scenes
                 GoalObjectPop p = go.AddComponent<GoalObjectPop>();
                 p.goalObjectTransform = go.transform;
                 p.spriteRenderer = go.AddComponent<SpriteRenderer>();
+                GoalObjectAudio audio = go.AddComponent<GoalObjectAudio>();
+                audio.audioClipOnSpawn = Resources.Load<AudioClip>("Audio/goal spawn");
+                audio.audioClipOnArrive = Resources.Load<AudioClip>("Audio/goal arrive");
                 return go;
             });
         }
@@ -279,6 +363,14 @@ namespace Host.Scenes
             public string method;
 
             void Awake() => GetComponent<Button>().onClick.AddListener(() => transform.parent.SendMessage(method));
+        }
+
+        /// <summary>A toggle's persistent OnValueChanged call (dynamic bool): the named method of its window.</summary>
+        class PersistentToggle : MonoBehaviour
+        {
+            public string method;
+
+            void Awake() => GetComponent<Toggle>().onValueChanged.AddListener(on => transform.parent.SendMessage(method, on));
         }
 
         static T Child<T>(Transform parent, string name) where T : Component

@@ -1,9 +1,13 @@
 // 02-Splash: its installers, the splash controller and its UI windows: the main menu (loading bar, info text, Play and
 // Facebook buttons: UI/Splash/MainMenuWindow(Clone)/playButton), the error modal (its buttons are made from the Yes/No
-// prefabs under buttonContainer), update required and the intro cutscene.
+// prefabs under buttonContainer), update required and the intro cutscene (UI/Splash/IntroCutsceneWindow(Clone)/buttonNext).
+using System.Collections.Generic;
+using System.Linq;
 using Fentaza.Dreamscapes.UI;
+using RedBlueGames.Tools.TextTyper;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Host.Scenes
@@ -26,8 +30,27 @@ namespace Host.Scenes
                         modal.buttonNoPrefab = Build.Prefab<SplashModalButtonViewController>("ButtonNo");
                     }),
                 UiFramework.Window(typeof(UIWindowBehaviour), "UpdateRequiredWindow", EnumState.Splash_Update_Required),
-                UiFramework.Window(typeof(ViewIntroCutscene), "IntroCutsceneWindow", EnumState.Splash_IntroCutscene)));
+                UiFramework.Window(typeof(ViewIntroCutscene), "IntroCutsceneWindow", EnumState.Splash_IntroCutscene, setup: IntroCutscene)));
             Build.Object<NewSplashController>("NewSplashController");
+        }
+
+        /// <summary>The intro as its prefab's inspector sets it: the window showing runs Show, Next runs ChangeStory; the text
+        /// animator types into its own Text with a TextTyper; three story pages (blank art) that the I2 terms
+        /// IntroCutscene/...-&lt;page&gt; fill.</summary>
+        static void IntroCutscene(Component window)
+        {
+            var intro = (ViewIntroCutscene)window;
+            Inspector.Wire(intro.GetComponent<UIWindowBehaviour>().onWindowActive, intro, nameof(ViewIntroCutscene.Show));
+            intro.buttonNext = new GameObject("buttonNext").AddComponent<Button>();
+            intro.buttonNext.transform.SetParent(intro.transform, false);
+            Inspector.Wire(intro.buttonNext.onClick, intro, nameof(ViewIntroCutscene.ChangeStory));
+            intro.textDialogueAnimator = Build.Object<TextDialogueAnimatorIntro>("textDialogueAnimator", intro.transform,
+                a => a.textDialogue = a.gameObject.AddComponent<TextTyper>().GetComponent<Text>());
+            intro.storyIntroCutsceneDatas = Enumerable.Range(1, 3).Select(page => new IntroCutsceneData
+            {
+                cutsceneSprite = Resources.Load<Sprite>("IntroCutscene/Story " + page),
+                cutsceneDialogues = new List<string>(),
+            }).ToArray();
         }
     }
 }

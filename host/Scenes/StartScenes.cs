@@ -27,8 +27,11 @@ namespace Host.Scenes
             Build.Object<AppDevSetupSceneController>("Canvas", null, c =>
             {
                 c.gameObject.AddComponent<Canvas>();
-                // The cheat prefabs' own components are not in the game's code: blank objects stand in.
-                c.cheatMediatorPrefab = Engine.Prefab(() => new GameObject("CheatMediator"));
+                // The cheats of the debug panel (SROptions) and the analytics panel one of them opens; the cheat script
+                // prefab's own components are not in the game's code: a blank object stands in.
+                c.cheatMediatorPrefab = Build.Prefab<Fentaza.Dreamscapes.SRDebuggerCheatMediator>("CheatMediator");
+                Engine.RegisterPrefab("Services/Canvas Analytics", () =>
+                    Build.Object<CanvasAnalytics>("Canvas Analytics", null, a => a.gameObject.AddComponent<Canvas>()).gameObject);
                 c.cheatScriptPrefab = Engine.Prefab(() => new GameObject("CheatScript"));
                 c.canvasSaveLoadIndicatorPrefab = Build.Prefab<Fentaza.Dreamscapes.CanvasSaveIndicator>("CanvasSaveIndicator",
                     s => s.gameObject.AddComponent<Canvas>().enabled = false);

@@ -16,7 +16,7 @@ namespace Game.Tests
         [Fact]
         public void TheDayRewardIsGrantedOnceADay()
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
+            Start.NewDataFolder();
             Engine.Reset();
             ProjectInstallers.Register();
             Engine.RegisterScene("Test-DailyReward", () => new GameObject("SceneContext").AddComponent<SceneContext>());

@@ -14,15 +14,7 @@ namespace Game.Tests
     /// <summary>J09: entering the garden hub (04-Environment) from the start's scene table.</summary>
     public class EnvironmentTests
     {
-        static void Boot()
-        {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
-            Engine.Reset();
-            SceneTable.RegisterAll(Prod.ENVIRONMENT);
-            ProjectInstallers.Register();
-            Engine.Start(SceneTable.Startup);
-            Engine.Run(5f);
-        }
+        static void Boot() => Start.Game(Prod.ENVIRONMENT, 5f);
 
         static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 

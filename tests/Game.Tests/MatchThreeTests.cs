@@ -14,20 +14,15 @@ namespace Game.Tests
     /// <summary>J20: a level played from the start's scene table with the player's swipes.</summary>
     public class MatchThreeTests
     {
-        static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+        internal static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
 
-        static GameState State => Scene.Resolve<GameController>().currentGameState;
+        internal static GameState State => Scene.Resolve<GameController>().currentGameState;
 
         [Fact]
         public void LevelOneIsHandedToTheSceneAndPlayedWithSwipesUntilItEnds()
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
-            Engine.Reset();
             // Loaded by name, the scene hands level 1 on as the loadout does (SceneLoaderWrapper.LoadGameplay).
-            SceneTable.RegisterAll(Prod.GAMEPLAY);
-            ProjectInstallers.Register();
-            Engine.Start(SceneTable.Startup);
-            Engine.Run(3f);
+            Start.Game(Prod.GAMEPLAY, 3f);
 
             // Issue 4: the LevelData LoadGameplay hands on reaches MatchThreeSettingInstaller, which binds it and its rule.
             LevelData level = Scene.Resolve<LevelData>();
@@ -51,7 +46,7 @@ namespace Game.Tests
 
         /// <summary>Swipes the best swap the board offers, from one tile's screen point to the other's, then runs until the
         /// board has settled.</summary>
-        static void Swipe()
+        internal static void Swipe()
         {
             SwapTilePair pair = Scene.Resolve<SolutionCheckerSystem>().GetBestSwapTile(false);
             Vector2 from = MatchThreeScene.CellOnScreen(pair.tile1.column, pair.tile1.row);

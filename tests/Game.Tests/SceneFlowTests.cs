@@ -19,15 +19,8 @@ namespace Game.Tests
         /// <summary>A first run (empty data folder) of the start with the given first scene and system language.</summary>
         void Boot(string firstScene, string systemLanguage = "English")
         {
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
             Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", systemLanguage);
-            Engine.Reset();
-            SceneTable.RegisterAll(firstScene);
-            ProjectInstallers.Register();
-            Program.StartFileServer();
-            SceneManager.sceneLoaded += OnLoaded;
-            Engine.Start(SceneTable.Startup);
-            Engine.Run(0.5f);
+            Start.Game(firstScene, 0.5f, () => SceneManager.sceneLoaded += OnLoaded);
         }
 
         void OnLoaded(Scene scene, LoadSceneMode mode) => loaded.Add(scene.name);

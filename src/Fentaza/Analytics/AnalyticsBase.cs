@@ -27,5 +27,13 @@ namespace Fentaza.Analytics
                 _analyticsService.SendCustomEvent(customEventName, eventData);
             }
         }
+
+        public void SendIAPEvent(string storeName, string productId, decimal price, string currency, string transactionId, string signature, bool isValidated)
+        {
+            if (IsInitialized)
+            {
+                _analyticsService.SendIAPEvent(storeName, productId, price, currency, transactionId, signature, isValidated);
+            }
+        }
     }
 }

@@ -37,5 +37,13 @@ namespace Fentaza.Analytics
                 analytics.SendCustomEvent(customEventName, eventData);
             }
         }
+
+        public void SendIAPEvent(string storeName, string productId, decimal price, string currency, string transactionId, string signature, bool isValidated)
+        {
+            foreach (AnalyticsBase analytics in _analytics)
+            {
+                analytics.SendIAPEvent(storeName, productId, price, currency, transactionId, signature, isValidated);
+            }
+        }
     }
 }

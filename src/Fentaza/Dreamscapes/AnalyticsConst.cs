@@ -159,6 +159,7 @@ namespace Fentaza.Dreamscapes {
 			COIN_WIDGET,
 			LIFE_WIDGET,
 			mainmenu_widget_ads_free_coin,
+			LOADOUT_BOOSTER,
 		}
 
 		public enum CoinSource {

@@ -15,7 +15,8 @@ namespace Fentaza.Dreamscapes
         BOOSTER_SHOVEL,
         UNLIMITED_LIFE,
         REPLENISH_LIFE,
-        SPECIAL_LIFE
+        SPECIAL_LIFE,
+        NONE
     }
     
     public enum IAPPrizeDataType

@@ -297,6 +297,13 @@ namespace Fentaza.Dreamscapes
         }
 
         /// <summary>
+		/// Whether the level's random pool holds this tile (by dataName), so more of it can fall in.
+        /// </summary>
+		public bool RandomContainTileData(TileData tileData) {
+			return randomTileDatas.Exists (td => td.TileData != null && td.TileData.Equals (tileData));
+        }
+
+        /// <summary>
 		/// Set this tile data limit for level play
         /// </summary>
         /// <param name="tileData">Tile data that will be compared</param>

@@ -1,12 +1,38 @@
-// Stand-in for UnityEngine.Events.UnityEvent / UnityEvent<T0>: runtime listeners, called in the order they were added.
+// Stand-in for UnityEngine.Events.UnityEvent / UnityEvent<T0>: the calls set in the editor (persistent: a target object
+// and a method name, copied and re-pointed by Instantiate; the start sets them with StandIn.Inspector.Wire), then the
+// runtime listeners, in the order they were added.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
     [Serializable]
+    internal sealed class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+    }
+
+    [Serializable]
     public abstract class UnityEventBase
     {
+        internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+
+        /// <summary>The persistent calls: the target's public method of that name, with the event's argument if it takes one.</summary>
+        private protected void InvokePersistent(object[] args)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.target == null) continue;
+                MethodInfo m = call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public, null,
+                    Array.ConvertAll(args, a => a?.GetType() ?? typeof(object)), null) ?? call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes);
+                m.Invoke(call.target, m.GetParameters().Length == 0 ? null : args);
+            }
+        }
+
         // Runtime listeners are not serialized (an Instantiate'd copy starts without them, as in Unity).
         [NonSerialized] List<Delegate> calls;
         [NonSerialized] Delegate[] snapshot;
@@ -41,6 +67,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) => RemoveCall(call);
         public void Invoke()
         {
+            InvokePersistent(Array.Empty<object>());
             foreach (Delegate d in Calls) ((UnityAction)d)();
         }
     }
@@ -52,7 +79,18 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(new object[] { arg0 });
             foreach (Delegate d in Calls) ((UnityAction<T0>)d)(arg0);
         }
+    }
+}
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>What the Unity inspector sets on an event: a persistent call to a method of an object.</summary>
+    public static class Inspector
+    {
+        public static void Wire(Events.UnityEventBase unityEvent, Object target, string methodName) =>
+            unityEvent.m_PersistentCalls.Add(new Events.PersistentCall { target = target, methodName = methodName });
     }
 }

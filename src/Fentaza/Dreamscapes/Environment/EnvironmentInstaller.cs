@@ -44,6 +44,9 @@ namespace Fentaza.Dreamscapes.Environment
         public EnvironmentCinematicDatabase cinematicDatabase;
         public EnvironmentCinematicAudioDatabase cinematicAudioDatabase;
 
+        [Inject] private PlayerStateData playerStateData;
+        [Inject] private LevelGoalModelLoader levelGoalModelLoader;
+
         public override void InstallBindings()
         {
             InstallSignals();
@@ -88,6 +91,9 @@ namespace Fentaza.Dreamscapes.Environment
             Container.BindInterfacesAndSelfTo<AnalyticsDecorationEventListener>().AsSingle();
 
             Container.Install<WinLevelUIInstaller>();
+
+            // The loadout's level (UIOpenLoadout): the player's current one, null past the last level.
+            Container.BindInstance(levelGoalModelLoader.GetLevelFromLevelNumber((int)playerStateData.level.Value));
         }
 
         void InstallSignals()

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Fentaza.Dreamscapes.UI {
   /// <summary>
@@ -15,6 +16,10 @@ namespace Fentaza.Dreamscapes.UI {
     public EnumWindowBehavior windowBehavior = EnumWindowBehavior.Replace;
 
     public event Action OnWindowActive_Evt;
+    /// <summary>
+    /// The inspector's hook for the window showing (e.g. a cutscene's Show).
+    /// </summary>
+    public UnityEvent onWindowActive = new UnityEvent();
     public event Action OnWindowInactive_Evt;
 
     public bool IsShown {
@@ -34,6 +39,7 @@ namespace Fentaza.Dreamscapes.UI {
         canvas.enabled = true;
       }
       OnWindowActive_Evt.SafeInvokeCallback();
+      onWindowActive.Invoke();
     }
 
     public void Hide() {

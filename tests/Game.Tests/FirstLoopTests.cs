@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Environment;
+using Fentaza.Dreamscapes.UI;
+using Host;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>The new player's first loop from the start's scene table: J08 the intro cutscene, J19 the garden's loadout,
+    /// J24 the result and the return.</summary>
+    public class FirstLoopTests
+    {
+        static void Boot(string firstScene) => Start.Game(firstScene, 5f);
+
+        static T Project<T>() => Start.Project<T>();
+
+        static T Scene<T>() => Start.Scene<T>();
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+        [Fact]
+        public void NewPlayersPlayShowsTheIntroPagesThenTheGardensFirstDialoguesLeadToLevelOne()
+        {
+            Boot(Prod.DISCLAIMER);
+            Program.Run("click Canvas/disclaimerWindow/okButton");
+            Engine.Run(6f);
+            Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
+            Engine.Run(2f);
+
+            // A tap on the text finishes its typing; Next shows the page's next text, then the next page.
+            const string intro = "UI/Splash/IntroCutsceneWindow(Clone)/";
+            Program.Run("click " + intro + "textDialogueAnimator/buttonHitArea");
+            Assert.Equal("Long ago, this garden was the pride of the whole valley.", Text(intro + "textDialogueAnimator"));
+            Program.Run("click " + intro + "buttonNext");
+            Engine.Run(1f);
+            Assert.StartsWith("Then the", Text(intro + "textDialogueAnimator"));
+            Program.Run("click " + intro + "buttonNext");
+            Engine.Run(2f);
+            Assert.Equal("Story 2", Engine.Find(intro + "storyImage").GetComponent<Image>().sprite.name);
+            Program.Run("click " + intro + "buttonNext");
+            Engine.Run(2f);
+            Assert.Equal("Story 3", Engine.Find(intro + "storyImage").GetComponent<Image>().sprite.name);
+            Program.Run("click " + intro + "buttonNext");
+            Engine.Run(5f);
+
+            Assert.True(IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(IsLoaded(Prod.SPLASH) || IsLoaded(Prod.LOADING));
+            Assert.Equal(EnvironmentStates.FirstInit, Scene<EnvironmentStateHandler>().CurrentStateEnum);
+
+            // The two opening dialogues (a tap finishes a line's typing, the next one goes on), then level 1 starts.
+            for (int tap = 0; tap < 8 && !IsLoaded(Prod.GAMEPLAY); tap++)
+            {
+                Program.Run("click UI/MainMenu/DialogWindow(Clone)/buttonHitArea");
+                Engine.Run(2f);
+            }
+            Assert.True(IsLoaded(Prod.GAMEPLAY));
+            Assert.Equal("Level 1", Scene<LevelData>().LevelName);
+        }
+
+        [Fact]
+        public void GardensPlayOpensTheLoadoutWithTheLevelsGoalsAndThePickedBoosterReachesTheLevel()
+        {
+            Boot(Prod.ENVIRONMENT);
+            const string footerPlay = "click UI/MainMenu/FooterWindow(Clone)/playButton";
+
+            // No lives: the lives window instead.
+            Project<PlayerStateDataMutator>().SetLife(0);
+            Program.Run(footerPlay);
+            Assert.Equal(EnumState.Lives, Scene<UIModel>().activeState.Name);
+            Program.Run("key Escape");
+            Project<PlayerStateDataMutator>().SetLife(5);
+
+            var boosters = Project<PlayerBoosterDataMutator>();
+            boosters.SetBoosterUnlock(BoosterType.RAINBOW, true);
+            boosters.SetBoosterAmount(BoosterType.RAINBOW, 2);
+            Program.Run(footerPlay);
+            const string loadout = "UI/MainMenu/LoadoutWindow(Clone)/";
+            Assert.Equal(EnumState.Generic_Loadout, Scene<UIModel>().activeState.Name);
+            Assert.Equal("Level 1", Text(loadout + "textLevelName"));
+            Assert.Equal(new[] { "10", "10" }, Engine.Find(loadout + "goalPanelListContainer").GetComponentsInChildren<GUIPanelGoalIntro>()
+                .Select(p => p.textGoal.text));
+            Assert.Equal("2", Text(loadout + "boosterRainbow/textAmount"));
+
+            Program.Run("click " + loadout + "boosterRainbow");
+            Program.Run("click " + loadout + "buttonPlay");
+            Engine.Run(5f);
+
+            Assert.True(IsLoaded(Prod.GAMEPLAY));
+            Assert.Equal("Level 1", Scene<LevelData>().LevelName);
+            Assert.True(Scene<BoosterSystem>().InitBoosterContain(BoosterType.RAINBOW));
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Rainbow"));
+        }
+
+        /// <summary>J24: level 1 won, its result, and Continue back to the garden at level 2, saved.</summary>
+        [Fact]
+        public void WonLevelShowsTheResultAndContinueGoesBackToTheGardenWithTheNextLevelSaved()
+        {
+            Boot(Prod.GAMEPLAY);
+            var player = Project<PlayerStateData>();
+            int stars = (int)player.star.Value;
+            for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.Swipe();
+            Engine.Run(15f);
+
+            Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
+            Assert.Equal(EnumState.MatchThree_Result, Scene<UIModel>().activeState.Name);
+            Assert.Equal(2, (int)player.level.Value);
+            Assert.Equal(stars + 1, (int)player.star.Value);
+            // The life the first move took is given back.
+            Assert.Equal(5, (int)player.life.Value);
+
+            Program.Run("click UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment");
+            Engine.Run(5f);
+            Assert.True(IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(IsLoaded(Prod.GAMEPLAY));
+            Assert.Equal(EnvironmentStates.Default, Scene<EnvironmentStateHandler>().CurrentStateEnum);
+
+            // What was saved is read back.
+            Project<PlayerStateDataMutator>().SetLevel(1);
+            Project<PlayerDataManager>().LoadLocalPlayerData();
+            Assert.Equal(2, (int)player.level.Value);
+        }
+    }
+}
