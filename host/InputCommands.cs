@@ -128,6 +128,10 @@ namespace Host
         {
             if (!go.activeSelf) return;
             sb.Append(' ', depth * 2).Append(go.name);
+            // Where a world object (a root, or the dumped one) stands.
+            Vector2 at = go.transform.position;
+            if ((depth == 0 || go.transform.parent == null) && !(go.transform is RectTransform) && at != Vector2.zero)
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", at.x, at.y));
             Canvas canvas = go.GetComponent<Canvas>();
             if (canvas != null && !canvas.enabled) { sb.AppendLine(" [Canvas off]"); return; }
             foreach (Component c in go.GetComponents<Component>())

@@ -7,6 +7,7 @@ using Fentaza.Analytics;
 using Fentaza.Auth;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
+using Fentaza.IAP;
 using Fentaza.Leaderboard;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -70,14 +71,15 @@ namespace Host
                 return installer;
             };
 
-        /// <summary>The TT SDK prefab: the login (TTAuth over a COTC auth), the analytics (AppsFlyer) and the
-        /// leaderboards and achievements (Google Play games).</summary>
+        /// <summary>The TT SDK prefab: the login (TTAuth over a COTC auth), the analytics (AppsFlyer), the
+        /// leaderboards and achievements (Google Play games) and the store (Unity IAP).</summary>
         static GameObject TTSdk() => Engine.Prefab(() =>
         {
             var go = new GameObject("TT-SDK");
             go.AddComponent<TTAuth>().primaryAuthPrefab = Engine.Prefab(() => new GameObject("CotcAuth", typeof(CotcAuth)));
             go.AddComponent<TTAnalytics>().analyticsPrefabs = new[] { Engine.Prefab(() => new GameObject("AFAnalytics", typeof(AFAnalytics))) };
             go.AddComponent<TTLeaderboard>().leaderboardPrefab = Engine.Prefab(() => new GameObject("ULeaderboard", typeof(ULeaderboard)));
+            go.AddComponent<TTIAP>().defaultModulePrefab = Engine.Prefab(() => new GameObject("UIAP", typeof(UIAP)));
             return go;
         });
 

@@ -1,7 +1,61 @@
+using System;
+using System.Linq;
+using UniRx;
+using Zenject;
+using Fentaza.Dreamscapes;
+using Fentaza.IAP;
+
 /// <summary>
-/// The store purchase service of the offer widgets. The widgets only hold it: purchases go
-/// through the shop windows.
+/// The store purchases of the shop windows and offers, through the TT SDK's store module. A purchase the store
+/// completes grants the package's prizes and fires IAPSuccessSignal; a failed or cancelled one grants nothing.
 /// </summary>
 public class IAPService
 {
+    [Inject] private RewardClaimerSystem rewardClaimer;
+    [Inject] private IAPSuccessSignal iapSuccessSignal;
+
+    /// <summary>
+    /// Emits the product's store price, or fails when the store has none (not initialized, unknown product).
+    /// </summary>
+    public IObservable<IAPPrice> GetLocalizedPrice(string productId)
+    {
+        return Observable.Create<IAPPrice>(obsEmitter =>
+        {
+            TTIAP.Instance.GetLocalizedPrice(productId, (result, price) =>
+            {
+                if (!result.IsSuccess)
+                {
+                    obsEmitter.OnError(result.Error);
+                    return;
+                }
+                obsEmitter.OnNext(price);
+                obsEmitter.OnCompleted();
+            });
+
+            return Disposable.Empty;
+        });
+    }
+
+    /// <summary>
+    /// Each subscription starts a purchase of the package and emits the store's result once; the prizes are granted
+    /// before the result is emitted.
+    /// </summary>
+    public IObservable<IAPResult> Purchase(IAPPrizeData package)
+    {
+        return Observable.Create<IAPResult>(obsEmitter =>
+        {
+            TTIAP.Instance.Purchase(package.productId, (result, receipt) =>
+            {
+                if (result.IsSuccess)
+                {
+                    rewardClaimer.ClaimRewardList(package.iapPrizes.ToList());
+                    iapSuccessSignal.Fire(package);
+                }
+                obsEmitter.OnNext(result);
+                obsEmitter.OnCompleted();
+            });
+
+            return Disposable.Empty;
+        });
+    }
 }

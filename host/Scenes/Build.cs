@@ -12,14 +12,6 @@ namespace Host.Scenes
     {
         static readonly Assembly Game = typeof(StartupLoader).Assembly;
 
-        /// <summary>A game type by name; null while its file is not in the build yet (the start builds what compiles).</summary>
-        public static Type GameType(string name)
-        {
-            Type type = Game.GetType(name);
-            if (type == null) Debug.LogWarning("[Host] " + name + " is not in the build: left out of the scene");
-            return type;
-        }
-
         /// <summary>A new object holding a T: setup sets its real references first, then the rest get placeholders.</summary>
         public static T Object<T>(string name, Transform parent = null, Action<T> setup = null) where T : Component =>
             (T)Object(typeof(T), name, parent, c => setup?.Invoke((T)c));

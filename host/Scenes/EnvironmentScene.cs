@@ -1,10 +1,12 @@
 // 04-Environment, the garden hub: its SceneContext with the scene's installers (EnvironmentInstaller,
 // EnvironmentAudioInstaller, UIFrameworkInstaller), the camera with ProCamera2D, the sound hub, the player (a tap on the
-// pathable ground walks it there) and the fairy, a small garden of two areas (a bench and a fountain in the first, an arch in the locked second, Amelia standing in the
+// pathable ground walks it there, around the fence the A* grid treats as blocked) and the fairy, a small garden of two areas (a bench and a fountain in the first, an arch in the locked second, Amelia standing in the
 // first) and the hub's windows: UI/MainMenu/HeaderWindow(Clone) (coin, star and life labels),
 // UI/MainMenu/FooterWindow(Clone)/{playButton,questButton,editButton}, UI/MainMenu/QuestWindow(Clone)/buttonFinishQuest and the
-// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea, the loadout UI/MainMenu/LoadoutWindow(Clone) and the lives
-// and coming-soon windows. The quests, dialogues and quest models are data under
+// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea, the loadout UI/MainMenu/LoadoutWindow(Clone), the lives
+// and coming-soon windows, the coin shop UI/MainMenu/IAPShopWindow(Clone) (opened by the header's "+",
+// HeaderWindow(Clone)/buttonAddCoin), the reward window and the notice window UI/MainMenu/ModalWindow(Clone). The quests,
+// dialogues and quest models are data under
 // src/Resources (Quest/, Dialogue/, AssetBundles/Android/questdata/).
 using System.Collections.Generic;
 using System.Linq;
@@ -61,7 +63,7 @@ namespace Host.Scenes
             Characters(installer);
 
             UiFramework.Add(context, Prod.ENVIRONMENT, EnumState.MainMenu, UiFramework.Group("MainMenu",
-                UiFramework.Window(typeof(HeaderUIViewController), "HeaderWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(HeaderUIViewController), "HeaderWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Header),
                 UiFramework.Window(typeof(UIOpenLoadout), "FooterWindow", EnumState.MainMenu, true, setup: Footer),
                 UiFramework.Window(typeof(QuestViewController), "QuestWindow", EnumState.Encyclopedia_Quest),
                 UiFramework.Window(typeof(UIWindowBehaviour), "NotEnoughStarsWindow", EnumState.Encyclopedia_NotEnoughDust, behavior: EnumWindowBehavior.Overlay),
@@ -74,7 +76,10 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(UIWindowBehaviour), "EmptyWindow", EnumState.Empty),
                 UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, behavior: EnumWindowBehavior.Overlay, setup: Loadout),
                 UiFramework.Window(typeof(UIWindowBehaviour), "LivesWindow", EnumState.Lives, behavior: EnumWindowBehavior.Overlay),
-                UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay)));
+                UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(IAPShopWindowViewController), "IAPShopWindow", EnumState.IAP_Shop, behavior: EnumWindowBehavior.Overlay, setup: Shop),
+                UiFramework.Window(typeof(UIWindowBehaviour), "RewardWindow", EnumState.MainMenu_Reward, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(ModalWindowViewController), "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay)));
             Build.Object<MainMenuWindowGroupViewController>("MainMenuWindowGroup");
         }
 
@@ -153,6 +158,38 @@ namespace Host.Scenes
             }
         }
 
+        /// <summary>Header: the "+" beside the coins opens the coin shop (reported to analytics as a top-bar open).</summary>
+        static void Header(Component header)
+        {
+            GameObject plus = Button(header.transform, "buttonAddCoin");
+            plus.AddComponent<PersistentClick>().pushState = EnumState.IAP_Shop;
+            plus.AddComponent<TriggerOpenIAPWindowOnClick>().iapSource = AnalyticsConst.IAPSource.TOP_BAR;
+        }
+
+        /// <summary>The coin shop: the packages its data holder lists (the store's products are
+        /// src/Resources/IAPProductCatalog.json), an item per package under standardItemParent and bundleItemParent
+        /// (IAPShopItem(Clone), a Button that buys it), and buttonClose.</summary>
+        static void Shop(Component window)
+        {
+            var holder = window.GetComponent<IAPShopWindowDataShowHolder>();
+            holder.standardPackageNormal = new List<IAPPrizeData> { Package("coins_500", (IAPPrizeType.COIN, 500)), Package("coins_1200", (IAPPrizeType.COIN, 1200)) };
+            holder.bundlePackageNormal = new List<IAPPrizeData>
+                { Package("bundle_starter", (IAPPrizeType.COIN, 1000), (IAPPrizeType.BOOSTER_RAINBOW, 2), (IAPPrizeType.BOOSTER_STRIPE_AREA, 2)) };
+            var shop = (IAPShopWindowViewController)window;
+            shop.standardItemPrefab = Build.Prefab<CoinShopViewController>("IAPShopItem", i => i.gameObject.AddComponent<Button>());
+            shop.bundleItemPrefab = Build.Prefab<BundleShopViewController>("IAPShopItem", i =>
+            {
+                i.gameObject.AddComponent<Button>();
+                i.rewardLayoutElementPrefab = Build.Prefab<DayCompleteRewardViewController>("RewardElement");
+            });
+        }
+
+        static IAPPrizeData Package(string productId, params (IAPPrizeType type, int amount)[] prizes) => new IAPPrizeData
+        {
+            productId = productId,
+            iapPrizes = prizes.Select(p => new IAPPrize { RewardType = p.type, Amount = p.amount }).ToArray(),
+        };
+
         static GameObject Button(Transform parent, string name)
         {
             var go = new GameObject(name);
@@ -210,6 +247,15 @@ namespace Host.Scenes
             var ground = Child(world, "Ground").gameObject;
             ground.layer = LayerMask.NameToLayer("Pathable");
             ground.AddComponent<BoxCollider>().size = new Vector3(40, 40, 0);
+            // The A* grid over the garden (half-unit nodes); the fence below the spawn point blocks the nodes it covers.
+            var fence = Child(world, "Fence").gameObject;
+            fence.layer = LayerMask.NameToLayer("Blocker");
+            fence.transform.position = new Vector3(0, -2);
+            fence.AddComponent<BoxCollider2D>().size = new Vector2(3, 0.5f);
+            var grid = new GridGraph { is2D = true, center = Vector3.zero };
+            grid.SetDimensions(40, 40, 0.5f);
+            grid.collision.mask = LayerMask.GetMask("Blocker");
+            new GameObject("Pathfinding").AddComponent<AstarPath>().data.gridGraph = grid;
 
             installer.endDayDataSettings.Rewards = new List<GenericReward> { new GenericReward { RewardType = IAPPrizeType.COIN, Amount = 250 } };
             Set(installer.decorateEditDataSettings, "decorateEditViewModelPrefab", Build.Prefab<DecorateEditViewModel>("DecorateEditButtons").GetComponent<DecorateEditViewModel>());
@@ -220,7 +266,12 @@ namespace Host.Scenes
 
             installer.cinematicsSceneSettings.Cinematics = camera.gameObject.AddComponent<ProCamera2DCinematics>();
             installer.cinematicsSceneSettings.PanAndZoom = camera.gameObject.AddComponent<ProCamera2DPanAndZoom>();
-            installer.cinematicsSceneSettings.Boundaries = camera.gameObject.AddComponent<ProCamera2DNumericBoundaries>();
+            var boundaries = installer.cinematicsSceneSettings.Boundaries = camera.gameObject.AddComponent<ProCamera2DNumericBoundaries>();
+            boundaries.UseLeftBoundary = boundaries.UseRightBoundary = boundaries.UseBottomBoundary = boundaries.UseTopBoundary = true;
+            boundaries.LeftBoundary = -8;
+            boundaries.RightBoundary = 8;
+            boundaries.BottomBoundary = -7;
+            boundaries.TopBoundary = 11;
             installer.cinematicDatabase = ScriptableObject.CreateInstance<EnvironmentCinematicDatabase>();
             installer.cinematicAudioDatabase = ScriptableObject.CreateInstance<EnvironmentCinematicAudioDatabase>();
         }
@@ -290,7 +341,7 @@ namespace Host.Scenes
 
             var fairy = new GameObject("Fairy");
             fairy.transform.position = new Vector3(-1, 1);
-            fairy.AddComponent<FollowTarget2D>();
+            fairy.AddComponent<FollowTarget2D>().RotateTowardsTarget = true;
             fairy.AddComponent<BoxCollider2D>();
             fairy.AddComponent<FairyInteractablePicker>();
             installer.fairy = fairy.AddComponent<FairyMovement>();
@@ -301,6 +352,11 @@ namespace Host.Scenes
                 go.AddComponent<IsoTransform>();
                 Character(go.transform);
                 Set(go.AddComponent<Npc>(), "id", GameConstants.NpcId.Amelia);
+                // Tappable: a tap bounces her (InteractablePicker's DecorationTweener).
+                go.layer = LayerMask.NameToLayer("Interactable");
+                go.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 1.2f);
+                go.AddComponent<DecorationTweener>();
+                go.AddComponent<InteractablePicker>();
                 return go;
             }).GetComponent<Npc>();
             Set(installer.gameNpcsDataSettings, "npcs", new List<Npc> { npc });

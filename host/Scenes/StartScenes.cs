@@ -68,7 +68,7 @@ namespace Host.Scenes
                     Tip<AnnouncementTips>("AnnouncementTips", "Check the garden every day for news."),
                 },
             };
-            Build.Object(Build.GameType("AsyncSceneLoader"), "AsyncSceneLoader");
+            Build.Object<AsyncSceneLoader>("AsyncSceneLoader");
         }
 
         static BasicTips Tip<T>(string name, string text) where T : BasicTips =>

@@ -1,4 +1,5 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): the product catalog, read from the Resources file "IAPProductCatalog" ({"products": [{"id": ...}]}).
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the product catalog, read from the Resources file "IAPProductCatalog"
+// ({"products": [{"id": ..., "type": 0, "defaultDescription": {"title": ..., "description": ...}, "googlePrice": {"num": 4.99}}]}).
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
@@ -7,6 +8,11 @@ namespace UnityEngine.Purchasing
     public class ProductCatalogItem
     {
         public string id;
+        public ProductType type;
+        // The store console's side of the product (its listing and price), which the store stand-in answers with.
+        internal string title;
+        internal string description;
+        internal decimal price;
     }
 
     public class ProductCatalog
@@ -22,7 +28,14 @@ namespace UnityEngine.Purchasing
             var file = Resources.Load<TextAsset>("IAPProductCatalog");
             if (file != null)
                 foreach (var product in JObject.Parse(file.text)["products"] ?? new JArray())
-                    catalog.m_Products.Add(new ProductCatalogItem { id = (string)product["id"] });
+                    catalog.m_Products.Add(new ProductCatalogItem
+                    {
+                        id = (string)product["id"],
+                        type = (ProductType)((int?)product["type"] ?? 0),
+                        title = (string)product["defaultDescription"]?["title"] ?? "",
+                        description = (string)product["defaultDescription"]?["description"] ?? "",
+                        price = (decimal?)product["googlePrice"]?["num"] ?? 0m,
+                    });
             return catalog;
         }
     }

@@ -1,0 +1,56 @@
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using Host;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J27: the coin shop opened from the garden's header, buying a package through the store stand-in.</summary>
+    public class ShopTests
+    {
+        const string Menu = "UI/MainMenu/";
+        const string Item = Menu + "IAPShopWindow(Clone)/standardItemParent/IAPShopItem(Clone)";
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        [Fact]
+        public void AnUnpaidPurchaseFailsCleanlyAndAPaidOneGrantsThePackagesCoins()
+        {
+            Start.Game(Prod.ENVIRONMENT, 3f);
+            UIModel ui = Start.Scene<UIModel>();
+            int bought = 0;
+            Start.Project<IAPSuccessSignal>().Listen(_ => bought++);
+
+            Program.Run("click " + Menu + "HeaderWindow(Clone)/buttonAddCoin");
+            Assert.Equal(EnumState.IAP_Shop, ui.activeState.Name);
+            Assert.Equal("$4.99", Text(Item + "/textPrice"));
+
+            // The store answers unpaid: the notice shows, nothing is granted, and its button goes back to the shop.
+            Program.Run("click " + Item);
+            Engine.Run(0.5f);
+            Assert.Equal("The purchase could not be completed.", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Assert.Equal("1000", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal(0, bought);
+            Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
+            Assert.Equal(EnumState.IAP_Shop, ui.activeState.Name);
+
+            // Paid, the same purchase grants the package's 500 coins once and shows the reward window.
+            Store.Paid = true;
+            try
+            {
+                Program.Run("click " + Item);
+                Engine.Run(0.5f);
+            }
+            finally
+            {
+                Store.Paid = false;
+            }
+            Assert.Equal("1500", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal(1, bought);
+            Assert.Equal(EnumState.MainMenu_Reward, ui.activeState.Name);
+        }
+    }
+}
