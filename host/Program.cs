@@ -16,6 +16,7 @@ namespace Host
         {
             SceneTable.RegisterAll(args.Length > 0 ? args[0] : SceneTable.FirstScene);
             SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"[Scene] loaded {scene.name} ({mode})");
+            SceneManager.sceneUnloaded += scene => Console.WriteLine($"[Scene] unloaded {scene.name}");
             ProjectInstallers.Register();
             StartFileServer();
             Engine.Start(SceneTable.Startup);
