@@ -33,7 +33,7 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Host.Scenes
 {
-    static class EnvironmentScene
+    static partial class EnvironmentScene
     {
         const string QuestModels = "AssetBundles/Android/questdata/";
 

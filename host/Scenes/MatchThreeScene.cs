@@ -14,7 +14,7 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Host.Scenes
 {
-    public static class MatchThreeScene
+    public static partial class MatchThreeScene
     {
         const int TileLayer = 11, GridLayer = 12;
         static readonly string[] Colors = { "Red", "Blue", "Green", "Yellow", "Purple" };

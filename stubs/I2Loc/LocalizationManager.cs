@@ -1,4 +1,6 @@
-// Stand-in for I2 Localization (I2.Loc): languages and terms from the Resources file "I2Languages" (JSON), the current language, and Localize components.
+// Stand-in for I2 Localization (I2.Loc): languages and terms from the Resources file "I2Languages" (JSON) and the
+// further sources in the Resources folder "I2Languages Sources" (their "mTerms" only), the current language, and
+// Localize components.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +22,7 @@ namespace I2.Loc
         public static event OnLocalizeCallback OnLocalizeEvent;
 
         private const string SourceResource = "I2Languages";
+        private const string MoreSources = "I2Languages Sources";
         private const string PrefsKey = "I2 Language";
 
         private static SourceData source;
@@ -109,6 +112,13 @@ namespace I2.Loc
             if (asset == null) Debug.LogError("[I2.Loc] Resources/" + SourceResource + " not found: no languages");
             terms = new Dictionary<string, string[]>();
             foreach (TermEntry t in source.mTerms) terms[t.Term] = t.Languages ?? new string[0];
+            // More language sources, as I2 merges every LanguageSource: their terms, in the same language order.
+            foreach (TextAsset more in Resources.LoadAll<TextAsset>(MoreSources))
+                foreach (TermEntry t in JsonConvert.DeserializeObject<SourceData>(more.text).mTerms)
+                {
+                    terms[t.Term] = t.Languages ?? new string[0];
+                    source.mTerms.Add(t);
+                }
             current = source.mLanguages.Count == 0 ? -1 : Math.Max(0, IndexOf(PlayerPrefs.GetString(PrefsKey, ""), false));
         }
 
