@@ -144,6 +144,8 @@ namespace Host
                     case Toggle t: sb.Append(" isOn=").Append(t.isOn ? "true" : "false"); break;
                     case Slider s: sb.Append(" value=").Append(s.value.ToString(CultureInfo.InvariantCulture)); break;
                     case Button b when !b.IsInteractable(): sb.Append(" interactable=false"); break;
+                    case Spine.Unity.SkeletonGraphic g when g.enabled && g.skeletonDataAsset != null:
+                        sb.Append(" skeleton=").Append(g.skeletonDataAsset.name).Append(" animation=").Append(g.AnimationState.GetCurrent(0)?.Animation.Name); break;
                 }
             }
             sb.AppendLine();

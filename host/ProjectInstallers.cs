@@ -28,11 +28,16 @@ namespace Host
             list.Add(Scriptable<AppBuildIdentifierInstaller>(i => i.appBuildIdentifier = new AppBuildIdentifier { appVersion = Application.version }));
             list.Add(Scriptable<DialogueSettingsInstaller>(i => i.dialogueSettings = new DialogueSettings
             {
-                languages = new List<string> { "en-US" }, currentLanguage = "en-US", actorPortraitDictionary = new ActorDict(),
+                languages = new List<string> { "en-US" }, currentLanguage = "en-US", actorPortraitDictionary = Portraits(),
             }));
             list.Add(Scriptable<RewardInstaller>(i => i.rewardSpriteData = RewardSprites()));
-            list.Add(Scriptable<MatchThreeGlobalAssetInstaller>(i => i.goalObjectMapData = new GoalSpriteMapData
-                { defaultGoalObjectData = new GoalObjectSpriteData(), goalObjectDataList = new List<GoalObjectSpriteData>() }));
+            list.Add(Scriptable<MatchThreeGlobalAssetInstaller>(i =>
+            {
+                i.goalObjectMapData = new GoalSpriteMapData { defaultGoalObjectData = new GoalObjectSpriteData(), goalObjectDataList = new List<GoalObjectSpriteData>() };
+                i.winStreakAssetSetting = new WinStreakAssetSetting { rewardSprites = new WinStreakRewardSprite() };
+                foreach (WinStreakRewardType kind in Enum.GetValues(typeof(WinStreakRewardType)))
+                    i.winStreakAssetSetting.rewardSprites[kind] = Resources.Load<Sprite>("Win Streak Sprites/" + kind);
+            }));
             list.Add(Scriptable<UISettingsInstaller>(i => i.uiSettings = ScriptableObject.CreateInstance<UISettings>()));
 
             // The TT SDK starts first: the Initialize of later installers' classes (analytics) uses it.
@@ -71,17 +76,31 @@ namespace Host
                 return installer;
             };
 
-        /// <summary>The TT SDK prefab: the login (TTAuth over a COTC auth), the analytics (AppsFlyer), the
-        /// leaderboards and achievements (Google Play games) and the store (Unity IAP).</summary>
+        /// <summary>The TT SDK prefab: the bug tracking (Bugsnag), the login (TTAuth over a COTC auth), the analytics
+        /// (AppsFlyer), the leaderboards and achievements (Google Play games), the store (Unity IAP) and the title news
+        /// (PlayFab; nothing in the game asks for them).</summary>
         static GameObject TTSdk() => Engine.Prefab(() =>
         {
             var go = new GameObject("TT-SDK");
+            go.AddComponent<Fentaza.BugTracking.TTBugTracking>();
             go.AddComponent<TTAuth>().primaryAuthPrefab = Engine.Prefab(() => new GameObject("CotcAuth", typeof(CotcAuth)));
             go.AddComponent<TTAnalytics>().analyticsPrefabs = new[] { Engine.Prefab(() => new GameObject("AFAnalytics", typeof(AFAnalytics))) };
             go.AddComponent<TTLeaderboard>().leaderboardPrefab = Engine.Prefab(() => new GameObject("ULeaderboard", typeof(ULeaderboard)));
             go.AddComponent<TTIAP>().defaultModulePrefab = Engine.Prefab(() => new GameObject("UIAP", typeof(UIAP)));
+            go.AddComponent<Fentaza.News.TTNews>().newsPrefab = Engine.Prefab(() => new GameObject("PFNews", typeof(Fentaza.News.PFNews)));
             return go;
         });
+
+        /// <summary>The dialogue portraits: an actor's skeleton (blank: the art is not in the project) and the animation of
+        /// each expression.</summary>
+        static ActorDict Portraits()
+        {
+            var amelia = new ActorPortraitData { expressionDict = new ExpressionDict(), spineStruct = new SpineStruct { skeletonDataAsset = ScriptableObject.CreateInstance<Spine.Unity.SkeletonDataAsset>() } };
+            amelia.spineStruct.skeletonDataAsset.name = "Amelia_Portrait";
+            foreach (ActorExpression expression in Enum.GetValues(typeof(ActorExpression)))
+                if (expression != ActorExpression.None) amelia.expressionDict[expression] = expression.ToString().ToLowerInvariant();
+            return new ActorDict { ["Amelia"] = amelia };
+        }
 
         /// <summary>The reward pictures: one blank sprite per reward kind (the art is not in the project).</summary>
         static RewardSpriteData RewardSprites()

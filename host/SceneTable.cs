@@ -22,6 +22,8 @@ namespace Host
             Scenes.SplashScene.Register();
             Scenes.EnvironmentScene.Register();
             Scenes.MatchThreeScene.Register();
+            Scenes.PeriodicChallengeMenuScene.Register();
+            Scenes.MatchThreeScene.RegisterEvent();
             Scenes.ChooseLevelScene.Register();
         }
     }

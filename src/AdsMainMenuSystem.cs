@@ -64,7 +64,7 @@ public class AdsMainMenuSystem : BaseSystem, IInitializable {
         _adsService.ShowRewardedAds()
             .Subscribe(
             adsResult => {
-                if (incentAdsSource == AnalyticsConst.IncentAdsSource.mainmenu_widget_ads_free_coin) {
+                if (incentAdsSource == AnalyticsConst.IncentAdsSource.COIN_WIDGET) {
                     hasWatched = true;
                 }
                 // The callback receives (finished, skipped). A skipped ad still fires the reward

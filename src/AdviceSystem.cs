@@ -20,10 +20,15 @@ public class AdviceSystem
     /// </summary>
     private const int LOSE_TIMES_BEFORE_ADVICE = 2;
 
+    [Inject] private DiContainer _container;
     [Inject] private PlayerBoosterDataMutator playerBoosterDataMutator;
     [Inject] private MatchThreeSignal.AdviceBoosterTriggeredSignal adviceBoosterTriggeredSignal;
-    [InjectOptional] private CanvasGUILoadoutBooster _loadout = null;
-    [InjectOptional] private CanvasGUIAdviceWindow _adviceWindow = null;
+
+    /// <summary>
+    /// The windows are resolved on every access: the UI binds them after the systems are made.
+    /// </summary>
+    private CanvasGUILoadoutBooster _loadout { get { return _container.TryResolve<CanvasGUILoadoutBooster>(); } }
+    private CanvasGUIAdviceWindow _adviceWindow { get { return _container.TryResolve<CanvasGUIAdviceWindow>(); } }
 
     public bool CheckShowAdvice
     {

@@ -25,6 +25,12 @@ public class AnnouncementService
     PlayerDataManager playerDataManager;
     [Inject]
     PlayerIAPDataMutator playerIAPDataMutator;
+    [Inject]
+    GlobalWinStreakRewardSystem globalWinStreakRewardSystem;
+    [Inject]
+    GlobalWinLevelRewardSystem globalWinLevelRewardSystem;
+    [Inject]
+    PeriodicChallengeSystem periodicChallengeSystem;
 
     [Inject]
     AnnouncementConfigUtil announcementConfigUtil;
@@ -401,7 +407,8 @@ public class AnnouncementService
         for (int i = 0; i < announcementData.Count; i++)
         {
             // The action type decides the destination: IAP offers go to the schedule queues,
-            // rewards go to the reward widgets, and anything else is listed as is.
+            // rewards go to the reward widgets, events to their systems, and anything else is
+            // listed as is.
             ActionData actionData = announcementData[i].GetAction().actionData;
             if (actionData is OpenIAPActionData)
             {
@@ -433,6 +440,25 @@ public class AnnouncementService
                     bookKeepingLoadData.AddRewardWidget(announcementData[i]);
                     bookKeepingLoadData.announcementData.Add(announcementData[i]);
                 }
+            }
+            else if (actionData is WinStreakRewardActionData)
+            {
+                // Events are not shown as pop-ups: they hold the event data, and a new event id
+                // restarts the player's count.
+                bookKeepingLoadData.currentBloomTheFlowerWinStreakId = announcementData[i].GetId();
+                bookKeepingLoadData.bloomTheFlowerWinStreakData = (WinStreakRewardActionData)actionData;
+                globalWinStreakRewardSystem.RefreshWinStreak();
+            }
+            else if (actionData is WinLevelRewardActionData)
+            {
+                bookKeepingLoadData.currentGownEventId = announcementData[i].GetId();
+                bookKeepingLoadData.gownEventData = (WinLevelRewardActionData)actionData;
+                globalWinLevelRewardSystem.RefreshWinLevelReward();
+            }
+            else if (actionData is PeriodicChallengeActionData)
+            {
+                // The challenge gets its own tries; its widget opens the challenge window.
+                periodicChallengeSystem.AddPeriodicChallengeData((PeriodicChallengeActionData)actionData);
             }
             else
             {

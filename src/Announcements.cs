@@ -46,6 +46,18 @@ public class Announcement {
                 actionData = actionJtoken["actionData"].ToObject<GetRewardActionData>();
                 break;
 
+            case AnnouncementAction.PERIODIC_CHALLENGE:
+                actionData = actionJtoken["actionData"].ToObject<PeriodicChallengeActionData>();
+                break;
+
+            case AnnouncementAction.WIN_STREAK_REWARD:
+                actionData = actionJtoken["actionData"].ToObject<WinStreakRewardActionData>();
+                break;
+
+            case AnnouncementAction.WIN_LEVEL_REWARD:
+                actionData = actionJtoken["actionData"].ToObject<WinLevelRewardActionData>();
+                break;
+
             default:
                 break;
         }

@@ -36,7 +36,7 @@ public class AsyncSceneLoader : MonoBehaviour
 
         if (loadingScreenData.levelData != null)
         {
-            SceneLoaderWrapper.LoadGameplay(sceneLoader, loadingScreenData.levelData, loadingScreenData.boosterData);
+            SceneLoaderWrapper.LoadGameplay(sceneLoader, loadingScreenData.levelData, loadingScreenData.boosterData, loadingScreenData.sceneName);
         }
         else if (loadingScreenData.levelTextData != null)
         {

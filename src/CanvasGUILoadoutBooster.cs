@@ -223,8 +223,11 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 		playerPlayMatchThreeSignal.Fire(_levelTextAsset != null ? new LevelContentData(_levelTextAsset.name, _levelTextAsset.text) : null, selectedBoosters, StateId);
 		// _levelData wins. The TextAsset Open sets both fields, so the asset branch runs only if
 		// GetLevelData gave null.
+		// The loadout's target scene (07 for an event level); a retry opened without loadout data replays the scene it
+		// was opened in.
+		string targetScene = loadoutData != null ? loadoutData.targetScene : UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 		if(_levelData != null) {
-			SceneLoaderWrapper.LoadLoadingScreen(_sceneLoader, _levelData, selectedBoosters);
+			SceneLoaderWrapper.LoadLoadingScreen(_sceneLoader, _levelData, selectedBoosters, targetScene);
 		}
 		else if(_levelTextAsset != null) {
 			SceneLoaderWrapper.LoadLoadingScreen(_sceneLoader, _levelTextAsset, selectedBoosters);

@@ -26,6 +26,7 @@ public class CanvasGUIResult : MonoBehaviour, IResetAble {
 	[Inject] private QuitSystem _quitSystem;
 	[Inject] private LoseSystem _loseSystem;
 	[Inject] private UIEvent _uievent;
+	[Inject] private MatchThreePostWinManager _matchThreePostWinManager;
 
 	[Inject] private MatchThreeSignal.EndPlaySignal endPlaySignal;
 	[Inject] private PlayerStateData playerStateData;
@@ -91,11 +92,13 @@ public class CanvasGUIResult : MonoBehaviour, IResetAble {
 	}
 
 	/// <summary>
-	/// The button is disabled first so a second tap cannot start another quit.
+	/// The post-win steps (e.g. a milestone reward) run one a press first; the button is disabled
+	/// once the quit starts, so a second tap cannot start another.
 	/// </summary>
 	public void BackToEnvironment() {
-        SetButtonBackToEnvironment(false);
-        _quitSystem.QuitToEnvironment();
+        if (_matchThreePostWinManager.BackToEnvironmentAfterWin()) {
+            SetButtonBackToEnvironment(false);
+        }
 	}
 
 	public void SurrenderPlayOn() {
@@ -108,7 +111,8 @@ public class CanvasGUIResult : MonoBehaviour, IResetAble {
         AudioControlManager.Instance.bgmManager.TransitionToWin();
 		canvasUICurrency.enabled = true;
 		headerWindowAnimator.SetTrigger("Trigger-Enter");
-		_uievent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.MatchThree_Result);
+		// Gone to, as the event result does: the win-level bar shows over the result on that change.
+		_uievent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_Result);
 
 		resultWindowContainer.SetActive(true);
 		resultWindowAnimator.SetTrigger("Trigger-Enter");

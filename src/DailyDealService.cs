@@ -49,9 +49,13 @@ public class DailyDealService : IInitializable, ITickable, IDisposable
         CotcService.OnLoggedIn -= CotcService_OnLoggedIn;
     }
 
+    /// <summary>
+    /// Each login fetches the day's deals, which starts the countdown.
+    /// </summary>
     void CotcService_OnLoggedIn (Gamer gamer, bool isResumeSession)
     {
         cotcDailyDeal.Init (gamer);
+        GetDailyDeal ();
     }
     #endregion
 

@@ -292,6 +292,13 @@ public class GUIPanelPlayOn : MonoBehaviour, IResetAble
 
     public void OnBackButtonPressed()
     {
+        // With a win streak at stake its window asks first; it surrenders or comes back here.
+        var confirmPlayOnWindow = _container.TryResolve<WinStreakLoseConfirmationWindowViewController>();
+        if (confirmPlayOnWindow != null)
+        {
+            confirmPlayOnWindow.ShowConfirmPlayOnWindow();
+            return;
+        }
         // Back means giving up: the result canvas is told first, then the dialog closes.
         canvasResult.SurrenderPlayOn();
         SetCanvasActive(false);

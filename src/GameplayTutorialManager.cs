@@ -1,28 +1,175 @@
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 using Zenject;
 using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Tutorial;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 
 /// <summary>
-/// The tutorials of a match-three level: the how-to-play pages for the entities it introduces, and
-/// the end of the tutorial part, after which hints and the HUD's tutorial-locked controls work.
+/// The tutorials of a match-three level: the how-to-play pages for the entities it holds (opened by
+/// themselves while one is new to the player), and the level's scripted steps shown over the board
+/// until the tutorial part ends, after which hints and the HUD's tutorial-locked controls work.
+/// Pages are the EntitySpecificTutorialData assets of ENTITY_TUTORIAL_PATH; a level's steps are the
+/// TutorialData assets of LEVEL_TUTORIAL_PATH + its name, in name order, played once.
 /// </summary>
-public class GameplayTutorialManager
+public class GameplayTutorialManager : IInitializable, IDisposable
 {
+    private const string ENTITY_TUTORIAL_PATH = "ScriptableObject/Entity Specific Tutorial Data";
+    private const string LEVEL_TUTORIAL_PATH = "ScriptableObject/Tutorial Data/";
+
+    [Inject] private DiContainer _container;
+    [Inject] private LevelData _levelData;
+    [Inject] private MatchThreeSpecialSetting _specialSetting;
+    [Inject] private PlayerDataManager _playerDataManager;
     [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
     [Inject] private TutorialEndSignal _tutorialEndSignal;
+    [Inject] private PlayerMoveSignal _playerMoveSignal;
+    [Inject] private GameStateSignal _gameStateSignal;
+    [Inject] private MatchThreeSignal.MatchThreeTutorialSequenceStartSignal _sequenceStartSignal;
+    [Inject] private MatchThreeSignal.MatchThreeTutorialSequenceFinishedSignal _sequenceFinishedSignal;
 
     public List<EntitySpecificTutorialData> entitySpecficTutorialDataList = new List<EntitySpecificTutorialData>();
 
+    private readonly Queue<TutorialData> levelTutorialSteps = new Queue<TutorialData>();
+    private TutorialData currentStep;
+    private bool stepMoveDone;
+
     /// <summary>
-    /// Called when play starts and when the player goes on from a tutorial page. A level without a
-    /// tutorial sequence of its own ends the tutorial part here.
+    /// Resolved from the container on every access: the overlay is a scene object.
+    /// </summary>
+    private CanvasTutorialStep _canvasTutorialStep
+    {
+        get { return _container.Resolve<CanvasTutorialStep>(); }
+    }
+
+    /// <summary>
+    /// Sets the level's tutorial flags on the bookkeeping; the pages of new entities count as seen
+    /// once the level opens them, which it does when it has no steps of its own.
+    /// </summary>
+    public void Initialize()
+    {
+        bookKeepingMatchThreeData.tutorialEnd = false;
+        bookKeepingMatchThreeData.hasLevelTutorial = false;
+        bookKeepingMatchThreeData.hasUnseenEntityTutorial = false;
+        bookKeepingMatchThreeData.unseenTutorialIndex = -1;
+        if (!_specialSetting.enableTutorial)
+        {
+            return;
+        }
+
+        HashSet<string> entities = GetLevelEntityNames();
+        foreach (EntitySpecificTutorialData data in Resources.LoadAll<EntitySpecificTutorialData>(ENTITY_TUTORIAL_PATH))
+        {
+            if (data.expectedEntityData != null && entities.Contains(data.expectedEntityData.name))
+            {
+                entitySpecficTutorialDataList.Add(data);
+            }
+        }
+        bookKeepingMatchThreeData.unseenTutorialIndex = entitySpecficTutorialDataList.FindIndex(data => !_playerDataManager.IsTutorialClear(data.name));
+        bookKeepingMatchThreeData.hasUnseenEntityTutorial = bookKeepingMatchThreeData.unseenTutorialIndex != -1;
+
+        if (!_playerDataManager.IsTutorialClear(_levelData.LevelName))
+        {
+            foreach (TutorialData step in Resources.LoadAll<TutorialData>(LEVEL_TUTORIAL_PATH + _levelData.LevelName))
+            {
+                levelTutorialSteps.Enqueue(step);
+            }
+        }
+        bookKeepingMatchThreeData.hasLevelTutorial = levelTutorialSteps.Count > 0;
+
+        if (bookKeepingMatchThreeData.hasUnseenEntityTutorial && !bookKeepingMatchThreeData.hasLevelTutorial)
+        {
+            entitySpecficTutorialDataList.ForEach(data => _playerDataManager.ClearTutorial(data.name));
+        }
+
+        _playerMoveSignal.Listen(HandlePlayerMove);
+        _gameStateSignal.Listen(HandleGameStateChanged);
+    }
+
+    public void Dispose()
+    {
+        _playerMoveSignal.Unlisten(HandlePlayerMove);
+        _gameStateSignal.Unlisten(HandleGameStateChanged);
+    }
+
+    /// <summary>
+    /// Called when play starts, when the player goes on from a tutorial step, and when the board has
+    /// settled after a step's swap: shows the level's next step. With none left (or none at all) the
+    /// tutorial part ends; a level's steps are then saved as done.
     /// </summary>
     public void ShowingTutorial()
     {
-        if (!bookKeepingMatchThreeData.tutorialEnd && !bookKeepingMatchThreeData.hasLevelTutorial)
+        if (bookKeepingMatchThreeData.tutorialEnd)
         {
-            bookKeepingMatchThreeData.tutorialEnd = true;
-            _tutorialEndSignal.Fire();
+            return;
         }
+
+        stepMoveDone = false;
+        if (levelTutorialSteps.Count > 0)
+        {
+            if (currentStep == null)
+            {
+                _sequenceStartSignal.Fire();
+            }
+            currentStep = levelTutorialSteps.Dequeue();
+            _canvasTutorialStep.SetTutorial(currentStep);
+            return;
+        }
+
+        if (bookKeepingMatchThreeData.hasLevelTutorial)
+        {
+            _canvasTutorialStep.HideTutorial();
+            _playerDataManager.ClearTutorial(_levelData.LevelName);
+            _sequenceFinishedSignal.Fire();
+        }
+        bookKeepingMatchThreeData.tutorialEnd = true;
+        _tutorialEndSignal.Fire();
+    }
+
+    /// <summary>
+    /// The player's move does a swap step: its masks go while the board plays the move out.
+    /// </summary>
+    private void HandlePlayerMove(bool useTurn)
+    {
+        SwapTutorialData swapStep = currentStep as SwapTutorialData;
+        if (!bookKeepingMatchThreeData.tutorialEnd && swapStep != null && swapStep.useSwap)
+        {
+            stepMoveDone = true;
+            _canvasTutorialStep.HideTutorial();
+        }
+    }
+
+    private void HandleGameStateChanged(GameState gameState)
+    {
+        if (gameState == GameState.ON_PLAYER_CHOOSE && stepMoveDone)
+        {
+            ShowingTutorial();
+        }
+    }
+
+    /// <summary>
+    /// The names of the assets on the level's board (tiles, cells, their decorations) and of its
+    /// special entities.
+    /// </summary>
+    private HashSet<string> GetLevelEntityNames()
+    {
+        var names = new HashSet<string>();
+        foreach (TileProperties cell in _levelData.TilePropertiesArray)
+        {
+            if (cell == null)
+            {
+                continue;
+            }
+            if (cell.TileEntityData != null) names.Add(cell.TileEntityData.EntityDataName);
+            if (cell.GridEntityData != null) names.Add(cell.GridEntityData.EntityDataName);
+            cell.TileDecorationDatas.ForEach(data => names.Add(data.EntityDataName));
+            cell.GridDecorationDatas.ForEach(data => names.Add(data.EntityDataName));
+        }
+        if (_levelData.specialEntities != null)
+        {
+            _levelData.specialEntities.ForEach(data => names.Add(data.EntityDataName));
+        }
+        return names;
     }
 }

@@ -13,6 +13,7 @@ public class IAPService
 {
     [Inject] private RewardClaimerSystem rewardClaimer;
     [Inject] private IAPSuccessSignal iapSuccessSignal;
+    [Inject] private PlayerIAPDataMutator playerIAPDataMutator;
 
     /// <summary>
     /// Emits the product's store price, or fails when the store has none (not initialized, unknown product).
@@ -38,9 +39,10 @@ public class IAPService
 
     /// <summary>
     /// Each subscription starts a purchase of the package and emits the store's result once; the prizes are granted
-    /// before the result is emitted.
+    /// before the result is emitted. A package sold by a scheduled offer counts towards the offer's transaction
+    /// limit before IAPSuccessSignal fires, so the offer's listeners see the new count.
     /// </summary>
-    public IObservable<IAPResult> Purchase(IAPPrizeData package)
+    public IObservable<IAPResult> Purchase(IAPPrizeData package, IAPScheduleData offer = null)
     {
         return Observable.Create<IAPResult>(obsEmitter =>
         {
@@ -49,6 +51,7 @@ public class IAPService
                 if (result.IsSuccess)
                 {
                     rewardClaimer.ClaimRewardList(package.iapPrizes.ToList());
+                    if (offer != null) playerIAPDataMutator.AddPlayerBuyCountIAP(offer);
                     iapSuccessSignal.Fire(package);
                 }
                 obsEmitter.OnNext(result);

@@ -13,6 +13,7 @@ public class MatchThreeDataInitiator : IInitializable, IDisposable {
     [Inject] private EndPlaySignal endPlaySignal;
     
     [Inject] private LevelData levelData;
+    [Inject] private MatchThreeSetting matchThreeSetting;
     [Inject] private PlayerDataManager playerDataManager;
     [Inject] private PlayerStateData playerStateData;
     [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
@@ -44,6 +45,7 @@ public class MatchThreeDataInitiator : IInitializable, IDisposable {
         // a win.
         bookKeepingMatchThreeData.Reset();
         bookKeepingMatchThreeData.ReInitGoal(levelData, goalObjectDespawnedSignal);
+        bookKeepingMatchThreeData.playOn = matchThreeSetting.playOn;
         // Origin snapshots let win handling set absolute values even after the first move zeroes
         // the live streaks.
         bookKeepingMatchThreeData.originWinStreakCount = (int) playerStateData.playerWinStreakCount.Value;

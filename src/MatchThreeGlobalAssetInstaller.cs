@@ -6,11 +6,13 @@ using Fentaza.Dreamscapes;
 public class MatchThreeGlobalAssetInstaller : ScriptableObjectInstaller<MatchThreeGlobalAssetInstaller>
 {
     public GoalSpriteMapData goalObjectMapData;
+    public WinStreakAssetSetting winStreakAssetSetting;
 
     public override void InstallBindings()
     {
         // Bound as GoalSpriteMapData, a different type from the GoalObjectMapData bound by the
         // goal asset installer.
         Container.BindInstance(goalObjectMapData).AsSingle();
+        Container.BindInstance(winStreakAssetSetting).AsSingle();
     }
 }

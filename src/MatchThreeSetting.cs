@@ -38,6 +38,12 @@ public class MatchThreeSetting {
     public int ruleLimitToShowRemainingMoveUI = 5;
     public float remainingMoveShowDelay = 2f;
 
+    [Header("Play On Setting")]
+    /// <summary>
+    /// The play-on offers of a level in order, handed to the bookkeeping when the level starts.
+    /// </summary>
+    public PlayOnData[] playOn;
+
     [HideInInspector]
     public LevelData levelData;
 

@@ -10,11 +10,13 @@ public class MatchThreeSystemsInstaller : MonoInstaller<MatchThreeSystemsInstall
 {
     public MatchThreeSpecialAsset matchThreeSpecialAsset;
     public MatchThreeAudioData matchThreeAudioData;
+    public MatchThreeSpecialUISetting matchThreeSpecialUISetting;
 
     public override void InstallBindings()
     {
         Container.BindInstance(matchThreeSpecialAsset).AsSingle();
         Container.BindInstance(matchThreeAudioData).AsSingle();
+        Container.BindInstance(matchThreeSpecialUISetting).AsSingle();
 
         Container.BindInterfacesAndSelfTo<MatchThreeDataInitiator>().AsSingle();
         Container.BindInterfacesAndSelfTo<MatchThreeGoalController>().AsSingle();
@@ -31,6 +33,7 @@ public class MatchThreeSystemsInstaller : MonoInstaller<MatchThreeSystemsInstall
         Container.BindInterfacesAndSelfTo<MatchThreeWinStreakRewardSystem>().AsSingle();
 
         Container.BindInterfacesAndSelfTo<MatchThreePostWinManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<MatchThreeWinLevelRewardSystem>().AsSingle();
         Container.BindInterfacesAndSelfTo<SkipSugarRushSystem>().AsSingle();
 
         MatchThreeSpecialEntityInstaller.Install(Container);

@@ -9,6 +9,7 @@ public class QuitSystem : BaseSystem
     [Inject] private GameController _gameController;
     [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
     [Inject] private BookKeepingLoadData bookKeepingLoadData;
+    [Inject] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
     [Inject] private BookKeepingUiData bookKeepingUiData;
     [Inject] private LoseSystem _loseSystem;
     [Inject(Optional = true)] AdsGameplaySystem adsGameplaySystem;
@@ -87,11 +88,22 @@ public class QuitSystem : BaseSystem
     }
 
     /// <summary>
-    /// Leaves the level for the scene it was started from: the garden.
+    /// Leaves the level for the scene it was started from (BookKeepingMatchThreeLoadData.originScene): the event map
+    /// for a periodic challenge level, else the garden.
     /// </summary>
     public void QuitFromMatchThree()
     {
-        QuitToEnvironment();
+        if (bookKeepingMatchThreeLoadData.originScene != SOLLERIOConstants.Scenes.Productions.MAIN_MENU_EVENT)
+        {
+            QuitToEnvironment();
+        }
+        else if (!quitting)
+        {
+            bookKeepingUiData.IsBackButtonEnabled = true;
+            bookKeepingLoadData.lastGameState = _gameController.currentGameState;
+            quitting = true;
+            SceneLoaderWrapper.LoadLoadingScreenToScene(bookKeepingMatchThreeLoadData.originScene, _sceneLoader);
+        }
     }
 
     public void QuitSurrender()

@@ -94,12 +94,12 @@ public static class SceneLoaderWrapper {
         LoadScene(SCENE_ID_GAMEPLAY, sceneLoader, extraBindings);
     }
 
-    public static void LoadGameplay(ZenjectSceneLoader sceneLoader, LevelData levelData, List<BoosterData> boosters = null) {
+    public static void LoadGameplay(ZenjectSceneLoader sceneLoader, LevelData levelData, List<BoosterData> boosters = null, string sceneName = SCENE_ID_GAMEPLAY) {
         Action<DiContainer> extraBindings = (container) => {
             container.BindInstance(levelData).WhenInjectedInto<MatchThreeSettingInstaller>();
             container.BindInstance(boosters).WithId("InitBoosters");
         };
-        LoadScene(SCENE_ID_GAMEPLAY, sceneLoader, extraBindings);
+        LoadScene(sceneName, sceneLoader, extraBindings);
     }
 
     public static string ToLoadSceneName {
@@ -163,9 +163,9 @@ public static class SceneLoaderWrapper {
         LoadScene(SCENE_ID_LOADING, sceneLoader, extraBindings);
     }
 
-    public static void LoadLoadingScreen(ZenjectSceneLoader sceneLoader, LevelData levelData, List<BoosterData> boosters = null) {
+    public static void LoadLoadingScreen(ZenjectSceneLoader sceneLoader, LevelData levelData, List<BoosterData> boosters = null, string sceneName = SCENE_ID_GAMEPLAY) {
         Action<DiContainer> extraBindings = (container) => {
-            container.BindInstance(new LoadingScreenData(SCENE_ID_GAMEPLAY, levelData : levelData, boosterData: boosters)).WhenInjectedInto<AsyncSceneLoader>();
+            container.BindInstance(new LoadingScreenData(sceneName, levelData : levelData, boosterData: boosters)).WhenInjectedInto<AsyncSceneLoader>();
         };
         LoadScene(SCENE_ID_LOADING, sceneLoader, extraBindings);
     }

@@ -109,10 +109,14 @@ public class SegmentedOfferSystem : IInitializable, IDisposable
     }
 
     /// <summary>
-    /// Every case dereferences the active offer, so these signals assume one is set.
+    /// The scheduled offers fire the same signal with their product as bundle id; only the active
+    /// offer's own events (its ID as bundle id, as the data adapter fires them) are recorded.
     /// </summary>
     void HandleIapOfferEvent(IAPOfferData iapOfferData)
     {
+        if (store.activeOfferBundle == null || store.activeOfferBundle.ID != iapOfferData.bundleId)
+            return;
+
         switch (iapOfferData.iapOfferType)
         {
             case AnalyticsConst.IAPOfferType.OFFER_VIEW:

@@ -74,6 +74,12 @@ public class WidgetLayoutElementViewController : MonoBehaviour
   /// </summary>
   private void HandleOnIAPSuccess(IAPPrizeData iapPrize)
   {
+    // Widgets without data (the daily deal widget) have no offer.
+    if (widgetViewModelData == null)
+    {
+      return;
+    }
+
     var iapData = default(IAPScheduleData);
 
     switch (widgetViewModelData.widgetType)
@@ -83,6 +89,14 @@ public class WidgetLayoutElementViewController : MonoBehaviour
         break;
       case WidgetType.SPECIAL_OFFER:
         iapData = ((SpecialOfferWidgetViewModelData)widgetViewModelData).iapScheduleOnlineData as IAPScheduleData;
+        break;
+      case WidgetType.IAP_OFFER:
+        // A bought segmented offer ends: the offer system resets it.
+        if (iapPrize.productId == ((IapOfferWidgetViewModelData)widgetViewModelData).offerBundle.iapID)
+        {
+          bookKeepingLoadData.widgetIapOfferList.Clear();
+          OnFinish();
+        }
         break;
     }
 
@@ -161,6 +175,12 @@ public class WidgetLayoutElementViewController : MonoBehaviour
 
         var specialData = (SpecialOfferWidgetViewModelData)widgetViewModelData;
         bookKeepingLoadData.SetCurrentIapOffer(specialData.iapScheduleOnlineData);
+        _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.IAP_SpecialOffer, new ModalStruct());
+      }
+      else if (widgetViewModelData.widgetType == WidgetType.IAP_OFFER)
+      {
+        // With no scheduled offer current, the offer window shows the segmented one.
+        bookKeepingLoadData.SetCurrentIapOffer(null);
         _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.IAP_SpecialOffer, new ModalStruct());
       }
     }

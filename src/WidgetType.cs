@@ -7,5 +7,6 @@ public enum WidgetType
     LOCAL_OFFER,
     SPECIAL_OFFER,
     IAP_OFFER,
-    WIN_STREAK_REWARD
+    WIN_STREAK_REWARD,
+    PERIODIC_CHALLENGE
 }

@@ -43,8 +43,12 @@ public class WinStreakLoseConfirmationWindowViewController : MonoBehaviour, ICon
         winStreakLoseConfirmationWindowView.onKeepPlayingButtonClickedEvent -= HandleOnKeepPlayingButtonClicked;
     }
 
+    /// <summary>
+    /// Shows this window as the modal over the out-of-moves window.
+    /// </summary>
     public void ShowConfirmPlayOnWindow()
     {
+        _uiEvent.ShowModal(GetComponent<UIWindowBehaviour>().state);
     }
 
     private void InitRewardData()
@@ -74,8 +78,9 @@ public class WinStreakLoseConfirmationWindowViewController : MonoBehaviour, ICon
 
     private void HandleOnCloseButtonClicked()
     {
-        // The state is popped before surrendering, so the window is gone when the lose flow
-        // continues.
+        // The modal and the state under it are closed before surrendering, so the window is gone
+        // when the lose flow continues.
+        _uiEvent.CloseModal();
         _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState, EnumState.None, default(ModalStruct));
         _loseSystem.SurrenderPlayOn();
     }

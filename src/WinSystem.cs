@@ -20,6 +20,7 @@ public class WinSystem : IInitializable, IDisposable
     [Inject] private PlayerLevelProgressSystem playerLevelProgressSystem;
     [Inject] private PlayerStateDataMutator playerStateDataMutator;
     [Inject] private GameConfigGetter gameConfigGetter;
+    [Inject] private PeriodicChallengeSystem periodicChallengeSystem;
 
     public void Initialize()
     {
@@ -53,6 +54,9 @@ public class WinSystem : IInitializable, IDisposable
         {
             // The level's rewards, saved with the player data when the play ends: the next level (of the
             // event, for an event level), the coins collected and the level's stars.
+            // An event level also hands out its own rewards, once.
+            if (!bookKeepingMatchThreeLoadData.IsCurrentStateNormalLevel)
+                periodicChallengeSystem.ClaimRewardLevel(bookKeepingMatchThreeLoadData.currentStateId, levelData);
             playerLevelProgressSystem.AddLevel(bookKeepingMatchThreeLoadData.currentStateId, 1);
             playerStateDataMutator.AddCoin(bookKeepingMatchThreeData.collectedCoin.Value, AnalyticsConst.CoinSource.COMPLETE_LEVEL);
             playerStateDataMutator.AddStar((int)(levelData.IsHardLevel ? gameConfigGetter.GameConfig_Gameplay_GetStarPerHardLevel()

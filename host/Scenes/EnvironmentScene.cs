@@ -5,7 +5,8 @@
 // UI/MainMenu/FooterWindow(Clone)/{playButton,questButton,editButton}, UI/MainMenu/QuestWindow(Clone)/buttonFinishQuest and the
 // dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea, the loadout UI/MainMenu/LoadoutWindow(Clone), the lives
 // and coming-soon windows, the coin shop UI/MainMenu/IAPShopWindow(Clone) (opened by the header's "+",
-// HeaderWindow(Clone)/buttonAddCoin), the reward window and the notice window UI/MainMenu/ModalWindow(Clone). The quests,
+// HeaderWindow(Clone)/buttonAddCoin), the reward window, the notice window UI/MainMenu/ModalWindow(Clone) and the settings
+// UI/Settings/SettingsWindow(Clone) (opened by HeaderWindow(Clone)/buttonSettings; see Services). The quests,
 // dialogues and quest models are data under
 // src/Resources (Quest/, Dialogue/, AssetBundles/Android/questdata/).
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ using Fentaza.Dreamscapes.UI;
 using Fentaza.Dreamscapes.UI.DataBinding;
 using Pathfinding;
 using Spine.Unity;
+using UniRx;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -56,36 +58,52 @@ namespace Host.Scenes
             camera.gameObject.AddComponent<ProCamera2DTransitionsFX>();
             // The canvases' camera, which EnvironmentController assigns once the garden has faded in.
             new GameObject("UICamera-Environment").AddComponent<Camera>().enabled = false;
-            Build.Object<AudioControlManager>("AudioControlManager");
+            Services.Music(Build.Object<AudioControlManager>("AudioControlManager"), "garden");
 
             var installer = context.GetComponent<EnvironmentInstaller>();
             Garden(installer, camera);
             Characters(installer);
+            Cutscenes();
 
             UiFramework.Add(context, Prod.ENVIRONMENT, EnumState.MainMenu, UiFramework.Group("MainMenu",
                 UiFramework.Window(typeof(HeaderUIViewController), "HeaderWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Header),
                 UiFramework.Window(typeof(UIOpenLoadout), "FooterWindow", EnumState.MainMenu, true, setup: Footer),
-                UiFramework.Window(typeof(QuestViewController), "QuestWindow", EnumState.Encyclopedia_Quest),
-                UiFramework.Window(typeof(UIWindowBehaviour), "NotEnoughStarsWindow", EnumState.Encyclopedia_NotEnoughDust, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(QuestViewController), "QuestWindow", EnumState.Encyclopedia_Quest, setup: c => { CloseButton(c); QuestWindowTutorial(c); }),
+                UiFramework.Window(typeof(UIWindowBehaviour), "NotEnoughStarsWindow", EnumState.Encyclopedia_NotEnoughDust, behavior: EnumWindowBehavior.Overlay, setup: NotEnoughStarsWindow),
                 UiFramework.Window(typeof(TextDialogueAnimator), "DialogWindow", EnumState.MainMenu_Dialog, behavior: EnumWindowBehavior.Overlay),
                 UiFramework.Window(typeof(DecorateWindowController), "DecorateWindow", EnumState.Decorate, setup: DecorateWindow),
-                UiFramework.Window(typeof(EnvironmentEditModeWindowController), "EditModeWindow", EnumState.DecorateEdit),
-                UiFramework.Window(typeof(UIWindowBehaviour), "AreaRestoredWindow", EnumState.MainMenu_AreaRestored),
-                UiFramework.Window(typeof(UIWindowBehaviour), "DayCompleteWindow", EnumState.MainMenu_DayComplete),
-                UiFramework.Window(typeof(UIWindowBehaviour), "NewDayWindow", EnumState.MainMenu_NewDay),
+                UiFramework.Window(typeof(EnvironmentEditModeWindowController), "EditModeWindow", EnumState.DecorateEdit, setup: EditModeWindow),
+                UiFramework.Window(typeof(AreaRestoredWindowViewController), "AreaRestoredWindow", EnumState.MainMenu_AreaRestored, setup: AreaRestoredWindow),
+                UiFramework.Window(typeof(DayCompleteWindowViewController), "DayCompleteWindow", EnumState.MainMenu_DayComplete, setup: DayCompleteWindow),
+                UiFramework.Window(typeof(NewDayWindowViewController), "NewDayWindow", EnumState.MainMenu_NewDay, setup: NewDayWindow),
                 UiFramework.Window(typeof(UIWindowBehaviour), "EmptyWindow", EnumState.Empty),
-                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, behavior: EnumWindowBehavior.Overlay, setup: Loadout),
-                UiFramework.Window(typeof(UIWindowBehaviour), "LivesWindow", EnumState.Lives, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, behavior: EnumWindowBehavior.Overlay, setup: c => { Loadout(c); LoadoutTutorial(c); }),
+                UiFramework.Window(typeof(LivesEventViewController), "LivesWindow", EnumState.Lives, behavior: EnumWindowBehavior.Overlay, setup: LivesWindow),
+                UiFramework.Window(typeof(WatchAdsWindowViewController), "WatchAdsWindow", EnumState.WatchAds, behavior: EnumWindowBehavior.Overlay, setup: WatchAdsWindow),
+                UiFramework.Window(typeof(WatchAdsBoosterWindowViewController), "WatchAdsBoosterWindow", EnumState.WatchAds_Booster, behavior: EnumWindowBehavior.Overlay, setup: WatchAdsBoosterWindow),
+                UiFramework.Window(typeof(UIWindowBehaviour), "LivesWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, LivesWidget),
+                UiFramework.Window(typeof(LivesInboxViewController), "LivesInboxWindow", EnumState.Lives_Inbox, behavior: EnumWindowBehavior.Overlay, setup: LivesInboxWindow),
+                UiFramework.Window(typeof(AskSendLivesViewController), "AskSendLivesWindow", EnumState.Lives_AskSendLives, behavior: EnumWindowBehavior.Overlay, setup: AskSendLivesWindow),
                 UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay),
                 UiFramework.Window(typeof(IAPShopWindowViewController), "IAPShopWindow", EnumState.IAP_Shop, behavior: EnumWindowBehavior.Overlay, setup: Shop),
-                UiFramework.Window(typeof(UIWindowBehaviour), "RewardWindow", EnumState.MainMenu_Reward, behavior: EnumWindowBehavior.Overlay),
-                UiFramework.Window(typeof(ModalWindowViewController), "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay)));
+                UiFramework.Window(typeof(WidgetWindowViewController), "WidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, WidgetWindow),
+                UiFramework.Window(typeof(IAPSpecialOfferWindowViewController), "SpecialOfferWindow", EnumState.IAP_SpecialOffer, behavior: EnumWindowBehavior.Overlay, setup: SpecialOfferWindow),
+                UiFramework.Window(typeof(DailyDealWindowController), "DailyDealWindow", EnumState.DailyDeal, setup: DailyDealWindow),
+                UiFramework.Window(typeof(RewardWindowViewController), "RewardWindow", EnumState.MainMenu_Reward, behavior: EnumWindowBehavior.Overlay, setup: RewardWindow),
+                UiFramework.Window(typeof(ModalWindowViewController), "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay),
+                PeriodicChallengeWidgetWindow(), PeriodicChallengeWindow(), DownloadingLevelsWindow(), DownloadingLevelsFailedWindow(),
+                UiFramework.Window(typeof(AnnouncementWindowViewController), "AnnouncementWindow", EnumState.MainMenu_Announcement, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(UIWindowBehaviour), "EventWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, EventWidgets),
+                UiFramework.Window(typeof(WinStreakWindowViewController), "WinStreakWindow", EnumState.WinStreak_Info, setup: WinStreakWindow),
+                UiFramework.Window(typeof(WinLevelGownWindowViewController), "WinLevelProgressBar", EnumState.WinLevel_Progress_Bar, behavior: EnumWindowBehavior.Overlay, setup: WinLevelProgressBar),
+                UiFramework.Window(typeof(WinLevelGownInfoWindowViewController), "WinLevelInfoWindow", EnumState.WinLevel_Info, behavior: EnumWindowBehavior.Overlay, setup: WinLevelInfoWindow)),
+                UiFramework.Group("Settings", Services.Settings()));
             Build.Object<MainMenuWindowGroupViewController>("MainMenuWindowGroup");
         }
 
         /// <summary>Scene 04 started directly (no splash before it) is timed and loads what 02-Splash loads: the player
-        /// data, the quest data bundle and the quests, then, once the ProjectContext has initialized (its DialogueSystem),
-        /// the dialogues.</summary>
+        /// data, the quest data bundle, the quests and the local offer schedule, then, once the ProjectContext has
+        /// initialized (its DialogueSystem), the dialogues.</summary>
         static void LoadWhatTheSplashLoads()
         {
             DiContainer project = ProjectContext.Instance.Container;
@@ -96,7 +114,12 @@ namespace Host.Scenes
             AssetBundles.AssetBundleManager.SetSourceAssetBundleDirectory("/AssetBundles/Android/");
             AssetBundles.AssetBundleManager.LoadAssetAsync("questdata", "A01-D01-01", typeof(QuestModel));
             project.Resolve<PlayerDataManager>().LoadLocalPlayerData();
+            project.Resolve<BookKeepingLoadData>().playerDataLoadedProperly = true;
             questSystem.Init(null);
+            // The schedule loader is the splash scene's (InitialLoadInstaller installs it).
+            var splash = new DiContainer(project);
+            IAPScheduleInstaller.Install(splash);
+            splash.Resolve<IAPScheduleSystem>().LoadLocalIAPSchedule().Subscribe();
             new GameObject("SplashLoads").AddComponent<SplashLoads>();
         }
 
@@ -118,12 +141,13 @@ namespace Host.Scenes
         {
             Button(footer.transform, "playButton").AddComponent<PersistentClick>().target = (UIOpenLoadout)footer;
             Button(footer.transform, "questButton").AddComponent<PersistentClick>().pushState = EnumState.Encyclopedia_Quest;
+            ClickStep(footer.transform.Find("questButton").gameObject, FirstQuest, FirstQuest + "A");
             Button(footer.transform, "editButton").AddComponent<PersistentClick>().pushState = EnumState.DecorateEdit;
         }
 
         /// <summary>The loadout (UI/MainMenu/LoadoutWindow(Clone)): showing it opens the loadout UIOpenLoadout left; the level's
         /// goals, a toggle per booster (boosterStripeArea, boosterRainbow), buttonPlay and buttonClose.</summary>
-        static void Loadout(Component window)
+        internal static void Loadout(Component window)
         {
             var loadout = (CanvasGUILoadoutBooster)window;
             Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, loadout, "Open");
@@ -137,6 +161,7 @@ namespace Host.Scenes
                 })).ToArray();
             Inspector.Wire(Button(loadout.transform, "buttonPlay").GetComponent<Button>().onClick, loadout, nameof(CanvasGUILoadoutBooster.ClickPlayButton));
             Inspector.Wire(Button(loadout.transform, "buttonClose").GetComponent<Button>().onClick, loadout, nameof(CanvasGUILoadoutBooster.Close));
+            LoadoutRewardedVideo(loadout);
         }
 
         /// <summary>The decorate window: its controller (bound to the scene's container) and the view of its context,
@@ -148,7 +173,7 @@ namespace Host.Scenes
             Transform items = Child(controller.transform, "items");
             items.gameObject.AddComponent<ToggleGroup>();
             var view = controller.gameObject.AddComponent<DecoratePreviewItemsView>();
-            Set(view, "itemPrefab", Build.Prefab<Toggle>("DecorationItem").GetComponent<Toggle>());
+            Set(view, "itemPrefab", Build.Prefab<Toggle>("DecorationItem", t => Child(t.transform, "labelPrice").gameObject.AddComponent<Text>()).GetComponent<Toggle>());
             Set(view, "itemContainer", items);
             foreach (string button in new[] { "buttonConfirm", "buttonCancel" })
             {
@@ -156,11 +181,14 @@ namespace Host.Scenes
                 Set(controller, button, b);
                 Set(view, button, b);
             }
+            DecorateWindowTutorial(controller);
         }
 
-        /// <summary>Header: the "+" beside the coins opens the coin shop (reported to analytics as a top-bar open).</summary>
+        /// <summary>Header: the settings button opens the settings (Services); the "+" beside the coins opens the
+        /// coin shop (reported to analytics as a top-bar open).</summary>
         static void Header(Component header)
         {
+            Button(header.transform, "buttonSettings").AddComponent<PersistentClick>().pushState = EnumState.Settings;
             GameObject plus = Button(header.transform, "buttonAddCoin");
             plus.AddComponent<PersistentClick>().pushState = EnumState.IAP_Shop;
             plus.AddComponent<TriggerOpenIAPWindowOnClick>().iapSource = AnalyticsConst.IAPSource.TOP_BAR;
@@ -261,8 +289,7 @@ namespace Host.Scenes
             Set(installer.decorateEditDataSettings, "decorateEditViewModelPrefab", Build.Prefab<DecorateEditViewModel>("DecorateEditButtons").GetComponent<DecorateEditViewModel>());
             Set(installer.decorateEditDataSettings, "editButtonPrefab", Build.Prefab<DecorateEditButton>("DecorateEditButton").GetComponent<DecorateEditButton>());
             Set(installer.decorateEditDataSettings, "environmentPoolManager", pool);
-            Set(installer.tutorialDataSettings, "tutorialSequenceDatas", new List<EnvironmentTutorialSequenceData>());
-            Set(installer.tutorialSceneSettings, "view", Build.Object<EnvironmentTutorialView>("EnvironmentTutorialView"));
+            Tutorials(installer);
 
             installer.cinematicsSceneSettings.Cinematics = camera.gameObject.AddComponent<ProCamera2DCinematics>();
             installer.cinematicsSceneSettings.PanAndZoom = camera.gameObject.AddComponent<ProCamera2DPanAndZoom>();

@@ -37,7 +37,11 @@ namespace Host.Scenes
             return Camera.main.WorldToScreenPoint(setting.GetTilePosition(column, row));
         }
 
-        static void Build05()
+        static void Build05() => BuildLevel(Prod.GAMEPLAY);
+
+        /// <summary>05, or 07-Match-Three-Event (an event level: the event's header, result, lose and loadout windows,
+        /// MatchThree.PeriodicChallenge.cs).</summary>
+        static void BuildLevel(string scene)
         {
             if (!SceneLoaderWrapper.isLoading)
             {
@@ -46,6 +50,7 @@ namespace Host.Scenes
             }
             var context = Build.Context(typeof(MatchThreeInstaller), typeof(MatchThreeSystemsInstaller), typeof(GameplayUIInstaller));
             context.GetComponent<MatchThreeSystemsInstaller>().matchThreeAudioData.tileAudioClipDataSpawn = new List<TileAudioClipData>();
+            Events(context.GetComponent<MatchThreeSystemsInstaller>());
             context.ScriptableObjectInstallers.Add(Resources.Load<MatchThreeSettingInstaller>("Installers/MatchThreeSettingInstaller"));
             context.ScriptableObjectInstallers.Add(Installer<MatchThreeAssetsInstaller>(i => i.matchThreeAssets = Assets()));
             context.ScriptableObjectInstallers.Add(Installer<MatchThreeGoalAssetInstaller>(i => i.goalObjectMapData = new GoalObjectMapData
@@ -53,7 +58,7 @@ namespace Host.Scenes
                 defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop() },
                 goalObjectDataList = new List<GoalObjectData>(),
             }));
-            context.ScriptableObjectInstallers.Add(Installer<SpecialInstaller>());
+            context.ScriptableObjectInstallers.Add(Installer<SpecialInstaller>(i => i.specialSetting.enableTutorial = true));
             new GameObject("MatchThreeStateIniator").AddComponent<MatchThreeStateIniator>().initialGameState = GameState.ON_AFTER_START;
             Build.MainCamera();
             new GameObject("Tiles");
@@ -65,21 +70,30 @@ namespace Host.Scenes
             Bound(Build.Object<GoalObjectPool>("GoalObjectPool", null, p => p.goalObjectPopPrefab = GoalPop()));
             Bound(Build.Object<BonusBombSpawner>("BonusBombSpawner", null,
                 s => s.bonusBombParticlePrefab = Build.Prefab<BonusBombParticle>("BonusBombParticle")));
-            Bound(Build.Object<HeaderUIViewController>("HeaderWindow", null, h =>
+            Bound(Build.Object(scene == Prod.GAMEPLAY ? typeof(HeaderUIViewController) : typeof(HeaderUIEventViewController), "HeaderWindow", null, h =>
             {
                 h.gameObject.AddComponent<Canvas>();
                 h.gameObject.AddComponent<Animator>();
+                EventHeader(h);
             }));
             Audio();
+            Services.PauseGame();
 
-            UiFramework.Add(context, Prod.GAMEPLAY, EnumState.MatchThree_InGame, UiFramework.Group("MatchThree",
-                UiFramework.Window(typeof(CanvasGUIResult), "ResultWindow", EnumState.MatchThree_Result, setup: c =>
-                    ((CanvasGUIResult)c).buttonBackToEnvironment = Button(c.transform, "buttonBackToEnvironment", "BackToEnvironment")),
-                UiFramework.Window(typeof(GUIPanelPlayOn), "OutOfMovesWindow", EnumState.MatchThree_OutOfMoves),
-                UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: Bound),
-                UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: Bound),
+            UiFramework.Add(context, scene, EnumState.MatchThree_InGame, UiFramework.Group("MatchThree",
+                EventResultWindow(scene), EventLoseWindow(scene), EventConfirmPlayOnWindow(scene),
+                UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(CanvasGUIResult) : null, "ResultWindow", EnumState.MatchThree_Result, setup: c =>
+                {
+                    Bound(c);
+                    ((CanvasGUIResult)c).buttonBackToEnvironment = Button(c.transform, "buttonBackToEnvironment", "BackToEnvironment");
+                }),
+                UiFramework.Window(typeof(GUIPanelPlayOn), "OutOfMovesWindow", EnumState.MatchThree_OutOfMoves, setup: OutOfMovesWindow),
+                UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: QuitWindow),
+                UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: HowToPlayWindow),
+                UiFramework.Window(typeof(CanvasGUIAdviceWindow), "AdviceWindow", EnumState.MatchThree_Advice, setup: AdviceWindow),
                 UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: Bound),
-                UiFramework.Window(typeof(CanvasGUILoadoutBooster), "LoadoutWindow", EnumState.Generic_Loadout, setup: Loadout)));
+                UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(CanvasGUILoadoutBooster) : typeof(CanvasGUILoadoutEvent), "LoadoutWindow", EnumState.Generic_Loadout, setup: Loadout),
+                WinLevelProgressBar(),
+                RewardWindow()));
             Bound(GameObject.Find("UI").GetComponent<UIHierarchyGenerator>());
             Bound(Build.Object<CanvasReshuffle>("CanvasReshuffle", null, c => c.gameObject.AddComponent<Animator>()));
             Build.Object<GUISuccessMessage>("SuccessMessage");
@@ -90,7 +104,9 @@ namespace Host.Scenes
                 // The hammer toggle's persistent OnValueChanged: CanvasGUIGame.DoToggleHammer.
                 c.toggleHammer = Child<Toggle>(c.transform, "toggleHammer");
                 c.toggleHammer.gameObject.AddComponent<PersistentToggle>().method = nameof(CanvasGUIGame.DoToggleHammer);
+                HudButtons(c);
             }));
+            TutorialStepOverlay();
         }
 
         // --- Boosters -----------------------------------------------------------------------------------------
@@ -184,7 +200,7 @@ namespace Host.Scenes
         /// <summary>The sound hub and the match sounds: each pool holds one source with a clip.</summary>
         static void Audio()
         {
-            Build.Object<AudioControlManager>("AudioControlManager");
+            Services.Music(Build.Object<AudioControlManager>("AudioControlManager"));
             Bound(Build.Object<MatchPoolAudioControlSystem>("MatchPoolAudioControlSystem", null, m =>
             {
                 foreach (var f in typeof(MatchPoolAudioControlSystem).GetFields())

@@ -1,6 +1,7 @@
 // 02-Splash: its installers, the splash controller and its UI windows: the main menu (loading bar, info text, Play and
 // Facebook buttons: UI/Splash/MainMenuWindow(Clone)/playButton), the error modal (its buttons are made from the Yes/No
-// prefabs under buttonContainer), update required and the intro cutscene (UI/Splash/IntroCutsceneWindow(Clone)/buttonNext).
+// prefabs under buttonContainer), update required and the intro cutscene (UI/Splash/IntroCutsceneWindow(Clone)/buttonNext);
+// the Facebook login's windows: reward (UI/Splash/RewardWindow(Clone)/buttonClaim), notice and cloud-save conflict.
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes.UI;
@@ -30,8 +31,13 @@ namespace Host.Scenes
                         modal.buttonNoPrefab = Build.Prefab<SplashModalButtonViewController>("ButtonNo");
                     }),
                 UiFramework.Window(typeof(UIWindowBehaviour), "UpdateRequiredWindow", EnumState.Splash_Update_Required),
-                UiFramework.Window(typeof(ViewIntroCutscene), "IntroCutsceneWindow", EnumState.Splash_IntroCutscene, setup: IntroCutscene)));
+                UiFramework.Window(typeof(ViewIntroCutscene), "IntroCutsceneWindow", EnumState.Splash_IntroCutscene, setup: IntroCutscene),
+                UiFramework.Window(typeof(RewardWindowViewController), "RewardWindow", EnumState.MainMenu_Reward, behavior: EnumWindowBehavior.Overlay,
+                    setup: c => ((RewardWindowViewController)c).rewardElementPrefab = Build.Prefab<DayCompleteRewardViewController>("RewardElement")),
+                UiFramework.Window(typeof(ModalWindowViewController), "NoticeWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay),
+                Services.CloudSaveWindow()));
             Build.Object<NewSplashController>("NewSplashController");
+            Services.FacebookLogin();
         }
 
         /// <summary>The intro as its prefab's inspector sets it: the window showing runs Show, Next runs ChangeStory; the text

@@ -103,6 +103,9 @@ namespace AssetBundles
         private static readonly Dictionary<string, LoadedAssetBundle> loadedBundles = new Dictionary<string, LoadedAssetBundle>();
         private static readonly Dictionary<string, string> downloadingErrors = new Dictionary<string, string>();
 
+        /// <summary>A reset engine destroyed the bundles' assets: its next run loads them anew.</summary>
+        static AssetBundleManager() { Engine.Resetting += () => { loadedBundles.Clear(); downloadingErrors.Clear(); sourceDirectory = "/AssetBundles/"; }; }
+
         /// <summary>The bundles' folder, relative to the Resources root (the sample's streaming-assets folder).</summary>
         public static void SetSourceAssetBundleDirectory(string relativePath) { sourceDirectory = relativePath; }
 

@@ -29,6 +29,10 @@ namespace UnityEngine.StandIn
         /// <summary>The root every remote URL of the game's configs points at, e.g. http://localhost:8765/.</summary>
         public static string RootUrl => "http://localhost:" + Port + "/";
 
+        /// <summary>The game's configs name the server's default root; requests to it go to the port GAME_SERVER_PORT sets.</summary>
+        internal static string Local(string url) =>
+            url.StartsWith("http://localhost:8765/", StringComparison.Ordinal) ? RootUrl + url.Substring(22) : url;
+
         /// <summary>Starts serving the folder; a second call in the same process does nothing.</summary>
         public static void Start(string folder)
         {

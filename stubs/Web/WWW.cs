@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             try
             {
-                var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+                var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, FileServer.Local(url));
                 if (postData != null) request.Content = new ByteArrayContent(postData);
                 if (headers != null)
                     foreach (var h in headers)

@@ -50,7 +50,11 @@ namespace Game.Tests
         public void ChocolateSpreadsIntoANeighbourAtTheEndOfATurn()
         {
             Boot(Prod.GAMEPLAY);
-            PlayLevel(4);
+            // A new player meets the chocolate here: its how-to-play page comes first.
+            MatchThreeScene.Play(4);
+            Engine.Run(3f);
+            Program.Run("click UI/MatchThree/HowToPlayWindow(Clone)/buttonClose");
+            RunUntilPlayerChooses();
             Assert.Equal(new[] { new Vector2Int(0, 5) }, Chocolates());
 
             // A match far from the chocolate (bottom right): the turn ends with the special end of turn.

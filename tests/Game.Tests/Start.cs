@@ -13,10 +13,10 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-tests-").FullName);
 
         /// <summary>The start program whose startup scene loads firstScene, run for the given seconds (afterReset: what
-        /// to hook up before the first scene).</summary>
-        public static void Game(string firstScene, float seconds, Action afterReset = null)
+        /// to hook up before the first scene; newDataFolder false: the last start's saved data, a restart).</summary>
+        public static void Game(string firstScene, float seconds, Action afterReset = null, bool newDataFolder = true)
         {
-            NewDataFolder();
+            if (newDataFolder) NewDataFolder();
             Engine.Reset();
             afterReset?.Invoke();
             SceneTable.RegisterAll(firstScene);

@@ -158,7 +158,6 @@ namespace Fentaza.Dreamscapes {
 		public enum IncentAdsSource {
 			COIN_WIDGET,
 			LIFE_WIDGET,
-			mainmenu_widget_ads_free_coin,
 			LOADOUT_BOOSTER,
 		}
 

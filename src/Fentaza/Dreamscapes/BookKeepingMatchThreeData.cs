@@ -71,7 +71,8 @@ namespace Fentaza.Dreamscapes
         }
 
         /// <summary>
-        /// Clears everything of the last level; the coins the player has now become coinBegin.
+        /// Clears everything of the last level; the coins the player has now become coinBegin. The
+        /// tutorial flags are the level's GameplayTutorialManager's to set.
         /// </summary>
         public void Reset()
         {
@@ -91,10 +92,6 @@ namespace Fentaza.Dreamscapes
             despawnBombStarted = false;
             endTurnTriggered = false;
             solutionComboCount = 0;
-            tutorialEnd = false;
-            hasLevelTutorial = false;
-            hasUnseenEntityTutorial = false;
-            unseenTutorialIndex = -1;
             originLevel = 0;
             originWinStreakCount = 0;
             originWinStreakResetableCount = 0;

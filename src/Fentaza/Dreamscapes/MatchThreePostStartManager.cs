@@ -69,9 +69,10 @@ namespace Fentaza.Dreamscapes
             
             Audio.AudioControlManager.Instance.bgmManager.TransitionToMatchThree();
             
-            // Shows how-to-play only when there is no level tutorial.
+            // Shows how-to-play only when there is no level tutorial. Pushed, as the window pauses the
+            // game on a push and resumes it when popped.
             if (bookKeepingMatchThreeData.hasUnseenEntityTutorial && !bookKeepingMatchThreeData.hasLevelTutorial) {
-                _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_HowToPlay);
+                _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.MatchThree_HowToPlay);
             }
         }
         

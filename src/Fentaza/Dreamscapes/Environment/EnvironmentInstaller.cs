@@ -28,6 +28,7 @@ namespace Fentaza.Dreamscapes.Environment
         public EnvironmentStateDecorateEdit.DataSettings decorateEditDataSettings;
         public EnvironmentTutorialController.DataSettings tutorialDataSettings;
         public EnvironmentTutorialController.SceneSettings tutorialSceneSettings;
+        public EnvironmentBoosterTutorialListener.SceneSettings boosterTutorialSceneSettings;
 
         [Header("Characters")]
         public PlayerMovementController player;
@@ -65,6 +66,7 @@ namespace Fentaza.Dreamscapes.Environment
             Container.BindInterfacesAndSelfTo<EnvironmentStateFactory>().AsSingle();
             Container.BindInterfacesAndSelfTo<EnvironmentQuestController>().AsSingle();
             Container.BindInterfacesAndSelfTo<EnvironmentTutorialController>().AsSingle();
+            Container.BindInterfacesAndSelfTo<EnvironmentBoosterTutorialListener>().AsSingle();
             Container.BindInterfacesAndSelfTo<InteractableController>().AsSingle();
             Container.BindInterfacesAndSelfTo<DecorateEditController>().AsSingle();
 
@@ -123,6 +125,7 @@ namespace Fentaza.Dreamscapes.Environment
             Container.BindInstance(decorateEditDataSettings);
             Container.BindInstance(tutorialDataSettings);
             Container.BindInstance(tutorialSceneSettings);
+            Container.BindInstance(boosterTutorialSceneSettings);
             Container.BindInstance(playerMovementDataSettings);
             Container.BindInstance(npcsQuestDataSettings);
             Container.BindInstance(cinematicsDataSettings);

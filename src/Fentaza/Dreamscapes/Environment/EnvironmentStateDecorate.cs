@@ -148,6 +148,12 @@ namespace Fentaza.Dreamscapes.Environment
             
             signalTriggerTutorialStep.Fire("ENVIRONMENT_REDECORATE_1A");
 
+            // A quest's decorating starts with its cutscene (SlateCutsceneManager loads it by quest).
+            if (isTriggeredByQuest)
+            {
+                Cinematics.Manager.DecorateCinematicManager.CallPreCutscene(questId);
+            }
+
             decorationObjects = decorationsManager.GetSceneObjectsByQuestId(questId);
 
             decorationUtils.SetDecorationObjectsActiveQuest(decorationObjects, questId);
@@ -288,6 +294,7 @@ namespace Fentaza.Dreamscapes.Environment
             // The main canvas is hidden for the particles and finish screens and shown again two
             // seconds after the sequence starts.
             uiEvent.TriggerSetMainCanvasVsibility(false);
+            Cinematics.Manager.DecorateCinematicManager.CallPostCutscene(questId);
             
             PlayParticles();
             

@@ -371,6 +371,7 @@ namespace Fentaza.Dreamscapes.Environment
 
         [InjectOptional] EnvironmentTutorialSignals.SignalOnTriggerStep signalOnTriggerStep;
         [InjectOptional] EnvironmentTutorialSignals.SignalOnTriggerSequence signalOnTriggerSequence;
+        [Inject] EnvironmentTutorialSignals.SignalTriggerTutorialStep signalTriggerTutorialStep;
 
         [Inject] private GlobalSignal.TutorialStartSignal tutorialStartSignal;
         [Inject] private GlobalSignal.TutorialFinishedSignal tutorialFinishedSignal;
@@ -436,6 +437,7 @@ namespace Fentaza.Dreamscapes.Environment
             }
             signalOnTriggerSequence.Listen(OnTriggerSequenceHandler);
             signalOnTriggerStep.Listen(OnTriggerStepHandler);
+            signalTriggerTutorialStep.Listen(OnTriggerTutorialStepHandler);
 
             isActivated = true;
         }
@@ -448,6 +450,7 @@ namespace Fentaza.Dreamscapes.Environment
             {
                 signalOnTriggerSequence.Unlisten(OnTriggerSequenceHandler);
                 signalOnTriggerStep.Unlisten(OnTriggerStepHandler);
+                signalTriggerTutorialStep.Unlisten(OnTriggerTutorialStepHandler);
             }
 
             isActivated = false;
@@ -654,6 +657,14 @@ namespace Fentaza.Dreamscapes.Environment
         void OnTriggerStepHandler(string sequenceId, string stepId, Action onSuccess, Action onFail)
         {
             TriggerStep(sequenceId, stepId, onSuccess, onFail);
+        }
+
+        /// <summary>
+        /// A step the game's code reaches (the decorate state's "ENVIRONMENT_REDECORATE_1A"), matched by its id alone.
+        /// </summary>
+        void OnTriggerTutorialStepHandler(string stepId)
+        {
+            TriggerStep(string.Empty, stepId, null, null);
         }
 
         [Serializable]

@@ -58,5 +58,7 @@ namespace Fentaza.Dreamscapes.UI
 		Lives_Inbox,
 		DownloadPeriodicChallengeLevelPending,
 		DownloadPeriodicChallengeLevelFailed,
+		WinLevel_Info,
+		PeriodicChallenge,
 	}
 }

@@ -124,8 +124,8 @@ namespace Fentaza.Dreamscapes.UI
             sendLifeCountText.text = receivedFriendEventDatas.Count.ToString();
 
             string pluralText = receivedFriendEventDatas.Count > 1 ?
-                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/send") :
-                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/sendsingle");
+                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/send", false) :
+                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/sendsingle", false);
 
             // The message names only the first sender in the dictionary; the count text carries
             // the total.
@@ -143,8 +143,8 @@ namespace Fentaza.Dreamscapes.UI
             receiveLifeCountText.text = receivedFriendEventDatas.Count.ToString();
 
             string pluralText = receivedFriendEventDatas.Count > 1 ?
-                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/accept") :
-                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/acceptsingle");
+                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/accept", false) :
+                LocalizationWrapper.GetTranslation("UI-new/lives_inbox/info/acceptsingle", false);
             
             messageText.text = pluralText.Replace("{[NAME]}", receivedFriendEventDatas.FirstOrDefault().Value.senderName);
         }

@@ -47,6 +47,15 @@ namespace Fentaza.Dreamscapes.UI{
     private PlayerSaveMetaData playerSaveMetaData;
 
     [Inject]
+    private PlayerIAPDataMutator playerIAPDataMutator;
+
+    [Inject]
+    private SegmentedOfferSystem segmentedOfferSystem;
+
+    [Inject]
+    private SegmentedOfferStore segmentedOfferStore;
+
+    [Inject]
     private BookKeepingLoadData bookKeepingLoadData;
 
     [Inject]
@@ -97,6 +106,7 @@ namespace Fentaza.Dreamscapes.UI{
       CheckIAPLevelBasedSchedule();
       CheckAnnouncementData();
       CheckSpecialOfferData();
+      CheckSegmentedOffer();
       CheckRateUsWindow();
       CheckEmptyLives();
       RefreshWidgetData();
@@ -273,6 +283,9 @@ namespace Fentaza.Dreamscapes.UI{
           case GameState.ON_WIN:
           case GameState.ON_LOSE:
             bookKeepingLoadData.iapScheduleQueueData.Add(levelData[i]);
+            // Meeting the offer at another level restarts its time and records the level, so the offer
+            // stays a widget while its time lasts.
+            playerIAPDataMutator.IAPLevelSchedule_TryUpdateEncounter(levelData[i], (int)playerStateData.level.Value, bookKeepingLoadData.lastGameState);
             bookKeepingLoadData.AddLocalWidget(levelData[i]);
             break;
         }
@@ -393,6 +406,25 @@ namespace Fentaza.Dreamscapes.UI{
             }
           }
         }
+      }
+    }
+
+    /// <summary>
+    /// The offer the player's segment gets is a widget while it lasts, and pops up once a session, after the
+    /// scheduled offers (the offer window shows it when no scheduled offer is current).
+    /// </summary>
+    private void CheckSegmentedOffer() {
+      OfferBundle offer = segmentedOfferSystem.GetActiveOffer();
+      if (offer == null) {
+        return;
+      }
+
+      bookKeepingLoadData.AddIapOfferWidget(offer);
+      if (segmentedOfferStore.shownOfferBundleInThisSession != offer) {
+        EnqueueData(new UIQueueData(EnumButtonBehavior.PushState, EnumState.IAP_SpecialOffer), UnlistenToUIStateChanged, () => {
+          bookKeepingLoadData.SetCurrentIapOffer(null);
+          ListenToUIStateChanged();
+        });
       }
     }
 

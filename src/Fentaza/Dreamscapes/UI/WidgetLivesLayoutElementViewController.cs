@@ -43,13 +43,13 @@ namespace Fentaza.Dreamscapes.UI
             // heard.
             indicator.gameObject.SetActive(_bookKeepingSocialData.playerSocialData.ShouldShowInboxWidgetIndicator());
 
-            // This subscription is never disposed and its result is not applied to the indicator.
+            // New requests arriving through the event loop light the indicator.
             _bookKeepingSocialData.isReceivingNewRequest
                 .ObserveEveryValueChanged(x => x.Value)
                 .Subscribe(isTrue =>
                 {
-                    _bookKeepingSocialData.playerSocialData.ShouldShowInboxWidgetIndicator();
-                });
+                    indicator.gameObject.SetActive(_bookKeepingSocialData.playerSocialData.ShouldShowInboxWidgetIndicator());
+                }).AddTo(this);
         }
 
         private void OnDisable()

@@ -8,7 +8,7 @@ namespace Fentaza.Dreamscapes.UI.DataBinding
 {
     /// <summary>
     /// Binds the decorate window's context to its view: one toggle of the window's toggle group per
-    /// preview item (holding the item's context, on as the item begins), a toggle turned on selects
+    /// preview item (holding the item's context, showing its price, on as the item begins), a toggle turned on selects
     /// its item, and confirm or cancel ends the selection. It sits on the window, beside its
     /// controller, so both share the window's context.
     /// </summary>
@@ -46,6 +46,7 @@ namespace Fentaza.Dreamscapes.UI.DataBinding
             {
                 Toggle toggle = Instantiate(itemPrefab, itemContainer);
                 toggle.gameObject.AddComponent<ContextHolder>().Context = item;
+                toggle.GetComponentInChildren<Text>().text = item.PriceText;
                 toggle.isOn = item.BeginAsOn;
                 toggle.group = context.ToggleGroup;
                 DecoratePreviewItemContext selected = item;

@@ -1,0 +1,71 @@
+// 04's lives, rewarded ads and friends' lives: the lives window UI/MainMenu/LivesWindow(Clone) (lifeCountdownLabel, buyButton
+// refilling the lives for coins, buttonAskLives opening the ask window, buttonClose), the rewarded-ad window
+// WatchAdsWindow(Clone) (buttonOK, buttonCancel, buttonClose) that the widget area's WidgetAds(Clone)/buttonWidgetAds opens,
+// the loadout's offer LoadoutWindow(Clone)/buttonRewardedVideo and its window WatchAdsBoosterWindow(Clone) (buttonOK), the
+// inbox widget LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives (indicator: requests waiting), the inbox
+// LivesInboxWindow(Clone) (a LivesInboxRow(Clone) per group under inboxListParent: sendLifeButton answers asks,
+// receiveLifeButton claims lives) and the ask/send window AskSendLivesWindow(Clone) (a FriendSelect(Clone)/selectButton per
+// friend under friendListLayoutGroup, selectAllFriendsButton, askSendLifeButton).
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host.Scenes
+{
+    static partial class EnvironmentScene
+    {
+        /// <summary>The lives window: the countdown and refill (LivesEventViewController, on the player's own lives when
+        /// no challenge is current), the ask-friends button and close.</summary>
+        static void LivesWindow(Component controller)
+        {
+            Button(controller.transform, "buttonAskLives").AddComponent<AskSendLivesClick>();
+            Button(controller.transform, "buttonClose").AddComponent<PopClick>();
+        }
+
+        static void WatchAdsWindow(Component controller) => Build.Fill(controller.GetComponent<WatchAdsWindowView>(), 0);
+
+        /// <summary>The loadout offer's window: the bonus moves it offers (a win-streak bonus element), OK, cancel, close.</summary>
+        static void WatchAdsBoosterWindow(Component controller)
+        {
+            var view = controller.GetComponent<WatchAdsBoosterWindowView>();
+            view.boosterRvBonusPrefab = Build.Prefab<WinStreakBonusLayoutElementViewController>("WinStreakBonus");
+            Build.Fill(view, 0);
+        }
+
+        /// <summary>The loadout's rewarded-ad offer: its button shows when the loadout opens and the offer is available.</summary>
+        static void LoadoutRewardedVideo(CanvasGUILoadoutBooster loadout)
+        {
+            var offer = loadout.gameObject.AddComponent<GUILoadoutRewardedVideo>();
+            offer.buttonRewardedVideo = Button(loadout.transform, "buttonRewardedVideo").GetComponent<Button>();
+            Inspector.Wire(offer.buttonRewardedVideo.onClick, offer, nameof(GUILoadoutRewardedVideo.SelectRewardedAds));
+            Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, offer, nameof(GUILoadoutRewardedVideo.Refresh));
+        }
+
+        static void LivesWidget(Component window) => Build.Object<WidgetLivesLayoutElementViewController>("widgetLives", window.transform);
+
+        /// <summary>The inbox: a row per group of requests, its answer (send) or claim (receive) button inside the panel
+        /// the row shows for that kind, the senders' photos.</summary>
+        static void LivesInboxWindow(Component controller) =>
+            ((LivesInboxViewController)controller).livesInboxLayoutElementPrefab = Build.Prefab<LivesInboxLayoutElementViewController>("LivesInboxRow", r =>
+            {
+                r.playerPhotoPrefab = Build.Prefab<PlayerPhotoLayoutElementViewController>("PlayerPhoto").GetComponent<PlayerPhotoLayoutElementViewController>();
+                r.sendLivesParent = Child(r.transform, "sendLivesParent");
+                r.sendLifeButton = Button(r.sendLivesParent, "sendLifeButton").GetComponent<Button>();
+                r.receiveLivesParent = Child(r.transform, "receiveLivesParent");
+                r.receiveLifeButton = Button(r.receiveLivesParent, "receiveLifeButton").GetComponent<Button>();
+            }).GetComponent<LivesInboxLayoutElementViewController>();
+
+        static void AskSendLivesWindow(Component controller) =>
+            ((AskSendLivesViewController)controller).friendSelectButtonPrefab =
+                Build.Prefab<FriendSelectLayoutElementViewController>("FriendSelect").GetComponent<FriendSelectLayoutElementViewController>();
+
+        /// <summary>The ask button's persistent OnClick: the ask/send window's ShowAskSendLives(ASK_LIFE).</summary>
+        class AskSendLivesClick : MonoBehaviour
+        {
+            void Awake() => GetComponent<Button>().onClick.AddListener(() =>
+                FindObjectOfType<AskSendLivesViewController>().ShowAskSendLives((int)BookKeepingSocialData.AskLifeWindowState.ASK_LIFE));
+        }
+    }
+}

@@ -1,0 +1,58 @@
+// 04-Environment's windows of the quest sequences (J11-J15): the close buttons of the quest list and of the
+// not-enough-stars window, the area-restored, day-complete and new-day windows (UI/MainMenu/{AreaRestoredWindow,
+// DayCompleteWindow,NewDayWindow}(Clone): a title and the button that moves on; the day's rewards under
+// DayCompleteWindow(Clone)/rewardParent) and the edit mode's back button.
+using Fentaza.Dreamscapes.UI;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace Host.Scenes
+{
+    static partial class EnvironmentScene
+    {
+        /// <summary>A window's close button (buttonClose), which pops its state.</summary>
+        static void CloseButton(Component window) => Button(window.transform, "buttonClose").AddComponent<PopOnClick>();
+
+        static void NotEnoughStarsWindow(Component window)
+        {
+            Title(window, "UI-new/not_enough_stars/title");
+            CloseButton(window);
+        }
+
+        static void AreaRestoredWindow(Component window) => Title(window, "UI-new/area_restored/title");
+
+        static void DayCompleteWindow(Component window)
+        {
+            Title(window, "UI-new/day_complete/title");
+            ((DayCompleteWindowViewController)window).rewardLayoutElementPrefab = Build.Prefab<DayCompleteRewardViewController>("RewardElement");
+        }
+
+        static void NewDayWindow(Component window) => Title(window, "UI-new/new_day/title");
+
+        /// <summary>The edit mode's back button leaves the mode as the back key does.</summary>
+        static void EditModeWindow(Component window)
+        {
+            var editMode = (EnvironmentEditModeWindowController)window;
+            editMode.backButton = Button(window.transform, "backButton").GetComponent<Button>();
+            editMode.backButton.gameObject.AddComponent<PopOnClick>();
+        }
+
+        /// <summary>A title text showing a term (an I2 Localize, as the prefab holds it).</summary>
+        static void Title(Component window, string term)
+        {
+            var title = Child(window.transform, "labelTitle").gameObject;
+            title.AddComponent<Text>();
+            title.AddComponent<Localize>().mTerm = term;
+        }
+
+        /// <summary>A button's persistent OnClick call that pops the top UI state.</summary>
+        class PopOnClick : MonoBehaviour
+        {
+            [Inject] UIEvent uiEvent;
+
+            void Awake() => GetComponent<Button>().onClick.AddListener(() => uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState));
+        }
+    }
+}

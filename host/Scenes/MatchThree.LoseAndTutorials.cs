@@ -1,0 +1,71 @@
+// 05-Match-Three: the lose path's windows (out of moves, advice, quit confirm), the how-to-play pages and the overlay of
+// a level's scripted tutorial steps, with the buttons their inspectors wire.
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host.Scenes
+{
+    public static partial class MatchThreeScene
+    {
+        /// <summary>Out of moves: the goals left, "+moves" and the cost on buttonPlayOn (the window's own listener);
+        /// buttonClose gives up (OnBackButtonPressed).</summary>
+        static void OutOfMovesWindow(Component c)
+        {
+            var window = (GUIPanelPlayOn)c;
+            window.goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
+            window.playOnBoosterPrefab = Build.Prefab<GUIPanelPlayOnBooster>("PlayOnBooster");
+            Button(window.transform, "buttonClose", nameof(GUIPanelPlayOn.OnBackButtonPressed));
+        }
+
+        /// <summary>Advice after repeated losses: buttonBuy buys or uses the booster, buttonClose declines (Close(false)).</summary>
+        static void AdviceWindow(Component c)
+        {
+            Bound(c);
+            Button(c.transform, "buttonBuy", nameof(CanvasGUIAdviceWindow.ClickBuyButton));
+            Child<Button>(c.transform, "buttonClose").gameObject.AddComponent<PersistentClickFalse>().method = nameof(CanvasGUIAdviceWindow.Close);
+        }
+
+        /// <summary>Quit confirm: the goals left; buttonQuit gives the level up, buttonClose goes back to it.</summary>
+        static void QuitWindow(Component c)
+        {
+            Bound(c);
+            ((CanvasGUIQuitMatchThree)c).goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
+            Button(c.transform, "buttonQuit", nameof(CanvasGUIQuitMatchThree.QuitMatchThree));
+            Button(c.transform, "buttonClose", nameof(CanvasGUIQuitMatchThree.Close));
+        }
+
+        /// <summary>How to play: a page per entity of the level (the window pages itself); buttonClose closes it.</summary>
+        static void HowToPlayWindow(Component c)
+        {
+            Bound(c);
+            Button(c.transform, "buttonClose", nameof(CanvasGUITutorial.Close));
+        }
+
+        /// <summary>The HUD's "?" (how to play) and the settings menu's quit.</summary>
+        static void HudButtons(CanvasGUIGame hud)
+        {
+            hud.tutorialButton = Button(hud.transform, "tutorialButton", nameof(CanvasGUIGame.ShowTutorial));
+            Button(hud.transform, "buttonQuit", nameof(CanvasGUIGame.QuitGame));
+        }
+
+        /// <summary>The overlay of a scripted tutorial step: a see-through mask over each cell the step names.</summary>
+        static void TutorialStepOverlay()
+        {
+            Bound(Build.Object<CanvasTutorialStep>("CanvasTutorialStep", null, c =>
+            {
+                c.gameObject.AddComponent<Canvas>().enabled = false;
+                c.transparentMaskPrefab = Build.Prefab<MaskPositionAdjuster>("TransparentMask");
+            }));
+        }
+
+        /// <summary>A button's persistent OnClick call with a fixed bool argument (false): the named method of its window.</summary>
+        class PersistentClickFalse : MonoBehaviour
+        {
+            public string method;
+
+            void Awake() => GetComponent<Button>().onClick.AddListener(() => transform.parent.SendMessage(method, false));
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using System.Linq;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.GlobalSignal;
+using Fentaza.Dreamscapes.UI;
+using Host;
+using Host.Scenes;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J31-J33: rewarded ads in the garden and at the loadout, the interstitial after a won level (the IronSource
+    /// stand-in: an ad is available and completes).</summary>
+    public class AdsTests
+    {
+        const string Menu = "UI/MainMenu/";
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        [Fact]
+        public void TheCoinWidgetsAdGrantsTheCoinsItReportedAndTheWidgetGoesAway()
+        {
+            // A returning player at the ads widget's level (4).
+            Start.Game(Prod.ENVIRONMENT, 4f, () => ES2.Save(4, "GameLevel"));
+            int reported = 0;
+            Start.Project<IncentAdsShowSignal>().Listen(coins => reported = coins);
+
+            Program.Run("click " + Menu + "WidgetWindow(Clone)/rewardWidgets/WidgetAds(Clone)/buttonWidgetAds");
+            Assert.Equal(EnumState.WatchAds, Start.Scene<UIModel>().activeState.Name);
+            Program.Run("click " + Menu + "WatchAdsWindow(Clone)/buttonOK");
+            Engine.Run(2f);
+
+            // The coins drawn for the video (80 to 120) are the ones granted, shown and reported.
+            Assert.InRange(reported, 80, 120);
+            Assert.Equal((1000 + reported).ToString(), Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal(reported.ToString(), Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal(EnumState.MainMenu_Reward, Start.Scene<UIModel>().activeState.Name);
+            // Watched once, the coin widget is not offered again.
+            Assert.False(Start.Project<AdsMainMenuSystem>().CheckShowAds);
+            Assert.Null(Engine.Find(Menu + "WidgetWindow(Clone)/rewardWidgets/WidgetAds(Clone)"));
+        }
+
+        [Fact]
+        public void TheLoadoutsAdAddsItsMovesToTheNextLevelOnce()
+        {
+            // A returning player at the offer's level (17).
+            Start.Game(Prod.ENVIRONMENT, 4f, () => ES2.Save(17, "GameLevel"));
+            const string loadout = Menu + "LoadoutWindow(Clone)/";
+            Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
+            Program.Run("click " + loadout + "buttonRewardedVideo");
+            Program.Run("click " + Menu + "WatchAdsBoosterWindow(Clone)/buttonOK");
+            Engine.Run(2f);
+            Assert.True(Start.Project<BookKeepingPlayerData>().isUsingLoadoutAdsBonus.Value);
+
+            // Back at the loadout the offer is used up; the level starts with 20 + 3 moves.
+            Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
+            Assert.False(Engine.Find(loadout).GetComponent<GUILoadoutRewardedVideo>().buttonRewardedVideo.gameObject.activeSelf);
+            Program.Run("click " + loadout + "buttonPlay");
+            Engine.Run(8f);
+            Assert.Equal(23f, Start.Scene<GameRule>().currentProgress);
+            Assert.False(Start.Project<BookKeepingPlayerData>().isUsingLoadoutAdsBonus.Value);
+        }
+
+        static string Dbg()
+        {
+            var b = MatchThreeTests.Scene.Resolve<BonusBombSystem>();
+            var f = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+            var run = MatchThreeTests.Scene.Resolve<MatchThreeRunningSystem>();
+            var bk = MatchThreeTests.Scene.Resolve<BookKeepingMatchThreeData>();
+            return "despawning=" + typeof(BonusBombSystem).GetField("despawningBomb", f).GetValue(b) + " expected=" + typeof(BonusBombSystem).GetField("expectedExplosiveCount", f).GetValue(b)
+                + " turnEnd=" + run.turnEnd + " spawnerStart=" + bk.bombSpawnerStart + " tiled=" + MatchThreeTests.Scene.Resolve<BoardPool>().OnTiledTile + "/" + MatchThreeTests.Scene.Resolve<BoardPool>().expectedTileCount + " combo=" + run.solutionComboCount;
+        }
+
+        [Fact]
+        public void AWonLevelShowsTheInterstitialAtItsIntervalThenTheGardenLoads()
+        {
+            // A player past the forced-ads level (12); the scene loaded by name plays level 1.
+            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(11, "GameLevel"));
+            var ads = Start.Project<AdsGameplaySystem>();
+            int shown = 0;
+            Start.Project<ForceAdsShowSignal>().Listen(() => shown++);
+            // Each gameplay load counts; the interval is 5 (Global Settings/Ads.json).
+            for (int load = 0; load < 5 && ads.playTimes < 5; load++)
+            {
+                MatchThreeScene.Play(1);
+                Engine.Run(3f);
+            }
+            ads.playTimes = 5;
+            System.Console.WriteLine("DBG0 " + UnityEngine.Object.FindObjectsOfType<Zenject.SceneContext>().Length + " " + MatchThreeTests.State+ " " + Start.Scene<GameRule>().currentProgress);
+            for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+            {   MatchThreeTests.Swipe(); System.Console.WriteLine("DBGs " + MatchThreeTests.State+ " " + Start.Scene<GameRule>().currentProgress + " " + Start.Scene<BookKeepingMatchThreeData>().Win); }
+            System.Console.WriteLine("DBG1 " + MatchThreeTests.State + " " + Start.Scene<GameRule>().currentProgress);
+            Engine.Run(15f);
+            System.Console.WriteLine("DBG2 " + MatchThreeTests.State + " " + Start.Scene<UIModel>().activeState.Name + " " + Dbg());
+            Assert.Equal(EnumState.MatchThree_Result, Start.Scene<UIModel>().activeState.Name);
+            Assert.Equal(0, shown);
+
+            Program.Run("click UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment");
+            Assert.Equal(1, shown);
+            Assert.Equal(0, ads.playTimes);
+            // The garden loads once the ad has closed.
+            Engine.Run(6f);
+            Assert.Equal(Prod.ENVIRONMENT, SceneManager.GetActiveScene().name);
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System.Linq;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using Host;
+using Host.Scenes;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.MatchThreeTests;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>The live events the splash downloads as announcements (stubs/server/dev/announcement): J37 the hub's
+    /// announcement pop-ups and their actions, J39 the win streak, J40 the win-level milestones.</summary>
+    public class LiveEventsTests
+    {
+        const string Menu = "UI/MainMenu/";
+
+        /// <summary>A first run through the disclaimer and the splash's load; the player is then at level 3, where the
+        /// served config opens the announcements and events.</summary>
+        static void Splash()
+        {
+            Start.Game(Prod.DISCLAIMER, 1f);
+            Program.Run("click Canvas/disclaimerWindow/okButton");
+            Engine.Run(6f);
+            Start.Project<PlayerStateDataMutator>().SetLevel(3);
+        }
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        static GUIPanelPlayOn PlayOn => Engine.Find("UI/MatchThree/OutOfMovesWindow(Clone)").GetComponent<GUIPanelPlayOn>();
+
+        static bool Shown(string window) => Engine.Find(window).GetComponent<UIWindowBehaviour>().IsShown;
+
+        [Fact]
+        public void TheHubShowsTheAnnouncementsInTurnAndRunsTheirActions()
+        {
+            Splash();
+            var load = Start.Project<BookKeepingLoadData>();
+            // The events hold their data and are no pop-ups.
+            Assert.Equal(new[] { "garden-news", "welcome-reward" }, load.announcementData.Select(a => a.GetId()).OrderBy(id => id));
+            Assert.True(load.IsWinStreakExists && load.IsWinLevelRewardExists);
+            var state = Start.Project<PlayerStateData>();
+            int coins = state.coin.Value;
+
+            Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
+            Engine.Run(8f);
+            const string window = Menu + "AnnouncementWindow(Clone)/";
+            string first = load.currentAnnouncement.Value.GetId();
+            Program.Run("click " + window + "buttonAction");
+            Engine.Run(0.5f);
+            if (first == "garden-news")
+                Program.Run("click " + window + "buttonAction");
+            else
+                Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");
+            Engine.Run(0.5f);
+            // The second announcement showed in the same window; the reward was claimed once, its widget gone.
+            Assert.Equal(coins + 100, (int)state.coin.Value);
+            Assert.True(Start.Project<PlayerIAPDataMutator>().IsRewardClaimed("welcome-reward"));
+            Assert.DoesNotContain(load.widgetList, w => w.ID == "welcome-reward");
+            if (first == "welcome-reward")
+            {
+                Assert.Equal("Garden news", Text(window + "textTitle"));
+                Program.Run("click " + window + "buttonAction");
+                Engine.Run(0.5f);
+            }
+            Assert.False(Shown(Menu + "AnnouncementWindow(Clone)"));
+            Assert.Null(load.currentAnnouncement.Value);
+
+            // Seen today: both stay out of the next load of the day.
+            int day = Start.Project<BookKeepingAnalyticsData>().GetDayCount(System.DateTime.UtcNow);
+            Assert.False(Start.Project<PlayerDataManager>().Announcement_ShouldShownToday("welcome-reward", day));
+            Assert.False(Start.Project<PlayerDataManager>().Announcement_ShouldShownToday("garden-news", day));
+        }
+
+        [Fact]
+        public void TheHighestStreakTierReachedGivesMovesAndBoostersAndSurrenderingAsksFirst()
+        {
+            Splash();
+            // Streak 4 with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow).
+            Start.Project<PlayerStateDataMutator>().SetWinStreakResetableCount(4);
+            MatchThreeScene.Play(3);
+            Engine.Run(6f);
+            Assert.Equal(25f + 5, Scene.Resolve<GameRule>().currentProgress);
+            int explosives = 0, stripes = 0;
+            Scene.Resolve<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
+            {
+                if (t.IsExplosive) explosives++;
+                if (t is StripeExplosiveTile) stripes++;
+            });
+            Assert.Equal((2, 1), (explosives, stripes));
+
+            // Out of moves, giving up first asks to confirm: keep playing goes back, close surrenders.
+            Scene.Resolve<GameRule>().currentProgress = 1;
+            Swipe();
+            Engine.Run(2f);
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Scene.Resolve<UIModel>().activeState.Name);
+            const string confirm = "UI/WinStreakLoseConfirmWindow(Clone)";
+            PlayOn.OnBackButtonPressed();
+            Assert.True(Shown(confirm));
+            Program.Run("click " + confirm + "/buttonKeepPlaying");
+            Assert.False(Shown(confirm));
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Scene.Resolve<UIModel>().activeState.Name);
+            // The tier at stake: the streak the level started with (the first move set the saved one to 0 until a win).
+            Assert.Equal("+5", Text(confirm + "/WinStreakTier/layoutElementContainer/WinStreakBonus(Clone)/textRewardAmount"));
+
+            PlayOn.OnBackButtonPressed();
+            Program.Run("click " + confirm + "/buttonClose");
+            Engine.Run(1f);
+            Assert.False(Shown(confirm));
+            Assert.NotEqual(EnumState.MatchThree_OutOfMoves, Scene.Resolve<UIModel>().activeState.Name);
+            Assert.Equal(0, (int)Start.Project<PlayerStateData>().playerWinStreakResetableCount.Value);
+        }
+
+        [Fact]
+        public void AWinReachesTheFirstMilestoneAndItsRewardIsClaimedAndShownAfterTheResult()
+        {
+            Splash();
+            var state = Start.Project<PlayerStateData>();
+            MatchThreeScene.Play(1);
+            Engine.Run(6f);
+            for (int turn = 0; turn < 25 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                Swipe();
+            Engine.Run(10f);
+            Assert.Equal(GameState.ON_WIN, State);
+            Assert.Equal(1, (int)state.playerGownWinLevelCount.Value);
+            Assert.Equal(1, (int)state.playerWinStreakResetableCount.Value);
+            // The bar over the result has moved to the new count.
+            Assert.True(Shown("UI/MatchThree/WinLevelProgressBar(Clone)"));
+            Assert.Equal(1f, Engine.Find("UI/MatchThree/WinLevelProgressBar(Clone)/progressSlider").GetComponent<Slider>().value);
+            int coins = state.coin.Value;
+
+            // The result's button first shows the milestone's reward (already granted at the win), then leaves.
+            Program.Run("click UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment");
+            Engine.Run(2f);
+            Assert.True(Shown("UI/MatchThree/RewardWindow(Clone)"));
+            Assert.Equal("50", Text("UI/MatchThree/RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal(coins, (int)state.coin.Value);
+        }
+    }
+}

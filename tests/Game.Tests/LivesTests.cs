@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using CotcSdk;
+using Fentaza.Auth;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J35, J36: the player's lives in the garden (regeneration, the lives window's refill) and lives from
+    /// Facebook friends (the backend and sign-in stand-ins).</summary>
+    public class LivesTests
+    {
+        const string Menu = "UI/MainMenu/";
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        /// <summary>A returning player (level 17, 1000 coins) with the given lives, the last one lost secondsAgo.</summary>
+        static void Player(int lives, double secondsAgo)
+        {
+            ES2.Save(17, "GameLevel");
+            ES2.Save(lives, "PlayerGameLife2");
+            ES2.Save(DateTimeUtility.GetUnixTimestampNow() - secondsAgo, "PlayerGameLifeLastAdded2");
+        }
+
+        [Fact]
+        public void WithNoLivesPlayOpensTheLivesWindowWhoseRefillFillsThemForCoins()
+        {
+            Start.Game(Prod.ENVIRONMENT, 4f, () => Player(0, 60));
+            const string window = Menu + "LivesWindow(Clone)/";
+            Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
+            Assert.Equal(EnumState.Lives, Start.Scene<UIModel>().activeState.Name);
+            Assert.Matches("^29:[0-5][0-9]$", Text(window + "lifeCountdownLabel"));
+            Assert.Equal("900", Text(window + "buyPriceText"));
+
+            Program.Run("click " + window + "buyButton");
+            Engine.Run(1f);
+            Assert.Equal("5", Text(Menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Equal("100", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal(EnumState.MainMenu_Reward, Start.Scene<UIModel>().activeState.Name);
+            Assert.Equal(5, ES2.Load<int>("PlayerGameLife2"));
+        }
+
+        [Fact]
+        public void LivesRegainedWhileAwayCountFromTheLastLossNotFromTheStart()
+        {
+            // One life left, lost 1 h 1 min ago: two half-hours gave two lives.
+            double lost = DateTimeUtility.GetUnixTimestampNow() - 3600 - 60;
+            Start.Game(Prod.ENVIRONMENT, 4f, () => Player(1, 3600 + 60));
+            var state = Start.Project<PlayerStateData>();
+            Assert.Equal(3, (int)state.life.Value);
+            // The next life comes 30 min after the second one regained (lost + 1 h), not 30 min from now.
+            Assert.InRange((double)state.lifeLastChanged.Value, lost + 3599, lost + 3601);
+            Assert.Matches("^29:[0-5][0-9]$", Start.Project<LifeSystem>().TimeUntilRegenString().Value);
+        }
+
+        [Fact]
+        public void AFriendsLifeIsClaimedFromTheInboxAndAFriendsAskIsAnswered()
+        {
+            Start.Game(Prod.ENVIRONMENT, 4f, () => Player(2, 60));
+            TTAuth.Instance.LoginWithFacebook(_ => { });
+            Engine.Run(2f);
+            string player = TTAuth.Instance.PrimaryUserId;
+
+            // The friends' devices: Alice sends a life, Bob asks for one, through the game's own social calls.
+            Gamer alice = Friend("100000000000002"), bob = Friend("100000000000003");
+            var bobReceived = new List<string>();
+            bob.StartEventLoop().ReceivedEvent += (loop, e) => bobReceived.Add((string)e.Message["event"]["type"]);
+            Send(alice, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE);
+            Send(bob, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_ASK_LIFE);
+
+            Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");
+            Engine.Run(2f);
+            Assert.Equal(EnumState.Lives_Inbox, Start.Scene<UIModel>().activeState.Name);
+            const string rows = Menu + "LivesInboxWindow(Clone)/inboxListParent/";
+            Assert.Equal("Bob asks you for a life", Text(rows + "LivesInboxRow(Clone)/messageText"));
+            Assert.Equal("Alice sent you a life", Text(rows + "LivesInboxRow(Clone)[1]/messageText"));
+
+            Program.Run("click " + rows + "LivesInboxRow(Clone)[1]/receiveLivesParent/receiveLifeButton");
+            Engine.Run(1f);
+            Assert.Equal("3", Text(Menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Empty(Start.Project<BookKeepingSocialData>().playerSocialData.receivedSendLifeDatas);
+
+            Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");
+            Engine.Run(2f);
+            Program.Run("click " + rows + "LivesInboxRow(Clone)/sendLivesParent/sendLifeButton");
+            Engine.Run(1f);
+            Assert.Equal(new[] { CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE }, bobReceived);
+            Assert.Empty(Start.Project<BookKeepingSocialData>().playerSocialData.receivedAskLifeDatas);
+        }
+
+        /// <summary>A friend of the test player signed in with Facebook on another device.</summary>
+        static Gamer Friend(string facebookId)
+        {
+            Gamer gamer = null;
+            new GameObject("FriendDevice").AddComponent<CotcGameObject>().GetCloud()
+                .Done(cloud => cloud.Login(LoginNetwork.Facebook, facebookId, "token").Done(g => gamer = g));
+            Engine.Run(0.2f);
+            return gamer;
+        }
+
+        static void Send(Gamer from, string to, string type)
+        {
+            var social = new CotcSocial();
+            social.Init(from, new BookKeepingSocialData());
+            social.SendEvents(new List<string> { to }, type, _ => { }, _ => { });
+            Engine.Run(0.2f);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using Host;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using static Game.Tests.MatchThreeTests;
+using static Game.Tests.OutOfMovesTests;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J25: a level's scripted swap tutorial and the how-to-play pages of a new entity, in 05 from the start.</summary>
+    public class MatchThreeTutorialTests
+    {
+        const string HowToPlay = "UI/MatchThree/HowToPlayWindow(Clone)/";
+
+        static CanvasTutorialStep Overlay => Engine.Find("CanvasTutorialStep").GetComponent<CanvasTutorialStep>();
+
+        /// <summary>Where the overlay's see-through masks are, as board cells.</summary>
+        static List<Vector2Int> MaskedCells()
+        {
+            var setting = Scene.Resolve<MatchThreeSetting>();
+            var cells = new List<Vector2Int>();
+            foreach (Transform mask in Overlay.transparentMaskContainer)
+            {
+                Vector2 cell = setting.GetTileGrid(mask.position);
+                cells.Add(new Vector2Int(Mathf.RoundToInt(cell.x), Mathf.RoundToInt(cell.y)));
+            }
+            return cells;
+        }
+
+        [Fact]
+        public void ALevelsSwapStepsShowInTurnOverTheBoardAndTheTutorialIsPlayedOnce()
+        {
+            Start.Game(Prod.GAMEPLAY, 3f);
+            PlayLevel(5);
+            int ended = 0;
+            Scene.Resolve<TutorialEndSignal>().Listen(() => ended++);
+            Assert.True(Overlay.GetComponent<Canvas>().enabled);
+            Assert.Equal(new[] { new Vector2Int(1, 2), new Vector2Int(0, 2), new Vector2Int(0, 1), new Vector2Int(0, 3) }, MaskedCells());
+
+            Drag(1, 2, 0, 2);
+            Assert.Equal(new[] { new Vector2Int(4, 3), new Vector2Int(5, 3), new Vector2Int(5, 2), new Vector2Int(5, 4) }, MaskedCells());
+            Assert.False(Start.Project<BookKeepingMatchThreeData>().tutorialEnd);
+
+            Drag(4, 3, 5, 3);
+            Assert.False(Overlay.GetComponent<Canvas>().enabled);
+            Assert.True(Start.Project<BookKeepingMatchThreeData>().tutorialEnd);
+            Assert.Equal(1, ended);
+            Assert.True(Start.Project<PlayerDataManager>().IsTutorialClear("Level 5"));
+
+            PlayLevel(5);
+            Assert.False(Start.Project<BookKeepingMatchThreeData>().hasLevelTutorial);
+            Assert.False(Overlay.GetComponent<Canvas>().enabled);
+        }
+
+        [Fact]
+        public void ANewEntitysHowToPlayPageOpensByItselfOnceAndPausesTheLevelWhileOpen()
+        {
+            Start.Game(Prod.GAMEPLAY, 3f);
+            PlayLevel(4);
+            Assert.Equal(EnumState.MatchThree_HowToPlay, Ui);
+            Assert.Equal(GameState.ON_PAUSE, State);
+            Assert.Equal("Chocolate", Text(HowToPlay + "tutorialNameText"));
+            Program.Run("click " + HowToPlay + "buttonClose");
+            Engine.Run(2f);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+
+            // Met before: the level starts at once, and the HUD's "?" shows the page.
+            PlayLevel(4);
+            Assert.Equal(EnumState.MatchThree_InGame, Ui);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+            Program.Run("click CanvasGame/tutorialButton");
+            Assert.Equal(EnumState.MatchThree_HowToPlay, Ui);
+            Assert.Equal("Match next to the chocolate to clear it. Left alone, it spreads at the end of a turn.",
+                Text(HowToPlay + "tutorialDescriptionText"));
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System.Linq;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using Host;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J28 the special offers (the online one of the served announcements, the level one of the local
+    /// schedule) and their widgets, J30 the daily deal, J34 the reward window, in the garden (04).</summary>
+    public class OffersTests
+    {
+        const string Menu = "UI/MainMenu/";
+        const string Offer = Menu + "SpecialOfferWindow(Clone)/";
+        const string Widgets = Menu + "WidgetWindow(Clone)/";
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        static EnumState Active => Start.Scene<UIModel>().activeState.Name;
+
+        static void Paid(string command)
+        {
+            Store.Paid = true;
+            try
+            {
+                Program.Run(command);
+                Engine.Run(0.5f);
+            }
+            finally
+            {
+                Store.Paid = false;
+            }
+        }
+
+        [Fact]
+        public void TheServedOfferPopsUpInTheHubAndStaysAWidgetAndTheRewardWidgetIsClaimedOnce()
+        {
+            // A first run through the disclaimer and the splash's load (announcements from stubs/server), at level 2.
+            Start.Game(Prod.DISCLAIMER, 1f);
+            Program.Run("click Canvas/disclaimerWindow/okButton");
+            Engine.Run(6f);
+            Start.Project<PlayerStateDataMutator>().SetLevel(2);
+            Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
+            Engine.Run(8f);
+            var state = Start.Project<PlayerStateData>();
+            int coins = state.coin.Value;
+
+            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
+            Assert.Equal("Spring Offer", Text(Offer + "textTitle"));
+            Assert.Equal("3000", Text(Offer + "rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            // Unpaid: the notice, nothing granted; closing goes on to the hub.
+            Program.Run("click " + Offer + "buttonBuy");
+            Engine.Run(0.5f);
+            Assert.Equal("The purchase could not be completed.", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
+            Program.Run("click " + Offer + "buttonClose");
+            Engine.Run(0.5f);
+            Assert.Equal(EnumState.MainMenu, Active);
+            Assert.Equal(coins, (int)state.coin.Value);
+
+            // Its widget opens it again.
+            Program.Run("click " + Widgets + "offerWidgets/Widget(Clone)/buttonWidget");
+            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
+            Program.Run("click " + Offer + "buttonClose");
+
+            // The reward widget: its 100 coins once, in the reward window; the widget goes.
+            Program.Run("click " + Widgets + "rewardWidgets/Widget(Clone)/buttonWidget");
+            Engine.Run(0.5f);
+            Assert.Equal(EnumState.MainMenu_Reward, Active);
+            Assert.Equal("100", Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");
+            Engine.Run(0.5f);
+            Assert.Equal(EnumState.MainMenu, Active);
+            Assert.Equal(coins + 100, (int)state.coin.Value);
+            Assert.Empty(Engine.Find(Widgets + "rewardWidgets").GetComponentsInChildren<WidgetLayoutElementViewController>());
+            Assert.True(Start.Project<PlayerIAPDataMutator>().IsRewardClaimed("welcome-reward"));
+        }
+
+        [Fact]
+        public void ALevelOfferMetAfterALevelStaysAWidgetUntilItsOnePurchase()
+        {
+            // A returning player at level 2 (the garden offer's levels are 2 and 3) back from a lost level.
+            Start.Game(Prod.ENVIRONMENT, 3f, () => ES2.Save(2, "GameLevel"));
+            var load = Start.Project<BookKeepingLoadData>();
+            load.lastGameState = GameState.ON_LOSE;
+            SceneLoaderWrapper.LoadLoadingScreen(Prod.ENVIRONMENT, Start.Scene<ZenjectSceneLoader>());
+            Engine.Run(4f);
+            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
+            Assert.Equal("Garden Offer", Text(Offer + "textTitle"));
+            Program.Run("click " + Offer + "buttonClose");
+
+            // Later, at level 4 (no offer of its own), the offer met at level 2 is still a widget while its time lasts.
+            Start.Project<PlayerStateDataMutator>().SetLevel(4);
+            SceneLoaderWrapper.LoadLoadingScreen(Prod.ENVIRONMENT, Start.Scene<ZenjectSceneLoader>());
+            Engine.Run(4f);
+            Assert.Equal(EnumState.MainMenu, Active);
+            Program.Run("click " + Widgets + "offerWidgets/Widget(Clone)/buttonWidget");
+            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
+
+            // Bought: its prizes, once; the offer allows one purchase, so its widget goes.
+            int coins = Start.Project<PlayerStateData>().coin.Value;
+            Paid("click " + Offer + "buttonBuy");
+            Assert.Equal(EnumState.MainMenu_Reward, Active);
+            Assert.Equal(coins + 2000, (int)Start.Project<PlayerStateData>().coin.Value);
+            Assert.False(Start.Project<PlayerIAPDataMutator>().IsBuyIAPCountValid(load.iapScheduleLevelData.Single()));
+            Assert.Empty(Engine.Find(Widgets + "offerWidgets").GetComponentsInChildren<WidgetLayoutElementViewController>());
+        }
+
+        [Fact]
+        public void TheDailyDealIsFetchedAtLoginAndADealIsBoughtWithCoinsOnce()
+        {
+            Start.Game(Prod.ENVIRONMENT, 3f, () => ES2.Save(2, "GameLevel"));
+            var state = Start.Project<PlayerStateData>();
+            int coins = state.coin.Value;
+            const string deals = Menu + "DailyDealWindow(Clone)/dailyDealContainer";
+            const string deal = deals + "/DailyDealElement(Clone)[1]/";
+
+            Program.Run("click " + Widgets + "widgetDailyDeal/buttonWidget");
+            Assert.Equal(EnumState.DailyDeal, Active);
+            Assert.NotEqual("00:00", Text(Menu + "DailyDealWindow(Clone)/textTimer"));
+            var element = Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>();
+            int price = int.Parse(element.textCoinPrice.text);
+            var dealData = Start.Project<BookKeepingDailyDealData>().dailyDealResultData.Value.dailyDealData[1];
+            var boosterType = dealData.dealData.dailyDealRewardList[0].RewardType;
+
+            // Confirmed, the backend marks it bought; its coins are spent and its boosters shown in the reward window.
+            Program.Run("click " + deal + "buttonPurchase");
+            Assert.Equal("Are you sure?", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
+            Engine.Run(0.5f);
+            Assert.Equal(EnumState.MainMenu_Reward, Active);
+            Assert.Equal(coins - price, (int)state.coin.Value);
+            Assert.Equal(boosterType.ToString(), Engine.Find(Menu + "RewardWindow(Clone)").GetComponentInChildren<DayCompleteRewardViewController>().imageReward.sprite.name);
+            Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");
+
+            // Bought: its button is off, and the backend refuses it a second time.
+            Program.Run("click " + Widgets + "widgetDailyDeal/buttonWidget");
+            Assert.False(Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>().buttonPurchase.interactable);
+            string refusal = null;
+            Start.Project<DailyDealService>().PurchaseDailyDeal(dealData.id, null, e => refusal = e);
+            Engine.Run(0.5f);
+            Assert.Equal("This deal was already bought", refusal);
+            Assert.Equal(coins - price, (int)state.coin.Value);
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using Host;
+using Host.Scenes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using static Game.Tests.MatchThreeTests;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J23 out of moves (play-on, advice, giving up) and J24's lose and quit paths, in 05 from the start.</summary>
+    public class OutOfMovesTests
+    {
+        const string OutOfMoves = "UI/MatchThree/OutOfMovesWindow(Clone)/", Loadout = "UI/MatchThree/LoadoutWindow(Clone)/";
+
+        internal static EnumState Ui => Scene.Resolve<UIModel>().activeState.Name;
+
+        internal static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        /// <summary>Level 5 (three moves, goals out of reach), as the loadout hands a level on.</summary>
+        internal static void PlayLevel(int level)
+        {
+            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), LevelDataContainer.GetLevelFromLevelNumber(level));
+            Engine.Run(4f);
+        }
+
+        internal static void Drag(int column1, int row1, int column2, int row2)
+        {
+            Vector2 from = MatchThreeScene.CellOnScreen(column1, row1), to = MatchThreeScene.CellOnScreen(column2, row2);
+            Program.Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}"));
+            for (int frame = 0; frame < 900 && State != GameState.ON_PLAYER_CHOOSE && State != GameState.ON_LOSE; frame++)
+                Engine.Step();
+        }
+
+        /// <summary>Level 5's three moves: its tutorial's two swaps and one more.</summary>
+        static void SpendLevelFivesMoves()
+        {
+            Drag(1, 2, 0, 2);
+            Drag(4, 3, 5, 3);
+            Drag(2, 2, 3, 2);
+            Engine.Run(1f);
+        }
+
+        static void Start05()
+        {
+            Start.Game(Prod.GAMEPLAY, 3f);
+            AdviceSystem.loseTimes = 0;
+        }
+
+        [Fact]
+        public void OutOfMovesOffersAFreePlayOnFirstThenOneForCoinsAndGivingUpOffersTheRetry()
+        {
+            Start05();
+            var player = Start.Project<PlayerStateData>();
+            PlayLevel(5);
+            SpendLevelFivesMoves();
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Ui);
+            Assert.Equal("+5", Text(OutOfMoves + "textRuleExtender"));
+            Assert.Equal("FREE", Text(OutOfMoves + "textCost"));
+
+            int coins = player.coin.Value;
+            Program.Run("click " + OutOfMoves + "buttonPlayOn");
+            Engine.Run(2f);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+            Assert.Equal(5f, Scene.Resolve<GameRule>().currentProgress);
+            Assert.Equal(coins, player.coin.Value);
+            Assert.True((bool)player.playerEverPlayOn.Value);
+
+            // Out of moves again: now the play-on has the first continue's price (Global Settings/Gameplay.json).
+            for (int turn = 0; turn < 10 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                Swipe();
+            Engine.Run(1f);
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Ui);
+            Assert.Equal("900", Text(OutOfMoves + "textCost"));
+
+            // Giving up costs the life the first move took and offers the retry; closing it goes back to the garden.
+            Program.Run("click " + OutOfMoves + "buttonClose");
+            Engine.Run(1f);
+            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(4, (int)player.life.Value);
+            Assert.Equal(coins, player.coin.Value);
+            Program.Run("click " + Loadout + "buttonClose");
+            Engine.Run(6f);
+            Assert.Equal(Prod.ENVIRONMENT, SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void TheSecondRetryInARowSuggestsAnUnlockedBoosterBeforeTheLoadout()
+        {
+            Start05();
+            Start.Project<PlayerBoosterDataMutator>().SetBoosterUnlock(BoosterType.STRIPE_AREA, true);
+            PlayLevel(5);
+            SpendLevelFivesMoves();
+            Program.Run("click " + OutOfMoves + "buttonClose");
+            Engine.Run(1f);
+            Assert.Equal(EnumState.Generic_Loadout, Ui);
+
+            Program.Run("click " + Loadout + "buttonPlay");
+            Engine.Run(6f);
+            SpendLevelFivesMoves();
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Ui);
+            Program.Run("click " + OutOfMoves + "buttonClose");
+            Engine.Run(1f);
+            Assert.Equal(EnumState.MatchThree_Advice, Ui);
+            Assert.Equal("Start with a stripe and an area bomb: they clear whole rows and blocks.",
+                Text("UI/MatchThree/AdviceWindow(Clone)/informationText"));
+
+            // Declining leads on to the retry.
+            Program.Run("click UI/MatchThree/AdviceWindow(Clone)/buttonClose");
+            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(0, AdviceSystem.loseTimes);
+        }
+
+        [Fact]
+        public void QuittingAfterAMoveAsksFirstAndGivingUpLosesTheLevelWhileQuittingBeforeCostsNothing()
+        {
+            Start05();
+            var player = Start.Project<PlayerStateData>();
+            Swipe();
+            Program.Run("click CanvasGame/buttonQuit");
+            Assert.Equal(EnumState.MatchThree_Quit, Ui);
+            Assert.Equal(GameState.ON_PAUSE, State);
+            Program.Run("click UI/MatchThree/QuitWindow(Clone)/buttonClose");
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+            Assert.Equal(1f, Time.timeScale);
+
+            Program.Run("click CanvasGame/buttonQuit");
+            Program.Run("click UI/MatchThree/QuitWindow(Clone)/buttonQuit");
+            Engine.Run(1f);
+            Assert.Equal(GameState.ON_LOSE, State);
+            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(4, (int)player.life.Value);
+
+            // A new try left before its first move goes straight back to the garden, with no life lost.
+            Program.Run("click " + Loadout + "buttonPlay");
+            Engine.Run(6f);
+            Program.Run("click CanvasGame/buttonQuit");
+            Engine.Run(6f);
+            Assert.Equal(Prod.ENVIRONMENT, SceneManager.GetActiveScene().name);
+            Assert.Equal(4, (int)player.life.Value);
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using Fentaza.Dreamscapes;
+using Host;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J38 the periodic challenge (and J04's level download): announced from the server stand-in, opened from
+    /// the garden's widget, its levels downloaded, played from its own menu scene (06) in its event scene (07).</summary>
+    public class PeriodicChallengeTests
+    {
+        const string Menu = "UI/PeriodicChallengeMenu/";
+
+        static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        static PlayerPeriodicChallengeData Progress => Start.Project<PlayerPeriodicChallengeDataMutator>().GetPeriodicChallengeData("PC-001");
+
+        /// <summary>A returning player's start through the splash (which loads the announcements) to the garden, then the
+        /// challenge widget's window and its "Let's go": the levels are downloaded and the challenge's menu loads.</summary>
+        static void OpenChallengeMenu()
+        {
+            if (System.Environment.GetEnvironmentVariable("JE2_LOG") != null) System.Console.SetOut(new System.IO.StreamWriter(System.Environment.GetEnvironmentVariable("JE2_LOG")) { AutoFlush = true });
+            Start.Game(Prod.DISCLAIMER, 1f, () => ES2.Save(2, "GameLevel"));
+            Program.Run("click Canvas/disclaimerWindow/okButton");
+            Engine.Run(7f);
+            Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
+            Engine.Run(6f);
+            Assert.True(IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
+
+            Program.Run("click UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/buttonWidget");
+            Engine.Run(1f);
+            Assert.Equal("PC-001", Start.Project<PeriodicChallengeSystem>().CurrentChallengeID);
+            Program.Run("click UI/MainMenu/PeriodicChallengeWindow(Clone)/buttonLetsGo");
+            Engine.Run(6f);
+            Assert.True(IsLoaded(Prod.MAIN_MENU_EVENT));
+            Assert.True(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
+            Assert.True(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-2"));
+        }
+
+        [Fact]
+        public void AnEventLevelIsPlayedInTheEventSceneAndItsWinAdvancesTheChallengeAndPaysItsReward()
+        {
+            OpenChallengeMenu();
+            Assert.Equal("1", Text(Menu + "FooterWindow(Clone)/labelLevel"));
+            Program.Run("click " + Menu + "FooterWindow(Clone)/buttonLevel");
+            Engine.Run(1f);
+            Program.Run("click " + Menu + "LoadoutWindow(Clone)/buttonPlay");
+            Engine.Run(6f);
+            Assert.True(IsLoaded(Prod.GAMEPLAY_EVENT));
+            Assert.Equal("PC-Level-1", Start.Scene<LevelData>().LevelName);
+            int coins = Start.Project<PlayerStateData>().coin.Value;
+
+            for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.Swipe();
+            Engine.Run(5f);
+            Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
+            // The next challenge level, the level's reward (100 coins) claimed once, the try used by the first move back.
+            Assert.Equal(2, (int)Progress.level.Value);
+            Assert.Contains("PC-Level-1", Progress.claimRewardList.ToStringList());
+            Assert.True(Start.Project<PlayerStateData>().coin.Value >= coins + 100);
+            Assert.Equal(5, (int)Progress.life.Value);
+
+            for (int click = 0; click < 5 && !IsLoaded(Prod.MAIN_MENU_EVENT); click++)
+            {
+                Program.Run("click UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment");
+                Engine.Run(3f);
+            }
+            Engine.Run(3f);
+            Assert.True(IsLoaded(Prod.MAIN_MENU_EVENT));
+            Assert.Equal("2", Text(Menu + "FooterWindow(Clone)/labelLevel"));
+        }
+    }
+}

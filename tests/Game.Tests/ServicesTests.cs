@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dreamscapes.Dialogue;
+using Fentaza.Auth;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Audio;
+using Host;
+using UniRx;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Prod = SOLLERIOConstants.Scenes.Productions;
+
+namespace Game.Tests
+{
+    /// <summary>J07, J41-J43, J45, J47: the services from the start's scenes (the splash, the garden's settings window,
+    /// the match-three settings panel).</summary>
+    public class ServicesTests
+    {
+        const string Splash = "UI/Splash/", Header = "UI/MainMenu/HeaderWindow(Clone)/", Settings = "UI/Settings/SettingsWindow(Clone)/";
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        static void Click(string path, float seconds = 0.5f)
+        {
+            Program.Run("click " + path);
+            Engine.Run(seconds);
+        }
+
+        /// <summary>A returning player (level 2) in the garden's free roam, the settings window open.</summary>
+        static void OpenSettings(Action afterReset = null)
+        {
+            Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(2, "GameLevel"); afterReset?.Invoke(); });
+            Click(Header + "buttonSettings");
+        }
+
+        [Fact]
+        public void FacebookLinkAtTheSplashSavesToTheCloudAndAnotherDevicesProgressLoadsTheCloudsOnConflict()
+        {
+            Start.Game(Prod.SPLASH, 8f);
+            Click(Splash + "MainMenuWindow(Clone)/facebookButton", 3f);
+            Assert.True(TTAuth.Instance.IsFacebookLoggedIn);
+            Assert.Equal("Connected to Facebook!", Text(Splash + "RewardWindow(Clone)/textTitle"));
+            Assert.False(UnityEngine.Object.FindObjectOfType<SplashMainMenuViewController>().facebookButton.gameObject.activeSelf);
+
+            // The account's progress on another device: level 7, begun long before the cloud's.
+            Start.Game(Prod.SPLASH, 10f, () =>
+            {
+                ES2.Save(7, "GameLevel");
+                ES2.Save("2020-01-02 10:00:00 GMT+00:00", "DataLastUpdateTime");
+            }, newDataFolder: false);
+            Assert.Equal("Level 7", Text(Splash + "CloudSaveWindow(Clone)/textLocalLevel"));
+            Assert.Equal("Level 1", Text(Splash + "CloudSaveWindow(Clone)/textCloudLevel"));
+            Click(Splash + "CloudSaveWindow(Clone)/buttonLoadCloud");
+            Assert.Equal(1, (int)Start.Project<PlayerStateData>().level.Value);
+            Assert.Equal(1, ES2.Load<int>("GameLevel"));
+            Assert.False(Engine.Find(Splash + "CloudSaveWindow(Clone)").GetComponent<Canvas>().enabled);
+        }
+
+        [Fact]
+        public void FacebookLogoutInTheSettingsSignsInAnewAndMigratesTheAccountsCloudData()
+        {
+            OpenSettings();
+            Click(Settings + "buttonFacebook", 3f);
+            string facebookGamer = TTAuth.Instance.PrimaryUserId;
+            Assert.True(TTAuth.Instance.IsFacebookLoggedIn);
+            Assert.Equal("Log out of Facebook", Text(Settings + "textFacebook"));
+
+            // The first link's reward window took the settings' place: open them again, log out and confirm.
+            Click(Header + "buttonSettings");
+            Click(Settings + "buttonFacebook");
+            Click("UI/MainMenu/ModalWindow(Clone)/buttonYes", 3f);
+            Assert.False(TTAuth.Instance.IsFacebookLoggedIn);
+            Assert.NotEqual(facebookGamer, TTAuth.Instance.PrimaryUserId);
+            Assert.Equal(facebookGamer, Start.Project<BookKeepingCloudDataMigration>().lastLoggedInUserId);
+            string cloud = null;
+            Start.Project<Fentaza.CloudSave.ICloudSaveService>().LoadFromCloud("CloudSave", result => cloud = result.Value);
+            Engine.Run(0.5f);
+            Assert.Contains("\"playerStateData\"", cloud);
+        }
+
+        [Fact]
+        public void ChangingTheLanguageInTheSettingsChangesTheTextsTheDialoguesAndTheSavedLanguage()
+        {
+            OpenSettings();
+            Assert.Equal("Settings", Text(Settings + "textTitle"));
+            Click(Settings + "buttonLanguage");
+            const string Rows = "UI/Settings/ChangeLanguageWindow(Clone)/layoutElementContainer";
+            Assert.Equal("Deutsch", Engine.Find(Rows).transform.GetChild(3).GetComponentInChildren<Text>().text);
+            Click(Rows + "/LanguageRow(Clone)[3]");
+            Click("UI/Settings/ChangeLanguageWindow(Clone)/buttonOK");
+            try
+            {
+                Assert.Equal("Einstellungen", Text(Settings + "textTitle"));
+                Assert.Equal("Musik", Text(Settings + "toggleMusic/label"));
+                Assert.Equal("Mit Facebook verbinden", Text(Settings + "textFacebook"));
+                Assert.Equal("de", I2.Loc.LocalizationManager.CurrentLanguage);
+                Assert.Equal(LocalizationLang.de, Start.Project<DialogueSystem>().currentLang);
+                Assert.Equal("de", ES2.Load<string>("PlayerCurrentLanguage"));
+            }
+            finally
+            {
+                // The current language outlives the start (the localization library's state): back to the default.
+                I2.Loc.LocalizationManager.CurrentLanguage = "en-US";
+            }
+        }
+
+        [Fact]
+        public void TheMatchThreeSettingsPanelTurnsTheMusicAndTheSoundEffectsOff()
+        {
+            Start.Game(Prod.GAMEPLAY, 4f);
+            AudioSource music = AudioControlManager.Instance.bgmManager.musicSource;
+            Assert.True(music.isPlaying);
+            Assert.Equal("matchThreeMusic", music.clip.name);
+
+            Click("CanvasPauseGame/Toggle Music");
+            Click("CanvasPauseGame/Toggle SFX");
+            Assert.False(music.isPlaying);
+            Assert.Equal("OFF", Text("CanvasPauseGame/Toggle SFX/textState"));
+            Assert.False(ES2.Load<bool>("Music"));
+            Assert.False(ES2.Load<bool>("SFX"));
+
+            SoundLog.Clear();
+            MatchThreeTests.Swipe();
+            Assert.Empty(SoundLog.Played);
+            Click("CanvasPauseGame/Toggle SFX");
+            MatchThreeTests.Swipe();
+            Assert.NotEmpty(SoundLog.Played);
+        }
+
+        [Fact]
+        public void PausingSchedulesTheFullLivesAndReminderNotificationsAndResumingCancelsThem()
+        {
+            // Two lives short of full: they come back one per 1800 s.
+            Start.Game(Prod.SPLASH, 2f, () => ES2.Save(3, "PlayerGameLife2"));
+            Program.Run("pause");
+            Dictionary<string, long> scheduled = LocalNotification.Scheduled.Values.ToDictionary(n => n.message, n => n.delayMs / 1000);
+            Assert.InRange(scheduled["Your lives are full again. Time to play!"], 3600 - 60, 3600);
+            Assert.Equal(86400, scheduled["The garden misses you! Come back and play."]);
+            Assert.Equal(604800, scheduled["It's been a week! Your garden needs you."]);
+
+            Program.Run("resume");
+            Assert.Empty(LocalNotification.Scheduled);
+        }
+
+        [Fact]
+        public void ReachingLevelFiveUnlocksItsAchievementForTheSignedInPlayer()
+        {
+            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(4, "GameLevel"));
+            // The store sign-in of the splash's load.
+            Start.Project<AppStoreServices>().SignIn().Subscribe();
+            for (int turn = 0; turn < 20 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.Swipe();
+            Engine.Run(15f);
+
+            IAchievement[] achievements = null;
+            Social.LoadAchievements(a => achievements = a);
+            Engine.Run(0.1f);
+            Assert.Contains(achievements, a => a.id == "YOUR_ACHIEVEMENT_ID_03" && a.completed);
+        }
+
+        [Fact]
+        public void OpeningTheCoinShopFromTheTopBarIsLoggedAsAClick()
+        {
+            var events = new List<string>();
+            Application.LogCallback record = (message, stack, type) => events.Add(message);
+            Start.Game(Prod.ENVIRONMENT, 5f, () => ES2.Save(2, "GameLevel"));
+            Application.logMessageReceived += record;
+            Click(Header + "buttonAddCoin");
+            Application.logMessageReceived -= record;
+            Assert.Contains(events, e => e.StartsWith("[Analytics] AppsFlyer clickLog") && e.Contains("\"pageId\":\"COIN_SHOP\"") && e.Contains("\"source\":\"TOP_BAR\""));
+        }
+    }
+}
