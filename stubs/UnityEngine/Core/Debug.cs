@@ -19,7 +19,7 @@ namespace UnityEngine
             lock (s_Lock)
             {
                 Console.Out.WriteLine("[" + tag + "] " + message);
-                if (Environment.GetEnvironmentVariable("GAME_LOG_STACK") == "1") Console.Out.WriteLine(stackTrace.Length > 0 ? stackTrace : Environment.StackTrace);
+                if (type != LogType.Log && type != LogType.Warning && Environment.GetEnvironmentVariable("GAME_LOG_STACK") == "1") Console.Out.WriteLine(stackTrace.Length > 0 ? stackTrace : Environment.StackTrace);
                 Console.Out.Flush();
             }
             Application.RaiseLog(message, stackTrace, type);
