@@ -93,16 +93,13 @@ public class QuitSystem : BaseSystem
     /// </summary>
     public void QuitFromMatchThree()
     {
-        if (bookKeepingMatchThreeLoadData.originScene != SOLLERIOConstants.Scenes.Productions.MAIN_MENU_EVENT)
+        if (bookKeepingMatchThreeLoadData.originScene == SOLLERIOConstants.Scenes.Productions.MAIN_MENU_EVENT)
+        {
+            SceneLoaderWrapper.LoadLoadingScreenToScene(bookKeepingMatchThreeLoadData.originScene, _sceneLoader);
+        }
+        else
         {
             QuitToEnvironment();
-        }
-        else if (!quitting)
-        {
-            bookKeepingUiData.IsBackButtonEnabled = true;
-            bookKeepingLoadData.lastGameState = _gameController.currentGameState;
-            quitting = true;
-            SceneLoaderWrapper.LoadLoadingScreenToScene(bookKeepingMatchThreeLoadData.originScene, _sceneLoader);
         }
     }
 

@@ -20,8 +20,7 @@ public class WidgetPeriodicChallengeLayoutElementViewController : WidgetLayoutEl
         }
         SetWidgetViewModelData(new WidgetViewModelData(true, challenge.expiryDate.ToUniversalTime())
         {
-            ID = challenge.periodicChallengeData.configData.periodicChallengeId,
-            widgetType = WidgetType.PERIODIC_CHALLENGE
+            ID = challenge.periodicChallengeData.configData.periodicChallengeId
         });
     }
 

@@ -7,6 +7,5 @@ public enum WidgetType
     LOCAL_OFFER,
     SPECIAL_OFFER,
     IAP_OFFER,
-    WIN_STREAK_REWARD,
-    PERIODIC_CHALLENGE
+    WIN_STREAK_REWARD
 }

@@ -24,7 +24,6 @@ namespace Game.Tests
         /// challenge widget's window and its "Let's go": the levels are downloaded and the challenge's menu loads.</summary>
         static void OpenChallengeMenu()
         {
-            if (System.Environment.GetEnvironmentVariable("JE2_LOG") != null) System.Console.SetOut(new System.IO.StreamWriter(System.Environment.GetEnvironmentVariable("JE2_LOG")) { AutoFlush = true });
             Start.Game(Prod.DISCLAIMER, 1f, () => ES2.Save(2, "GameLevel"));
             Program.Run("click Canvas/disclaimerWindow/okButton");
             Engine.Run(7f);
@@ -54,8 +53,12 @@ namespace Game.Tests
             Engine.Run(6f);
             Assert.True(IsLoaded(Prod.GAMEPLAY_EVENT));
             Assert.Equal("PC-Level-1", Start.Scene<LevelData>().LevelName);
-            int coins = Start.Project<PlayerStateData>().coin.Value;
+            int coins = Start.Project<PlayerStateData>().coin.Value, lives = Start.Project<PlayerStateData>().life.Value;
 
+            // The first move takes one of the challenge's tries, not a garden life.
+            MatchThreeTests.Swipe();
+            Assert.Equal(4, (int)Progress.life.Value);
+            Assert.Equal(lives, (int)Start.Project<PlayerStateData>().life.Value);
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
             Engine.Run(5f);
@@ -66,14 +69,23 @@ namespace Game.Tests
             Assert.True(Start.Project<PlayerStateData>().coin.Value >= coins + 100);
             Assert.Equal(5, (int)Progress.life.Value);
 
-            for (int click = 0; click < 5 && !IsLoaded(Prod.MAIN_MENU_EVENT); click++)
-            {
-                Program.Run("click UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment");
-                Engine.Run(3f);
-            }
-            Engine.Run(3f);
+            Engine.Run(5f);
+            Program.Run("click UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment");
+            Engine.Run(6f);
             Assert.True(IsLoaded(Prod.MAIN_MENU_EVENT));
             Assert.Equal("2", Text(Menu + "FooterWindow(Clone)/labelLevel"));
+        }
+
+        [Fact]
+        public void AChallengeThatEndsWhileItsMenuIsOpenSaysSoAndGoesBackToTheGarden()
+        {
+            OpenChallengeMenu();
+            Start.Project<PeriodicChallengeSystem>().CurrentPeriodicChallengeData.expiryDate = System.DateTime.UtcNow;
+            Engine.Run(1f);
+            Assert.Equal("The challenge has ended.", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
+            Engine.Run(6f);
+            Assert.True(IsLoaded(Prod.ENVIRONMENT));
         }
     }
 }
