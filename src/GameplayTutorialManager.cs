@@ -4,7 +4,6 @@ using UnityEngine;
 using Zenject;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Tutorial;
-using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 
 /// <summary>
 /// The tutorials of a match-three level: the how-to-play pages for the entities it holds (opened by
@@ -26,8 +25,6 @@ public class GameplayTutorialManager : IInitializable, IDisposable
     [Inject] private TutorialEndSignal _tutorialEndSignal;
     [Inject] private PlayerMoveSignal _playerMoveSignal;
     [Inject] private GameStateSignal _gameStateSignal;
-    [Inject] private MatchThreeSignal.MatchThreeTutorialSequenceStartSignal _sequenceStartSignal;
-    [Inject] private MatchThreeSignal.MatchThreeTutorialSequenceFinishedSignal _sequenceFinishedSignal;
 
     public List<EntitySpecificTutorialData> entitySpecficTutorialDataList = new List<EntitySpecificTutorialData>();
 
@@ -108,10 +105,6 @@ public class GameplayTutorialManager : IInitializable, IDisposable
         stepMoveDone = false;
         if (levelTutorialSteps.Count > 0)
         {
-            if (currentStep == null)
-            {
-                _sequenceStartSignal.Fire();
-            }
             currentStep = levelTutorialSteps.Dequeue();
             _canvasTutorialStep.SetTutorial(currentStep);
             return;
@@ -121,7 +114,6 @@ public class GameplayTutorialManager : IInitializable, IDisposable
         {
             _canvasTutorialStep.HideTutorial();
             _playerDataManager.ClearTutorial(_levelData.LevelName);
-            _sequenceFinishedSignal.Fire();
         }
         bookKeepingMatchThreeData.tutorialEnd = true;
         _tutorialEndSignal.Fire();

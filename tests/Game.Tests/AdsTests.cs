@@ -46,8 +46,8 @@ namespace Game.Tests
         [Fact]
         public void TheLoadoutsAdAddsItsMovesToTheNextLevelOnce()
         {
-            // A returning player at the offer's level (17).
-            Start.Game(Prod.ENVIRONMENT, 4f, () => ES2.Save(17, "GameLevel"));
+            // A returning player past the offer's minimum level (17).
+            Start.Game(Prod.ENVIRONMENT, 4f, () => ES2.Save(50, "GameLevel"));
             const string loadout = Menu + "LoadoutWindow(Clone)/";
             Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
             Program.Run("click " + loadout + "buttonRewardedVideo");

@@ -2,7 +2,6 @@ using System;
 using Host;
 using Host.Scenes;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -23,10 +22,11 @@ namespace Game.Tests
 
         internal static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
-        /// <summary>Level 5 (three moves, goals out of reach), as the loadout hands a level on.</summary>
+        /// <summary>Level 5 (three moves, goals out of reach), as the loadout hands a level on: read afresh (the level cache
+        /// outlives a test).</summary>
         internal static void PlayLevel(int level)
         {
-            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), LevelDataContainer.GetLevelFromLevelNumber(level));
+            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), LevelDataContainer.GetLevelData(LevelDataContainer.GetLevelTextFromLevelNumber(level)));
             Engine.Run(4f);
         }
 
@@ -64,12 +64,12 @@ namespace Game.Tests
             Assert.Equal("+5", Text(OutOfMoves + "textRuleExtender"));
             Assert.Equal("FREE", Text(OutOfMoves + "textCost"));
 
-            int coins = player.coin.Value;
+            int coins = (int)player.coin.Value;
             Program.Run("click " + OutOfMoves + "buttonPlayOn");
             Engine.Run(2f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
             Assert.Equal(5f, Scene.Resolve<GameRule>().currentProgress);
-            Assert.Equal(coins, player.coin.Value);
+            Assert.Equal(coins, (int)player.coin.Value);
             Assert.True((bool)player.playerEverPlayOn.Value);
 
             // Out of moves again: now the play-on has the first continue's price (Global Settings/Gameplay.json).
@@ -84,10 +84,10 @@ namespace Game.Tests
             Engine.Run(1f);
             Assert.Equal(EnumState.Generic_Loadout, Ui);
             Assert.Equal(4, (int)player.life.Value);
-            Assert.Equal(coins, player.coin.Value);
+            Assert.Equal(coins, (int)player.coin.Value);
             Program.Run("click " + Loadout + "buttonClose");
             Engine.Run(6f);
-            Assert.Equal(Prod.ENVIRONMENT, SceneManager.GetActiveScene().name);
+            Assert.Equal(Prod.ENVIRONMENT, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -142,7 +142,7 @@ namespace Game.Tests
             Engine.Run(6f);
             Program.Run("click CanvasGame/buttonQuit");
             Engine.Run(6f);
-            Assert.Equal(Prod.ENVIRONMENT, SceneManager.GetActiveScene().name);
+            Assert.Equal(Prod.ENVIRONMENT, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(4, (int)player.life.Value);
         }
     }
