@@ -33,8 +33,8 @@ namespace Host.Scenes
                 cutscene.length = length;
                 cutscene.cutsceneType = type;
                 cutscene.isAutoPlay = type == CutsceneType.PreDecorate;
-                var window = Child(cutscene.transform, "ConversationCinematic-Window");
-                window.gameObject.AddComponent<Canvas>();
+                // The Canvas turns the window's Transform into a RectTransform: its children go under that one.
+                var window = Child(cutscene.transform, "ConversationCinematic-Window").gameObject.AddComponent<Canvas>().transform;
                 GameObject skip = Button(Child(window, "Tweenable"), "buttonSkip");
                 skip.AddComponent<SkipCutsceneButtonHandler>();
                 Child(cutscene.transform, "ActorSetter").gameObject.AddComponent<ActorSetter>();

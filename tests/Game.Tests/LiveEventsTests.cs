@@ -25,6 +25,8 @@ namespace Game.Tests
             Program.Run("click Canvas/disclaimerWindow/okButton");
             Engine.Run(6f);
             Start.Project<PlayerStateDataMutator>().SetLevel(3);
+            // Past level 3's first-quest tutorial, which the hub's queue shows before the announcements.
+            Start.Project<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_DECORATE_1");
         }
 
         static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
