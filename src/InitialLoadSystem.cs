@@ -20,7 +20,6 @@ public class InitialLoadSystem : IInitializable, IDisposable
 	[Inject] private AnnouncementService announcementService;
 
 	[Inject] private IAPScheduleSystem iapScheduleSystem;
-	[Inject] private SegmentedOfferSystem segmentedOfferSystem;
 
 	[Inject] private AppStoreServices appStoreServices;
 
@@ -145,8 +144,8 @@ public class InitialLoadSystem : IInitializable, IDisposable
 
 	private IObservable<Unit> InitLoadStream ()
 	{
-		// The order is store sign-in, local offer schedule, segmented offers, patch, login
-		// check, then announcements. Each SelectMany starts the next step for every value the previous step
+		// The order is store sign-in, local offer schedule, patch, login check, then
+		// announcements. Each SelectMany starts the next step for every value the previous step
 		// emits. Earlier results are carried in anonymous objects, but only the announcement
 		// result reaches the caller.
 		return appStoreServices.SignIn ().SelectMany (storeServices => {
@@ -154,8 +153,6 @@ public class InitialLoadSystem : IInitializable, IDisposable
 				storeServices,
 				iapScheduleLocal
 			});
-			}).SelectMany (a => {
-				return segmentedOfferSystem.InitSystem ().Select (segmentedOffer => a);
 			}).SelectMany (a => {
 				return patchSystem.StartPatchProcess ().Select (downloadStream => new {
 					a,

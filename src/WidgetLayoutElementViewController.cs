@@ -90,14 +90,6 @@ public class WidgetLayoutElementViewController : MonoBehaviour
       case WidgetType.SPECIAL_OFFER:
         iapData = ((SpecialOfferWidgetViewModelData)widgetViewModelData).iapScheduleOnlineData as IAPScheduleData;
         break;
-      case WidgetType.IAP_OFFER:
-        // A bought segmented offer ends: the offer system resets it.
-        if (iapPrize.productId == ((IapOfferWidgetViewModelData)widgetViewModelData).offerBundle.iapID)
-        {
-          bookKeepingLoadData.widgetIapOfferList.Clear();
-          OnFinish();
-        }
-        break;
     }
 
     if (iapData != null)
@@ -175,12 +167,6 @@ public class WidgetLayoutElementViewController : MonoBehaviour
 
         var specialData = (SpecialOfferWidgetViewModelData)widgetViewModelData;
         bookKeepingLoadData.SetCurrentIapOffer(specialData.iapScheduleOnlineData);
-        _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.IAP_SpecialOffer, new ModalStruct());
-      }
-      else if (widgetViewModelData.widgetType == WidgetType.IAP_OFFER)
-      {
-        // With no scheduled offer current, the offer window shows the segmented one.
-        bookKeepingLoadData.SetCurrentIapOffer(null);
         _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.IAP_SpecialOffer, new ModalStruct());
       }
     }

@@ -50,7 +50,6 @@ namespace Fentaza.Dreamscapes
         public List<WidgetViewModelData> widgetGetRewardList;
         public List<WidgetViewModelData> widgetLocalOfferList;
         public List<WidgetViewModelData> widgetSpecialOfferList;
-        public List<WidgetViewModelData> widgetIapOfferList;
         public ReactiveCollection<WidgetViewModelData> widgetList;
 
         public BookKeepingLoadData()
@@ -69,7 +68,6 @@ namespace Fentaza.Dreamscapes
             widgetGetRewardList = new List<WidgetViewModelData>();
             widgetLocalOfferList = new List<WidgetViewModelData>();
             widgetSpecialOfferList = new List<WidgetViewModelData>();
-            widgetIapOfferList = new List<WidgetViewModelData>();
             widgetList = new ReactiveCollection<WidgetViewModelData>();
         }
 
@@ -196,16 +194,6 @@ namespace Fentaza.Dreamscapes
             RefreshWidget();
         }
 
-        /// <summary>
-        /// The segmented offer's widget: one at a time, ending with the offer.
-        /// </summary>
-        public void AddIapOfferWidget(OfferBundle offerBundle)
-        {
-            widgetIapOfferList.Clear();
-            widgetIapOfferList.Add(new IapOfferWidgetViewModelData(offerBundle, playerIAPDataMutator.IapOffer_GetEndDate(offerBundle)));
-            RefreshWidget();
-        }
-
         public void RemovePeriodicChallengeWidget(string id)
         {
             for (int i = widgetList.Count - 1; i >= 0; i--)
@@ -216,13 +204,13 @@ namespace Fentaza.Dreamscapes
         }
 
         /// <summary>
-        /// Rebuilds the shown widgets: rewards, then local offers, special offers, the segmented offer; timed
+        /// Rebuilds the shown widgets: rewards, then local offers, then special offers; timed
         /// widgets whose end has passed are left out.
         /// </summary>
         public void RefreshWidget()
         {
             DateTime now = DateTime.UtcNow;
-            var widgets = widgetGetRewardList.Concat(widgetLocalOfferList).Concat(widgetSpecialOfferList).Concat(widgetIapOfferList)
+            var widgets = widgetGetRewardList.Concat(widgetLocalOfferList).Concat(widgetSpecialOfferList)
                 .Where(x => !x.timeBased || x.endDate > now).ToList();
             widgetList.Clear();
             foreach (var widget in widgets)

@@ -50,12 +50,6 @@ namespace Fentaza.Dreamscapes.UI{
     private PlayerIAPDataMutator playerIAPDataMutator;
 
     [Inject]
-    private SegmentedOfferSystem segmentedOfferSystem;
-
-    [Inject]
-    private SegmentedOfferStore segmentedOfferStore;
-
-    [Inject]
     private BookKeepingLoadData bookKeepingLoadData;
 
     [Inject]
@@ -106,7 +100,6 @@ namespace Fentaza.Dreamscapes.UI{
       CheckIAPLevelBasedSchedule();
       CheckAnnouncementData();
       CheckSpecialOfferData();
-      CheckSegmentedOffer();
       CheckRateUsWindow();
       CheckEmptyLives();
       RefreshWidgetData();
@@ -406,25 +399,6 @@ namespace Fentaza.Dreamscapes.UI{
             }
           }
         }
-      }
-    }
-
-    /// <summary>
-    /// The offer the player's segment gets is a widget while it lasts, and pops up once a session, after the
-    /// scheduled offers (the offer window shows it when no scheduled offer is current).
-    /// </summary>
-    private void CheckSegmentedOffer() {
-      OfferBundle offer = segmentedOfferSystem.GetActiveOffer();
-      if (offer == null) {
-        return;
-      }
-
-      bookKeepingLoadData.AddIapOfferWidget(offer);
-      if (segmentedOfferStore.shownOfferBundleInThisSession != offer) {
-        EnqueueData(new UIQueueData(EnumButtonBehavior.PushState, EnumState.IAP_SpecialOffer), UnlistenToUIStateChanged, () => {
-          bookKeepingLoadData.SetCurrentIapOffer(null);
-          ListenToUIStateChanged();
-        });
       }
     }
 
