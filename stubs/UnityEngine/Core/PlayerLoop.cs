@@ -68,6 +68,8 @@ namespace UnityEngine
             Send("Update");
             ResumeCoroutines(WaitKind.Frame);
             Send("LateUpdate");
+            // Objects destroyed during the frame are gone before rendering, and so before end-of-frame waits resume.
+            RunDestroys();
             s_InEndOfFrame = true;
             ResumeCoroutines(WaitKind.EndOfFrame);
             s_InEndOfFrame = false;
