@@ -109,12 +109,11 @@ public class SegmentedOfferSystem : IInitializable, IDisposable
     }
 
     /// <summary>
-    /// The scheduled offers fire the same signal with their product as bundle id; only the active
-    /// offer's own events (its ID as bundle id, as the data adapter fires them) are recorded.
+    /// Every case dereferences the active offer; the scheduled offers fire the same signal when none is set.
     /// </summary>
     void HandleIapOfferEvent(IAPOfferData iapOfferData)
     {
-        if (store.activeOfferBundle == null || store.activeOfferBundle.ID != iapOfferData.bundleId)
+        if (store.activeOfferBundle == null)
             return;
 
         switch (iapOfferData.iapOfferType)
