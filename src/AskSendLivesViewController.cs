@@ -85,20 +85,6 @@ public class AskSendLivesViewController : PrefabBasedMono
         uiWindowBehaviour.OnWindowInactive_Evt -= Close;
     }
 
-    /// <summary>
-    /// The lives window's ask and send buttons (OnClick): opens this window in ASK_LIFE (0) or
-    /// SEND_LIFE (1) mode once the friends, the player's social data and the day's lists are fetched.
-    /// </summary>
-    public void ShowAskSendLives(int state)
-    {
-        _bookKeepingSocialData.currentAskLifeWindowState = (BookKeepingSocialData.AskLifeWindowState)state;
-        _socialService.FetchFriendData()
-            .SelectMany(_ => _socialService.FetchPlayerSocialData())
-            .SelectMany(_ => _socialService.RefreshSendEventListsIfDayChanged())
-            .Subscribe(_ => _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.Lives_AskSendLives, new ModalStruct()),
-                ex => _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.Modal, new ModalStruct("notif-no-connection")));
-    }
-
     // when the window becomes active
     protected virtual void Open()
     {

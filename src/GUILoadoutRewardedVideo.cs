@@ -65,30 +65,9 @@ public class GUILoadoutRewardedVideo : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The loadout's offer button: shown while the offer is available.
-    /// </summary>
-    public UnityEngine.UI.Button buttonRewardedVideo;
-
     private void OnEnable()
     {
         rvSelectedSignal.Listen(PlayRewardedAds);
-    }
-
-    /// <summary>
-    /// The loadout window's onWindowActive: shows the offer button only while the offer is available.
-    /// </summary>
-    public void Refresh()
-    {
-        buttonRewardedVideo.gameObject.SetActive(isAvailable);
-    }
-
-    /// <summary>
-    /// The offer button's OnClick: the player selects the rewarded-ad bonus.
-    /// </summary>
-    public void SelectRewardedAds()
-    {
-        rvSelectedSignal.Fire();
     }
 
     private void OnDisable()

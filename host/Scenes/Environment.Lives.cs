@@ -20,7 +20,7 @@ namespace Host.Scenes
         /// no challenge is current), the ask-friends button and close.</summary>
         static void LivesWindow(Component controller)
         {
-            Button(controller.transform, "buttonAskLives").AddComponent<AskSendLivesClick>();
+            Button(controller.transform, "buttonAskLives").AddComponent<PersistentClick>().pushState = EnumState.Lives_AskSendLives;
             Button(controller.transform, "buttonClose").AddComponent<PopClick>();
         }
 
@@ -37,10 +37,20 @@ namespace Host.Scenes
         /// <summary>The loadout's rewarded-ad offer: its button shows when the loadout opens and the offer is available.</summary>
         static void LoadoutRewardedVideo(CanvasGUILoadoutBooster loadout)
         {
-            var offer = loadout.gameObject.AddComponent<GUILoadoutRewardedVideo>();
-            offer.buttonRewardedVideo = Button(loadout.transform, "buttonRewardedVideo").GetComponent<Button>();
-            Inspector.Wire(offer.buttonRewardedVideo.onClick, offer, nameof(GUILoadoutRewardedVideo.SelectRewardedAds));
-            Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, offer, nameof(GUILoadoutRewardedVideo.Refresh));
+            var button = Button(loadout.transform, "buttonRewardedVideo").AddComponent<RewardedVideoButton>();
+            button.offer = loadout.gameObject.AddComponent<GUILoadoutRewardedVideo>();
+            Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, button, nameof(RewardedVideoButton.Refresh));
+        }
+
+        /// <summary>The offer button as the loadout prefab holds it: shown while the offer is available, its click the
+        /// offer's selection signal.</summary>
+        class RewardedVideoButton : MonoBehaviour
+        {
+            public GUILoadoutRewardedVideo offer;
+            [Zenject.Inject] Fentaza.Dreamscapes.GlobalSignal.BoosterRewardedAdsSelectedSignal selected;
+
+            void Awake() => GetComponent<Button>().onClick.AddListener(() => selected.Fire());
+            public void Refresh() => gameObject.SetActive(offer.isAvailable);
         }
 
         static void LivesWidget(Component window) => Build.Object<WidgetLivesLayoutElementViewController>("widgetLives", window.transform);
@@ -60,12 +70,5 @@ namespace Host.Scenes
         static void AskSendLivesWindow(Component controller) =>
             ((AskSendLivesViewController)controller).friendSelectButtonPrefab =
                 Build.Prefab<FriendSelectLayoutElementViewController>("FriendSelect").GetComponent<FriendSelectLayoutElementViewController>();
-
-        /// <summary>The ask button's persistent OnClick: the ask/send window's ShowAskSendLives(ASK_LIFE).</summary>
-        class AskSendLivesClick : MonoBehaviour
-        {
-            void Awake() => GetComponent<Button>().onClick.AddListener(() =>
-                FindObjectOfType<AskSendLivesViewController>().ShowAskSendLives((int)BookKeepingSocialData.AskLifeWindowState.ASK_LIFE));
-        }
     }
 }

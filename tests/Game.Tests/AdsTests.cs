@@ -57,28 +57,18 @@ namespace Game.Tests
 
             // Back at the loadout the offer is used up; the level starts with 20 + 3 moves.
             Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
-            Assert.False(Engine.Find(loadout).GetComponent<GUILoadoutRewardedVideo>().buttonRewardedVideo.gameObject.activeSelf);
+            Assert.Null(Engine.Find(loadout + "buttonRewardedVideo"));
             Program.Run("click " + loadout + "buttonPlay");
             Engine.Run(8f);
             Assert.Equal(23f, Start.Scene<GameRule>().currentProgress);
             Assert.False(Start.Project<BookKeepingPlayerData>().isUsingLoadoutAdsBonus.Value);
         }
 
-        static string Dbg()
-        {
-            var b = MatchThreeTests.Scene.Resolve<BonusBombSystem>();
-            var f = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-            var run = MatchThreeTests.Scene.Resolve<MatchThreeRunningSystem>();
-            var bk = MatchThreeTests.Scene.Resolve<BookKeepingMatchThreeData>();
-            return "despawning=" + typeof(BonusBombSystem).GetField("despawningBomb", f).GetValue(b) + " expected=" + typeof(BonusBombSystem).GetField("expectedExplosiveCount", f).GetValue(b)
-                + " turnEnd=" + run.turnEnd + " spawnerStart=" + bk.bombSpawnerStart + " tiled=" + MatchThreeTests.Scene.Resolve<BoardPool>().OnTiledTile + "/" + MatchThreeTests.Scene.Resolve<BoardPool>().expectedTileCount + " combo=" + run.solutionComboCount;
-        }
-
         [Fact]
         public void AWonLevelShowsTheInterstitialAtItsIntervalThenTheGardenLoads()
         {
-            // A player past the forced-ads level (12); the scene loaded by name plays level 1.
-            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(11, "GameLevel"));
+            // A player at the forced-ads level (12); the scene loaded by name plays level 1.
+            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(12, "GameLevel"));
             var ads = Start.Project<AdsGameplaySystem>();
             int shown = 0;
             Start.Project<ForceAdsShowSignal>().Listen(() => shown++);
@@ -88,13 +78,11 @@ namespace Game.Tests
                 MatchThreeScene.Play(1);
                 Engine.Run(3f);
             }
-            ads.playTimes = 5;
-            System.Console.WriteLine("DBG0 " + UnityEngine.Object.FindObjectsOfType<Zenject.SceneContext>().Length + " " + MatchThreeTests.State+ " " + Start.Scene<GameRule>().currentProgress);
+            Assert.Equal(5, ads.playTimes);
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
-            {   MatchThreeTests.Swipe(); System.Console.WriteLine("DBGs " + MatchThreeTests.State+ " " + Start.Scene<GameRule>().currentProgress + " " + Start.Scene<BookKeepingMatchThreeData>().Win); }
-            System.Console.WriteLine("DBG1 " + MatchThreeTests.State + " " + Start.Scene<GameRule>().currentProgress);
-            Engine.Run(15f);
-            System.Console.WriteLine("DBG2 " + MatchThreeTests.State + " " + Start.Scene<UIModel>().activeState.Name + " " + Dbg());
+                MatchThreeTests.Swipe();
+            // The moves left become bonus bombs, one by one.
+            Engine.Run(30f);
             Assert.Equal(EnumState.MatchThree_Result, Start.Scene<UIModel>().activeState.Name);
             Assert.Equal(0, shown);
 

@@ -78,8 +78,9 @@ namespace Game.Tests
             Engine.Run(2f);
             Assert.Equal(EnumState.Lives_Inbox, Start.Scene<UIModel>().activeState.Name);
             const string rows = Menu + "LivesInboxWindow(Clone)/inboxListParent/";
-            Assert.Equal("Bob asks you for a life", Text(rows + "LivesInboxRow(Clone)/messageText"));
-            Assert.Equal("Alice sent you a life", Text(rows + "LivesInboxRow(Clone)[1]/messageText"));
+            Transform list = Engine.Find(rows).transform;
+            Assert.Equal("Bob Bloom asks you for a life", list.GetChild(0).Find("messageText").GetComponent<Text>().text);
+            Assert.Equal("Alice Gardner sent you a life", list.GetChild(1).Find("messageText").GetComponent<Text>().text);
 
             Program.Run("click " + rows + "LivesInboxRow(Clone)[1]/receiveLivesParent/receiveLifeButton");
             Engine.Run(1f);
