@@ -20,10 +20,10 @@ namespace Game.Tests
 
         static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
-        /// <summary>A returning player (level 17, 1000 coins) with the given lives, the last one lost secondsAgo.</summary>
+        /// <summary>A returning player (level 50, 1000 coins) with the given lives, the last one lost secondsAgo.</summary>
         static void Player(int lives, double secondsAgo)
         {
-            ES2.Save(17, "GameLevel");
+            ES2.Save(50, "GameLevel");
             ES2.Save(lives, "PlayerGameLife2");
             ES2.Save(DateTimeUtility.GetUnixTimestampNow() - secondsAgo, "PlayerGameLifeLastAdded2");
         }

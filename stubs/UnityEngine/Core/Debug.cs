@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Debug
     {
         static readonly object s_Lock = new object();
-        static Debug() { if (Environment.GetEnvironmentVariable("GAME_LOG_STACK") == "1") AppDomain.CurrentDomain.FirstChanceException += (s, e) => { if (e.Exception is NullReferenceException) Console.Out.WriteLine("FIRST " + e.Exception + "\n" + new System.Diagnostics.StackTrace(1, true)); }; }
 
         /// <summary>A release player: the game skips its debug-only paths.</summary>
         public static bool isDebugBuild => false;
@@ -19,7 +18,7 @@ namespace UnityEngine
             lock (s_Lock)
             {
                 Console.Out.WriteLine("[" + tag + "] " + message);
-                if (type != LogType.Log && type != LogType.Warning && Environment.GetEnvironmentVariable("GAME_LOG_STACK") == "1") Console.Out.WriteLine(stackTrace.Length > 0 ? stackTrace : Environment.StackTrace);
+                if (stackTrace.Length > 0 && Environment.GetEnvironmentVariable("GAME_LOG_STACK") == "1") Console.Out.WriteLine(stackTrace);
                 Console.Out.Flush();
             }
             Application.RaiseLog(message, stackTrace, type);
