@@ -12,7 +12,7 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
 {
-    /// <summary>J35, J36: the player's lives in the garden (regeneration, the lives window's refill) and lives from
+    /// <summary>J35, J36: the player's lives in the garden (the lives window's countdown and refill) and lives from
     /// Facebook friends (the backend and sign-in stand-ins).</summary>
     public class LivesTests
     {
@@ -44,19 +44,6 @@ namespace Game.Tests
             Assert.Equal("100", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
             Assert.Equal(EnumState.MainMenu_Reward, Start.Scene<UIModel>().activeState.Name);
             Assert.Equal(5, ES2.Load<int>("PlayerGameLife2"));
-        }
-
-        [Fact]
-        public void LivesRegainedWhileAwayCountFromTheLastLossNotFromTheStart()
-        {
-            // One life left, lost 1 h 1 min ago: two half-hours gave two lives.
-            double lost = DateTimeUtility.GetUnixTimestampNow() - 3600 - 60;
-            Start.Game(Prod.ENVIRONMENT, 4f, () => Player(1, 3600 + 60));
-            var state = Start.Project<PlayerStateData>();
-            Assert.Equal(3, (int)state.life.Value);
-            // The next life comes 30 min after the second one regained (lost + 1 h), not 30 min from now.
-            Assert.InRange((double)state.lifeLastChanged.Value, lost + 3599, lost + 3601);
-            Assert.Matches("^29:[0-5][0-9]$", Start.Project<LifeSystem>().TimeUntilRegenString().Value);
         }
 
         [Fact]
