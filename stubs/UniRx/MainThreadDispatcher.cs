@@ -53,13 +53,12 @@ namespace UniRx
             Instance.posted.Enqueue(new KeyValuePair<Action<object>, object>(action, state));
         }
 
-        /// <summary>Runs the routine now up to its first yield, then one step every Update; only `yield return null`
-        /// is meant (any yielded value waits one frame).</summary>
+        /// <summary>Runs the routine one step every Update, from the next one on (callers set what its first step reads
+        /// after starting it); only `yield return null` is meant (any yielded value waits one frame).</summary>
         public static void StartUpdateMicroCoroutine(IEnumerator routine)
         {
             if (routine == null) return;
-            var dispatcher = Instance;
-            if (Step(routine)) dispatcher.microCoroutines.Add(routine);
+            Instance.microCoroutines.Add(routine);
         }
 
         /// <summary>Starts a Unity coroutine on the dispatcher (FromCoroutine).</summary>
