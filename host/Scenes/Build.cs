@@ -18,7 +18,6 @@ namespace Host.Scenes
 
         public static Component Object(Type type, string name, Transform parent = null, Action<Component> setup = null)
         {
-            if (type == null) return null;
             var go = new GameObject(name);
             if (parent != null) go.transform.SetParent(parent, false);
             Component component = go.AddComponent(type);
@@ -31,14 +30,13 @@ namespace Host.Scenes
         public static GameObject Prefab<T>(string name, Action<T> setup = null) where T : Component =>
             UnityEngine.StandIn.Engine.Prefab(() => Object(name, null, setup).gameObject);
 
-        /// <summary>The scene's SceneContext with its installers (null ones are not in the build), each a component on the
-        /// context's object.</summary>
+        /// <summary>The scene's SceneContext with its installers, each a component on the context's object.</summary>
         public static SceneContext Context(params Type[] monoInstallers)
         {
             var go = new GameObject("SceneContext");
             SceneContext context = go.AddComponent<SceneContext>();
             foreach (Type t in monoInstallers)
-                if (t != null) context.Installers.Add((MonoInstaller)go.AddComponent(t));
+                context.Installers.Add((MonoInstaller)go.AddComponent(t));
             return context;
         }
 

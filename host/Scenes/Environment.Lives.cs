@@ -21,7 +21,7 @@ namespace Host.Scenes
         static void LivesWindow(Component controller)
         {
             Button(controller.transform, "buttonAskLives").AddComponent<PersistentClick>().pushState = EnumState.Lives_AskSendLives;
-            Button(controller.transform, "buttonClose").AddComponent<PopClick>();
+            CloseButton(controller);
         }
 
         static void WatchAdsWindow(Component controller) => Build.Fill(controller.GetComponent<WatchAdsWindowView>(), 0);

@@ -10,7 +10,6 @@ using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 namespace Host.Scenes
 {
@@ -57,18 +56,10 @@ namespace Host.Scenes
             view.dailyDealLayoutElementPrefab = Build.Prefab<DailyDealLayoutElementController>("DailyDealElement",
                 e => e.dealLayoutElementPrefab = Build.Prefab<DayCompleteRewardViewController>("RewardElement"));
             Build.Fill(view, 0);
-            Button(controller.transform, "buttonClose").AddComponent<PopClick>();
+            CloseButton(controller);
         }
 
         static void RewardWindow(Component controller) =>
             ((RewardWindowViewController)controller).rewardElementPrefab = Build.Prefab<DayCompleteRewardViewController>("RewardElement");
-
-        /// <summary>A close button's persistent OnClick call: back to the state before.</summary>
-        class PopClick : MonoBehaviour
-        {
-            [Inject] UIEvent uiEvent;
-
-            void Awake() => GetComponent<Button>().onClick.AddListener(() => uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState));
-        }
     }
 }

@@ -3,7 +3,6 @@
 // DayCompleteWindow,NewDayWindow}(Clone): a title and the button that moves on; the day's rewards under
 // DayCompleteWindow(Clone)/rewardParent) and the edit mode's back button.
 using Fentaza.Dreamscapes.UI;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -40,12 +39,7 @@ namespace Host.Scenes
         }
 
         /// <summary>A title text showing a term (an I2 Localize, as the prefab holds it).</summary>
-        static void Title(Component window, string term)
-        {
-            var title = Child(window.transform, "labelTitle").gameObject;
-            title.AddComponent<Text>();
-            title.AddComponent<Localize>().mTerm = term;
-        }
+        static void Title(Component window, string term) => Services.Label(window.transform, "labelTitle", term);
 
         /// <summary>A button's persistent OnClick call that pops the top UI state.</summary>
         class PopOnClick : MonoBehaviour

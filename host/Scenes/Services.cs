@@ -86,7 +86,7 @@ namespace Host.Scenes
             return toggle;
         }
 
-        static void Label(Transform parent, string name, string term)
+        internal static void Label(Transform parent, string name, string term)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent, false);

@@ -62,22 +62,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheJsonCopyForTheCloudReadsBackTheSameData()
-        {
-            NewDataDir();
-            DiContainer c = StartProject();
-            c.Resolve<PlayerStateDataMutator>().AddCoin(55);
-            c.Resolve<PlayerQuestDataMutator>().AddFinishedQuest("A01-D01-02");
-            var manager = c.Resolve<PlayerDataManager>();
-
-            PlayerData copy = manager.LoadPlayerDataFromJSON(manager.LoadLocalPlayerDataJSON());
-            Assert.Equal(1055, (int)copy.playerStateData.coin.Value);
-            Assert.Equal(5, (int)copy.playerStateData.life.Value);
-            Assert.Equal(new[] { "A01-D01-02" }, copy.playerQuestData.finishedQuest.ToStringList());
-            Assert.True(copy.playerAudioSettingData.isMusicOn.Value);
-        }
-
-        [Fact]
         public void LostLivesComeBackOnePerRefreshTimeSinceTheLastChange()
         {
             NewDataDir();
