@@ -37,8 +37,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int v) { return new ObscuredInt { value = v }; }
         public static implicit operator int(ObscuredInt o) { return o.value; }
-        public static ObscuredInt operator ++(ObscuredInt o) { return o.value + 1; }
-        public static ObscuredInt operator --(ObscuredInt o) { return o.value - 1; }
 
         public override bool Equals(object obj) { return obj is ObscuredInt o ? o.value == value : obj is int i && i == value; }
         public bool Equals(ObscuredInt other) { return other.value == value; }
@@ -58,8 +56,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat { value = v }; }
         public static implicit operator float(ObscuredFloat o) { return o.value; }
-        public static ObscuredFloat operator ++(ObscuredFloat o) { return o.value + 1; }
-        public static ObscuredFloat operator --(ObscuredFloat o) { return o.value - 1; }
 
         public override bool Equals(object obj) { return obj is ObscuredFloat o ? o.value.Equals(value) : obj is float f && f.Equals(value); }
         public bool Equals(ObscuredFloat other) { return other.value.Equals(value); }
@@ -79,8 +75,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredDouble(double v) { return new ObscuredDouble { value = v }; }
         public static implicit operator double(ObscuredDouble o) { return o.value; }
-        public static ObscuredDouble operator ++(ObscuredDouble o) { return o.value + 1; }
-        public static ObscuredDouble operator --(ObscuredDouble o) { return o.value - 1; }
 
         public override bool Equals(object obj) { return obj is ObscuredDouble o ? o.value.Equals(value) : obj is double d && d.Equals(value); }
         public bool Equals(ObscuredDouble other) { return other.value.Equals(value); }

@@ -18,10 +18,6 @@ namespace CotcSdk
 
         internal Bundle(JToken token) { Token = token; }
         public Bundle(bool value) : this(new JValue(value)) { }
-        public Bundle(int value) : this(new JValue(value)) { }
-        public Bundle(long value) : this(new JValue(value)) { }
-        public Bundle(float value) : this(new JValue(value)) { }
-        public Bundle(double value) : this(new JValue(value)) { }
         public Bundle(string value) : this(value == null ? JValue.CreateNull() : new JValue(value)) { }
 
         public static Bundle CreateObject() => new Bundle(new JObject());
@@ -59,14 +55,7 @@ namespace CotcSdk
             set => ((JObject)Token)[key] = value?.Token ?? JValue.CreateNull();
         }
 
-        public bool Has(string key) => Token is JObject o && o.ContainsKey(key);
-
         JValue Value => Token as JValue;
-        public bool AsBool(bool defaultValue = false) => Value != null && Value.Type != JTokenType.Null ? Value.ToObject<bool>() : defaultValue;
-        public int AsInt(int defaultValue = 0) => Value != null && Value.Type != JTokenType.Null ? Value.ToObject<int>() : defaultValue;
-        public long AsLong(long defaultValue = 0) => Value != null && Value.Type != JTokenType.Null ? Value.ToObject<long>() : defaultValue;
-        public float AsFloat(float defaultValue = 0) => Value != null && Value.Type != JTokenType.Null ? Value.ToObject<float>() : defaultValue;
-        public double AsDouble(double defaultValue = 0) => Value != null && Value.Type != JTokenType.Null ? Value.ToObject<double>() : defaultValue;
         public string AsString(string defaultValue = null) => Value != null && Value.Type != JTokenType.Null ? Value.ToObject<string>() : defaultValue;
         public List<Bundle> AsArray() => Token is JArray a ? a.Select(Of).ToList() : new List<Bundle>();
 
@@ -74,16 +63,7 @@ namespace CotcSdk
         public override string ToString() => ToJson();
 
         public static implicit operator Bundle(bool value) => new Bundle(value);
-        public static implicit operator Bundle(int value) => new Bundle(value);
-        public static implicit operator Bundle(long value) => new Bundle(value);
-        public static implicit operator Bundle(float value) => new Bundle(value);
-        public static implicit operator Bundle(double value) => new Bundle(value);
         public static implicit operator Bundle(string value) => new Bundle(value);
-        public static implicit operator bool(Bundle b) => b.AsBool();
-        public static implicit operator int(Bundle b) => b.AsInt();
-        public static implicit operator long(Bundle b) => b.AsLong();
-        public static implicit operator float(Bundle b) => b.AsFloat();
-        public static implicit operator double(Bundle b) => b.AsDouble();
         public static implicit operator string(Bundle b) => b?.AsString();
     }
 }

@@ -22,15 +22,7 @@ namespace Spine
         public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Dispose, Complete;
         public event AnimationState.TrackEntryEventDelegate Event;
 
-        public int TrackIndex { get { return trackIndex; } }
         public Animation Animation { get { return animation; } }
-        public bool Loop { get { return loop; } set { loop = value; } }
-        public float Delay { get { return delay; } set { delay = value; } }
-        public float TrackTime { get { return trackTime; } set { trackTime = value; } }
-        public float TimeScale { get { return timeScale; } set { timeScale = value; } }
-
-        /// <summary>True once the animation has played to its end at least once.</summary>
-        public bool IsComplete { get { return trackTime >= animation.Duration; } }
 
         internal void OnStart() { Start?.Invoke(this); }
         internal void OnInterrupt() { Interrupt?.Invoke(this); }
@@ -56,7 +48,6 @@ namespace Spine
 
         public AnimationStateData Data { get; private set; }
         public float TimeScale { get; set; } = 1f;
-        public ExposedList<TrackEntry> Tracks { get { return tracks; } }
 
         public TrackEntry GetCurrent(int trackIndex) { return trackIndex < tracks.Count ? tracks.Items[trackIndex] : null; }
 
@@ -105,8 +96,6 @@ namespace Spine
             last.next = entry;
             return entry;
         }
-
-        public void ClearTracks() { for (int i = 0; i < tracks.Count; i++) ClearTrack(i); }
 
         public void ClearTrack(int trackIndex)
         {

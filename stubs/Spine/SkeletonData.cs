@@ -47,7 +47,6 @@ namespace Spine
             this.index = index; this.name = name; this.parent = parent;
         }
 
-        public string Name { get { return name; } }
         public override string ToString() { return name; }
     }
 
@@ -64,7 +63,6 @@ namespace Spine
             SetToSetupPose();
         }
 
-        public BoneData Data { get { return data; } }
 
         internal void SetToSetupPose()
         {
@@ -245,11 +243,6 @@ namespace Spine
         public bool FlipX { get; set; }
         public bool FlipY { get; set; }
 
-        public Bone FindBone(string boneName)
-        {
-            for (int i = 0; i < Bones.Count; i++) if (Bones.Items[i].data.name == boneName) return Bones.Items[i];
-            return null;
-        }
 
         public void SetSkin(string skinName)
         {

@@ -7,13 +7,10 @@ namespace Spine.Unity
 {
     public interface ISkeletonComponent
     {
-        SkeletonDataAsset SkeletonDataAsset { get; }
-        Skeleton Skeleton { get; }
     }
 
     public interface IAnimationStateComponent
     {
-        AnimationState AnimationState { get; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -43,7 +40,6 @@ namespace Spine.Unity
             return stateData ?? (stateData = new AnimationStateData(GetSkeletonData(false)));
         }
 
-        public void Clear() { skeletonData = null; stateData = null; }
 
         internal static AnimationStateData StateData(SkeletonDataAsset asset, string owner)
         {
@@ -59,8 +55,6 @@ namespace Spine.Unity
         [NonSerialized] public bool valid;
         [NonSerialized] public Skeleton skeleton;
 
-        public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
-        public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
 
         public virtual void Awake() { Initialize(false); }
 
@@ -131,7 +125,6 @@ namespace Spine.Unity
         [NonSerialized] Skeleton skeleton;
         [NonSerialized] AnimationState state;
 
-        public SkeletonDataAsset SkeletonDataAsset { get { return skeletonDataAsset; } }
         public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
         public AnimationState AnimationState { get { Initialize(false); return state; } }
         public bool IsValid { get { return skeleton != null; } }

@@ -22,16 +22,12 @@ namespace UniRx
         public static IObservable<T> Return<T>(T value) => Rx.Return(value, RxScheduler.Immediate);
         public static IObservable<Unit> ReturnUnit() => Return(Unit.Default);
         public static IObservable<T> Empty<T>() => Rx.Empty<T>(RxScheduler.Immediate);
-        public static IObservable<T> Never<T>() => Rx.Never<T>();
         public static IObservable<T> Throw<T>(Exception error) => Rx.Throw<T>(error, RxScheduler.Immediate);
-        public static IObservable<int> Range(int start, int count) => Rx.Range(start, count, RxScheduler.Immediate);
         public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) => Rx.Defer(observableFactory);
 
         /// <summary>One value (0) after dueTime of the player loop's scaled virtual time.</summary>
         public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, MainThreadScheduler.Instance);
 
-        /// <summary>0, 1, 2, ... once every period of virtual time.</summary>
-        public static IObservable<long> Interval(TimeSpan period) => Rx.Interval(period, MainThreadScheduler.Instance);
 
         /// <summary>Emits all values, in order, once every source has completed (UniRx: empty input gives an empty array).</summary>
         public static IObservable<T[]> WhenAll<T>(params IObservable<T>[] sources)
@@ -68,22 +64,13 @@ namespace UniRx
             Func<T, TC, TR> resultSelector) => Rx.SelectMany(source, collectionSelector, resultSelector);
 
 
-        public static IObservable<T> First<T>(this IObservable<T> source) => Rx.FirstAsync(source);
-        public static IObservable<T> First<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.FirstAsync(source, predicate);
-        public static IObservable<T> FirstOrDefault<T>(this IObservable<T> source) => Rx.FirstOrDefaultAsync(source);
-        public static IObservable<T> Last<T>(this IObservable<T> source) => Rx.LastAsync(source);
         public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
         public static IObservable<T> TakeWhile<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.TakeWhile(source, predicate);
         public static IObservable<T> TakeUntil<T, TOther>(this IObservable<T> source, IObservable<TOther> other) => Rx.TakeUntil(source, other);
-        public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => Rx.Skip(source, count);
-        public static IObservable<T> SkipWhile<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.SkipWhile(source, predicate);
 
         public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
         public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
-        public static IObservable<T> DoOnCompleted<T>(this IObservable<T> source, Action onCompleted) => Rx.Do(source, _ => { }, onCompleted);
 
-        public static IObservable<T> DoOnSubscribe<T>(this IObservable<T> source, Action onSubscribe) =>
-            Rx.Defer(() => { onSubscribe(); return source; });
 
         /// <summary>Runs the action after the source ends (error or completion) or the subscription is disposed.</summary>
         public static IObservable<T> Finally<T>(this IObservable<T> source, Action finallyAction) => Rx.Finally(source, finallyAction);
@@ -133,18 +120,8 @@ namespace UniRx
             return group;
         });
 
-        public static IObservable<T> Scan<T>(this IObservable<T> source, Func<T, T, T> accumulator) => Rx.Scan(source, accumulator);
-        public static IObservable<TA> Scan<T, TA>(this IObservable<T> source, TA seed, Func<TA, T, TA> accumulator) => Rx.Scan(source, seed, accumulator);
-        public static IObservable<T> Aggregate<T>(this IObservable<T> source, Func<T, T, T> accumulator) => Rx.Aggregate(source, accumulator);
-        public static IObservable<TA> Aggregate<T, TA>(this IObservable<T> source, TA seed, Func<TA, T, TA> accumulator) => Rx.Aggregate(source, seed, accumulator);
-        public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, int count) => Rx.Buffer(source, count);
-        public static IObservable<T> Distinct<T>(this IObservable<T> source) => Rx.Distinct(source);
-        public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) => Rx.DistinctUntilChanged(source);
         public static IObservable<T> StartWith<T>(this IObservable<T> source, T value) => Rx.StartWith(source, RxScheduler.Immediate, value);
-        public static IObservable<Unit> AsUnitObservable<T>(this IObservable<T> source) => Rx.Select(source, _ => Unit.Default);
         public static IObservable<T> AsObservable<T>(this IObservable<T> source) => Rx.AsObservable(source);
-        public static IObservable<IList<T>> ToList<T>(this IObservable<T> source) => Rx.ToList(source);
-        public static IObservable<T[]> ToArray<T>(this IObservable<T> source) => Rx.ToArray(source);
 
         /// <summary>Pairs each value with the player loop's virtual clock (Scheduler.Now).</summary>
         public static IObservable<Timestamped<T>> Timestamp<T>(this IObservable<T> source) =>

@@ -25,8 +25,6 @@ namespace UnityEngine
         readonly Task<Answer> m_Task;
         byte[] m_Bytes = new byte[0];
 
-        public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -88,7 +86,6 @@ namespace UnityEngine
         /// <summary>Null on success; "404 Not Found"-style text for HTTP errors, or the connection failure.</summary>
         public string error { get; private set; }
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
-        public byte[] bytes => m_Bytes;
         public string text => Encoding.UTF8.GetString(m_Bytes);
 
         /// <summary>A new texture holding the downloaded image.</summary>

@@ -24,7 +24,6 @@ namespace Zenject
     public class ZenjectException : Exception
     {
         public ZenjectException(string message) : base(message) { }
-        public ZenjectException(string message, Exception innerException) : base(message, innerException) { }
     }
 }
 

@@ -50,7 +50,6 @@ namespace Zenject
 
         public ConcreteIdBinderNonGeneric To<TConcrete>() { Binding.Concrete = typeof(TConcrete); return this; }
 
-        public ConcreteIdBinderNonGeneric FromNew() { Binding.Kind = BindKind.New; return this; }
 
         public ConcreteIdBinderNonGeneric FromInstance(object instance)
         {

@@ -93,7 +93,6 @@ namespace Zenject
 
         public override DiContainer Container => _container;
 
-        public static bool HasInstance => s_Instance != null;
 
         /// <summary>Made on first use (the first SceneContext's Awake) with the installers ZenjectSetup lists; lives in DontDestroyOnLoad.</summary>
         public static ProjectContext Instance

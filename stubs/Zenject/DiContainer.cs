@@ -252,7 +252,6 @@ namespace Zenject
         /// <summary>Extra arguments fill constructor and [Inject] parameters by type before the container is asked.</summary>
         public T Instantiate<T>(IEnumerable<object> extraArgs) => (T)Instantiate(typeof(T), extraArgs);
 
-        public object Instantiate(Type concreteType) => InstantiateCore(concreteType, null, null);
 
         public object Instantiate(Type concreteType, IEnumerable<object> extraArgs) => InstantiateCore(concreteType, ArgList(extraArgs), null);
 
