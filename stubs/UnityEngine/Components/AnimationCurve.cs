@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         [SerializeField] float m_Time, m_Value, m_InTangent, m_OutTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent;
@@ -52,20 +51,5 @@ namespace UnityEngine
                  + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
         }
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-        }
     }
 }

@@ -4,7 +4,6 @@
 // moves to the state of that name.
 using System;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -18,15 +17,12 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public struct AnimatorStateInfo
     {
         internal string name;
-        public int shortNameHash { get; internal set; }
-        public int fullPathHash { get; internal set; }
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
 
@@ -59,8 +55,6 @@ namespace UnityEngine
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public bool applyRootMotion { get { return m_ApplyRootMotion; } set { m_ApplyRootMotion = value; } }
-
-        public static int StringToHash(string name) { return (int)Crc32(name ?? ""); }
 
         public void SetTrigger(string name) { triggers.Add(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
@@ -109,7 +103,6 @@ namespace UnityEngine
             stateTime += deltaTime * m_Speed;
             FireEvents(state, before, stateTime);
             if (current != state) return;
-            foreach (var b in state.behaviours) b.OnStateUpdate(this, Info(state, stateTime), 0);
             if (current == state && !state.loop && state.next != null && stateTime >= state.length)
             {
                 var next = def.Find(state.next);
@@ -134,16 +127,8 @@ namespace UnityEngine
 
         void Enter(AnimatorState state, float time)
         {
-            var old = current;
-            if (old != null)
-                foreach (var b in old.behaviours) b.OnStateExit(this, Info(old, stateTime), 0);
             current = state;
             stateTime = time;
-            foreach (var b in state.behaviours)
-            {
-                if (current != state) return;
-                b.OnStateEnter(this, Info(state, stateTime), 0);
-            }
         }
 
         // Animation events whose time falls in (from, to] of the state's (looping) clip, sent to this object's scripts.
@@ -167,8 +152,6 @@ namespace UnityEngine
             return new AnimatorStateInfo
             {
                 name = s.name,
-                shortNameHash = StringToHash(s.name),
-                fullPathHash = StringToHash("Base Layer." + s.name),
                 normalizedTime = s.length > 0f ? time / s.length : 1f,
                 length = s.length,
             };
@@ -187,17 +170,6 @@ namespace UnityEngine
             if (isActiveAndEnabled) Update(deltaTime);
             else if (entered) { Rebind(); bools.Clear(); }
         }
-
-        static uint Crc32(string s)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in Encoding.UTF8.GetBytes(s))
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            return ~crc;
-        }
     }
 }
 
@@ -212,14 +184,11 @@ namespace UnityEngine.StandIn
         public bool loop;
         /// <summary>The state entered when a non-looping state's time reaches its length (null: stay).</summary>
         public string next;
-        /// <summary>The trigger that enters this state from any state (default: its name).</summary>
-        public string trigger;
         /// <summary>When set, the state is entered from any other state while this bool parameter equals boolValue.</summary>
         public string boolParam;
         public bool boolValue = true;
         /// <summary>The only state the trigger or bool condition leaves for this one (null: any state).</summary>
         public string from;
-        public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
         /// <summary>Animation events: (time in the clip, method sent to the animator's GameObject).</summary>
         public readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();
 
@@ -238,8 +207,6 @@ namespace UnityEngine.StandIn
         {
             defined[controllerName] = new Definition { states = new List<AnimatorState>(states), strict = true };
         }
-
-        public static void Clear() { defined.Clear(); }
 
         internal static Definition Get(string controllerName)
         {
@@ -269,7 +236,7 @@ namespace UnityEngine.StandIn
 
             public AnimatorState FindByTrigger(string trigger, AnimatorState current)
             {
-                foreach (var s in states) if ((s.trigger ?? s.name) == trigger && s.From(current)) return s;
+                foreach (var s in states) if (s.name == trigger && s.From(current)) return s;
                 return strict ? null : Find(trigger);
             }
         }

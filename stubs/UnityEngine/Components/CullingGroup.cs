@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool isVisible { get; internal set; }
         public bool wasVisible { get; internal set; }
         public bool hasBecomeVisible { get { return isVisible && !wasVisible; } }
-        public bool hasBecomeInvisible { get { return !isVisible && wasVisible; } }
     }
 
     public class CullingGroup : IDisposable

@@ -65,7 +65,6 @@ namespace UnityEngine
         public Rigidbody2D() { StandInLoop.bodies2D.Add(this); StandInLoop.Ensure(); }
 
         public Vector2 velocity { get; set; }
-        public RigidbodyType2D bodyType { get { return m_BodyType; } set { m_BodyType = value; } }
         public bool isKinematic { get { return m_BodyType == RigidbodyType2D.Kinematic; } set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 

@@ -38,7 +38,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 
     /// <summary>Clear() forgets the trail's points; there are none to keep.</summary>

@@ -1,7 +1,6 @@
 // Stand-in for the engine's per-frame physics, animation and culling passes: hidden DontDestroyOnLoad behaviours in the player loop.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Playables;
 
 namespace UnityEngine.StandIn
 {
@@ -12,7 +11,6 @@ namespace UnityEngine.StandIn
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Animator> animators = new List<Animator>();
         internal static readonly List<CullingGroup> cullingGroups = new List<CullingGroup>();
-        internal static readonly List<PlayableDirector> directors = new List<PlayableDirector>();
         // Trigger pairs touching last frame, by the two colliders' instance ids.
         static readonly Dictionary<(int, int), (Collider2D, Collider2D)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
 
@@ -26,11 +24,6 @@ namespace UnityEngine.StandIn
         {
             if (host != null) return;
             host = Engine.CreateHidden("[StandIn Components]", typeof(PhysicsStep), typeof(AnimationStep));
-        }
-
-        internal static void Track(PlayableDirector director)
-        {
-            if (!directors.Contains(director)) directors.Add(director);
         }
 
         static void Purge<T>(List<T> list) where T : Object { list.RemoveAll(o => o == null); }
@@ -94,8 +87,6 @@ namespace UnityEngine.StandIn
         {
             Purge(animators);
             foreach (var a in animators.ToArray()) if (a != null) a.Tick(dt);
-            Purge(directors);
-            foreach (var d in directors.ToArray()) if (d != null) d.Tick(dt);
         }
 
         internal static void Cull()
@@ -107,7 +98,7 @@ namespace UnityEngine.StandIn
         static void Forget()
         {
             colliders2D.Clear(); bodies2D.Clear(); colliders.Clear(); animators.Clear();
-            cullingGroups.Clear(); directors.Clear(); touching.Clear();
+            cullingGroups.Clear(); touching.Clear();
         }
     }
 

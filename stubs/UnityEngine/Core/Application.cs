@@ -17,8 +17,6 @@ namespace UnityEngine
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -39,7 +37,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             logMessageReceived = null;
-            targetFrameRate = -1;
             backgroundLoadingPriority = ThreadPriority.Normal;
         }
 
@@ -48,11 +45,7 @@ namespace UnityEngine
         public static string version => Environment.GetEnvironmentVariable("GAME_APP_VERSION") ?? "1.0.0";
         public static string identifier => "com.example.game";
         public static string productName => "Game";
-        public static string companyName => "Company";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>GAME_SYSTEM_LANGUAGE names a member; default English.</summary>
         public static SystemLanguage systemLanguage =>
@@ -80,6 +73,5 @@ namespace UnityEngine
 
         /// <summary>Ends the run at the end of the frame (OnApplicationQuit, then everything is destroyed).</summary>
         public static void Quit() => PlayerLoop.s_QuitRequested = true;
-        public static void Quit(int exitCode) => Quit();
     }
 }

@@ -47,12 +47,8 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            format = textureFormat;
         }
 
-        public TextureFormat format { get; private set; }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     /// <summary>PNG/JPEG data: the size is read from the header and the bytes are kept.</summary>
@@ -145,27 +141,15 @@ namespace UnityEngine
     public class Sprite : Object
     {
         Texture2D m_Texture;
-        Sprite() { rect = new Rect(0f, 0f, 100f, 100f); pivot = new Vector2(50f, 50f); pixelsPerUnit = 100f; }
+        Sprite() { rect = new Rect(0f, 0f, 100f, 100f); }
 
         public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D((int)rect.width, (int)rect.height) { name = name });
         public Rect rect { get; private set; }
-        /// <summary>The pivot in pixels from the rect's bottom-left corner.</summary>
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 size = rect.size / pixelsPerUnit, center = (rect.size * 0.5f - pivot) / pixelsPerUnit;
-                return new Bounds(center, new Vector3(size.x, size.y, 0.2f));
-            }
-        }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) { Debug.LogError("Sprite.Create: texture is null"); return null; }
-            return new Sprite { m_Texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { m_Texture = texture, rect = rect };
         }
     }
 
@@ -175,31 +159,9 @@ namespace UnityEngine
         public float length { get; private set; } = 1f;
     }
 
-    public class Shader : Object
-    {
-        Shader() { }
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public class Material : Object
     {
-        Material() { shader = Shader.Find("Sprites/Default"); }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            color = source.color;
-            name = source.name;
-        }
-
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-    }
-
-    public sealed class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
+        Material() { }
     }
 
     public class RuntimeAnimatorController : Object

@@ -11,11 +11,10 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Waiting;
         internal List<Coroutine> m_Waiters;
-        internal int m_WaitFrame, m_WaitFixed;
+        internal int m_WaitFrame;
         internal double m_WaitUntil;
         internal bool m_Done;
         internal Coroutine() { }
@@ -29,8 +28,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     /// <summary>Waits while keepWaiting is true; checked once a frame after Update.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
@@ -81,7 +78,6 @@ namespace UnityEngine
 
         public bool isDone { get; private set; }
         public float progress { get; private set; }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
 
         /// <summary>Raised when done; a handler added afterwards is called at once.</summary>

@@ -27,33 +27,17 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message is Object o && (object)o != null && !Object.IsAlive(o) ? "null" : message.ToString();
 
         public static void Log(object message) => Write(LogType.Log, Text(message));
-        public static void Log(object message, Object context) => Write(LogType.Log, Text(message));
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, Text(message));
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, Text(message));
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, Text(message));
         public static void LogError(object message, Object context) => Write(LogType.Error, Text(message));
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
-        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
-        public static void LogAssertion(object message) => Write(LogType.Assert, Text(message));
-        public static void LogAssertion(object message, Object context) => Write(LogType.Assert, Text(message));
         public static void LogException(Exception exception) => LogException(exception, null);
         public static void LogException(Exception exception, Object context)
         {
             if (exception == null) { Write(LogType.Exception, "NullReferenceException: exception is null"); return; }
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
 }

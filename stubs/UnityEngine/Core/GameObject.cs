@@ -70,17 +70,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && IsAlive(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if (c.GetType().Name == type && IsAlive(c)) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null && (!(component is Object o) || o != null);
-        }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -93,17 +82,9 @@ namespace UnityEngine
             foreach (Component c in m_Components)
                 if (c is T t && IsAlive(c)) results.Add(t);
         }
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (Component c in m_Components)
-                if (type.IsInstanceOfType(c) && IsAlive(c)) list.Add(c);
-            return list.ToArray();
-        }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (GameObject go in SelfAndDescendants(includeInactive))
@@ -120,7 +101,6 @@ namespace UnityEngine
             GetComponentsInChildren(includeInactive, list);
             return list.ToArray();
         }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
@@ -128,17 +108,9 @@ namespace UnityEngine
                 foreach (Component c in go.m_Components)
                     if (c is T t && IsAlive(c)) results.Add(t);
         }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            foreach (GameObject go in SelfAndDescendants(includeInactive))
-                list.AddRange(go.GetComponents(type));
-            return list.ToArray();
-        }
 
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
         public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
         public Component GetComponentInParent(Type type, bool includeInactive)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
@@ -187,28 +159,6 @@ namespace UnityEngine
             if (!Lifecycle.SendMessageTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (GameObject go in new List<GameObject>(SelfAndDescendants(false)))
-                any |= Lifecycle.SendMessageTo(go, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                any |= Lifecycle.SendMessageTo(t.gameObject, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-        }
 
         // --- Find ----------------------------------------------------------------------------------------------
         /// <summary>An active object by name, or by a "a/b/c" path ("/a/b" anchors a at a root).</summary>
@@ -239,13 +189,6 @@ namespace UnityEngine
             foreach (GameObject go in SceneRegistry.AllLiveGameObjects())
                 if (go.m_Tag == tag && go.activeInHierarchy) return go;
             return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in SceneRegistry.AllLiveGameObjects())
-                if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
         }
     }
 }

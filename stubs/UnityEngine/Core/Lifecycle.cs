@@ -110,17 +110,7 @@ namespace UnityEngine
                 return CreateComponent(type, go);
             }
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null && !t.IsAbstract) AddComponent(go, t);
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true))
-            {
-                Component existing = go.GetComponent(type);
-                if (existing != null && existing.GetType() == type)
-                {
-                    Debug.LogWarning("The component " + type.Name + " can't be added because " + go.name + " already contains the same component.");
-                    return null;
-                }
-            }
+                if (go.GetComponent(req.m_Type0) == null && !req.m_Type0.IsAbstract) AddComponent(go, req.m_Type0);
             Component c = CreateComponent(type, go);
             Cloner.FillNulls(c);
             if (c is MonoBehaviour mb && IsLive(go) && go.activeInHierarchy) Activate(new List<MonoBehaviour> { mb });
@@ -241,7 +231,6 @@ namespace UnityEngine
 
     public class MissingReferenceException : Exception
     {
-        public MissingReferenceException() { }
         public MissingReferenceException(string message) : base(message) { }
     }
 }

@@ -9,9 +9,9 @@ namespace UnityEngine
     internal static class PlayerLoop
     {
         internal const double Eps = 1e-6;
-        internal static double s_Time, s_UnscaledTime, s_FixedTime, s_LevelLoadTime;
-        internal static float s_DeltaTime, s_UnscaledDeltaTime, s_TimeScale = 1f, s_FixedDeltaTime = 0.02f, s_MaximumDeltaTime = 1f / 3f;
-        internal static int s_FrameCount, s_FixedSteps;
+        internal static double s_Time, s_UnscaledTime, s_FixedTime;
+        internal static float s_DeltaTime, s_UnscaledDeltaTime, s_TimeScale = 1f, s_FixedDeltaTime = 0.02f;
+        internal static int s_FrameCount;
         internal static bool s_InFixedStep, s_InEndOfFrame, s_QuitRequested;
 
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -20,11 +20,11 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            s_Time = s_UnscaledTime = s_FixedTime = s_LevelLoadTime = 0;
+            s_Time = s_UnscaledTime = s_FixedTime = 0;
             s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_TimeScale = 1f;
             s_FixedDeltaTime = 0.02f;
-            s_FrameCount = s_FixedSteps = 0;
+            s_FrameCount = 0;
             s_InFixedStep = s_InEndOfFrame = s_QuitRequested = false;
             s_Behaviours.Clear();
             s_Coroutines.Clear();
@@ -58,11 +58,9 @@ namespace UnityEngine
             while (s_FixedTime + s_FixedDeltaTime <= s_Time + Eps && s_FixedDeltaTime > 0f)
             {
                 s_FixedTime += s_FixedDeltaTime;
-                s_FixedSteps++;
                 s_InFixedStep = true;
                 Send("FixedUpdate");
                 s_InFixedStep = false;
-                ResumeCoroutines(WaitKind.FixedUpdate);
             }
 
             Send("Update");
@@ -124,7 +122,7 @@ namespace UnityEngine
         }
 
         // --- Coroutines ----------------------------------------------------------------------------------------
-        internal enum WaitKind { Frame, FixedUpdate, EndOfFrame }
+        internal enum WaitKind { Frame, EndOfFrame }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -171,11 +169,7 @@ namespace UnityEngine
         static bool Ready(Coroutine co, WaitKind phase)
         {
             object w = co.m_Waiting;
-            switch (w)
-            {
-                case WaitForEndOfFrame _: return phase == WaitKind.EndOfFrame && s_FrameCount > co.m_WaitFrame;
-                case WaitForFixedUpdate _: return phase == WaitKind.FixedUpdate && s_FixedSteps > co.m_WaitFixed;
-            }
+            if (w is WaitForEndOfFrame) return phase == WaitKind.EndOfFrame && s_FrameCount > co.m_WaitFrame;
             if (phase != WaitKind.Frame) return false;
             switch (w)
             {
@@ -212,7 +206,6 @@ namespace UnityEngine
                 object y = top.Current;
                 co.m_Waiting = y;
                 co.m_WaitFrame = s_InEndOfFrame && y is WaitForEndOfFrame ? s_FrameCount : s_FrameCount - (y is WaitForEndOfFrame ? 1 : 0);
-                co.m_WaitFixed = s_FixedSteps;
                 switch (y)
                 {
                     case WaitForSeconds s:

@@ -25,8 +25,7 @@ namespace UnityEngine
                     try
                     {
                         foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
-                            s_Values[p.Name] = p.Value.Type == JTokenType.Integer ? (object)p.Value.Value<int>()
-                                : p.Value.Type == JTokenType.Float ? (object)p.Value.Value<float>() : p.Value.ToString();
+                            s_Values[p.Name] = p.Value.Type == JTokenType.Integer ? (object)p.Value.Value<int>() : p.Value.ToString();
                     }
                     catch (JsonException e) { Debug.LogWarning("PlayerPrefs: unreadable " + FilePath + ": " + e.Message); }
                 }
@@ -43,12 +42,8 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key) => Get(key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) => Values.ContainsKey(key);
@@ -59,7 +54,7 @@ namespace UnityEngine
         {
             var o = new JObject();
             foreach (var kv in Values)
-                o[kv.Key] = kv.Value is int i ? new JValue(i) : kv.Value is float f ? new JValue(f) : new JValue((string)kv.Value);
+                o[kv.Key] = kv.Value is int i ? new JValue(i) : new JValue((string)kv.Value);
             File.WriteAllText(FilePath, o.ToString(Formatting.Indented));
         }
     }

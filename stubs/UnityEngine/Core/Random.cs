@@ -5,14 +5,8 @@ namespace UnityEngine
 {
     public static class Random
     {
-        [Serializable]
-        public struct State
-        {
-            [SerializeField] internal uint s0, s1, s2, s3;
-        }
-
         const int DefaultSeed = 12345;
-        static State s_State;
+        static uint s0, s1, s2, s3;
         static bool s_Ready;
 
         static void Ready()
@@ -28,26 +22,21 @@ namespace UnityEngine
         {
             unchecked
             {
-                s_State.s0 = (uint)seed;
-                s_State.s1 = s_State.s0 * 1812433253u + 1u;
-                s_State.s2 = s_State.s1 * 1812433253u + 1u;
-                s_State.s3 = s_State.s2 * 1812433253u + 1u;
+                s0 = (uint)seed;
+                s1 = s0 * 1812433253u + 1u;
+                s2 = s1 * 1812433253u + 1u;
+                s3 = s2 * 1812433253u + 1u;
             }
             s_Ready = true;
         }
 
-        [Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
-        public static int seed { get { Ready(); return (int)s_State.s0; } set { InitState(value); } }
-
-        public static State state { get { Ready(); return s_State; } set { s_State = value; s_Ready = true; } }
-
         static uint Next()
         {
             Ready();
-            uint t = s_State.s0 ^ (s_State.s0 << 11);
-            s_State.s0 = s_State.s1; s_State.s1 = s_State.s2; s_State.s2 = s_State.s3;
-            s_State.s3 = s_State.s3 ^ (s_State.s3 >> 19) ^ t ^ (t >> 8);
-            return s_State.s3;
+            uint t = s0 ^ (s0 << 11);
+            s0 = s1; s1 = s2; s2 = s3;
+            s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
+            return s3;
         }
 
         /// <summary>A float in [0, 1], both ends included.</summary>
@@ -65,18 +54,7 @@ namespace UnityEngine
         }
 
         [Obsolete("Use Random.Range instead")]
-        public static float RandomRange(float min, float max) => Range(min, max);
-        [Obsolete("Use Random.Range instead")]
         public static int RandomRange(int min, int max) => Range(min, max);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
-            }
-        }
 
         public static Vector3 onUnitSphere
         {
@@ -86,7 +64,5 @@ namespace UnityEngine
                 return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
             }
         }
-
-        public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
     }
 }

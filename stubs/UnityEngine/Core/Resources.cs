@@ -138,7 +138,6 @@ namespace UnityEngine
                 if (o is T t) list.Add(t);
             return list.ToArray();
         }
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 
         /// <summary>Every asset of the type in the folder and its subfolders.</summary>
         public static Object[] LoadAll(string path, Type systemTypeInstance)

@@ -13,19 +13,9 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { m_Handle = handle; }
 
         internal SceneData Data => SceneRegistry.ByHandle(m_Handle);
-        public int handle => m_Handle;
         public string name => Data?.name;
-        public string path => Data?.path;
-        public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data?.isLoaded ?? false;
-        public int rootCount => Data?.roots.Count ?? 0;
-        public bool IsValid() => Data != null;
         public GameObject[] GetRootGameObjects() => Data?.roots.ToArray() ?? new GameObject[0];
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            if (Data != null) rootGameObjects.AddRange(Data.roots);
-        }
 
         public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
         public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
@@ -50,9 +40,6 @@ namespace UnityEngine.SceneManagement
             catch (Exception e) { Debug.LogException(e); }
         }
 
-        public static int sceneCount => SceneRegistry.Loaded.Count;
-        public static int sceneCountInBuildSettings => SceneRegistry.BuildCount;
-
         public static Scene GetActiveScene() => SceneRegistry.Active != null ? new Scene(SceneRegistry.Active.handle) : default(Scene);
         public static bool SetActiveScene(Scene scene)
         {
@@ -61,41 +48,22 @@ namespace UnityEngine.SceneManagement
             SceneRegistry.SetActive(d);
             return true;
         }
-        public static Scene GetSceneAt(int index) => new Scene(SceneRegistry.Loaded[index].handle);
         public static Scene GetSceneByName(string name)
         {
             foreach (SceneData d in SceneRegistry.Loaded)
                 if (d.name == name || d.path == name) return new Scene(d.handle);
             return default(Scene);
         }
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (SceneData d in SceneRegistry.Loaded)
-                if (d.buildIndex == buildIndex) return new Scene(d.handle);
-            return default(Scene);
-        }
 
         /// <summary>Loads the scene at the start of the next frame.</summary>
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => SceneRegistry.RequestLoad(sceneName, mode, false);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(SceneRegistry.NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(SceneRegistry.NameOf(sceneBuildIndex), mode);
 
         /// <summary>Progress rises over a few frames to 0.9, waits for allowSceneActivation, then the scene is built.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => SceneRegistry.RequestLoad(sceneName, mode, true);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(SceneRegistry.NameOf(sceneBuildIndex), LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(SceneRegistry.NameOf(sceneBuildIndex), mode);
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => SceneRegistry.RequestUnload(GetSceneByName(sceneName).Data);
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => SceneRegistry.RequestUnload(GetSceneByBuildIndex(sceneBuildIndex).Data);
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => SceneRegistry.RequestUnload(scene.Data);
-
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go == null || scene.Data == null || go.transform.parent != null) return;
-            SceneRegistry.MoveRoot(go, scene.Data);
-        }
     }
 }
 
@@ -107,7 +75,6 @@ namespace UnityEngine
     {
         public int handle;
         public string name, path;
-        public int buildIndex = -1;
         public bool isLoaded;
         public readonly List<GameObject> roots = new List<GameObject>();
     }
@@ -124,7 +91,6 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
-        static readonly List<string> s_BuildOrder = new List<string>();
         static readonly Dictionary<int, SceneData> s_All = new Dictionary<int, SceneData>();
         static readonly List<Request> s_Requests = new List<Request>();
         static int s_NextHandle;
@@ -136,13 +102,12 @@ namespace UnityEngine
         internal static readonly List<SceneData> Loaded = new List<SceneData>();
         internal static SceneData Active;
         internal static SceneData DontDestroy;
-        internal static int BuildCount => s_BuildOrder.Count;
 
         static SceneRegistry() { ResetState(true); }
 
         internal static void ResetState(bool keepRegistry)
         {
-            if (!keepRegistry) { s_Builders.Clear(); s_BuildOrder.Clear(); }
+            if (!keepRegistry) s_Builders.Clear();
             s_All.Clear();
             s_Requests.Clear();
             Loaded.Clear();
@@ -150,26 +115,21 @@ namespace UnityEngine
             s_Target = null;
             s_AssetDepth = 0;
             s_PendingObjects = null;
-            DontDestroy = New("DontDestroyOnLoad", -1);
+            DontDestroy = New("DontDestroyOnLoad");
             DontDestroy.isLoaded = true;
             DontDestroy.path = "";
         }
 
-        static SceneData New(string name, int buildIndex)
+        static SceneData New(string name)
         {
-            var d = new SceneData { handle = ++s_NextHandle, name = name, buildIndex = buildIndex, path = "Assets/Scenes/" + name + ".unity" };
+            var d = new SceneData { handle = ++s_NextHandle, name = name, path = "Assets/Scenes/" + name + ".unity" };
             s_All[d.handle] = d;
             return d;
         }
 
         internal static SceneData ByHandle(int handle) => handle != 0 && s_All.TryGetValue(handle, out SceneData d) ? d : null;
-        internal static string NameOf(int buildIndex) => buildIndex >= 0 && buildIndex < s_BuildOrder.Count ? s_BuildOrder[buildIndex] : "#" + buildIndex;
 
-        internal static void Register(string name, Action build)
-        {
-            if (!s_Builders.ContainsKey(name)) s_BuildOrder.Add(name);
-            s_Builders[name] = build;
-        }
+        internal static void Register(string name, Action build) => s_Builders[name] = build;
 
         // --- Objects -------------------------------------------------------------------------------------------
         /// <summary>A new GameObject joins the scene being built, the prefab being built, or the active scene.</summary>
@@ -184,7 +144,7 @@ namespace UnityEngine
 
         static SceneData EnsureActive()
         {
-            SceneData d = New("Untitled", -1);
+            SceneData d = New("Untitled");
             d.isLoaded = true;
             d.path = "";
             Loaded.Add(d);
@@ -353,14 +313,11 @@ namespace UnityEngine
             }
             if (mode == LoadSceneMode.Single)
                 foreach (SceneData old in Loaded.ToArray()) Unload(old, false);
-            SceneData d = New(name, s_BuildOrder.IndexOf(name));
+            SceneData d = New(name);
             Loaded.Add(d);
             // A Single load makes the new scene active before its objects' Awake (installers read its name).
             if (mode == LoadSceneMode.Single || Active == null)
-            {
-                PlayerLoop.s_LevelLoadTime = PlayerLoop.s_Time;
                 SetActive(d);
-            }
             Build(d, build);
             d.isLoaded = true;
             SceneManager.RaiseLoaded(new Scene(d.handle), mode);

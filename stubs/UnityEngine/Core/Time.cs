@@ -7,10 +7,6 @@ namespace UnityEngine
         public static float deltaTime => PlayerLoop.s_InFixedStep ? PlayerLoop.s_FixedDeltaTime : PlayerLoop.s_DeltaTime;
         public static float unscaledTime => (float)PlayerLoop.s_UnscaledTime;
         public static float unscaledDeltaTime => PlayerLoop.s_UnscaledDeltaTime;
-        public static float realtimeSinceStartup => (float)PlayerLoop.s_UnscaledTime;
-        public static float timeSinceLevelLoad => (float)(PlayerLoop.s_Time - PlayerLoop.s_LevelLoadTime);
-        public static float smoothDeltaTime => PlayerLoop.s_DeltaTime;
-        public static float fixedTime => (float)PlayerLoop.s_FixedTime;
         public static int frameCount => PlayerLoop.s_FrameCount;
 
         public static float timeScale
@@ -22,7 +18,5 @@ namespace UnityEngine
                 PlayerLoop.s_TimeScale = value;
             }
         }
-        public static float fixedDeltaTime { get { return PlayerLoop.s_FixedDeltaTime; } set { PlayerLoop.s_FixedDeltaTime = Mathf.Max(value, 0.0001f); } }
-        public static float maximumDeltaTime { get { return PlayerLoop.s_MaximumDeltaTime; } set { PlayerLoop.s_MaximumDeltaTime = value; } }
     }
 }

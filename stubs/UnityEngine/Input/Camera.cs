@@ -17,7 +17,6 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_Direction = direction.normalized; }
         public Vector3 origin { get; set; }
         public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
         public override string ToString() => $"Origin: {origin}, Dir: {m_Direction}";
     }
 
@@ -25,7 +24,6 @@ namespace UnityEngine
     {
         [field: SerializeField] public bool orthographic { get; set; } = true;
         [field: SerializeField] public float orthographicSize { get; set; } = 5f;
-        [field: SerializeField] public float fieldOfView { get; set; } = 60f;
         [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
         float? m_Aspect;
         public float aspect { get => m_Aspect ?? (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
@@ -44,7 +42,7 @@ namespace UnityEngine
         }
 
         // Half the view's height at distance z in front of the camera.
-        float HalfHeight(float z) => orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+        float HalfHeight(float z) => orthographicSize;
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
@@ -71,7 +69,7 @@ namespace UnityEngine
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
             Vector3 forward = transform.rotation * Vector3.forward;
-            return new Ray(origin, orthographic ? forward : origin - transform.position);
+            return new Ray(origin, forward);
         }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static int touchCount { get { InputState.Sync(); return InputState.touches.Length; } }
         public static Touch[] touches { get { InputState.Sync(); return (Touch[])InputState.touches.Clone(); } }
         public static Touch GetTouch(int index) { InputState.Sync(); return InputState.touches[index]; }
-        public static bool GetKey(KeyCode key) { InputState.Sync(); return InputState.held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { InputState.Sync(); return InputState.down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { InputState.Sync(); return InputState.up.Contains(key); }
     }
@@ -33,7 +32,7 @@ namespace UnityEngine
 
         static readonly SortedDictionary<int, Frame> pending = new SortedDictionary<int, Frame>();
         static int synced;
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static Vector3 mouse;
         internal static bool mouseHeld, mouseDown, mouseUp;
         internal static Touch[] touches = Array.Empty<Touch>();
@@ -65,7 +64,7 @@ namespace UnityEngine
         internal static void Clear()
         {
             pending.Clear();
-            held.Clear(); down.Clear(); up.Clear();
+            down.Clear(); up.Clear();
             mouse = Vector3.zero; mouseHeld = mouseDown = mouseUp = false;
             touches = Array.Empty<Touch>();
             synced = Time.frameCount;
@@ -87,12 +86,11 @@ namespace UnityEngine
 
         static void Apply(Frame f)
         {
-            foreach (KeyCode k in f.down) { down.Add(k); held.Add(k); }
-            foreach (KeyCode k in f.up) { up.Add(k); held.Remove(k); }
+            foreach (KeyCode k in f.down) down.Add(k);
+            foreach (KeyCode k in f.up) up.Add(k);
             if (f.phase is TouchPhase phase)
             {
-                Vector2 delta = phase == TouchPhase.Began ? Vector2.zero : f.position - (Vector2)mouse;
-                touches = new[] { new Touch { fingerId = 0, position = f.position, deltaPosition = delta, phase = phase, tapCount = 1 } };
+                touches = new[] { new Touch { position = f.position, phase = phase } };
                 mouse = f.position;
                 if (phase == TouchPhase.Began) mouseDown = mouseHeld = true;
                 if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) { mouseUp = true; mouseHeld = false; }
@@ -137,7 +135,5 @@ namespace UnityEngine.StandIn
         /// <summary>Frames still to run until all scheduled input has been delivered.</summary>
         public static int FramesPending => InputState.FramesPending;
 
-        /// <summary>Drops scheduled input and releases every key and touch.</summary>
-        public static void Clear() => InputState.Clear();
     }
 }

@@ -4,10 +4,7 @@ using System;
 
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception
-    {
-        public AssertionException(string message, string userMessage) : base(userMessage == null ? message : userMessage + "\n" + message) { }
-    }
+    public class AssertionException : Exception { }
 }
 
 namespace UnityEngine.Rendering

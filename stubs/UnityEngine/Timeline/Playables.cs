@@ -19,9 +19,7 @@ namespace UnityEngine
 
     public interface IExposedPropertyTable
     {
-        void SetReferenceValue(PropertyName id, Object value);
         Object GetReferenceValue(PropertyName id, out bool idValid);
-        void ClearReferenceValue(PropertyName id);
     }
 
     [Serializable]
@@ -53,7 +51,6 @@ namespace UnityEngine.Playables
         public readonly List<PlayableNode> inputs = new List<PlayableNode>();
         public readonly List<float> weights = new List<float>();
         public double time;
-        public bool playing;
     }
 
     internal sealed class GraphData
@@ -63,7 +60,6 @@ namespace UnityEngine.Playables
         public readonly List<PlayableNode> nodes = new List<PlayableNode>();
         public readonly List<PlayableNode> roots = new List<PlayableNode>();
         public bool destroyed;
-        public readonly List<UnityEngine.Timeline.TimelineOutput> outputs = new List<UnityEngine.Timeline.TimelineOutput>();
     }
 
     public struct PlayableHandle
@@ -234,6 +230,4 @@ namespace UnityEngine.Playables
         public abstract Playable CreatePlayable(PlayableGraph graph, GameObject owner);
         public virtual double duration { get { return 0; } }
     }
-
-    public enum PlayState { Paused, Playing }
 }

@@ -60,9 +60,7 @@ namespace UnityEngine
                 rt.localScale = Vector3.one;
                 return;
             }
-            float scale = cam.orthographic
-                ? 2f * cam.orthographicSize / Screen.height
-                : 2f * planeDistance * (float)Math.Tan(cam.fieldOfView * Mathf.Deg2Rad / 2) / Screen.height;
+            float scale = 2f * cam.orthographicSize / Screen.height;
             rt.rotation = cam.transform.rotation;
             rt.position = cam.transform.position + cam.transform.rotation * new Vector3(0f, 0f, planeDistance);
             rt.localScale = new Vector3(scale, scale, scale);

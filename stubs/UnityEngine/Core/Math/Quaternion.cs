@@ -36,9 +36,6 @@ namespace UnityEngine
             return a;
         }
 
-        public Quaternion normalized => Normalize(this);
-        public void Normalize() { this = Normalize(this); }
-        public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
         public static Quaternion Normalize(Quaternion q)
         {
             float m = (float)Math.Sqrt(Dot(q, q));
@@ -61,11 +58,6 @@ namespace UnityEngine
             float d = Dot(q, q);
             return d < Mathf.Epsilon ? identity : new Quaternion(-q.x / d, -q.y / d, -q.z / d, q.w / d);
         }
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1f - kEpsilon ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 a = from.normalized, b = to.normalized;
@@ -79,7 +71,6 @@ namespace UnityEngine
             Vector3 c = Vector3.Cross(a, b);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             if (forward.sqrMagnitude < 1e-12f) return identity;
@@ -113,22 +104,6 @@ namespace UnityEngine
                 q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
             }
             return Normalize(q);
-        }
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float d = Dot(a, b);
-            if (d < 0f) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
-            if (d > 0.9995f) return LerpUnclamped(a, b, t);
-            float th = (float)Math.Acos(d), s = (float)Math.Sin(th);
-            float wa = (float)Math.Sin((1f - t) * th) / s, wb = (float)Math.Sin(t * th) / s;
-            return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-        }
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
         }
         public static Quaternion operator *(Quaternion l, Quaternion r) => new Quaternion(
             l.w * r.x + l.x * r.w + l.y * r.z - l.z * r.y,
