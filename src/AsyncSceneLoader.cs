@@ -16,13 +16,13 @@ public class AsyncSceneLoader : MonoBehaviour
     private ZenjectSceneLoader sceneLoader;
     [Inject]
     private Fentaza.Dreamscapes.BookKeepingLoadData bookKeepingLoadData;
-    [InjectOptional]
+    [Inject]
     private LoadingViewController loadingViewController;
 
     /// <summary>
     /// Longer than the wrapper's one-second wait, so the previous scene is gone before the target loads.
     /// </summary>
-    public float minimumDisplaySeconds = 1.5f;
+    private const float MINIMUM_DISPLAY_SECONDS = 1.5f;
 
     private void Start()
     {
@@ -32,7 +32,7 @@ public class AsyncSceneLoader : MonoBehaviour
 
     private IEnumerator LoadTargetScene()
     {
-        yield return new WaitForSeconds(minimumDisplaySeconds);
+        yield return new WaitForSeconds(MINIMUM_DISPLAY_SECONDS);
 
         if (loadingScreenData.levelData != null)
         {

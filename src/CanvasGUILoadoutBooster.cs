@@ -32,7 +32,7 @@ public class CanvasGUILoadoutBooster : MonoBehaviour, IResetAble {
 	[Inject] private PlayerBoosterData playerBoosterData;
 	[Inject] private PlayerBoosterDataMutator playerBoosterDataMutator;
 	[Inject] private PlayerPlayMatchThreeSignal playerPlayMatchThreeSignal;
-	[InjectOptional] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
+	[Inject] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
 	protected LoadoutData loadoutData;
 	private TextAsset _levelTextAsset;
 	private LevelData _levelData;

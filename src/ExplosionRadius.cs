@@ -19,7 +19,7 @@ public class ExplosionRadius : MonoBehaviour
     [Inject(Id = "DynamicPoolExplosion")] protected DynamicPoolManager _dynamicPoolManager;
     [Inject] protected MatchThreeSetting _matchThreeSetting;
     [Inject] protected BombComboExecutedSignal bombComboExecutedSignal;
-    [InjectOptional] protected ExplosionForceSignal explosionForceSignal;
+    [Inject] protected ExplosionForceSignal explosionForceSignal;
     [Inject] private MatchThreeSpecialSetting _areaSetting;
     [Inject] private MatchThreeRunningSystem _matchThreeRunningSystem;
     [Inject] private MatchThreeBoard _matchThreeBoard;
@@ -123,10 +123,7 @@ public class ExplosionRadius : MonoBehaviour
         {
             _dynamicPoolManager.SpawnObject(explosionParticle, transform.position);
         }
-        if (explosionForceSignal != null)
-        {
-            explosionForceSignal.Fire(new ExplosionForceData(range + 2, grid.column, grid.row));
-        }
+        explosionForceSignal.Fire(new ExplosionForceData(range + 2, grid.column, grid.row));
         WaitForSeconds ringDelay = new WaitForSeconds(_matchThreeSetting.explodeDelay);
         for (int ring = 0; ring <= range; ring++)
         {

@@ -4,6 +4,5 @@
 public interface IGameController
 {
     GameState currentGameState { get; }
-    GameState prevGameState { get; }
     void ChangeGameState(GameState newGameState);
 }

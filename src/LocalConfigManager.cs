@@ -52,9 +52,6 @@ public class LocalConfigManager
         }
     }
 
-    /// <summary>
-    /// Throws when a default part is missing from the resources.
-    /// </summary>
     public GameConfigJson LoadDefaultConfig()
     {
         return new GameConfigJson(
@@ -69,9 +66,6 @@ public class LocalConfigManager
 
     private string LoadDefaultPart(string name)
     {
-        TextAsset text = Resources.Load<TextAsset>(DEFAULT_CONFIG_PATH + name);
-        if (text == null)
-            throw new FileNotFoundException("Default config part not found: " + DEFAULT_CONFIG_PATH + name);
-        return text.text;
+        return Resources.Load<TextAsset>(DEFAULT_CONFIG_PATH + name).text;
     }
 }

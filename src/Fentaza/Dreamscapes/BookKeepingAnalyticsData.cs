@@ -20,10 +20,6 @@ namespace Fentaza.Dreamscapes
         public AnalyticsConst.PeriodicLevelCheckResult periodicLevelCheckResult;
         public AnalyticsConst.BoosterFrom boosterFrom;
 
-        public BookKeepingAnalyticsData()
-        {
-        }
-
         /// <summary>
         /// The day number of the date's UTC calendar day, counted from 1970-01-01. Two times on the
         /// same UTC day give the same number, the next day one more.

@@ -22,10 +22,6 @@ namespace Fentaza.Dreamscapes
         public AnalyticsConst.ClickLogPageId clickLog_pageId;
         public AnalyticsConst.ClickLogSource clickLog_source;
 
-        public BookKeepingMiscData()
-        {
-        }
-
         /// <summary>
         /// From the start level on, every repeat-level levels: with start 16 and repeat 10 it is
         /// true at levels 16, 26, 36 and so on.

@@ -5,14 +5,13 @@ using Zenject;
 namespace Fentaza.Dreamscapes
 {
     /// <summary>
-    /// The player data as JSON under one cloud key. Without a key-value store bound (no cloud
-    /// backend signed in), every call ends in a service error.
+    /// The player data as JSON under one cloud key.
     /// </summary>
     public class CloudSaveService : Fentaza.Dreamscapes.ICloudSaveService
     {
         public const string CLOUD_SAVE_KEY = "CloudSave";
 
-        [InjectOptional]
+        [Inject]
         private Fentaza.CloudSave.ICloudSaveService cloudStore = null;
 
         [Inject]
@@ -26,11 +25,6 @@ namespace Fentaza.Dreamscapes
             if (!bookKeepingLoadData.playerDataLoadedProperly)
             {
                 if (onInvalid != null) onInvalid(new CloudSaveInvalidResult(CloudSaveInvalidResult.InvalidReason.PLAYER_DATA_NOT_LOADED));
-                return;
-            }
-            if (cloudStore == null)
-            {
-                if (onError != null) onError(NoStoreError());
                 return;
             }
             cloudStore.SaveToCloud(CLOUD_SAVE_KEY, playerDataManager.LoadLocalPlayerDataJSON(), result =>
@@ -48,11 +42,6 @@ namespace Fentaza.Dreamscapes
 
         public void LoadFromCloud(Action<CloudSaveGetResult> onSuccess, Action<CloudSaveErrorResult> onError)
         {
-            if (cloudStore == null)
-            {
-                if (onError != null) onError(NoStoreError());
-                return;
-            }
             cloudStore.LoadFromCloud(CLOUD_SAVE_KEY, result =>
             {
                 if (result.IsSuccess && !string.IsNullOrEmpty(result.Value))
@@ -66,11 +55,6 @@ namespace Fentaza.Dreamscapes
                         : new CloudSaveErrorResult(result.ErrorType, result.ErrorMessage));
                 }
             });
-        }
-
-        private static CloudSaveErrorResult NoStoreError()
-        {
-            return new CloudSaveErrorResult(CloudSaveErrorType.ServiceError, "No cloud save store");
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Fentaza.Dreamscapes
 
         public List<IRewardViewData> ConvertRewardsToRewardViewDatas(List<IRewardData> rewards)
         {
-            return rewards.ConvertAll(x => (IRewardViewData)new RewardViewData(x.RewardType, GetSprite(x.RewardType), x.Amount));
+            return rewards.ConvertAll(x => (IRewardViewData)new RewardViewData(GetSprite(x.RewardType), x.Amount));
         }
 
         public List<IRewardViewData> ConvertRewardDataToRewardViewData(RewardModel[] rewards)
@@ -45,12 +45,12 @@ namespace Fentaza.Dreamscapes
         {
             IAPPrizeType rewardType = BoosterPrizeType(boosterData.boosterType);
             Sprite sprite = boosterData.boosterIcon != null ? boosterData.boosterIcon : GetSprite(rewardType);
-            return new List<IRewardViewData> { new RewardViewData(rewardType, sprite, amount) };
+            return new List<IRewardViewData> { new RewardViewData(sprite, amount) };
         }
 
         public List<IRewardViewData> GetRewardViewData(IAPPrizeType rewardType, int amount)
         {
-            return new List<IRewardViewData> { new RewardViewData(rewardType, GetSprite(rewardType), amount) };
+            return new List<IRewardViewData> { new RewardViewData(GetSprite(rewardType), amount) };
         }
 
         private static IAPPrizeType BoosterPrizeType(BoosterType boosterType)
@@ -66,14 +66,12 @@ namespace Fentaza.Dreamscapes
 
         private class RewardViewData : IRewardViewData
         {
-            public RewardViewData(IAPPrizeType rewardType, Sprite sprite, int amount)
+            public RewardViewData(Sprite sprite, int amount)
             {
-                RewardType = rewardType;
                 RewardSprite = sprite;
                 Amount = amount;
             }
 
-            public IAPPrizeType RewardType { get; private set; }
             public Sprite RewardSprite { get; private set; }
             public int Amount { get; private set; }
         }

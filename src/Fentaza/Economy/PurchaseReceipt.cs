@@ -2,14 +2,13 @@ using System;
 
 namespace Fentaza.Economy {
     /// <summary>
-    /// The store receipt JSON of a purchase: the store's name, the transaction and the store's own
+    /// The store receipt JSON of a purchase: the store's name and the store's own
     /// payload (on Google Play a GooglePayloadData JSON).
     /// </summary>
     [Serializable]
     public class PurchaseReceipt
     {
         public string Store;
-        public string TransactionID;
         public string Payload;
     }
 }

@@ -23,9 +23,8 @@ namespace Fentaza.CloudSave.Cotc
         private const string CLOUD_SAVE_DOMAIN = "private";
 
         /// <summary>
-        /// The player data key, and the value the login batch stores under it for a new gamer.
+        /// The value the login batch stores under the player data key for a new gamer.
         /// </summary>
-        private const string PLAYER_DATA_KEY = "CloudSave";
         private const string EMPTY_VALUE = "Empty value";
         private const string LOGIN_VERSION_KEY = "LoginVersion";
         #endregion
@@ -232,7 +231,7 @@ namespace Fentaza.CloudSave.Cotc
         /// </summary>
         public void CheckDataConflict(Action<CloudSaveErrorType> onCheckComplete)
         {
-            LoadFromCloud(PLAYER_DATA_KEY, result =>
+            LoadFromCloud(CloudSaveService.CLOUD_SAVE_KEY, result =>
             {
                 if (!result.IsSuccess)
                 {
@@ -261,7 +260,7 @@ namespace Fentaza.CloudSave.Cotc
         /// </summary>
         public IObservable<Unit> MigrateCloudData()
         {
-            return Observable.Defer(() => Save(PLAYER_DATA_KEY, playerDataManager.LoadLocalPlayerDataJSON()))
+            return Observable.Defer(() => Save(CloudSaveService.CLOUD_SAVE_KEY, playerDataManager.LoadLocalPlayerDataJSON()))
                 .SelectMany(_ => SaveLoginVersionData());
         }
 
