@@ -60,7 +60,7 @@ namespace Host
             list.Add(typeof(GlobalSystemsInstaller));
         }
 
-        static ScriptableObjectInstaller Scriptable<T>(Action<T> setup = null) where T : ScriptableObjectInstaller
+        internal static ScriptableObjectInstaller Scriptable<T>(Action<T> setup = null) where T : ScriptableObjectInstaller
         {
             var installer = ScriptableObject.CreateInstance<T>();
             installer.name = typeof(T).Name;

@@ -55,23 +55,34 @@ namespace Host.Scenes
                     if (f.GetValue(component) is UnityEngine.Object o && o != null) continue;
                     Type type = f.FieldType;
                     if (type == typeof(GameObject))
-                        f.SetValue(component, Child(component, f.Name).gameObject);
+                        f.SetValue(component, Child(component.transform, f.Name).gameObject);
                     else if (type == typeof(Transform))
-                        f.SetValue(component, Child(component, f.Name));
+                        f.SetValue(component, Child(component.transform, f.Name));
                     else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (type.Assembly != Game || depth < 3))
                     {
-                        Component c = Child(component, f.Name).gameObject.AddComponent(type);
+                        Component c = Child(component.transform, f.Name).gameObject.AddComponent(type);
                         if (type.Assembly == Game) Fill(c, depth + 1);
                         f.SetValue(component, c);
                     }
                 }
         }
 
-        static Transform Child(Component parent, string name)
+        /// <summary>A new empty object under parent.</summary>
+        internal static Transform Child(Transform parent, string name)
         {
             var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
+            go.transform.SetParent(parent, false);
             return go.transform;
+        }
+
+        /// <summary>A component bound by its type in the scene's container (ZenjectBinding), as the scene holds it.</summary>
+        internal static void Bound(Component c) => Bound(c, "");
+
+        internal static void Bound(Component c, string id)
+        {
+            var binding = c.gameObject.AddComponent<ZenjectBinding>();
+            binding.Components = new[] { c };
+            binding.Identifier = id;
         }
     }
 }

@@ -8,7 +8,6 @@ using Fentaza.Dreamscapes;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
-using Zenject;
 using Dev = SOLLERIOConstants.Scenes.Developments;
 
 namespace Host.Scenes
@@ -38,7 +37,7 @@ namespace Host.Scenes
                 Button(l.panelLoadout.transform, "buttonPlay", l, nameof(CanvasLoadoutBooster.ClickPlayButton));
                 Button(l.panelLoadout.transform, "buttonClose", l, nameof(CanvasLoadoutBooster.Close));
             });
-            loadout.gameObject.AddComponent<ZenjectBinding>().Components = new Component[] { loadout };
+            Build.Bound(loadout);
 
             CanvasChooseLevel picker = Build.Object<CanvasChooseLevel>("CanvasChooseLevel", null, c =>
             {
@@ -96,7 +95,7 @@ namespace Host.Scenes
             go.transform.SetParent(parent, false);
             go.AddComponent<Image>();
             Button button = go.AddComponent<Button>();
-            if (persistent) button.onClick.AddListener(() => target.SendMessage(method));
+            if (persistent) Inspector.Wire(button.onClick, target, method);
             return button;
         }
     }

@@ -16,7 +16,7 @@ namespace Host.Scenes
     {
         static void Cutscenes()
         {
-            Build.Object<SlateCutsceneManager>("SlateCutsceneManager", null, m => m.cutsceneContainer = Child(m.transform, "CutsceneContainer"));
+            Build.Object<SlateCutsceneManager>("SlateCutsceneManager", null, m => m.cutsceneContainer = Build.Child(m.transform, "CutsceneContainer"));
             Cutscene("A01-D01-01", CutsceneType.PreDecorate, 2f, "Cutscene_NewTask", ("Amelia(Clone)", 0f, 1f), ("Bench", 1f, 2f));
             Cutscene("A01-D01-01", CutsceneType.PostDecorate, 1.5f, "Cutscene_Decorated", ("Bench", 0f, 1.5f));
         }
@@ -34,10 +34,10 @@ namespace Host.Scenes
                 cutscene.cutsceneType = type;
                 cutscene.isAutoPlay = type == CutsceneType.PreDecorate;
                 // The Canvas turns the window's Transform into a RectTransform: its children go under that one.
-                var window = Child(cutscene.transform, "ConversationCinematic-Window").gameObject.AddComponent<Canvas>().transform;
-                GameObject skip = Button(Child(window, "Tweenable"), "buttonSkip");
+                var window = Build.Child(cutscene.transform, "ConversationCinematic-Window").gameObject.AddComponent<Canvas>().transform;
+                GameObject skip = Button(Build.Child(window, "Tweenable"), "buttonSkip");
                 skip.AddComponent<SkipCutsceneButtonHandler>();
-                Child(cutscene.transform, "ActorSetter").gameObject.AddComponent<ActorSetter>();
+                Build.Child(cutscene.transform, "ActorSetter").gameObject.AddComponent<ActorSetter>();
 
                 var camera = cutscene.AddGroup<ActorGroup>(null);
                 camera.gameObject.name = "MainCamera";

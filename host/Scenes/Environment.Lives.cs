@@ -61,9 +61,9 @@ namespace Host.Scenes
             ((LivesInboxViewController)controller).livesInboxLayoutElementPrefab = Build.Prefab<LivesInboxLayoutElementViewController>("LivesInboxRow", r =>
             {
                 r.playerPhotoPrefab = Build.Prefab<PlayerPhotoLayoutElementViewController>("PlayerPhoto").GetComponent<PlayerPhotoLayoutElementViewController>();
-                r.sendLivesParent = Child(r.transform, "sendLivesParent");
+                r.sendLivesParent = Build.Child(r.transform, "sendLivesParent");
                 r.sendLifeButton = Button(r.sendLivesParent, "sendLifeButton").GetComponent<Button>();
-                r.receiveLivesParent = Child(r.transform, "receiveLivesParent");
+                r.receiveLivesParent = Build.Child(r.transform, "receiveLivesParent");
                 r.receiveLifeButton = Button(r.receiveLivesParent, "receiveLifeButton").GetComponent<Button>();
             }).GetComponent<LivesInboxLayoutElementViewController>();
 

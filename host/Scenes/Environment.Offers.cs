@@ -20,11 +20,11 @@ namespace Host.Scenes
         static void WidgetWindow(Component controller)
         {
             var view = controller.GetComponent<WidgetWindowView>();
-            view.widgetLayoutElementContainer = new[] { Child(controller.transform, "rewardWidgets"), Child(controller.transform, "offerWidgets") };
+            view.widgetLayoutElementContainer = new[] { Build.Child(controller.transform, "rewardWidgets"), Build.Child(controller.transform, "offerWidgets") };
             view.widgetLayoutElementPrefab = Build.Prefab<WidgetLayoutElementViewController>("Widget", w =>
             {
                 var widget = w.GetComponent<WidgetLayoutElementView>();
-                widget.widgetSpecialOffer = new[] { Child(w.transform, "offerVariant0").gameObject, Child(w.transform, "offerVariant1").gameObject };
+                widget.widgetSpecialOffer = new[] { Build.Child(w.transform, "offerVariant0").gameObject, Build.Child(w.transform, "offerVariant1").gameObject };
                 Build.Fill(widget, 0);
             });
             view.widgetLayoutElementRewardedAdsPrefab = Build.Prefab<WidgetAdsLayoutElementView>("WidgetAds",

@@ -81,7 +81,7 @@ namespace Host.Scenes
         {
             ClickStep(window.transform.Find("boosterStripeArea").gameObject, BoosterStripeArea, BoosterStripeArea + "_1A", TriggerTutorialStep.TriggerMethod.Toggle);
             Set(Step<PlayMatchThreeTriggerTutorialStep>(window.gameObject, BoosterStripeArea, BoosterStripeArea + "_1B"),
-                "expectedBoosterData", Resources.Load<BoosterData>("ScriptableObject/Booster Data/Stripe Area"));
+                "expectedBoosterData", MatchThreeScene.Booster("Stripe Area"));
         }
     }
 }

@@ -139,7 +139,7 @@ namespace Host.Scenes
         /// the decorate-edit mode.</summary>
         static void Footer(Component footer)
         {
-            Button(footer.transform, "playButton").AddComponent<PersistentClick>().target = (UIOpenLoadout)footer;
+            Inspector.Wire(Button(footer.transform, "playButton").GetComponent<Button>().onClick, footer, nameof(UIOpenLoadout.OpenLoadoutWindow));
             Button(footer.transform, "questButton").AddComponent<PersistentClick>().pushState = EnumState.Encyclopedia_Quest;
             ClickStep(footer.transform.Find("questButton").gameObject, FirstQuest, FirstQuest + "A");
             Button(footer.transform, "editButton").AddComponent<PersistentClick>().pushState = EnumState.DecorateEdit;
@@ -156,7 +156,7 @@ namespace Host.Scenes
                 .Select(b => Build.Object<GUIToggleBooster>(b.Item1, loadout.transform, t =>
                 {
                     t.gameObject.AddComponent<Toggle>();
-                    t.boosterData = Resources.Load<BoosterData>("ScriptableObject/Booster Data/" + b.Item2);
+                    t.boosterData = MatchThreeScene.Booster(b.Item2);
                     t.canvasLoadoutBooster = loadout;
                 })).ToArray();
             Inspector.Wire(Button(loadout.transform, "buttonPlay").GetComponent<Button>().onClick, loadout, nameof(CanvasGUILoadoutBooster.ClickPlayButton));
@@ -169,11 +169,11 @@ namespace Host.Scenes
         static void DecorateWindow(Component controller)
         {
             controller.gameObject.AddComponent<CanvasGroup>();
-            controller.gameObject.AddComponent<ZenjectBinding>().Components = new[] { controller };
-            Transform items = Child(controller.transform, "items");
+            Build.Bound(controller);
+            Transform items = Build.Child(controller.transform, "items");
             items.gameObject.AddComponent<ToggleGroup>();
             var view = controller.gameObject.AddComponent<DecoratePreviewItemsView>();
-            Set(view, "itemPrefab", Build.Prefab<Toggle>("DecorationItem", t => Child(t.transform, "labelPrice").gameObject.AddComponent<Text>()).GetComponent<Toggle>());
+            Set(view, "itemPrefab", Build.Prefab<Toggle>("DecorationItem", t => Build.Child(t.transform, "labelPrice").gameObject.AddComponent<Text>()).GetComponent<Toggle>());
             Set(view, "itemContainer", items);
             foreach (string button in new[] { "buttonConfirm", "buttonCancel" })
             {
@@ -227,19 +227,13 @@ namespace Host.Scenes
             return go;
         }
 
-        /// <summary>A button's persistent OnClick call as the scene stores it: UIOpenLoadout.OpenLoadoutWindow on the
-        /// target, or else a push of a UI state.</summary>
+        /// <summary>A button's persistent OnClick call as the scene stores it: a push of a UI state.</summary>
         class PersistentClick : MonoBehaviour
         {
-            public UIOpenLoadout target;
             public EnumState pushState;
             [Inject] UIEvent uiEvent;
 
-            void Awake() => GetComponent<Button>().onClick.AddListener(() =>
-            {
-                if (target != null) target.OpenLoadoutWindow();
-                else uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, pushState);
-            });
+            void Awake() => GetComponent<Button>().onClick.AddListener(() => uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, pushState));
         }
 
         /// <summary>The areas (from the area model), decorations, particles and the environment's data and
@@ -261,7 +255,7 @@ namespace Host.Scenes
             models.Add(Model("A01-D01-03"));
 
             Set(installer.areasDataSettings, "areaModel", areaModel);
-            Set(installer.areasSceneSettings, "areasContainer", Child(world, "Areas"));
+            Set(installer.areasSceneSettings, "areasContainer", Build.Child(world, "Areas"));
             Set(installer.decorationsDataSettings, "questDatabase", questDatabase);
             Set(installer.decorationsDataSettings, "decorationColliderDatabase", ScriptableObject.CreateInstance<DecorationColliderDatabase>());
             Set(installer.npcsQuestDataSettings, "questDatabase", questDatabase);
@@ -269,14 +263,14 @@ namespace Host.Scenes
             var particlePositions = ScriptableObject.CreateInstance<ParticlePositionDatabase>();
             particlePositions.ParticlePosList = new List<ParticleQuestDecorationPair>();
             Set(installer.particlesDataSettings, "particlePositionDatabase", particlePositions);
-            var pool = Child(world, "ParticlesPool").gameObject.AddComponent<DynamicPoolManager>();
+            var pool = Build.Child(world, "ParticlesPool").gameObject.AddComponent<DynamicPoolManager>();
             Set(installer.particlesSceneSettings, "particlesPoolManager", pool);
-            installer.cinematicTarget = Child(world, "CinematicTarget");
-            var ground = Child(world, "Ground").gameObject;
+            installer.cinematicTarget = Build.Child(world, "CinematicTarget");
+            var ground = Build.Child(world, "Ground").gameObject;
             ground.layer = LayerMask.NameToLayer("Pathable");
             ground.AddComponent<BoxCollider>().size = new Vector3(40, 40, 0);
             // The A* grid over the garden (half-unit nodes); the fence below the spawn point blocks the nodes it covers.
-            var fence = Child(world, "Fence").gameObject;
+            var fence = Build.Child(world, "Fence").gameObject;
             fence.layer = LayerMask.NameToLayer("Blocker");
             fence.transform.position = new Vector3(0, -2);
             fence.AddComponent<BoxCollider2D>().size = new Vector2(3, 0.5f);
@@ -328,7 +322,7 @@ namespace Host.Scenes
                     decoration.transform.localPosition = d.position - focus;
                     var state = new DecorationObject.QuestState { QuestModel = model, Group = "Main" };
                     Set(decoration.AddComponent<DecorationObject>(), "questStates", new List<DecorationObject.QuestState> { state });
-                    Child(decoration.transform, "Sprite").gameObject.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Decorations/" + d.name);
+                    Build.Child(decoration.transform, "Sprite").gameObject.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Decorations/" + d.name);
                 }
                 return area.gameObject;
             });
@@ -360,10 +354,10 @@ namespace Host.Scenes
             player.AddComponent<IsoTransform>();
             player.AddComponent<Seeker>();
             Character(player.transform);
-            var pivot = Child(player.transform, "FairyPivot");
+            var pivot = Build.Child(player.transform, "FairyPivot");
             Set(player.AddComponent<WaypointAgentNew>(), "fairyPivot", pivot);
             installer.player = player.AddComponent<PlayerMovementController>();
-            installer.fairyTarget = Child(pivot, "FairyTarget");
+            installer.fairyTarget = Build.Child(pivot, "FairyTarget");
             installer.fairyTarget.localPosition = new Vector3(-1, 1);
 
             var fairy = new GameObject("Fairy");
@@ -392,16 +386,9 @@ namespace Host.Scenes
 
         static void Character(Transform parent)
         {
-            var body = Child(parent, "Character").gameObject;
+            var body = Build.Child(parent, "Character").gameObject;
             body.AddComponent<SkeletonAnimation>();
             body.AddComponent<CharacterAnimatorEightDirection>();
-        }
-
-        static Transform Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go.transform;
         }
 
         /// <summary>Sets a serialized field (public or [SerializeField]) by name, as the inspector does.</summary>

@@ -24,7 +24,7 @@ namespace Host.Scenes
                     view.winStreakLayoutElementViewController = Build.Object<WinStreakLayoutElementViewController>("WinStreakTier", c.transform,
                         t => t.layoutElementPrefab = Build.Prefab<WinStreakBonusLayoutElementViewController>("WinStreakBonus"));
                     Build.Fill(view, 0);
-                    Bound(c);
+                    Build.Bound(c);
                 }).Value;
         }
 

@@ -16,44 +16,44 @@ namespace Host.Scenes
             var window = (GUIPanelPlayOn)c;
             window.goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
             window.playOnBoosterPrefab = Build.Prefab<GUIPanelPlayOnBooster>("PlayOnBooster");
-            Button(window.transform, "buttonClose", nameof(GUIPanelPlayOn.OnBackButtonPressed));
+            Button(window, "buttonClose", nameof(GUIPanelPlayOn.OnBackButtonPressed));
         }
 
         /// <summary>Advice after repeated losses: buttonBuy buys or uses the booster, buttonClose declines (Close(false)).</summary>
         static void AdviceWindow(Component c)
         {
-            Bound(c);
-            Button(c.transform, "buttonBuy", nameof(CanvasGUIAdviceWindow.ClickBuyButton));
+            Build.Bound(c);
+            Button(c, "buttonBuy", nameof(CanvasGUIAdviceWindow.ClickBuyButton));
             Child<Button>(c.transform, "buttonClose").gameObject.AddComponent<PersistentClickFalse>().method = nameof(CanvasGUIAdviceWindow.Close);
         }
 
         /// <summary>Quit confirm: the goals left; buttonQuit gives the level up, buttonClose goes back to it.</summary>
         static void QuitWindow(Component c)
         {
-            Bound(c);
+            Build.Bound(c);
             ((CanvasGUIQuitMatchThree)c).goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
-            Button(c.transform, "buttonQuit", nameof(CanvasGUIQuitMatchThree.QuitMatchThree));
-            Button(c.transform, "buttonClose", nameof(CanvasGUIQuitMatchThree.Close));
+            Button(c, "buttonQuit", nameof(CanvasGUIQuitMatchThree.QuitMatchThree));
+            Button(c, "buttonClose", nameof(CanvasGUIQuitMatchThree.Close));
         }
 
         /// <summary>How to play: a page per entity of the level (the window pages itself); buttonClose closes it.</summary>
         static void HowToPlayWindow(Component c)
         {
-            Bound(c);
-            Button(c.transform, "buttonClose", nameof(CanvasGUITutorial.Close));
+            Build.Bound(c);
+            Button(c, "buttonClose", nameof(CanvasGUITutorial.Close));
         }
 
         /// <summary>The HUD's "?" (how to play) and the settings menu's quit.</summary>
         static void HudButtons(CanvasGUIGame hud)
         {
-            hud.tutorialButton = Button(hud.transform, "tutorialButton", nameof(CanvasGUIGame.ShowTutorial));
-            Button(hud.transform, "buttonQuit", nameof(CanvasGUIGame.QuitGame));
+            hud.tutorialButton = Button(hud, "tutorialButton", nameof(CanvasGUIGame.ShowTutorial));
+            Button(hud, "buttonQuit", nameof(CanvasGUIGame.QuitGame));
         }
 
         /// <summary>The overlay of a scripted tutorial step: a see-through mask over each cell the step names.</summary>
         static void TutorialStepOverlay()
         {
-            Bound(Build.Object<CanvasTutorialStep>("CanvasTutorialStep", null, c =>
+            Build.Bound(Build.Object<CanvasTutorialStep>("CanvasTutorialStep", null, c =>
             {
                 c.gameObject.AddComponent<Canvas>().enabled = false;
                 c.transparentMaskPrefab = Build.Prefab<MaskPositionAdjuster>("TransparentMask");

@@ -36,7 +36,7 @@ namespace Host.Scenes
                 var view = c.GetComponent<CanvasGUILoseEventView>();
                 view.progressBarWCheckPoints = ProgressBar(c.transform);
                 Build.Fill(view, 0);
-                Bound(c);
+                Build.Bound(c);
             });
 
         static WindowStruct? EventConfirmPlayOnWindow(string scene) => scene == Prod.GAMEPLAY ? null : UiFramework.Window(
@@ -45,7 +45,7 @@ namespace Host.Scenes
                 var view = c.GetComponent<CanvasGUIConfirmPlayOnEventView>();
                 view.flagLayoutElementPrefab = Build.Prefab<LifeBarLayoutElementViewController>("Flag");
                 Build.Fill(view, 0);
-                Bound(c);
+                Build.Bound(c);
             });
 
         /// <summary>The challenge's progress: a checkpoint per challenge level, with its rewards.</summary>

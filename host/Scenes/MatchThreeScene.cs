@@ -52,25 +52,25 @@ namespace Host.Scenes
             context.GetComponent<MatchThreeSystemsInstaller>().matchThreeAudioData.tileAudioClipDataSpawn = new List<TileAudioClipData>();
             Events(context.GetComponent<MatchThreeSystemsInstaller>());
             context.ScriptableObjectInstallers.Add(Resources.Load<MatchThreeSettingInstaller>("Installers/MatchThreeSettingInstaller"));
-            context.ScriptableObjectInstallers.Add(Installer<MatchThreeAssetsInstaller>(i => i.matchThreeAssets = Assets()));
-            context.ScriptableObjectInstallers.Add(Installer<MatchThreeGoalAssetInstaller>(i => i.goalObjectMapData = new GoalObjectMapData
+            context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<MatchThreeAssetsInstaller>(i => i.matchThreeAssets = Assets()));
+            context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<MatchThreeGoalAssetInstaller>(i => i.goalObjectMapData = new GoalObjectMapData
             {
                 defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop() },
                 goalObjectDataList = new List<GoalObjectData>(),
             }));
-            context.ScriptableObjectInstallers.Add(Installer<SpecialInstaller>(i => i.specialSetting.enableTutorial = true));
+            context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<SpecialInstaller>(i => i.specialSetting.enableTutorial = true));
             new GameObject("MatchThreeStateIniator").AddComponent<MatchThreeStateIniator>().initialGameState = GameState.ON_AFTER_START;
             Build.MainCamera();
             new GameObject("Tiles");
-            Bound(Build.Object<DynamicPoolManager>("DynamicPoolTile"), "DynamicPoolTile");
-            Bound(Build.Object<DynamicPoolManager>("DynamicPoolExplosion"), "DynamicPoolExplosion");
-            Bound(Build.Object<Hammer>("Hammer", null, h => Smasher(h.gameObject)));
+            Build.Bound(Build.Object<DynamicPoolManager>("DynamicPoolTile"), "DynamicPoolTile");
+            Build.Bound(Build.Object<DynamicPoolManager>("DynamicPoolExplosion"), "DynamicPoolExplosion");
+            Build.Bound(Build.Object<Hammer>("Hammer", null, h => Smasher(h.gameObject)));
             InGameBoosters(context);
-            Bound(Build.Object<SolutionTracker>("SolutionTracker"));
-            Bound(Build.Object<GoalObjectPool>("GoalObjectPool", null, p => p.goalObjectPopPrefab = GoalPop()));
-            Bound(Build.Object<BonusBombSpawner>("BonusBombSpawner", null,
+            Build.Bound(Build.Object<SolutionTracker>("SolutionTracker"));
+            Build.Bound(Build.Object<GoalObjectPool>("GoalObjectPool", null, p => p.goalObjectPopPrefab = GoalPop()));
+            Build.Bound(Build.Object<BonusBombSpawner>("BonusBombSpawner", null,
                 s => s.bonusBombParticlePrefab = Build.Prefab<BonusBombParticle>("BonusBombParticle")));
-            Bound(Build.Object(scene == Prod.GAMEPLAY ? typeof(HeaderUIViewController) : typeof(HeaderUIEventViewController), "HeaderWindow", null, h =>
+            Build.Bound(Build.Object(scene == Prod.GAMEPLAY ? typeof(HeaderUIViewController) : typeof(HeaderUIEventViewController), "HeaderWindow", null, h =>
             {
                 h.gameObject.AddComponent<Canvas>();
                 h.gameObject.AddComponent<Animator>();
@@ -83,27 +83,27 @@ namespace Host.Scenes
                 EventResultWindow(scene), EventLoseWindow(scene), EventConfirmPlayOnWindow(scene),
                 UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(CanvasGUIResult) : null, "ResultWindow", EnumState.MatchThree_Result, setup: c =>
                 {
-                    Bound(c);
-                    ((CanvasGUIResult)c).buttonBackToEnvironment = Button(c.transform, "buttonBackToEnvironment", "BackToEnvironment");
+                    Build.Bound(c);
+                    ((CanvasGUIResult)c).buttonBackToEnvironment = Button(c, "buttonBackToEnvironment", nameof(CanvasGUIResult.BackToEnvironment));
                 }),
                 UiFramework.Window(typeof(GUIPanelPlayOn), "OutOfMovesWindow", EnumState.MatchThree_OutOfMoves, setup: OutOfMovesWindow),
                 UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: QuitWindow),
                 UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: HowToPlayWindow),
                 UiFramework.Window(typeof(CanvasGUIAdviceWindow), "AdviceWindow", EnumState.MatchThree_Advice, setup: AdviceWindow),
-                UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: Bound),
+                UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: Build.Bound),
                 UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(CanvasGUILoadoutBooster) : typeof(CanvasGUILoadoutEvent), "LoadoutWindow", EnumState.Generic_Loadout, setup: Loadout),
                 WinLevelProgressBar(),
                 RewardWindow()));
-            Bound(GameObject.Find("UI").GetComponent<UIHierarchyGenerator>());
-            Bound(Build.Object<CanvasReshuffle>("CanvasReshuffle", null, c => c.gameObject.AddComponent<Animator>()));
+            Build.Bound(GameObject.Find("UI").GetComponent<UIHierarchyGenerator>());
+            Build.Bound(Build.Object<CanvasReshuffle>("CanvasReshuffle", null, c => c.gameObject.AddComponent<Animator>()));
             Build.Object<GUISuccessMessage>("SuccessMessage");
-            Bound(Build.Object<CanvasGUIGame>("CanvasGame", null, c =>
+            Build.Bound(Build.Object<CanvasGUIGame>("CanvasGame", null, c =>
             {
                 c.gameObject.AddComponent<Canvas>();
                 c.goalPanelPrefab = Build.Prefab<GUIPanelGoal>("PanelGoal");
                 // The hammer toggle's persistent OnValueChanged: CanvasGUIGame.DoToggleHammer.
                 c.toggleHammer = Child<Toggle>(c.transform, "toggleHammer");
-                c.toggleHammer.gameObject.AddComponent<PersistentToggle>().method = nameof(CanvasGUIGame.DoToggleHammer);
+                Inspector.Wire(c.toggleHammer.onValueChanged, c, nameof(CanvasGUIGame.DoToggleHammer));
                 HudButtons(c);
             }));
             TutorialStepOverlay();
@@ -140,7 +140,7 @@ namespace Host.Scenes
             var boosters = context.gameObject.AddComponent<InGameBoosterBinding>();
             boosters.boosters = new IInGameBooster[] { area, stripe };
             context.Installers.Add(boosters);
-            Bound(Build.Object<InGameBoosterController>("InGameBoosterController"));
+            Build.Bound(Build.Object<InGameBoosterController>("InGameBoosterController"));
         }
 
         /// <summary>The scene's bindings of the shovels by their interface (ZenjectBinding's AllInterfaces).</summary>
@@ -160,15 +160,15 @@ namespace Host.Scenes
         static void Loadout(Component window)
         {
             var loadout = (CanvasGUILoadoutBooster)window;
-            Bound(loadout);
+            Build.Bound(loadout);
             loadout.goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
             loadout.toggleBoosters = new[]
             {
                 Build.Object<GUIToggleBooster>("boosterStripeArea", loadout.transform, t => Toggle(t, loadout, "Stripe Area")),
                 Build.Object<GUIToggleBooster>("boosterRainbow", loadout.transform, t => Toggle(t, loadout, "Rainbow")),
             };
-            Button(loadout.transform, "buttonPlay", nameof(CanvasGUILoadoutBooster.ClickPlayButton));
-            Button(loadout.transform, "buttonClose", nameof(CanvasGUILoadoutBooster.Close));
+            Button(loadout, "buttonPlay", nameof(CanvasGUILoadoutBooster.ClickPlayButton));
+            Button(loadout, "buttonClose", nameof(CanvasGUILoadoutBooster.Close));
         }
 
         static void Toggle(GUIToggleBooster toggle, CanvasGUILoadoutBooster loadout, string booster)
@@ -180,28 +180,11 @@ namespace Host.Scenes
 
         public static BoosterData Booster(string name) => Resources.Load<BoosterData>("ScriptableObject/Booster Data/" + name);
 
-        /// <summary>A component bound by its type in the scene's container (ZenjectBinding), as the scene holds it.</summary>
-        static void Bound(Component c) => Bound(c, "");
-
-        static void Bound(Component c, string id)
-        {
-            var binding = c.gameObject.AddComponent<ZenjectBinding>();
-            binding.Components = new[] { c };
-            binding.Identifier = id;
-        }
-
-        static T Installer<T>(Action<T> setup = null) where T : ScriptableObjectInstaller
-        {
-            var installer = ScriptableObject.CreateInstance<T>();
-            setup?.Invoke(installer);
-            return installer;
-        }
-
         /// <summary>The sound hub and the match sounds: each pool holds one source with a clip.</summary>
         static void Audio()
         {
             Services.Music(Build.Object<AudioControlManager>("AudioControlManager"));
-            Bound(Build.Object<MatchPoolAudioControlSystem>("MatchPoolAudioControlSystem", null, m =>
+            Build.Bound(Build.Object<MatchPoolAudioControlSystem>("MatchPoolAudioControlSystem", null, m =>
             {
                 foreach (var f in typeof(MatchPoolAudioControlSystem).GetFields())
                     if (f.FieldType == typeof(AudioPool)) f.SetValue(m, Pool(m.transform, f.Name));
@@ -364,37 +347,16 @@ namespace Host.Scenes
             });
         }
 
-        /// <summary>A button whose OnClick the scene wires to a method of the window it sits in.</summary>
-        static Button Button(Transform window, string name, string method)
+        /// <summary>A button whose persistent OnClick call, as the scene stores it, is the named method of the window it sits in.</summary>
+        static Button Button(Component window, string name, string method)
         {
-            Button button = Child<Button>(window, name);
+            Button button = Child<Button>(window.transform, name);
             button.gameObject.AddComponent<Image>();
-            button.gameObject.AddComponent<PersistentClick>().method = method;
+            Inspector.Wire(button.onClick, window, method);
             return button;
         }
 
-        /// <summary>A button's persistent OnClick call, as the scene stores it: the named method of its window.</summary>
-        class PersistentClick : MonoBehaviour
-        {
-            public string method;
-
-            void Awake() => GetComponent<Button>().onClick.AddListener(() => transform.parent.SendMessage(method));
-        }
-
-        /// <summary>A toggle's persistent OnValueChanged call (dynamic bool): the named method of its window.</summary>
-        class PersistentToggle : MonoBehaviour
-        {
-            public string method;
-
-            void Awake() => GetComponent<Toggle>().onValueChanged.AddListener(on => transform.parent.SendMessage(method, on));
-        }
-
-        static T Child<T>(Transform parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go.AddComponent<T>();
-        }
+        static T Child<T>(Transform parent, string name) where T : Component => Build.Child(parent, name).gameObject.AddComponent<T>();
 
         /// <summary>The scene loaded by name, without a level: level 1 is played.</summary>
         class LevelStarter : MonoBehaviour

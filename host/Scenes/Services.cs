@@ -11,7 +11,6 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
-using Zenject;
 
 namespace Host.Scenes
 {
@@ -45,8 +44,13 @@ namespace Host.Scenes
 
         static void ChangeLanguageWindow(Component window)
         {
-            var language = (UIChangeLanguageWindow)window;
-            language.gameObject.AddComponent<ZenjectBinding>().Components = new Component[] { language };
+            Build.Bound(window);
+            LanguageRows((UIChangeLanguageWindow)window);
+        }
+
+        /// <summary>A language window's toggle group and its row prefab (LanguageRow(Clone)), in 01 and 04.</summary>
+        internal static void LanguageRows(UIChangeLanguageWindow language)
+        {
             language.toggleLanguageGroup = language.gameObject.AddComponent<ToggleGroup>();
             language.changeLanguageLayoutElementPrefab = Build.Prefab<UIChangeLanguageLayoutElement>("LanguageRow",
                 row => row.toggleLanguage = row.gameObject.AddComponent<Toggle>());

@@ -46,12 +46,7 @@ namespace Host.Scenes
             Build.Object<DisclaimerSceneController>("Canvas", null, c =>
             {
                 c.gameObject.AddComponent<Canvas>();
-                c.changeLanguageWindow = Build.Object<UIChangeLanguageWindow>("changeLanguageWindow", c.transform, w =>
-                {
-                    w.toggleLanguageGroup = w.gameObject.AddComponent<ToggleGroup>();
-                    w.changeLanguageLayoutElementPrefab = Build.Prefab<UIChangeLanguageLayoutElement>("LanguageRow",
-                        row => row.toggleLanguage = row.gameObject.AddComponent<Toggle>());
-                });
+                c.changeLanguageWindow = Build.Object<UIChangeLanguageWindow>("changeLanguageWindow", c.transform, Services.LanguageRows);
             });
         }
 
