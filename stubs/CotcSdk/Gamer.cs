@@ -24,7 +24,7 @@ namespace CotcSdk
         public GamerVfs GamerVfs => new GamerVfs(this, "private");
         public GamerScores Scores => new GamerScores(this, "private");
         public GamerCommunity Community => new GamerCommunity(this, "private");
-        public GamerBatches Batches => new GamerBatches(this, "private");
+        public GamerBatches Batches => new GamerBatches(this);
 
         /// <summary>Delivers the events sent to this gamer in the domain, each frame, until stopped.</summary>
         public DomainEventLoop StartEventLoop(string domain = "private") => new DomainEventLoop(this, domain);
@@ -272,10 +272,7 @@ namespace CotcSdk
     public class GamerBatches
     {
         readonly Gamer m_Gamer;
-        readonly string m_Domain;
-        internal GamerBatches(Gamer gamer, string domain) { m_Gamer = gamer; m_Domain = domain; }
-
-        public GamerBatches Domain(string domain) => new GamerBatches(m_Gamer, domain);
+        internal GamerBatches(Gamer gamer) { m_Gamer = gamer; }
 
         /// <summary>Runs a server-side batch by name; an unknown name fails with a CotcException.</summary>
         public Promise<Bundle> Run(string batchName, Bundle batchParams = null) =>

@@ -33,7 +33,6 @@ public static class ES2
         return file != null && (s.Tag == null || file[s.Tag] != null);
     }
 
-    public static void Delete(string identifier) { Delete(identifier, null); }
     public static void Delete(string identifier, ES2Settings settings)
     {
         ES2Store s = new ES2Store(identifier, settings);

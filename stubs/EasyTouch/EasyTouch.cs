@@ -7,7 +7,6 @@ namespace HedgehogTeam.EasyTouch
 {
     public class Gesture
     {
-        public int fingerIndex;
         public Vector2 position, startPosition;
         /// <summary>Seconds since the finger went down.</summary>
         public float actionTime;

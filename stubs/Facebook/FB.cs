@@ -18,12 +18,10 @@ namespace Facebook.Unity
     {
         string Error { get; }
         string RawResult { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -47,8 +45,6 @@ namespace Facebook.Unity
     {
         public string Error { get; set; }
         public string RawResult { get; set; }
-        public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
     }
 
     public static class FB
@@ -83,7 +79,6 @@ namespace Facebook.Unity
                 else
                 {
                     AccessToken.CurrentAccessToken = new AccessToken(FacebookTestPlayer.Token, FacebookTestPlayer.UserId);
-                    result.AccessToken = AccessToken.CurrentAccessToken;
                     result.RawResult = new JObject { ["user_id"] = FacebookTestPlayer.UserId, ["access_token"] = FacebookTestPlayer.Token }.ToString();
                     Debug.Log("[Facebook] Logged in as the test player " + FacebookTestPlayer.UserId + " (" + string.Join(",", permissions ?? new string[0]) + ")");
                 }

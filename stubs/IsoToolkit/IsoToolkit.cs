@@ -1,4 +1,4 @@
-// Stand-in for Ultimate Isometric Toolkit: the 2:1 isometric projection, IsoTransform (an iso-space position the transform follows) and the walkable grid graph.
+// Stand-in for Ultimate Isometric Toolkit: the 2:1 isometric projection, IsoTransform (an iso-space position the transform follows) and GridGraph, the list of walkable tiles.
 using System;
 using System.Collections.Generic;
 using Assets.UltimateIsometricToolkit.Scripts.Utils;
@@ -52,27 +52,14 @@ namespace Assets.UltimateIsometricToolkit.Scripts.Core
 
 namespace Assets.UltimateIsometricToolkit.Scripts.Pathfinding
 {
-    /// <summary>The walkable tiles; UpdateGraph rebuilds the node grid from them (one node per ground cell).</summary>
+    /// <summary>The walkable tiles; UpdateGraph drops the destroyed ones.</summary>
     public class GridGraph : MonoBehaviour
     {
         public List<Core.IsoTransform> Walkables = new List<Core.IsoTransform>();
-        [NonSerialized] readonly Dictionary<Vector2Int, Core.IsoTransform> nodes = new Dictionary<Vector2Int, Core.IsoTransform>();
 
         public void UpdateGraph()
         {
             Walkables.RemoveAll(w => w == null);
-            nodes.Clear();
-            foreach (var w in Walkables)
-            {
-                Vector3 p = w.Position;
-                nodes[new Vector2Int(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.z))] = w;
-            }
-        }
-
-        /// <summary>Whether the ground cell under the iso point is walkable (after UpdateGraph).</summary>
-        public bool IsWalkable(Vector3 isoPosition)
-        {
-            return nodes.ContainsKey(new Vector2Int(Mathf.RoundToInt(isoPosition.x), Mathf.RoundToInt(isoPosition.z)));
         }
     }
 }

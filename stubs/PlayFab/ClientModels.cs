@@ -90,7 +90,7 @@ namespace PlayFab.ClientModels
         public int? RemainingUses { get; set; }
     }
 
-    public class GetCatalogItemsRequest { public string CatalogVersion { get; set; } }
+    public class GetCatalogItemsRequest { }
     public class GetCatalogItemsResult { public List<CatalogItem> Catalog { get; set; } }
     public class GetUserInventoryRequest { }
 

@@ -59,7 +59,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection

@@ -28,7 +28,6 @@ namespace Slate
 
         public float length { get { return _length; } set { _length = Math.Max(0, value); } }
         public float currentTime { get { return time; } set { time = Mathf.Clamp(value, 0, length); } }
-        public bool isActive { get { return active; } }
         public bool isPaused { get { return paused; } }
         public DirectorGroup directorGroup { get { return groups.OfType<DirectorGroup>().FirstOrDefault(); } }
 
@@ -53,7 +52,6 @@ namespace Slate
 
         public void Pause() { if (active) paused = true; }
         public void Resume() { paused = false; }
-        public void Stop() { Stop(defaultStopMode); }
         public void SkipAll() { Stop(StopMode.Skip); }
 
         /// <summary>Jumps to the director group's next section, or skips to the end when there is none.</summary>

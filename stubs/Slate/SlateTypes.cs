@@ -11,7 +11,7 @@ namespace Slate
     [AttributeUsage(AttributeTargets.Class)] public class IconAttribute : Attribute { public readonly string iconName; public IconAttribute(string iconName) { this.iconName = iconName; } }
     [AttributeUsage(AttributeTargets.Class)] public class UniqueElementAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class AttachableAttribute : Attribute { public readonly Type[] types; public AttachableAttribute(params Type[] types) { this.types = types; } }
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class AnimatableParameterAttribute : Attribute { public AnimatableParameterAttribute() { } public AnimatableParameterAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class AnimatableParameterAttribute : Attribute { }
 
     public enum TransformSpace { CutsceneSpace, ActorSpace, WorldSpace, World = WorldSpace }
 
@@ -34,13 +34,11 @@ namespace Slate
         }
     }
 
-    /// <summary>A named point in time SkipCurrentSection jumps to.</summary>
+    /// <summary>A point in time SkipCurrentSection jumps to.</summary>
     [Serializable]
     public class Section
     {
-        public string name;
         public float time;
-        public Section(string name, float time) { this.name = name; this.time = time; }
     }
 }
 

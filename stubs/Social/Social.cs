@@ -10,28 +10,20 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
-        string id { get; }
-        string userName { get; }
     }
 
     public interface IScore
     {
-        string leaderboardID { get; }
-        long value { get; }
-        string userID { get; }
     }
 
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
         bool completed { get; }
     }
 
     public interface IAchievementDescription
     {
-        string id { get; }
     }
 }
 
@@ -44,7 +36,6 @@ namespace UnityEngine.StandIn
         {
             public string leaderboardID { get; set; }
             public long value { get; set; }
-            public string userID { get; set; }
         }
 
         internal sealed class Achievement : IAchievement, IAchievementDescription
@@ -70,7 +61,6 @@ namespace UnityEngine.StandIn
         public readonly Dictionary<string, Achievement> Achievements = new Dictionary<string, Achievement>();
 
         public bool authenticated { get; private set; }
-        public string id => "g00000000000000000001";
         public string userName => "Test Player";
 
         public void Authenticate(Action<bool> callback) => ServiceLoop.Post(() =>
@@ -111,7 +101,7 @@ namespace UnityEngine
         {
             if (Player.authenticated)
             {
-                Player.Scores.Add(new SocialTestPlayer.Score { leaderboardID = board, value = score, userID = Player.id });
+                Player.Scores.Add(new SocialTestPlayer.Score { leaderboardID = board, value = score });
                 Debug.Log("[Social] Score " + score + " on " + board);
             }
             callback?.Invoke(Player.authenticated);

@@ -34,10 +34,6 @@ namespace UniRx
     {
         readonly List<IDisposable> disposables = new List<IDisposable>();
 
-        public CompositeDisposable() { }
-        public CompositeDisposable(params IDisposable[] disposables) { this.disposables.AddRange(disposables); }
-        public CompositeDisposable(IEnumerable<IDisposable> disposables) { this.disposables.AddRange(disposables); }
-
         public bool IsDisposed { get; private set; }
         public int Count => disposables.Count;
         public bool IsReadOnly => false;

@@ -17,17 +17,6 @@ namespace UniRx
         /// <summary>Unit in the next frame, then completion.</summary>
         public static IObservable<Unit> NextFrame() => FromMicroCoroutine<Unit>((o, ct) => DelayFrameCore(1, o, ct));
 
-        /// <summary>Each value and the completion, frameCount frames later.</summary>
-        public static IObservable<T> DelayFrame<T>(this IObservable<T> source, int frameCount) => Create<T>(observer =>
-        {
-            var group = new CompositeDisposable();
-            group.Add(source.Subscribe(
-                x => group.Add(FromMicroCoroutine<Unit>((o, ct) => DelayFrameCore(frameCount, o, ct)).Subscribe(_ => observer.OnNext(x))),
-                observer.OnError,
-                () => group.Add(FromMicroCoroutine<Unit>((o, ct) => DelayFrameCore(frameCount, o, ct)).Subscribe(_ => observer.OnCompleted()))));
-            return group;
-        });
-
         /// <summary>Runs the coroutine on the dispatcher; Unit and completion when it ends, OnError if it throws.</summary>
         public static IObservable<Unit> FromCoroutine(Func<IEnumerator> coroutine, bool publishEveryYield = false) =>
             FromCoroutine<Unit>((observer, ct) => WrapEnumerator(coroutine(), observer, publishEveryYield));
@@ -61,9 +50,6 @@ namespace UniRx
 
         public static IObservable<T> TakeUntilDisable<T>(this IObservable<T> source, Component target) =>
             source.TakeUntil(target.OnDisableAsObservable());
-
-        public static IObservable<T> TakeUntilDestroy<T>(this IObservable<T> source, Component target) =>
-            source.TakeUntil(target.OnDestroyAsObservable());
 
         static IObservable<T> FromMicroCoroutine<T>(Func<IObserver<T>, CancellationToken, IEnumerator> coroutine) => Create<T>(observer =>
         {

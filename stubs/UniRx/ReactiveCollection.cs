@@ -11,7 +11,6 @@ namespace UniRx
         [NonSerialized] Subject<int> countChanged;
 
         public ReactiveCollection() { }
-        public ReactiveCollection(IEnumerable<T> collection) : base(new List<T>(collection)) { }
         public ReactiveCollection(List<T> list) : base(list != null ? new List<T>(list) : null) { }
 
         protected override void InsertItem(int index, T item)

@@ -46,13 +46,6 @@ namespace UniRx
 
         public bool HasValue => true;
 
-        /// <summary>Sets the value and publishes it even when it equals the current one.</summary>
-        public void SetValueAndForceNotify(T value)
-        {
-            SetValue(value);
-            Publish();
-        }
-
         protected virtual void SetValue(T value)
         {
             this.value = value;

@@ -11,8 +11,6 @@ namespace UniRx
         bool isStopped;
         bool isDisposed;
 
-        public bool HasObservers => observers.Length > 0 && !isStopped && !isDisposed;
-
         public void OnNext(T value)
         {
             CheckDisposed();
@@ -86,16 +84,6 @@ namespace UniRx
 
         public bool HasValue { get; private set; }
         public bool IsCompleted { get; private set; }
-
-        public T Value
-        {
-            get
-            {
-                if (!IsCompleted) throw new InvalidOperationException("AsyncSubject is not completed yet");
-                if (error != null) throw error;
-                return lastValue;
-            }
-        }
 
         public void OnNext(T value)
         {

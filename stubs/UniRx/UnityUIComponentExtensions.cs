@@ -14,9 +14,6 @@ namespace UniRx
         public static IDisposable SubscribeToText<T>(this IObservable<T> source, Text text) =>
             source.Subscribe(x => text.text = x == null ? string.Empty : x.ToString());
 
-        public static IDisposable SubscribeToText<T>(this IObservable<T> source, Text text, Func<T, string> selector) =>
-            source.Subscribe(x => text.text = selector(x));
-
         public static IDisposable SubscribeToInteractable(this IObservable<bool> source, Selectable selectable) =>
             source.Subscribe(x => selectable.interactable = x);
 

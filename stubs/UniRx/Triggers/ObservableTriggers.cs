@@ -1,5 +1,5 @@
-// Stand-in for UniRx.Triggers: MonoBehaviours added on demand that turn Unity messages (Update, OnEnable/OnDisable,
-// OnDestroy) into observables.
+// Stand-in for UniRx.Triggers: MonoBehaviours added on demand that turn Unity messages (Update, OnDisable) into
+// observables, and the one that disposes what AddTo ties to a GameObject when it is destroyed.
 using System;
 using UnityEngine;
 
@@ -18,24 +18,17 @@ namespace UniRx.Triggers
 
     public class ObservableEnableTrigger : MonoBehaviour
     {
-        Subject<Unit> onEnable, onDisable;
+        Subject<Unit> onDisable;
 
-        void OnEnable() => onEnable?.OnNext(Unit.Default);
         void OnDisable() => onDisable?.OnNext(Unit.Default);
 
-        public IObservable<Unit> OnEnableAsObservable() => onEnable ?? (onEnable = new Subject<Unit>());
         public IObservable<Unit> OnDisableAsObservable() => onDisable ?? (onDisable = new Subject<Unit>());
 
-        void OnDestroy()
-        {
-            onEnable?.OnCompleted();
-            onDisable?.OnCompleted();
-        }
+        void OnDestroy() => onDisable?.OnCompleted();
     }
 
     public class ObservableDestroyTrigger : MonoBehaviour
     {
-        Subject<Unit> onDestroy;
         CompositeDisposable disposablesOnDestroy;
 
         public bool IsCalledOnDestroy { get; private set; }
@@ -45,15 +38,6 @@ namespace UniRx.Triggers
             if (IsCalledOnDestroy) return;
             IsCalledOnDestroy = true;
             disposablesOnDestroy?.Dispose();
-            onDestroy?.OnNext(Unit.Default);
-            onDestroy?.OnCompleted();
-        }
-
-        /// <summary>Unit and completion when the object is destroyed (at once if it already was).</summary>
-        public IObservable<Unit> OnDestroyAsObservable()
-        {
-            if (this == null || IsCalledOnDestroy) return Observable.Return(Unit.Default);
-            return onDestroy ?? (onDestroy = new Subject<Unit>());
         }
 
         public void AddDisposableOnDestroy(IDisposable disposable)
@@ -79,18 +63,6 @@ namespace UniRx.Triggers
         {
             if (component == null || component.gameObject == null) return Observable.Empty<Unit>();
             return GetOrAdd<ObservableEnableTrigger>(component.gameObject).OnDisableAsObservable();
-        }
-
-        public static IObservable<Unit> OnDestroyAsObservable(this Component component)
-        {
-            if (component == null || component.gameObject == null) return Observable.Return(Unit.Default);
-            return component.gameObject.OnDestroyAsObservable();
-        }
-
-        public static IObservable<Unit> OnDestroyAsObservable(this GameObject gameObject)
-        {
-            if (gameObject == null) return Observable.Return(Unit.Default);
-            return GetOrAdd<ObservableDestroyTrigger>(gameObject).OnDestroyAsObservable();
         }
 
         internal static T GetOrAdd<T>(GameObject gameObject) where T : Component
