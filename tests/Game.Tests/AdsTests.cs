@@ -6,7 +6,6 @@ using Host;
 using Host.Scenes;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
@@ -17,8 +16,6 @@ namespace Game.Tests
     public class AdsTests
     {
         const string Menu = "UI/MainMenu/";
-
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
         [Fact]
         public void TheCoinWidgetsAdGrantsTheCoinsItReportedAndTheWidgetGoesAway()
@@ -35,8 +32,8 @@ namespace Game.Tests
 
             // The coins drawn for the video (80 to 120) are the ones granted, shown and reported.
             Assert.InRange(reported, 80, 120);
-            Assert.Equal((1000 + reported).ToString(), Text(Menu + "HeaderWindow(Clone)/labelCoin"));
-            Assert.Equal(reported.ToString(), Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal((1000 + reported).ToString(), Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal(reported.ToString(), Start.Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
             Assert.Equal(EnumState.MainMenu_Reward, Start.Scene<UIModel>().activeState.Name);
             // Watched once, the coin widget is not offered again.
             Assert.False(Start.Project<AdsMainMenuSystem>().CheckShowAds);

@@ -4,7 +4,6 @@ using Fentaza.Dreamscapes;
 using Host;
 using UnityEngine.StandIn;
 using Xunit;
-using Zenject;
 using Dev = SOLLERIOConstants.Scenes.Developments;
 
 namespace Game.Tests
@@ -28,7 +27,7 @@ namespace Game.Tests
             options.AddDustMethod();
             options.SetLevel();
 
-            var state = ProjectContext.Instance.Container.Resolve<PlayerStateData>();
+            var state = Start.Project<PlayerStateData>();
             Assert.Equal(1500, (int)state.coin.Value);
             Assert.Equal(3, (int)state.star.Value);
             Assert.Equal(12, (int)state.level.Value);

@@ -3,7 +3,6 @@ using System.IO;
 using Fentaza.Dreamscapes.Environment;
 using Host;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -16,29 +15,24 @@ namespace Game.Tests
     {
         static void Boot() => Start.Game(Prod.ENVIRONMENT, 5f);
 
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
-        static T SceneResolve<T>() =>
-            UnityEngine.Object.FindObjectOfType<Zenject.SceneContext>().Container.Resolve<T>();
-
         [Fact]
         public void NewPlayerEntersTheHubWithHeaderFooterAndTheOpeningDialogueFirst()
         {
             Boot();
-            Assert.True(SceneManager.GetSceneByName(Prod.ENVIRONMENT).isLoaded);
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
 
             const string menu = "UI/MainMenu/";
-            Assert.Equal("1000", Text(menu + "HeaderWindow(Clone)/labelCoin"));
-            Assert.Equal("0", Text(menu + "HeaderWindow(Clone)/labelStar"));
-            Assert.Equal("5", Text(menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Equal("1000", Start.Text(menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal("0", Start.Text(menu + "HeaderWindow(Clone)/labelStar"));
+            Assert.Equal("5", Start.Text(menu + "HeaderWindow(Clone)/labelLife"));
             Assert.NotNull(Engine.Find(menu + "FooterWindow(Clone)/playButton").GetComponent<Button>());
 
             // The queue's first entry for a player at level 1 is the opening conversation.
-            Assert.Equal(EnvironmentStates.FirstInit, SceneResolve<EnvironmentStateHandler>().CurrentStateEnum);
-            Assert.Equal("Welcome to the garden! It has been waiting for you.", Text(menu + "DialogWindow(Clone)/textDialogue"));
+            Assert.Equal(EnvironmentStates.FirstInit, Start.Scene<EnvironmentStateHandler>().CurrentStateEnum);
+            Assert.Equal("Welcome to the garden! It has been waiting for you.", Start.Text(menu + "DialogWindow(Clone)/textDialogue"));
 
             // The garden: both areas, the second still locked; the player, the fairy and Amelia stand in it.
-            var areas = SceneResolve<AreasManager>().Areas;
+            var areas = Start.Scene<AreasManager>().Areas;
             Assert.Equal(2, areas.Count);
             Assert.True(areas[0].IsRevealed);
             Assert.False(areas[1].IsRevealed);

@@ -5,7 +5,6 @@ using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Environment;
 using Fentaza.Dreamscapes.UI;
 using Host;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -20,14 +19,6 @@ namespace Game.Tests
     {
         static void Boot(string firstScene) => Start.Game(firstScene, 5f);
 
-        static T Project<T>() => Start.Project<T>();
-
-        static T Scene<T>() => Start.Scene<T>();
-
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
-        static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
-
         [Fact]
         public void NewPlayersPlayShowsTheIntroPagesThenTheGardensFirstDialoguesLeadToLevelOne()
         {
@@ -40,10 +31,10 @@ namespace Game.Tests
             // A tap on the text finishes its typing; Next shows the page's next text, then the next page.
             const string intro = "UI/Splash/IntroCutsceneWindow(Clone)/";
             Program.Run("click " + intro + "textDialogueAnimator/buttonHitArea");
-            Assert.Equal("Long ago, this garden was the pride of the whole valley.", Text(intro + "textDialogueAnimator"));
+            Assert.Equal("Long ago, this garden was the pride of the whole valley.", Start.Text(intro + "textDialogueAnimator"));
             Program.Run("click " + intro + "buttonNext");
             Engine.Run(1f);
-            Assert.StartsWith("Then the", Text(intro + "textDialogueAnimator"));
+            Assert.StartsWith("Then the", Start.Text(intro + "textDialogueAnimator"));
             Program.Run("click " + intro + "buttonNext");
             Engine.Run(2f);
             Assert.Equal("Story 2", Engine.Find(intro + "storyImage").GetComponent<Image>().sprite.name);
@@ -53,18 +44,18 @@ namespace Game.Tests
             Program.Run("click " + intro + "buttonNext");
             Engine.Run(5f);
 
-            Assert.True(IsLoaded(Prod.ENVIRONMENT));
-            Assert.False(IsLoaded(Prod.SPLASH) || IsLoaded(Prod.LOADING));
-            Assert.Equal(EnvironmentStates.FirstInit, Scene<EnvironmentStateHandler>().CurrentStateEnum);
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(Start.IsLoaded(Prod.SPLASH) || Start.IsLoaded(Prod.LOADING));
+            Assert.Equal(EnvironmentStates.FirstInit, Start.Scene<EnvironmentStateHandler>().CurrentStateEnum);
 
             // The two opening dialogues (a tap finishes a line's typing, the next one goes on), then level 1 starts.
-            for (int tap = 0; tap < 8 && !IsLoaded(Prod.GAMEPLAY); tap++)
+            for (int tap = 0; tap < 8 && !Start.IsLoaded(Prod.GAMEPLAY); tap++)
             {
                 Program.Run("click UI/MainMenu/DialogWindow(Clone)/buttonHitArea");
                 Engine.Run(2f);
             }
-            Assert.True(IsLoaded(Prod.GAMEPLAY));
-            Assert.Equal("Level 1", Scene<LevelData>().LevelName);
+            Assert.True(Start.IsLoaded(Prod.GAMEPLAY));
+            Assert.Equal("Level 1", Start.Scene<LevelData>().LevelName);
         }
 
         [Fact]
@@ -74,30 +65,30 @@ namespace Game.Tests
             const string footerPlay = "click UI/MainMenu/FooterWindow(Clone)/playButton";
 
             // No lives: the lives window instead.
-            Project<PlayerStateDataMutator>().SetLife(0);
+            Start.Project<PlayerStateDataMutator>().SetLife(0);
             Program.Run(footerPlay);
-            Assert.Equal(EnumState.Lives, Scene<UIModel>().activeState.Name);
+            Assert.Equal(EnumState.Lives, Start.UiState);
             Program.Run("key Escape");
-            Project<PlayerStateDataMutator>().SetLife(5);
+            Start.Project<PlayerStateDataMutator>().SetLife(5);
 
-            var boosters = Project<PlayerBoosterDataMutator>();
+            var boosters = Start.Project<PlayerBoosterDataMutator>();
             boosters.SetBoosterUnlock(BoosterType.RAINBOW, true);
             boosters.SetBoosterAmount(BoosterType.RAINBOW, 2);
             Program.Run(footerPlay);
             const string loadout = "UI/MainMenu/LoadoutWindow(Clone)/";
-            Assert.Equal(EnumState.Generic_Loadout, Scene<UIModel>().activeState.Name);
-            Assert.Equal("Level 1", Text(loadout + "textLevelName"));
+            Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
+            Assert.Equal("Level 1", Start.Text(loadout + "textLevelName"));
             Assert.Equal(new[] { "10", "10" }, Engine.Find(loadout + "goalPanelListContainer").GetComponentsInChildren<GUIPanelGoalIntro>()
                 .Select(p => p.textGoal.text));
-            Assert.Equal("2", Text(loadout + "boosterRainbow/textAmount"));
+            Assert.Equal("2", Start.Text(loadout + "boosterRainbow/textAmount"));
 
             Program.Run("click " + loadout + "boosterRainbow");
             Program.Run("click " + loadout + "buttonPlay");
             Engine.Run(5f);
 
-            Assert.True(IsLoaded(Prod.GAMEPLAY));
-            Assert.Equal("Level 1", Scene<LevelData>().LevelName);
-            Assert.True(Scene<BoosterSystem>().InitBoosterContain(BoosterType.RAINBOW));
+            Assert.True(Start.IsLoaded(Prod.GAMEPLAY));
+            Assert.Equal("Level 1", Start.Scene<LevelData>().LevelName);
+            Assert.True(Start.Scene<BoosterSystem>().InitBoosterContain(BoosterType.RAINBOW));
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Rainbow"));
         }
 
@@ -106,14 +97,14 @@ namespace Game.Tests
         public void WonLevelShowsTheResultAndContinueGoesBackToTheGardenWithTheNextLevelSaved()
         {
             Boot(Prod.GAMEPLAY);
-            var player = Project<PlayerStateData>();
+            var player = Start.Project<PlayerStateData>();
             int stars = (int)player.star.Value;
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
             Engine.Run(15f);
 
             Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
-            Assert.Equal(EnumState.MatchThree_Result, Scene<UIModel>().activeState.Name);
+            Assert.Equal(EnumState.MatchThree_Result, Start.UiState);
             Assert.Equal(2, (int)player.level.Value);
             Assert.Equal(stars + 1, (int)player.star.Value);
             // The life the first move took is given back.
@@ -121,13 +112,13 @@ namespace Game.Tests
 
             Program.Run("click UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment");
             Engine.Run(5f);
-            Assert.True(IsLoaded(Prod.ENVIRONMENT));
-            Assert.False(IsLoaded(Prod.GAMEPLAY));
-            Assert.Equal(EnvironmentStates.Default, Scene<EnvironmentStateHandler>().CurrentStateEnum);
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(Start.IsLoaded(Prod.GAMEPLAY));
+            Assert.Equal(EnvironmentStates.Default, Start.Scene<EnvironmentStateHandler>().CurrentStateEnum);
 
             // What was saved is read back.
-            Project<PlayerStateDataMutator>().SetLevel(1);
-            Project<PlayerDataManager>().LoadLocalPlayerData();
+            Start.Project<PlayerStateDataMutator>().SetLevel(1);
+            Start.Project<PlayerDataManager>().LoadLocalPlayerData();
             Assert.Equal(2, (int)player.level.Value);
         }
     }

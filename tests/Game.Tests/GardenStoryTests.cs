@@ -22,14 +22,6 @@ namespace Game.Tests
         static void Returning(int level) =>
             Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(level, "GameLevel"); ES2.Save(10, "PlayerGameStar"); });
 
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
-        static void Click(string path, float seconds)
-        {
-            Program.Run("click " + path);
-            Engine.Run(seconds);
-        }
-
         static string Hint() => Engine.Find("EnvironmentTutorialView").GetComponentInChildren<Text>().text;
 
         [Fact]
@@ -42,13 +34,13 @@ namespace Game.Tests
             Assert.Equal("Amelia_Portrait", dialogue.actorPortrait.skeletonDataAsset.name);
             Assert.Equal("happy", dialogue.actorPortrait.AnimationState.GetCurrent(0).Animation.Name);
 
-            Click(Menu + "DialogWindow(Clone)/buttonHitArea", 0.2f);
-            Assert.StartsWith("Let", Text(Menu + "DialogWindow(Clone)/textDialogue"));
-            Assert.NotEqual("Let's bring it back to life, one day at a time.", Text(Menu + "DialogWindow(Clone)/textDialogue"));
-            Click(Menu + "DialogWindow(Clone)/buttonHitArea", 1f);
-            Assert.Equal("Let's bring it back to life, one day at a time.", Text(Menu + "DialogWindow(Clone)/textDialogue"));
+            Start.Click(Menu + "DialogWindow(Clone)/buttonHitArea", 0.2f);
+            Assert.StartsWith("Let", Start.Text(Menu + "DialogWindow(Clone)/textDialogue"));
+            Assert.NotEqual("Let's bring it back to life, one day at a time.", Start.Text(Menu + "DialogWindow(Clone)/textDialogue"));
+            Start.Click(Menu + "DialogWindow(Clone)/buttonHitArea", 1f);
+            Assert.Equal("Let's bring it back to life, one day at a time.", Start.Text(Menu + "DialogWindow(Clone)/textDialogue"));
             Assert.Empty(closed);
-            Click(Menu + "DialogWindow(Clone)/buttonHitArea", 1f);
+            Start.Click(Menu + "DialogWindow(Clone)/buttonHitArea", 1f);
             Assert.Equal(new[] { "A00-D00-00-0" }, closed);
             Assert.Equal("A01-D01-01-0", dialogue.CurrentDialogueId);
         }
@@ -57,9 +49,9 @@ namespace Game.Tests
         public void DecoratingAQuestPlaysItsCutsceneBeforeAndAfterMovingTheCameraAndSkipEndsIt()
         {
             Returning(2);
-            Click(Menu + "FooterWindow(Clone)/questButton", 1f);
+            Start.Click(Menu + "FooterWindow(Clone)/questButton", 1f);
             SoundLog.Clear();
-            Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 0.5f);
+            Start.Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 0.5f);
             var camera = Object.FindObjectOfType<ProCamera2D>();
             Assert.NotNull(Engine.Find(Cutscenes + "Cutscene_A01-D01-01-0"));
             Assert.Contains(camera.CameraTargets, t => t.TargetTransform.name == "Amelia(Clone)");
@@ -69,9 +61,9 @@ namespace Game.Tests
             Assert.Equal(0, Engine.Find("SlateCutsceneManager/CutsceneContainer").transform.childCount);
             Assert.Equal("Cutscene_NewTask", SoundLog.Played.First());
 
-            Click(Menu + "DecorateWindow(Clone)/buttonConfirm", 0.3f);
+            Start.Click(Menu + "DecorateWindow(Clone)/buttonConfirm", 0.3f);
             Assert.Contains("Cutscene_Decorated", SoundLog.Played);
-            Click(Cutscenes + "Cutscene_A01-D01-01-1/ConversationCinematic-Window/Tweenable/buttonSkip", 0.2f);
+            Start.Click(Cutscenes + "Cutscene_A01-D01-01-1/ConversationCinematic-Window/Tweenable/buttonSkip", 0.2f);
             Assert.Equal(0, Engine.Find("SlateCutsceneManager/CutsceneContainer").transform.childCount);
         }
 
@@ -80,11 +72,11 @@ namespace Game.Tests
         {
             Returning(3);
             Assert.Equal("Tap the book to see your tasks.", Hint());
-            Click(Menu + "FooterWindow(Clone)/questButton", 1f);
+            Start.Click(Menu + "FooterWindow(Clone)/questButton", 1f);
             Assert.Equal("Spend a star to finish the task.", Hint());
-            Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
+            Start.Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
             Assert.Equal("Pick a look and confirm it.", Hint());
-            Click(Menu + "DecorateWindow(Clone)/buttonConfirm", 1f);
+            Start.Click(Menu + "DecorateWindow(Clone)/buttonConfirm", 1f);
             Assert.Null(Engine.Find("EnvironmentTutorialView"));
             Assert.Equal(new List<string> { "ENVIRONMENT_DECORATE_1" }, ES2.LoadList<string>("TutorialsDone"));
         }

@@ -21,15 +21,11 @@ namespace Game.Tests
         /// served config opens the announcements and events.</summary>
         static void Splash()
         {
-            Start.Game(Prod.DISCLAIMER, 1f);
-            Program.Run("click Canvas/disclaimerWindow/okButton");
-            Engine.Run(6f);
+            Start.Splash();
             Start.Project<PlayerStateDataMutator>().SetLevel(3);
             // Past level 3's first-quest tutorial, which the hub's queue shows before the announcements.
             Start.Project<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_DECORATE_1");
         }
-
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
         static GUIPanelPlayOn PlayOn => Engine.Find("UI/MatchThree/OutOfMovesWindow(Clone)").GetComponent<GUIPanelPlayOn>();
 
@@ -63,7 +59,7 @@ namespace Game.Tests
             Assert.DoesNotContain(load.widgetList, w => w.ID == "welcome-reward");
             if (first == "welcome-reward")
             {
-                Assert.Equal("Garden news", Text(window + "textTitle"));
+                Assert.Equal("Garden news", Start.Text(window + "textTitle"));
                 Program.Run("click " + window + "buttonAction");
                 Engine.Run(0.5f);
             }
@@ -84,9 +80,9 @@ namespace Game.Tests
             Start.Project<PlayerStateDataMutator>().SetWinStreakResetableCount(4);
             MatchThreeScene.Play(3);
             Engine.Run(6f);
-            Assert.Equal(25f + 5, Scene.Resolve<GameRule>().currentProgress);
+            Assert.Equal(25f + 5, Start.Scene<GameRule>().currentProgress);
             int explosives = 0, stripes = 0;
-            Scene.Resolve<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
+            Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
             {
                 if (t.IsExplosive) explosives++;
                 if (t is StripeExplosiveTile) stripes++;
@@ -94,24 +90,24 @@ namespace Game.Tests
             Assert.Equal((2, 1), (explosives, stripes));
 
             // Out of moves, giving up first asks to confirm: keep playing goes back, close surrenders.
-            Scene.Resolve<GameRule>().currentProgress = 1;
+            Start.Scene<GameRule>().currentProgress = 1;
             Swipe();
             Engine.Run(2f);
-            Assert.Equal(EnumState.MatchThree_OutOfMoves, Scene.Resolve<UIModel>().activeState.Name);
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             const string confirm = "UI/WinStreakLoseConfirmWindow(Clone)";
             PlayOn.OnBackButtonPressed();
             Assert.True(Shown(confirm));
             Program.Run("click " + confirm + "/buttonKeepPlaying");
             Assert.False(Shown(confirm));
-            Assert.Equal(EnumState.MatchThree_OutOfMoves, Scene.Resolve<UIModel>().activeState.Name);
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             // The tier at stake: the streak the level started with (the first move set the saved one to 0 until a win).
-            Assert.Equal("+5", Text(confirm + "/WinStreakTier/layoutElementContainer/WinStreakBonus(Clone)/textRewardAmount"));
+            Assert.Equal("+5", Start.Text(confirm + "/WinStreakTier/layoutElementContainer/WinStreakBonus(Clone)/textRewardAmount"));
 
             PlayOn.OnBackButtonPressed();
             Program.Run("click " + confirm + "/buttonClose");
             Engine.Run(1f);
             Assert.False(Shown(confirm));
-            Assert.NotEqual(EnumState.MatchThree_OutOfMoves, Scene.Resolve<UIModel>().activeState.Name);
+            Assert.NotEqual(EnumState.MatchThree_OutOfMoves, Start.UiState);
             Assert.Equal(0, (int)Start.Project<PlayerStateData>().playerWinStreakResetableCount.Value);
         }
 
@@ -137,7 +133,7 @@ namespace Game.Tests
             Program.Run("click UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment");
             Engine.Run(2f);
             Assert.True(Shown("UI/MatchThree/RewardWindow(Clone)"));
-            Assert.Equal("50", Text("UI/MatchThree/RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal("50", Start.Text("UI/MatchThree/RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
             Assert.Equal(coins, (int)state.coin.Value);
         }
     }

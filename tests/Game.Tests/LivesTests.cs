@@ -18,8 +18,6 @@ namespace Game.Tests
     {
         const string Menu = "UI/MainMenu/";
 
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
         /// <summary>A returning player (level 50, 1000 coins) with the given lives, the last one lost secondsAgo.</summary>
         static void Player(int lives, double secondsAgo)
         {
@@ -35,13 +33,13 @@ namespace Game.Tests
             const string window = Menu + "LivesWindow(Clone)/";
             Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
             Assert.Equal(EnumState.Lives, Start.Scene<UIModel>().activeState.Name);
-            Assert.Matches("^29:[0-5][0-9]$", Text(window + "lifeCountdownLabel"));
-            Assert.Equal("900", Text(window + "buyPriceText"));
+            Assert.Matches("^29:[0-5][0-9]$", Start.Text(window + "lifeCountdownLabel"));
+            Assert.Equal("900", Start.Text(window + "buyPriceText"));
 
             Program.Run("click " + window + "buyButton");
             Engine.Run(1f);
-            Assert.Equal("5", Text(Menu + "HeaderWindow(Clone)/labelLife"));
-            Assert.Equal("100", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal("5", Start.Text(Menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Equal("100", Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
             Assert.Equal(EnumState.MainMenu_Reward, Start.Scene<UIModel>().activeState.Name);
             Assert.Equal(5, ES2.Load<int>("PlayerGameLife2"));
         }
@@ -71,7 +69,7 @@ namespace Game.Tests
 
             Program.Run("click " + rows + "LivesInboxRow(Clone)[1]/receiveLivesParent/receiveLifeButton");
             Engine.Run(1f);
-            Assert.Equal("3", Text(Menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Equal("3", Start.Text(Menu + "HeaderWindow(Clone)/labelLife"));
             Assert.Empty(Start.Project<BookKeepingSocialData>().playerSocialData.receivedSendLifeDatas);
 
             Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");

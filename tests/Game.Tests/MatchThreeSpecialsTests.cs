@@ -6,7 +6,6 @@ using Host.Scenes;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using Zenject;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.MatchThreeSignal;
 using static Game.Tests.MatchThreeTests;
@@ -33,16 +32,10 @@ namespace Game.Tests
                 Engine.Step();
         }
 
-        static void Drag(int column1, int row1, int column2, int row2)
-        {
-            Vector2 from = MatchThreeScene.CellOnScreen(column1, row1), to = MatchThreeScene.CellOnScreen(column2, row2);
-            Program.Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}"));
-        }
-
         static List<Vector2Int> Chocolates()
         {
             var cells = new List<Vector2Int>();
-            Scene.Resolve<MatchThreeBoard>().ExecuteActionOnAllTile(t => { if (t is ChocolateTile) cells.Add(new Vector2Int(t.column, t.row)); });
+            Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t => { if (t is ChocolateTile) cells.Add(new Vector2Int(t.column, t.row)); });
             return cells;
         }
 
@@ -71,14 +64,14 @@ namespace Game.Tests
         public void TheHammerFromTheHudClearsTheTileItIsUsedOn()
         {
             Boot(Prod.GAMEPLAY);
-            var boosters = ProjectContext.Instance.Container.Resolve<PlayerBoosterDataMutator>();
+            var boosters = Start.Project<PlayerBoosterDataMutator>();
             boosters.SetShovelUnlocked(true);
             boosters.SetShovel(1);
             PlayLevel(1);
 
-            Tile target = Scene.Resolve<MatchThreeBoard>()[2][3].tile;
+            Tile target = Start.Scene<MatchThreeBoard>()[2][3].tile;
             var cleared = new List<Tile>();
-            Scene.Resolve<TileDespawnedSignal>().Listen((tile, despawner) => cleared.Add(tile));
+            Start.Scene<TileDespawnedSignal>().Listen((tile, despawner) => cleared.Add(tile));
             Program.Run("click CanvasGame/toggleHammer");
             Vector2 cell = MatchThreeScene.CellOnScreen(2, 3);
             Program.Run(FormattableString.Invariant($"tap {cell.x} {cell.y}"));
@@ -87,7 +80,7 @@ namespace Game.Tests
 
             Assert.Equal(new[] { target }, cleared.GetRange(0, 1));
             Assert.Equal(0, boosters.GetBoosterAmount(BoosterType.SHOVEL));
-            Assert.Equal(20f, Scene.Resolve<GameRule>().currentProgress);
+            Assert.Equal(20f, Start.Scene<GameRule>().currentProgress);
         }
 
         [Fact]
@@ -104,7 +97,7 @@ namespace Game.Tests
             Engine.Run(3f);
 
             Assert.Equal(Prod.GAMEPLAY, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Equal("Level 2", Scene.Resolve<LevelData>().LevelName);
+            Assert.Equal("Level 2", Start.Scene<LevelData>().LevelName);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
         }
     }

@@ -14,9 +14,7 @@ namespace Game.Tests
     /// <summary>J20: a level played from the start's scene table with the player's swipes.</summary>
     public class MatchThreeTests
     {
-        internal static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
-
-        internal static GameState State => Scene.Resolve<GameController>().currentGameState;
+        internal static GameState State => Start.Scene<GameController>().currentGameState;
 
         [Fact]
         public void LevelOneIsHandedToTheSceneAndPlayedWithSwipesUntilItEnds()
@@ -25,19 +23,19 @@ namespace Game.Tests
             Start.Game(Prod.GAMEPLAY, 3f);
 
             // Issue 4: the LevelData LoadGameplay hands on reaches MatchThreeSettingInstaller, which binds it and its rule.
-            LevelData level = Scene.Resolve<LevelData>();
+            LevelData level = Start.Scene<LevelData>();
             Assert.Equal("Level 1", level.LevelName);
-            Assert.Same(level, Scene.Resolve<MatchThreeSetting>().levelData);
-            GameRule moves = Scene.Resolve<GameRule>();
+            Assert.Same(level, Start.Scene<MatchThreeSetting>().levelData);
+            GameRule moves = Start.Scene<GameRule>();
             Assert.IsType<MoveLimitRule>(moves);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
             int cleared = 0;
-            Scene.ResolveId<GoalObjectSignal>("GoalObjectDespawned").Listen(_ => cleared++);
+            Start.Scene<DiContainer>().ResolveId<GoalObjectSignal>("GoalObjectDespawned").Listen(_ => cleared++);
             Swipe();
             Assert.True(cleared >= 3, "a match clears at least three tiles");
             Assert.Equal(19f, moves.currentProgress);
-            Assert.Equal("19", Engine.Find("CanvasGame/textRuleLimit").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("19", Start.Text("CanvasGame/textRuleLimit"));
 
             for (int turn = 0; turn < 20 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 Swipe();
@@ -48,9 +46,15 @@ namespace Game.Tests
         /// board has settled.</summary>
         internal static void Swipe()
         {
-            SwapTilePair pair = Scene.Resolve<SolutionCheckerSystem>().GetBestSwapTile(false);
-            Vector2 from = MatchThreeScene.CellOnScreen(pair.tile1.column, pair.tile1.row);
-            Vector2 to = MatchThreeScene.CellOnScreen(pair.tile2.column, pair.tile2.row);
+            SwapTilePair pair = Start.Scene<SolutionCheckerSystem>().GetBestSwapTile(false);
+            Drag(pair.tile1.column, pair.tile1.row, pair.tile2.column, pair.tile2.row);
+        }
+
+        /// <summary>Drags from one cell's screen point to the other's, then runs until the board has settled (the player
+        /// chooses again, or the level is lost).</summary>
+        internal static void Drag(int column1, int row1, int column2, int row2)
+        {
+            Vector2 from = MatchThreeScene.CellOnScreen(column1, row1), to = MatchThreeScene.CellOnScreen(column2, row2);
             Program.Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}"));
             for (int frame = 0; frame < 900 && State != GameState.ON_PLAYER_CHOOSE && State != GameState.ON_LOSE; frame++)
                 Engine.Step();

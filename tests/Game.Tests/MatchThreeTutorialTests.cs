@@ -21,7 +21,7 @@ namespace Game.Tests
         /// <summary>Where the overlay's see-through masks are, as board cells.</summary>
         static List<Vector2Int> MaskedCells()
         {
-            var setting = Scene.Resolve<MatchThreeSetting>();
+            var setting = Start.Scene<MatchThreeSetting>();
             var cells = new List<Vector2Int>();
             foreach (Transform mask in Overlay.transparentMaskContainer)
             {
@@ -37,7 +37,7 @@ namespace Game.Tests
             Start.Game(Prod.GAMEPLAY, 3f);
             PlayLevel(5);
             int ended = 0;
-            Scene.Resolve<TutorialEndSignal>().Listen(() => ended++);
+            Start.Scene<TutorialEndSignal>().Listen(() => ended++);
             Assert.True(Overlay.GetComponent<Canvas>().enabled);
             Assert.Equal(new[] { new Vector2Int(1, 2), new Vector2Int(0, 2), new Vector2Int(0, 1), new Vector2Int(0, 3) }, MaskedCells());
 
@@ -61,21 +61,21 @@ namespace Game.Tests
         {
             Start.Game(Prod.GAMEPLAY, 3f);
             PlayLevel(4);
-            Assert.Equal(EnumState.MatchThree_HowToPlay, Ui);
+            Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
             Assert.Equal(GameState.ON_PAUSE, State);
-            Assert.Equal("Chocolate", Text(HowToPlay + "tutorialNameText"));
+            Assert.Equal("Chocolate", Start.Text(HowToPlay + "tutorialNameText"));
             Program.Run("click " + HowToPlay + "buttonClose");
             Engine.Run(2f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
             // Met before: the level starts at once, and the HUD's "?" shows the page.
             PlayLevel(4);
-            Assert.Equal(EnumState.MatchThree_InGame, Ui);
+            Assert.Equal(EnumState.MatchThree_InGame, Start.UiState);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
             Program.Run("click CanvasGame/tutorialButton");
-            Assert.Equal(EnumState.MatchThree_HowToPlay, Ui);
+            Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
             Assert.Equal("Match next to the chocolate to clear it. Left alone, it spreads at the end of a turn.",
-                Text(HowToPlay + "tutorialDescriptionText"));
+                Start.Text(HowToPlay + "tutorialDescriptionText"));
         }
     }
 }

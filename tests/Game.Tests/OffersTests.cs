@@ -3,7 +3,6 @@ using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using Host;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 using Zenject;
 using Prod = SOLLERIOConstants.Scenes.Productions;
@@ -17,10 +16,6 @@ namespace Game.Tests
         const string Menu = "UI/MainMenu/";
         const string Offer = Menu + "SpecialOfferWindow(Clone)/";
         const string Widgets = Menu + "WidgetWindow(Clone)/";
-
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
-        static EnumState Active => Start.Scene<UIModel>().activeState.Name;
 
         static void Paid(string command)
         {
@@ -40,41 +35,39 @@ namespace Game.Tests
         public void TheServedOfferPopsUpInTheHubAndStaysAWidgetAndTheRewardWidgetIsClaimedOnce()
         {
             // A first run through the disclaimer and the splash's load (announcements from stubs/server), at level 2.
-            Start.Game(Prod.DISCLAIMER, 1f);
-            Program.Run("click Canvas/disclaimerWindow/okButton");
-            Engine.Run(6f);
+            Start.Splash();
             Start.Project<PlayerStateDataMutator>().SetLevel(2);
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(8f);
             var state = Start.Project<PlayerStateData>();
             int coins = state.coin.Value;
 
-            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
-            Assert.Equal("Spring Offer", Text(Offer + "textTitle"));
-            Assert.Equal("3000", Text(Offer + "rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
+            Assert.Equal("Spring Offer", Start.Text(Offer + "textTitle"));
+            Assert.Equal("3000", Start.Text(Offer + "rewardElementParent/RewardElement(Clone)/textRewardAmount"));
             // Unpaid: the notice, nothing granted; closing goes on to the hub.
             Program.Run("click " + Offer + "buttonBuy");
             Engine.Run(0.5f);
-            Assert.Equal("The purchase could not be completed.", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Assert.Equal("The purchase could not be completed.", Start.Text(Menu + "ModalWindow(Clone)/textMessage"));
             Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
             Program.Run("click " + Offer + "buttonClose");
             Engine.Run(0.5f);
-            Assert.Equal(EnumState.MainMenu, Active);
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
             Assert.Equal(coins, (int)state.coin.Value);
 
             // Its widget opens it again.
             Program.Run("click " + Widgets + "offerWidgets/Widget(Clone)/buttonWidget");
-            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
+            Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
             Program.Run("click " + Offer + "buttonClose");
 
             // The reward widget: its 100 coins once, in the reward window; the widget goes.
             Program.Run("click " + Widgets + "rewardWidgets/Widget(Clone)/buttonWidget");
             Engine.Run(0.5f);
-            Assert.Equal(EnumState.MainMenu_Reward, Active);
-            Assert.Equal("100", Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal(EnumState.MainMenu_Reward, Start.UiState);
+            Assert.Equal("100", Start.Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
             Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");
             Engine.Run(0.5f);
-            Assert.Equal(EnumState.MainMenu, Active);
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
             Assert.Equal(coins + 100, (int)state.coin.Value);
             Assert.Empty(Engine.Find(Widgets + "rewardWidgets").GetComponentsInChildren<WidgetLayoutElementViewController>());
             Assert.True(Start.Project<PlayerIAPDataMutator>().IsRewardClaimed("welcome-reward"));
@@ -89,22 +82,22 @@ namespace Game.Tests
             load.lastGameState = GameState.ON_LOSE;
             SceneLoaderWrapper.LoadLoadingScreen(Prod.ENVIRONMENT, Start.Scene<ZenjectSceneLoader>());
             Engine.Run(4f);
-            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
-            Assert.Equal("Garden Offer", Text(Offer + "textTitle"));
+            Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
+            Assert.Equal("Garden Offer", Start.Text(Offer + "textTitle"));
             Program.Run("click " + Offer + "buttonClose");
 
             // Later, at level 4 (no offer of its own), the offer met at level 2 is still a widget while its time lasts.
             Start.Project<PlayerStateDataMutator>().SetLevel(4);
             SceneLoaderWrapper.LoadLoadingScreen(Prod.ENVIRONMENT, Start.Scene<ZenjectSceneLoader>());
             Engine.Run(4f);
-            Assert.Equal(EnumState.MainMenu, Active);
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
             Program.Run("click " + Widgets + "offerWidgets/Widget(Clone)/buttonWidget");
-            Assert.Equal(EnumState.IAP_SpecialOffer, Active);
+            Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
 
             // Bought: its prizes, once; the offer allows one purchase, so its widget goes.
             int coins = Start.Project<PlayerStateData>().coin.Value;
             Paid("click " + Offer + "buttonBuy");
-            Assert.Equal(EnumState.MainMenu_Reward, Active);
+            Assert.Equal(EnumState.MainMenu_Reward, Start.UiState);
             Assert.Equal(coins + 2000, (int)Start.Project<PlayerStateData>().coin.Value);
             Assert.False(Start.Project<PlayerIAPDataMutator>().IsBuyIAPCountValid(load.iapScheduleLevelData.Single()));
             Assert.Empty(Engine.Find(Widgets + "offerWidgets").GetComponentsInChildren<WidgetLayoutElementViewController>());
@@ -120,8 +113,8 @@ namespace Game.Tests
             const string deal = deals + "/DailyDealElement(Clone)[1]/";
 
             Program.Run("click " + Widgets + "widgetDailyDeal/buttonWidget");
-            Assert.Equal(EnumState.DailyDeal, Active);
-            Assert.NotEqual("00:00", Text(Menu + "DailyDealWindow(Clone)/textTimer"));
+            Assert.Equal(EnumState.DailyDeal, Start.UiState);
+            Assert.NotEqual("00:00", Start.Text(Menu + "DailyDealWindow(Clone)/textTimer"));
             var element = Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>();
             int price = int.Parse(element.textCoinPrice.text);
             var dealData = Start.Project<BookKeepingDailyDealData>().dailyDealResultData.Value.dailyDealData[1];
@@ -129,10 +122,10 @@ namespace Game.Tests
 
             // Confirmed, the backend marks it bought; its coins are spent and its boosters shown in the reward window.
             Program.Run("click " + deal + "buttonPurchase");
-            Assert.Equal("Are you sure?", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Assert.Equal("Are you sure?", Start.Text(Menu + "ModalWindow(Clone)/textMessage"));
             Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
             Engine.Run(0.5f);
-            Assert.Equal(EnumState.MainMenu_Reward, Active);
+            Assert.Equal(EnumState.MainMenu_Reward, Start.UiState);
             Assert.Equal(coins - price, (int)state.coin.Value);
             Assert.Equal(boosterType.ToString(), Engine.Find(Menu + "RewardWindow(Clone)").GetComponentInChildren<DayCompleteRewardViewController>().imageReward.sprite.name);
             Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");

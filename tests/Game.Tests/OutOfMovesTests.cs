@@ -1,9 +1,7 @@
-using System;
 using Host;
 using Host.Scenes;
 using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 using Zenject;
 using Fentaza.Dreamscapes;
@@ -18,24 +16,12 @@ namespace Game.Tests
     {
         const string OutOfMoves = "UI/MatchThree/OutOfMovesWindow(Clone)/", Loadout = "UI/MatchThree/LoadoutWindow(Clone)/";
 
-        internal static EnumState Ui => Scene.Resolve<UIModel>().activeState.Name;
-
-        internal static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
         /// <summary>Level 5 (three moves, goals out of reach), as the loadout hands a level on: read afresh (the level cache
         /// outlives a test).</summary>
         internal static void PlayLevel(int level)
         {
             SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), LevelDataContainer.GetLevelData(LevelDataContainer.GetLevelTextFromLevelNumber(level)));
             Engine.Run(4f);
-        }
-
-        internal static void Drag(int column1, int row1, int column2, int row2)
-        {
-            Vector2 from = MatchThreeScene.CellOnScreen(column1, row1), to = MatchThreeScene.CellOnScreen(column2, row2);
-            Program.Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}"));
-            for (int frame = 0; frame < 900 && State != GameState.ON_PLAYER_CHOOSE && State != GameState.ON_LOSE; frame++)
-                Engine.Step();
         }
 
         /// <summary>Level 5's three moves: its tutorial's two swaps and one more.</summary>
@@ -60,15 +46,15 @@ namespace Game.Tests
             var player = Start.Project<PlayerStateData>();
             PlayLevel(5);
             SpendLevelFivesMoves();
-            Assert.Equal(EnumState.MatchThree_OutOfMoves, Ui);
-            Assert.Equal("+5", Text(OutOfMoves + "textRuleExtender"));
-            Assert.Equal("FREE", Text(OutOfMoves + "textCost"));
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
+            Assert.Equal("+5", Start.Text(OutOfMoves + "textRuleExtender"));
+            Assert.Equal("FREE", Start.Text(OutOfMoves + "textCost"));
 
             int coins = (int)player.coin.Value;
             Program.Run("click " + OutOfMoves + "buttonPlayOn");
             Engine.Run(2f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
-            Assert.Equal(5f, Scene.Resolve<GameRule>().currentProgress);
+            Assert.Equal(5f, Start.Scene<GameRule>().currentProgress);
             Assert.Equal(coins, (int)player.coin.Value);
             Assert.True((bool)player.playerEverPlayOn.Value);
 
@@ -76,13 +62,13 @@ namespace Game.Tests
             for (int turn = 0; turn < 10 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 Swipe();
             Engine.Run(1f);
-            Assert.Equal(EnumState.MatchThree_OutOfMoves, Ui);
-            Assert.Equal("900", Text(OutOfMoves + "textCost"));
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
+            Assert.Equal("900", Start.Text(OutOfMoves + "textCost"));
 
             // Giving up costs the life the first move took and offers the retry; closing it goes back to the garden.
             Program.Run("click " + OutOfMoves + "buttonClose");
             Engine.Run(1f);
-            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
             Assert.Equal(4, (int)player.life.Value);
             Assert.Equal(coins, (int)player.coin.Value);
             Program.Run("click " + Loadout + "buttonClose");
@@ -99,21 +85,21 @@ namespace Game.Tests
             SpendLevelFivesMoves();
             Program.Run("click " + OutOfMoves + "buttonClose");
             Engine.Run(1f);
-            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
 
             Program.Run("click " + Loadout + "buttonPlay");
             Engine.Run(6f);
             SpendLevelFivesMoves();
-            Assert.Equal(EnumState.MatchThree_OutOfMoves, Ui);
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             Program.Run("click " + OutOfMoves + "buttonClose");
             Engine.Run(1f);
-            Assert.Equal(EnumState.MatchThree_Advice, Ui);
+            Assert.Equal(EnumState.MatchThree_Advice, Start.UiState);
             Assert.Equal("Start with a stripe and an area bomb: they clear whole rows and blocks.",
-                Text("UI/MatchThree/AdviceWindow(Clone)/informationText"));
+                Start.Text("UI/MatchThree/AdviceWindow(Clone)/informationText"));
 
             // Declining leads on to the retry.
             Program.Run("click UI/MatchThree/AdviceWindow(Clone)/buttonClose");
-            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
             Assert.Equal(0, AdviceSystem.loseTimes);
         }
 
@@ -124,7 +110,7 @@ namespace Game.Tests
             var player = Start.Project<PlayerStateData>();
             Swipe();
             Program.Run("click CanvasGame/buttonQuit");
-            Assert.Equal(EnumState.MatchThree_Quit, Ui);
+            Assert.Equal(EnumState.MatchThree_Quit, Start.UiState);
             Assert.Equal(GameState.ON_PAUSE, State);
             Program.Run("click UI/MatchThree/QuitWindow(Clone)/buttonClose");
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
@@ -134,7 +120,7 @@ namespace Game.Tests
             Program.Run("click UI/MatchThree/QuitWindow(Clone)/buttonQuit");
             Engine.Run(1f);
             Assert.Equal(GameState.ON_LOSE, State);
-            Assert.Equal(EnumState.Generic_Loadout, Ui);
+            Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
             Assert.Equal(4, (int)player.life.Value);
 
             // A new try left before its first move goes straight back to the garden, with no life lost.

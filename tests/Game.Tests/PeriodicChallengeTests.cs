@@ -1,8 +1,6 @@
 using Fentaza.Dreamscapes;
 using Host;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
@@ -13,10 +11,6 @@ namespace Game.Tests
     public class PeriodicChallengeTests
     {
         const string Menu = "UI/PeriodicChallengeMenu/";
-
-        static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
-
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
         static PlayerPeriodicChallengeData Progress => Start.Project<PlayerPeriodicChallengeDataMutator>().GetPeriodicChallengeData("PC-001");
 
@@ -29,7 +23,7 @@ namespace Game.Tests
             Engine.Run(7f);
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(6f);
-            Assert.True(IsLoaded(Prod.ENVIRONMENT));
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
             Assert.False(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
 
             Program.Run("click UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/buttonWidget");
@@ -37,7 +31,7 @@ namespace Game.Tests
             Assert.Equal("PC-001", Start.Project<PeriodicChallengeSystem>().CurrentChallengeID);
             Program.Run("click UI/MainMenu/PeriodicChallengeWindow(Clone)/buttonLetsGo");
             Engine.Run(6f);
-            Assert.True(IsLoaded(Prod.MAIN_MENU_EVENT));
+            Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
             Assert.True(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
             Assert.True(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-2"));
         }
@@ -46,12 +40,12 @@ namespace Game.Tests
         public void AnEventLevelIsPlayedInTheEventSceneAndItsWinAdvancesTheChallengeAndPaysItsReward()
         {
             OpenChallengeMenu();
-            Assert.Equal("1", Text(Menu + "FooterWindow(Clone)/labelLevel"));
+            Assert.Equal("1", Start.Text(Menu + "FooterWindow(Clone)/labelLevel"));
             Program.Run("click " + Menu + "FooterWindow(Clone)/buttonLevel");
             Engine.Run(1f);
             Program.Run("click " + Menu + "LoadoutWindow(Clone)/buttonPlay");
             Engine.Run(6f);
-            Assert.True(IsLoaded(Prod.GAMEPLAY_EVENT));
+            Assert.True(Start.IsLoaded(Prod.GAMEPLAY_EVENT));
             Assert.Equal("PC-Level-1", Start.Scene<LevelData>().LevelName);
             int coins = Start.Project<PlayerStateData>().coin.Value, lives = Start.Project<PlayerStateData>().life.Value;
 
@@ -72,8 +66,8 @@ namespace Game.Tests
             Engine.Run(5f);
             Program.Run("click UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment");
             Engine.Run(6f);
-            Assert.True(IsLoaded(Prod.MAIN_MENU_EVENT));
-            Assert.Equal("2", Text(Menu + "FooterWindow(Clone)/labelLevel"));
+            Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
+            Assert.Equal("2", Start.Text(Menu + "FooterWindow(Clone)/labelLevel"));
         }
 
         [Fact]
@@ -82,10 +76,10 @@ namespace Game.Tests
             OpenChallengeMenu();
             Start.Project<PeriodicChallengeSystem>().CurrentPeriodicChallengeData.expiryDate = System.DateTime.UtcNow;
             Engine.Run(1f);
-            Assert.Equal("The challenge has ended.", Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Assert.Equal("The challenge has ended.", Start.Text(Menu + "ModalWindow(Clone)/textMessage"));
             Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
             Engine.Run(6f);
-            Assert.True(IsLoaded(Prod.ENVIRONMENT));
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Fentaza.Dreamscapes;
 using Host;
 using UnityEngine;
@@ -24,17 +22,10 @@ namespace Game.Tests
             return ProjectContext.Instance.Container;
         }
 
-        static string NewDataDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-            return dir;
-        }
-
         [Fact]
         public void PlayerDataIsCreatedChangedByPlaySavedAndReadBackAfterRestart()
         {
-            NewDataDir();
+            Start.NewDataFolder();
             DiContainer c = StartProject();
             var state = c.Resolve<PlayerStateData>();
             Assert.Equal(1, (int)state.level.Value);
@@ -64,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void LostLivesComeBackOnePerRefreshTimeSinceTheLastChange()
         {
-            NewDataDir();
+            Start.NewDataFolder();
             DiContainer c = StartProject();
             var state = c.Resolve<PlayerStateData>();
             var mutator = c.Resolve<PlayerStateDataMutator>();

@@ -33,28 +33,20 @@ namespace Game.Tests
                 if (purchased != null) ES2.Save(purchased, "PurchasedDecorations");
             });
 
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
         static EnvironmentStates State => Start.Scene<EnvironmentStateHandler>().CurrentStateEnum;
-        static EnumState UiState => Start.Scene<UIModel>().activeState.Name;
-
-        static void Click(string path, float seconds = 1f)
-        {
-            Program.Run("click " + path);
-            Engine.Run(seconds);
-        }
 
         static void FinishFirstQuest()
         {
-            Click(Menu + "FooterWindow(Clone)/questButton");
-            Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
+            Start.Click(Menu + "FooterWindow(Clone)/questButton", 1f);
+            Start.Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
         }
 
         /// <summary>Reads the dialogue on screen once it has typed, then taps it away.</summary>
         static string CloseDialogue()
         {
             Engine.Run(2f);
-            string line = Text(Menu + "DialogWindow(Clone)/textDialogue");
-            Click(Menu + "DialogWindow(Clone)/buttonHitArea");
+            string line = Start.Text(Menu + "DialogWindow(Clone)/textDialogue");
+            Start.Click(Menu + "DialogWindow(Clone)/buttonHitArea", 1f);
             return line;
         }
 
@@ -69,16 +61,16 @@ namespace Game.Tests
         public void FinishingTheFirstQuestDecoratesTheBenchWithThePickedVariantForItsStars()
         {
             Returning(10);
-            Click(Menu + "FooterWindow(Clone)/questButton");
-            Assert.Equal("A01-D01-01 Decorate 1", Text(Menu + "QuestWindow(Clone)/labelQuests"));
-            Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
+            Start.Click(Menu + "FooterWindow(Clone)/questButton", 1f);
+            Assert.Equal("A01-D01-01 Decorate 1", Start.Text(Menu + "QuestWindow(Clone)/labelQuests"));
+            Start.Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
 
             // The quest's decorate window: both variants free, the saved (first) one on; picking the second previews it.
             Assert.Equal(EnvironmentStates.Decorate, State);
             Assert.Equal("0", Price(1));
-            Click(Item(1), 0.5f);
+            Start.Click(Item(1), 0.5f);
             Assert.Equal("Bench_2", Sprite("Environment/Areas/Garden(Clone)/Bench/Sprite"));
-            Click(Decorate + "buttonConfirm", 2f);
+            Start.Click(Decorate + "buttonConfirm", 2f);
 
             Assert.Equal("Lovely! A perfect spot to rest.", CloseDialogue());
             Assert.Equal("The fountain is dry. Can we fix it?", CloseDialogue());
@@ -95,11 +87,11 @@ namespace Game.Tests
         {
             Returning(0);
             FinishFirstQuest();
-            Assert.Equal(EnumState.Encyclopedia_NotEnoughDust, UiState);
+            Assert.Equal(EnumState.Encyclopedia_NotEnoughDust, Start.UiState);
             Assert.Equal(EnvironmentStates.Default, State);
-            Click(Menu + "NotEnoughStarsWindow(Clone)/buttonClose");
-            Assert.Equal(EnumState.Encyclopedia_Quest, UiState);
-            Assert.Equal("0", Text(Menu + "HeaderWindow(Clone)/labelStar"));
+            Start.Click(Menu + "NotEnoughStarsWindow(Clone)/buttonClose", 1f);
+            Assert.Equal(EnumState.Encyclopedia_Quest, Start.UiState);
+            Assert.Equal("0", Start.Text(Menu + "HeaderWindow(Clone)/labelStar"));
             Assert.Equal(new List<string> { "A01-D01-01" }, ES2.LoadList<string>("PlayerGameQuestActive"));
         }
 
@@ -107,27 +99,27 @@ namespace Game.Tests
         public void EditModeRedecoratesAFinishedQuestChargingCoinsOnlyForAVariantNotOwned()
         {
             Returning(0, new[] { "A01-D01-01" }, "A01-D01-02", new Dictionary<string, int> { { "A01-D01-01", 1 } }, new List<string> { "A01-D01-01-1" });
-            Click(Menu + "FooterWindow(Clone)/editButton");
+            Start.Click(Menu + "FooterWindow(Clone)/editButton", 1f);
             Assert.Equal(EnvironmentStates.DecorateEditMode, State);
-            Click("DecorateEditButtons(Clone)/A01-D01-01/button", 2f);
+            Start.Click("DecorateEditButtons(Clone)/A01-D01-01/button", 2f);
 
             Assert.Equal(EnvironmentStates.Decorate, State);
             Assert.Equal("50", Price(0));
             Assert.Equal("0", Price(1));
-            Click(Item(0), 0.5f);
-            Click(Decorate + "buttonConfirm");
+            Start.Click(Item(0), 0.5f);
+            Start.Click(Decorate + "buttonConfirm", 1f);
             Assert.Equal(950, ES2.Load<int>("PlayerGameCoin"));
             Assert.Equal(0, ES2.LoadDictionary<string, int>("DecorationsIndexes")["A01-D01-01"]);
             Assert.Contains("A01-D01-01-0", ES2.LoadList<string>("PurchasedDecorations"));
             Assert.Equal("Bench_1", Sprite("Environment/Areas/Garden(Clone)/Bench/Sprite"));
 
             // Back to the owned variant: free.
-            Click(Menu + "EditModeWindow(Clone)/backButton");
-            Assert.Equal(EnumState.MainMenu, UiState);
-            Click(Menu + "FooterWindow(Clone)/editButton");
-            Click("DecorateEditButtons(Clone)/A01-D01-01/button", 2f);
-            Click(Item(1), 0.5f);
-            Click(Decorate + "buttonConfirm");
+            Start.Click(Menu + "EditModeWindow(Clone)/backButton", 1f);
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
+            Start.Click(Menu + "FooterWindow(Clone)/editButton", 1f);
+            Start.Click("DecorateEditButtons(Clone)/A01-D01-01/button", 2f);
+            Start.Click(Item(1), 0.5f);
+            Start.Click(Decorate + "buttonConfirm", 1f);
             Assert.Equal(950, ES2.Load<int>("PlayerGameCoin"));
             Assert.Equal(1, ES2.LoadDictionary<string, int>("DecorationsIndexes")["A01-D01-01"]);
         }
@@ -141,9 +133,9 @@ namespace Game.Tests
             Assert.Equal("Fountain_1", Sprite("Environment/Areas/Garden(Clone)/Fountain/Sprite"));
             Assert.Equal("Listen to that water!", CloseDialogue());
 
-            Assert.Equal(EnumState.MainMenu_AreaRestored, UiState);
-            Assert.Equal("Area restored!", Text(Menu + "AreaRestoredWindow(Clone)/labelTitle"));
-            Click(Menu + "AreaRestoredWindow(Clone)/buttonContinue");
+            Assert.Equal(EnumState.MainMenu_AreaRestored, Start.UiState);
+            Assert.Equal("Area restored!", Start.Text(Menu + "AreaRestoredWindow(Clone)/labelTitle"));
+            Start.Click(Menu + "AreaRestoredWindow(Clone)/buttonContinue", 1f);
             Assert.Equal("What a day. Time to rest.", CloseDialogue());
 
             Assert.Equal(EnvironmentStates.Default, State);
@@ -162,12 +154,12 @@ namespace Game.Tests
             Engine.Run(2f);
 
             // The day's rewards are shown, not yet granted.
-            Assert.Equal(EnumState.MainMenu_DayComplete, UiState);
-            Assert.Equal("250", Text(Menu + "DayCompleteWindow(Clone)/rewardParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal(EnumState.MainMenu_DayComplete, Start.UiState);
+            Assert.Equal("250", Start.Text(Menu + "DayCompleteWindow(Clone)/rewardParent/RewardElement(Clone)/textRewardAmount"));
             Assert.Equal(1000, ES2.Load<int>("PlayerGameCoin"));
-            Click(Menu + "DayCompleteWindow(Clone)/buttonClaim");
-            Assert.Equal(EnumState.MainMenu_NewDay, UiState);
-            Click(Menu + "NewDayWindow(Clone)/buttonContinue", 3f);
+            Start.Click(Menu + "DayCompleteWindow(Clone)/buttonClaim", 1f);
+            Assert.Equal(EnumState.MainMenu_NewDay, Start.UiState);
+            Start.Click(Menu + "NewDayWindow(Clone)/buttonContinue", 3f);
 
             Assert.Equal(1250, ES2.Load<int>("PlayerGameCoin"));
             Assert.Equal(1, ES2.Load<int>("AreaProgressIndex"));
@@ -175,7 +167,7 @@ namespace Game.Tests
             Assert.Equal(new List<string> { "A02-D02-01" }, ES2.LoadList<string>("PlayerGameQuestActive"));
             Assert.Equal("The orchard arch needs some love.", CloseDialogue());
             Assert.Equal(EnvironmentStates.Default, State);
-            Assert.Equal(EnumState.MainMenu, UiState);
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
         }
     }
 }

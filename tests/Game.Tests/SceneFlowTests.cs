@@ -31,10 +31,6 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", null);
         }
 
-        static T Resolve<T>() => ProjectContext.Instance.Container.Resolve<T>();
-
-        static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
-
         /// <summary>The first run's storage-permission disclaimer: OK asks Android, which grants, and the splash loads.</summary>
         static void AcceptDisclaimer()
         {
@@ -51,7 +47,7 @@ namespace Game.Tests
             AcceptDisclaimer();
 
             Assert.Equal(new[] { SceneTable.Startup, Dev.APP_SETUP, Dev.ANNOUNCEMENT_DATE_SETTER, Prod.DISCLAIMER, Prod.SPLASH }, loaded);
-            Assert.Equal(AppENV.STAGING, Resolve<AppEnvironmentData>().ENV);
+            Assert.Equal(AppENV.STAGING, Start.Project<AppEnvironmentData>().ENV);
         }
 
         [Fact]
@@ -77,7 +73,7 @@ namespace Game.Tests
 
             AcceptDisclaimer();
             Assert.Equal(Prod.SPLASH, SceneManager.GetActiveScene().name);
-            Assert.Equal("zh", Resolve<Fentaza.Dreamscapes.PlayerStateData>().currentLanguage.Value);
+            Assert.Equal("zh", Start.Project<Fentaza.Dreamscapes.PlayerStateData>().currentLanguage.Value);
             Assert.Equal("zh", I2.Loc.LocalizationManager.CurrentLanguage);
         }
 
@@ -95,36 +91,36 @@ namespace Game.Tests
             Assert.Equal(1f, Engine.Find(menu + "loadingBar").GetComponent<UnityEngine.UI.Slider>().value);
             Assert.True(Engine.Find(menu + "playButton").GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.True(Fentaza.Auth.TTAuth.Instance.IsPrimaryLoggedIn);
-            Assert.Equal(2, Resolve<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
+            Assert.Equal(2, Start.Project<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
 
             // Level 1 plays the intro cutscene first; a returning player goes straight to the garden.
-            Resolve<Fentaza.Dreamscapes.PlayerStateDataMutator>().SetLevel(2);
+            Start.Project<Fentaza.Dreamscapes.PlayerStateDataMutator>().SetLevel(2);
             Program.Run("click " + menu + "playButton");
             Engine.Run(1.5f);
-            Assert.True(IsLoaded(Prod.LOADING) && IsLoaded(Prod.SPLASH));
+            Assert.True(Start.IsLoaded(Prod.LOADING) && Start.IsLoaded(Prod.SPLASH));
 
             Engine.Run(3f);
-            Assert.True(IsLoaded(Prod.ENVIRONMENT));
-            Assert.False(IsLoaded(Prod.SPLASH) || IsLoaded(Prod.LOADING));
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
+            Assert.False(Start.IsLoaded(Prod.SPLASH) || Start.IsLoaded(Prod.LOADING));
         }
 
         [Fact]
         public void LoadingScreenShowsATipUnloadsThePreviousSceneAndLoadsTheTarget()
         {
             Boot(Dev.APP_SETUP);
-            SceneLoaderWrapper.LoadLoadingScreenToScene(Prod.DISCLAIMER, Resolve<ZenjectSceneLoader>());
+            SceneLoaderWrapper.LoadLoadingScreenToScene(Prod.DISCLAIMER, Start.Project<ZenjectSceneLoader>());
             Engine.Run(0.5f);
 
-            Assert.True(IsLoaded(Prod.LOADING) && IsLoaded(Dev.APP_SETUP));
+            Assert.True(Start.IsLoaded(Prod.LOADING) && Start.IsLoaded(Dev.APP_SETUP));
             var tip = Engine.Find("LoadingCanvas/tipsParent").transform.GetChild(0);
             Assert.NotEmpty(tip.GetComponent<UnityEngine.UI.Text>().text);
 
             Engine.Run(0.7f);
-            Assert.False(IsLoaded(Dev.APP_SETUP));
+            Assert.False(Start.IsLoaded(Dev.APP_SETUP));
             Assert.Equal(Prod.LOADING, SceneManager.GetActiveScene().name);
 
             Engine.Run(1f);
-            Assert.False(IsLoaded(Prod.LOADING));
+            Assert.False(Start.IsLoaded(Prod.LOADING));
             Assert.Contains(Prod.DISCLAIMER, loaded);
         }
     }

@@ -22,28 +22,20 @@ namespace Game.Tests
     {
         const string Splash = "UI/Splash/", Header = "UI/MainMenu/HeaderWindow(Clone)/", Settings = "UI/Settings/SettingsWindow(Clone)/";
 
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
-        static void Click(string path, float seconds = 0.5f)
-        {
-            Program.Run("click " + path);
-            Engine.Run(seconds);
-        }
-
         /// <summary>A returning player (level 2) in the garden's free roam, the settings window open.</summary>
         static void OpenSettings(Action afterReset = null)
         {
             Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(2, "GameLevel"); afterReset?.Invoke(); });
-            Click(Header + "buttonSettings");
+            Start.Click(Header + "buttonSettings", 0.5f);
         }
 
         [Fact]
         public void FacebookLinkAtTheSplashSavesToTheCloudAndAnotherDevicesProgressLoadsTheCloudsOnConflict()
         {
             Start.Game(Prod.SPLASH, 8f);
-            Click(Splash + "MainMenuWindow(Clone)/facebookButton", 3f);
+            Start.Click(Splash + "MainMenuWindow(Clone)/facebookButton", 3f);
             Assert.True(TTAuth.Instance.IsFacebookLoggedIn);
-            Assert.Equal("Connected to Facebook!", Text(Splash + "RewardWindow(Clone)/textTitle"));
+            Assert.Equal("Connected to Facebook!", Start.Text(Splash + "RewardWindow(Clone)/textTitle"));
             Assert.False(UnityEngine.Object.FindObjectOfType<SplashMainMenuViewController>().facebookButton.gameObject.activeSelf);
 
             // The account's progress on another device: level 7, begun long before the cloud's.
@@ -52,9 +44,9 @@ namespace Game.Tests
                 ES2.Save(7, "GameLevel");
                 ES2.Save("2020-01-02 10:00:00 GMT+00:00", "DataLastUpdateTime");
             }, newDataFolder: false);
-            Assert.Equal("Level 7", Text(Splash + "CloudSaveWindow(Clone)/textLocalLevel"));
-            Assert.Equal("Level 1", Text(Splash + "CloudSaveWindow(Clone)/textCloudLevel"));
-            Click(Splash + "CloudSaveWindow(Clone)/buttonLoadCloud");
+            Assert.Equal("Level 7", Start.Text(Splash + "CloudSaveWindow(Clone)/textLocalLevel"));
+            Assert.Equal("Level 1", Start.Text(Splash + "CloudSaveWindow(Clone)/textCloudLevel"));
+            Start.Click(Splash + "CloudSaveWindow(Clone)/buttonLoadCloud", 0.5f);
             Assert.Equal(1, (int)Start.Project<PlayerStateData>().level.Value);
             Assert.Equal(1, ES2.Load<int>("GameLevel"));
             Assert.False(Engine.Find(Splash + "CloudSaveWindow(Clone)").GetComponent<Canvas>().enabled);
@@ -64,15 +56,15 @@ namespace Game.Tests
         public void FacebookLogoutInTheSettingsSignsInAnewAndMigratesTheAccountsCloudData()
         {
             OpenSettings();
-            Click(Settings + "buttonFacebook", 3f);
+            Start.Click(Settings + "buttonFacebook", 3f);
             string facebookGamer = TTAuth.Instance.PrimaryUserId;
             Assert.True(TTAuth.Instance.IsFacebookLoggedIn);
-            Assert.Equal("Log out of Facebook", Text(Settings + "textFacebook"));
+            Assert.Equal("Log out of Facebook", Start.Text(Settings + "textFacebook"));
 
             // The first link's reward window took the settings' place: open them again, log out and confirm.
-            Click(Header + "buttonSettings");
-            Click(Settings + "buttonFacebook");
-            Click("UI/MainMenu/ModalWindow(Clone)/buttonYes", 3f);
+            Start.Click(Header + "buttonSettings", 0.5f);
+            Start.Click(Settings + "buttonFacebook", 0.5f);
+            Start.Click("UI/MainMenu/ModalWindow(Clone)/buttonYes", 3f);
             Assert.False(TTAuth.Instance.IsFacebookLoggedIn);
             Assert.NotEqual(facebookGamer, TTAuth.Instance.PrimaryUserId);
             Assert.Equal(facebookGamer, Start.Project<BookKeepingCloudDataMigration>().lastLoggedInUserId);
@@ -86,17 +78,17 @@ namespace Game.Tests
         public void ChangingTheLanguageInTheSettingsChangesTheTextsTheDialoguesAndTheSavedLanguage()
         {
             OpenSettings();
-            Assert.Equal("Settings", Text(Settings + "textTitle"));
-            Click(Settings + "buttonLanguage");
+            Assert.Equal("Settings", Start.Text(Settings + "textTitle"));
+            Start.Click(Settings + "buttonLanguage", 0.5f);
             const string Rows = "UI/Settings/ChangeLanguageWindow(Clone)/layoutElementContainer";
             Assert.Equal("Deutsch", Engine.Find(Rows).transform.GetChild(3).GetComponentInChildren<Text>().text);
-            Click(Rows + "/LanguageRow(Clone)[3]");
-            Click("UI/Settings/ChangeLanguageWindow(Clone)/buttonOK");
+            Start.Click(Rows + "/LanguageRow(Clone)[3]", 0.5f);
+            Start.Click("UI/Settings/ChangeLanguageWindow(Clone)/buttonOK", 0.5f);
             try
             {
-                Assert.Equal("Einstellungen", Text(Settings + "textTitle"));
-                Assert.Equal("Musik", Text(Settings + "toggleMusic/label"));
-                Assert.Equal("Mit Facebook verbinden", Text(Settings + "textFacebook"));
+                Assert.Equal("Einstellungen", Start.Text(Settings + "textTitle"));
+                Assert.Equal("Musik", Start.Text(Settings + "toggleMusic/label"));
+                Assert.Equal("Mit Facebook verbinden", Start.Text(Settings + "textFacebook"));
                 Assert.Equal("de", I2.Loc.LocalizationManager.CurrentLanguage);
                 Assert.Equal(LocalizationLang.de, Start.Project<DialogueSystem>().currentLang);
                 Assert.Equal("de", ES2.Load<string>("PlayerCurrentLanguage"));
@@ -116,17 +108,17 @@ namespace Game.Tests
             Assert.True(music.isPlaying);
             Assert.Equal("matchThreeMusic", music.clip.name);
 
-            Click("CanvasPauseGame/Toggle Music");
-            Click("CanvasPauseGame/Toggle SFX");
+            Start.Click("CanvasPauseGame/Toggle Music", 0.5f);
+            Start.Click("CanvasPauseGame/Toggle SFX", 0.5f);
             Assert.False(music.isPlaying);
-            Assert.Equal("OFF", Text("CanvasPauseGame/Toggle SFX/textState"));
+            Assert.Equal("OFF", Start.Text("CanvasPauseGame/Toggle SFX/textState"));
             Assert.False(ES2.Load<bool>("Music"));
             Assert.False(ES2.Load<bool>("SFX"));
 
             SoundLog.Clear();
             MatchThreeTests.Swipe();
             Assert.Empty(SoundLog.Played);
-            Click("CanvasPauseGame/Toggle SFX");
+            Start.Click("CanvasPauseGame/Toggle SFX", 0.5f);
             MatchThreeTests.Swipe();
             Assert.NotEmpty(SoundLog.Played);
         }
@@ -169,7 +161,7 @@ namespace Game.Tests
             Application.LogCallback record = (message, stack, type) => events.Add(message);
             Start.Game(Prod.ENVIRONMENT, 5f, () => ES2.Save(2, "GameLevel"));
             Application.logMessageReceived += record;
-            Click(Header + "buttonAddCoin");
+            Start.Click(Header + "buttonAddCoin", 0.5f);
             Application.logMessageReceived -= record;
             Assert.Contains(events, e => e.StartsWith("[Analytics] AppsFlyer clickLog") && e.Contains("\"pageId\":\"COIN_SHOP\"") && e.Contains("\"source\":\"TOP_BAR\""));
         }

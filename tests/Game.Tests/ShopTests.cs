@@ -2,7 +2,6 @@ using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using Host;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
@@ -14,8 +13,6 @@ namespace Game.Tests
         const string Menu = "UI/MainMenu/";
         const string Item = Menu + "IAPShopWindow(Clone)/standardItemParent/IAPShopItem(Clone)";
 
-        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
-
         [Fact]
         public void AnUnpaidPurchaseFailsCleanlyAndAPaidOneGrantsThePackagesCoins()
         {
@@ -26,13 +23,13 @@ namespace Game.Tests
 
             Program.Run("click " + Menu + "HeaderWindow(Clone)/buttonAddCoin");
             Assert.Equal(EnumState.IAP_Shop, ui.activeState.Name);
-            Assert.Equal("$4.99", Text(Item + "/textPrice"));
+            Assert.Equal("$4.99", Start.Text(Item + "/textPrice"));
 
             // The store answers unpaid: the notice shows, nothing is granted, and its button goes back to the shop.
             Program.Run("click " + Item);
             Engine.Run(0.5f);
-            Assert.Equal("The purchase could not be completed.", Text(Menu + "ModalWindow(Clone)/textMessage"));
-            Assert.Equal("1000", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal("The purchase could not be completed.", Start.Text(Menu + "ModalWindow(Clone)/textMessage"));
+            Assert.Equal("1000", Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
             Assert.Equal(0, bought);
             Program.Run("click " + Menu + "ModalWindow(Clone)/buttonYes");
             Assert.Equal(EnumState.IAP_Shop, ui.activeState.Name);
@@ -48,7 +45,7 @@ namespace Game.Tests
             {
                 Store.Paid = false;
             }
-            Assert.Equal("1500", Text(Menu + "HeaderWindow(Clone)/labelCoin"));
+            Assert.Equal("1500", Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
             Assert.Equal(1, bought);
             Assert.Equal(EnumState.MainMenu_Reward, ui.activeState.Name);
         }

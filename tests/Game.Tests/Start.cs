@@ -1,12 +1,17 @@
 using System;
 using System.IO;
+using Fentaza.Dreamscapes.UI;
 using Host;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Zenject;
+using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
 {
-    /// <summary>Starts the game as the start program does, on a fresh data folder (a first run).</summary>
+    /// <summary>Starts the game as the start program does, on a fresh data folder (a first run); and what the tests read
+    /// and tap in it.</summary>
     static class Start
     {
         public static void NewDataFolder() =>
@@ -26,8 +31,30 @@ namespace Game.Tests
             Engine.Run(seconds);
         }
 
+        /// <summary>A first run through the disclaimer's OK to the splash, its load (the announcements from stubs/server)
+        /// done.</summary>
+        public static void Splash()
+        {
+            Game(Prod.DISCLAIMER, 1f);
+            Program.Run("click Canvas/disclaimerWindow/okButton");
+            Engine.Run(6f);
+        }
+
         public static T Project<T>() => ProjectContext.Instance.Container.Resolve<T>();
 
         public static T Scene<T>() => UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
+
+        public static bool IsLoaded(string scene) => SceneManager.GetSceneByName(scene).isLoaded;
+
+        /// <summary>The scene's active UI state.</summary>
+        public static EnumState UiState => Scene<UIModel>().activeState.Name;
+
+        public static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        public static void Click(string path, float seconds)
+        {
+            Program.Run("click " + path);
+            Engine.Run(seconds);
+        }
     }
 }
