@@ -24,7 +24,6 @@ namespace Host
             list.Clear();
 
             list.Add(Scriptable<GlobalDataInstaller>());
-            list.Add(Scriptable<GlobalConstantInstaller>());
             list.Add(Scriptable<AppBuildIdentifierInstaller>(i => i.appBuildIdentifier = new AppBuildIdentifier { appVersion = Application.version }));
             list.Add(Scriptable<DialogueSettingsInstaller>(i => i.dialogueSettings = new DialogueSettings
             {
@@ -56,7 +55,6 @@ namespace Host
             }));
             list.Add(Mono<AppStoreServicesInstaller>());
             list.Add(Mono<LocalNotificationInstaller>());
-            list.Add(Mono<SegmentedOfferInstaller>());
             list.Add(typeof(GlobalSystemsInstaller));
         }
 

@@ -62,46 +62,66 @@ public class BoosterSystem : BaseSystem, IInitializable, System.IDisposable
 	{
 		if(booster != null && booster.Count > 0)
 		{
-			List<ExplosiveData> explosives = new List<ExplosiveData>();
-			for(int b = booster.Count, tempCount = 0; tempCount < b; tempCount++)
+			List<Tile> candidates = new List<Tile>();
+			for(int c = 0, tileGridCount = this.grids.Count; c < tileGridCount; c++)
 			{
-				explosives.AddRange(booster[tempCount].explosives);
+				var rows = this.grids[c].Count;
+				List<GridTile> gridTiles = this.grids[c];
+				for(int r = 0; r < rows; r++)
+				{
+					bool candidated = gridTiles[r].HasTile() && gridTiles[r].tile.IsMatchable() && gridTiles[r].tile.IsEntityMatchable() && !gridTiles[r].tile.HasDecoration();
+					if(candidated && !gridTiles[r].tile.IsExplosive)
+					{
+						candidates.Add(gridTiles[r].tile);
+					} 
+				}
 			}
-			SpawnExplosives(explosives);
+			if(candidates.Count > 0)
+			{
+				for(int b = booster.Count, tempCount = 0; tempCount < b; tempCount++)
+				{
+					for(int i = booster[tempCount].explosives.Count, tempExplosiveCount = 0; tempExplosiveCount < i; tempExplosiveCount++)
+					{
+						Tile chosen = candidates[Random.Range(0, candidates.Count)];
+						chosen.DespawnTileOnly();
+						ExplosiveTile newExplosive = chosen.TurnToNewExplosive(booster[tempCount].explosives[tempExplosiveCount]);
+						newExplosive.analytics_bombSource = AnalyticsConst.BombSource.BOOSTER;
+						newExplosive.FireBombSpawnedEvent();
+						candidates.Remove(chosen);
+						if(candidates.Count == 0)
+						{
+							break;
+						}
+					}
+					if(candidates.Count == 0)
+					{
+						break;
+					}
+				}
+			}
 		}
 	}
 
 	/// <summary>
-	/// The explosives of these kinds (win streak rewards), placed as the loadout's are; returns the
-	/// explosives made.
+	/// The explosives of these kinds (win streak rewards), placed on the same candidates as the
+	/// loadout's; returns the explosives made.
 	/// </summary>
 	public List<ExplosiveTile> SpawnInitBooster(List<ExplosiveType> explosiveTypes)
 	{
-		return SpawnExplosives(explosiveTypes.ConvertAll(matchThreeAssets.GetExplosiveData));
-	}
-
-	private List<ExplosiveTile> SpawnExplosives(List<ExplosiveData> explosives)
-	{
 		List<ExplosiveTile> spawned = new List<ExplosiveTile>();
 		List<Tile> candidates = new List<Tile>();
-		for(int c = 0, tileGridCount = this.grids.Count; c < tileGridCount; c++)
+		grids.ExecuteActionOnAllTile(tile =>
 		{
-			var rows = this.grids[c].Count;
-			List<GridTile> gridTiles = this.grids[c];
-			for(int r = 0; r < rows; r++)
+			if(tile.IsMatchable() && tile.IsEntityMatchable() && !tile.HasDecoration() && !tile.IsExplosive)
 			{
-				bool candidated = gridTiles[r].HasTile() && gridTiles[r].tile.IsMatchable() && gridTiles[r].tile.IsEntityMatchable() && !gridTiles[r].tile.HasDecoration();
-				if(candidated && !gridTiles[r].tile.IsExplosive)
-				{
-					candidates.Add(gridTiles[r].tile);
-				} 
+				candidates.Add(tile);
 			}
-		}
-		for(int i = explosives.Count, tempExplosiveCount = 0; tempExplosiveCount < i && candidates.Count > 0; tempExplosiveCount++)
+		});
+		for(int i = 0; i < explosiveTypes.Count && candidates.Count > 0; i++)
 		{
 			Tile chosen = candidates[Random.Range(0, candidates.Count)];
 			chosen.DespawnTileOnly();
-			ExplosiveTile newExplosive = chosen.TurnToNewExplosive(explosives[tempExplosiveCount]);
+			ExplosiveTile newExplosive = chosen.TurnToNewExplosive(matchThreeAssets.GetExplosiveData(explosiveTypes[i]));
 			newExplosive.analytics_bombSource = AnalyticsConst.BombSource.BOOSTER;
 			newExplosive.FireBombSpawnedEvent();
 			candidates.Remove(chosen);

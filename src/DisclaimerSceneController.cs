@@ -316,7 +316,7 @@ public class DisclaimerSceneController : MonoBehaviour
         warningWindow.gameObject.SetActive(false);
         suggestionWindow.gameObject.SetActive(false);
         quitConfirmationViewController.HideWindow();
-        changeLanguageWindow.gameObject.SetActive(false);
+
     }
 
     /// <summary>

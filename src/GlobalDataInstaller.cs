@@ -50,7 +50,7 @@ public class GlobalDataInstaller : ScriptableObjectInstaller<GlobalDataInstaller
     {
         // BindInterfacesAndSelfTo also binds every interface the class implements, so any
         // IInitializable, ITickable or IDisposable among them gets called by Zenject.
-        // GameEconomyConfig is bound by GlobalConstantInstaller; GameSettingManager loads it.
+        Container.BindInterfacesAndSelfTo<GameEconomyConfig>().AsSingle();
         Container.BindInterfacesAndSelfTo<GameAnalyticsConfig>().AsSingle();
         Container.BindInterfacesAndSelfTo<GameSettingManager>().AsSingle();
         MultiplierSystemInstaller.Install(Container);

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Tracks one goal. Each matching goal-object despawn adds 1. Reaching the target clamps progress
-/// and stops listening, so later despawns are ignored. Example: target 5, progress 4,
-/// AddProgress(3) gives 5.
+/// Tracks one goal. Each matching goal-object despawn that MatchThreeGoalController hands on adds 1.
+/// Reaching the target clamps progress, so later despawns are ignored. Example: target 5,
+/// progress 4, AddProgress(3) gives 5.
 /// </summary>
 public class GoalProgress
 {

@@ -13,6 +13,7 @@ public class Hoppler : EntityBehaviour, IImportantGrid
 {
     [Inject] private MatchThreeBoard _board;
     [Inject] private BoardPool _boardPool;
+    [Inject] private EndTurnSignal _endTurnSignal;
     [Inject] private Fentaza.Dreamscapes.MatchThreeSignal.EntityDespawnedSignal _entityDespawnedSignal;
 
     /// <summary>
@@ -105,6 +106,31 @@ public class Hoppler : EntityBehaviour, IImportantGrid
             Destroy(gameObject);
         }
     }
+
+    private void OnEndTurn()
+    {
+        var cakes = new List<TileProducerEntityBehaviour>();
+        // reservedCakes includes this hoppler's own cake, so it never picks the cake it stands on.
+        // If every cake is reserved, it stays put.
+        var producers = TileProducerEntityBehaviour.allProducers[layeredCakeTileData];
+        var q = producers.Count;
+        //Random all available cake
+        for (var i = 0; i < q; i++)
+        {
+            var cake = producers[i];
+            if (!reservedCakes.Contains(cake))
+            {
+                cakes.Add(cake);
+            }
+        }
+
+        if (cakes.Count > 0)
+        {
+            var randomnCake = Random.Range(0, cakes.Count);
+            MoveToCake(cakes[randomnCake]);
+        }
+    }
+
 
     public GridTile ImportantTargetGrid
     {

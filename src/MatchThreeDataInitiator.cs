@@ -44,7 +44,7 @@ public class MatchThreeDataInitiator : IInitializable, IDisposable {
         // Must run before the origin values are captured, which MatchThreeCostController reads on
         // a win.
         bookKeepingMatchThreeData.Reset();
-        bookKeepingMatchThreeData.ReInitGoal(levelData, goalObjectDespawnedSignal);
+        bookKeepingMatchThreeData.ReInitGoal(levelData);
         bookKeepingMatchThreeData.playOn = matchThreeSetting.playOn;
         // Origin snapshots let win handling set absolute values even after the first move zeroes
         // the live streaks.

@@ -109,13 +109,10 @@ public class SegmentedOfferSystem : IInitializable, IDisposable
     }
 
     /// <summary>
-    /// Every case dereferences the active offer; the scheduled offers fire the same signal when none is set.
+    /// Every case dereferences the active offer, so these signals assume one is set.
     /// </summary>
     void HandleIapOfferEvent(IAPOfferData iapOfferData)
     {
-        if (store.activeOfferBundle == null)
-            return;
-
         switch (iapOfferData.iapOfferType)
         {
             case AnalyticsConst.IAPOfferType.OFFER_VIEW:

@@ -22,12 +22,8 @@ public class StartTTSDK : IInitializable
     [Inject(Id = "TT-SDK")]
     private GameObject ttSdkPrefab;
 
-    /// <summary>
-    /// The SDK's singletons (TTAuth, TTAnalytics) serve every scene, so the instance is kept across
-    /// scene loads.
-    /// </summary>
     public void Initialize()
     {
-        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.Instantiate(ttSdkPrefab));
+        UnityEngine.Object.Instantiate(ttSdkPrefab);
     }
 }

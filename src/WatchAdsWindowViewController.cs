@@ -104,9 +104,9 @@ public class WatchAdsWindowViewController : MonoBehaviour
 
             if (bookKeepingAdsData.incentAds_currentRewardType.Value == IAPPrizeType.COIN)
             {
-              // Coins are the random amount drawn for this video (the one the show signal
-              // reported). Lives come from config, and the cast to int drops any fraction.
-              amt = bookKeepingAdsData.incentAds_coinGet;
+              // Coins are a random amount per video. Lives come from config, and the cast to int
+              // drops any fraction.
+              amt = bookKeepingAdsData.GetRandomCoinRewardedVideo();
               playerStateDataMutator.AddCoin(amt, AnalyticsConst.CoinSource.INCENTIVE_VIDEO);
             }
             else if (bookKeepingAdsData.incentAds_currentRewardType.Value == IAPPrizeType.LIFE)

@@ -12,24 +12,6 @@ public class WidgetWinStreakLayoutElementViewController : WidgetLayoutElementVie
     {
     }
 
-    /// <summary>
-    /// The widget stands for the loaded win-streak event, with its time left; without one it hides.
-    /// </summary>
-    protected override void OnEnable()
-    {
-        base.OnEnable();
-        if (!bookKeepingLoadData.IsWinStreakExists)
-        {
-            gameObject.SetActive(false);
-            return;
-        }
-        SetWidgetViewModelData(new WidgetViewModelData(true, bookKeepingLoadData.bloomTheFlowerWinStreakData.expiryDate)
-        {
-            ID = bookKeepingLoadData.currentBloomTheFlowerWinStreakId,
-            widgetType = WidgetType.WIN_STREAK_REWARD
-        });
-    }
-
     protected override void WidgetLayoutElementView_OnWidgetButtonClicked()
     {
         if (widgetViewModelData != null)

@@ -20,7 +20,7 @@ namespace Host.Scenes
             var widget = new GameObject("widgetWinStreak");
             widget.transform.SetParent(window.transform, false);
             Build.Fill(widget.AddComponent<WidgetWinStreakLayoutElementView>(), 0);
-            Build.Fill(widget.AddComponent<WidgetWinStreakLayoutElementViewController>(), 0);
+            Build.Fill(widget.AddComponent<WidgetWinStreakEventLayoutElementViewController>(), 0);
             Build.Fill(widget.GetComponent<WidgetLayoutElementView>(), 0);
         }
 
@@ -40,7 +40,7 @@ namespace Host.Scenes
         static void WinLevelProgressBar(Component controller)
         {
             WinLevelProgressBarView(controller);
-            Button(controller.transform, "buttonInfo").AddComponent<PersistentClick>().pushState = EnumState.WinLevel_Info;
+            StateButton(controller.transform, "buttonInfo", EnumButtonBehavior.PushState, EnumState.WinLevel_Info);
         }
 
         public static void WinLevelProgressBarView(Component controller)

@@ -20,7 +20,7 @@ namespace Host.Scenes
         /// no challenge is current), the ask-friends button and close.</summary>
         static void LivesWindow(Component controller)
         {
-            Button(controller.transform, "buttonAskLives").AddComponent<PersistentClick>().pushState = EnumState.Lives_AskSendLives;
+            StateButton(controller.transform, "buttonAskLives", EnumButtonBehavior.PushState, EnumState.Lives_AskSendLives);
             CloseButton(controller);
         }
 
@@ -37,20 +37,9 @@ namespace Host.Scenes
         /// <summary>The loadout's rewarded-ad offer: its button shows when the loadout opens and the offer is available.</summary>
         static void LoadoutRewardedVideo(CanvasGUILoadoutBooster loadout)
         {
-            var button = Button(loadout.transform, "buttonRewardedVideo").AddComponent<RewardedVideoButton>();
-            button.offer = loadout.gameObject.AddComponent<GUILoadoutRewardedVideo>();
-            Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, button, nameof(RewardedVideoButton.Refresh));
-        }
-
-        /// <summary>The offer button as the loadout prefab holds it: shown while the offer is available, its click the
-        /// offer's selection signal.</summary>
-        class RewardedVideoButton : MonoBehaviour
-        {
-            public GUILoadoutRewardedVideo offer;
-            [Zenject.Inject] Fentaza.Dreamscapes.GlobalSignal.BoosterRewardedAdsSelectedSignal selected;
-
-            void Awake() => GetComponent<Button>().onClick.AddListener(() => selected.Fire());
-            public void Refresh() => gameObject.SetActive(offer.isAvailable);
+            var button = Button(loadout.transform, "buttonRewardedVideo").AddComponent<GUILoadoutRewardedVideoButton>();
+            button.loadoutRewardedVideo = loadout.gameObject.AddComponent<GUILoadoutRewardedVideo>();
+            Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, button, nameof(GUILoadoutRewardedVideoButton.Refresh));
         }
 
         static void LivesWidget(Component window) => Build.Object<WidgetLivesLayoutElementViewController>("widgetLives", window.transform);

@@ -12,7 +12,7 @@ namespace Host.Scenes
     static partial class EnvironmentScene
     {
         /// <summary>A window's close button (buttonClose), which pops its state.</summary>
-        static void CloseButton(Component window) => Button(window.transform, "buttonClose").AddComponent<PopOnClick>();
+        static void CloseButton(Component window) => StateButton(window.transform, "buttonClose", EnumButtonBehavior.PopState);
 
         static void NotEnoughStarsWindow(Component window)
         {
@@ -34,19 +34,10 @@ namespace Host.Scenes
         static void EditModeWindow(Component window)
         {
             var editMode = (EnvironmentEditModeWindowController)window;
-            editMode.backButton = Button(window.transform, "backButton").GetComponent<Button>();
-            editMode.backButton.gameObject.AddComponent<PopOnClick>();
+            editMode.backButton = StateButton(window.transform, "backButton", EnumButtonBehavior.PopState).GetComponent<Button>();
         }
 
         /// <summary>A title text showing a term (an I2 Localize, as the prefab holds it).</summary>
         static void Title(Component window, string term) => Services.Label(window.transform, "labelTitle", term);
-
-        /// <summary>A button's persistent OnClick call that pops the top UI state.</summary>
-        class PopOnClick : MonoBehaviour
-        {
-            [Inject] UIEvent uiEvent;
-
-            void Awake() => GetComponent<Button>().onClick.AddListener(() => uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState));
-        }
     }
 }

@@ -113,6 +113,9 @@ namespace Host.Scenes
             if (!SceneLoaderWrapper.isLoading) SimpleStopwatch.Start(EnvironmentController.StopwatchKey);
             AssetBundles.AssetBundleManager.SetSourceAssetBundleDirectory("/AssetBundles/Android/");
             AssetBundles.AssetBundleManager.LoadAssetAsync("questdata", "A01-D01-01", typeof(QuestModel));
+            // The player data's defaults come from the economy settings, which the ProjectContext loads when it starts,
+            // after this scene is built.
+            project.Resolve<GameSettingManager>().Initialize();
             project.Resolve<PlayerDataManager>().LoadLocalPlayerData();
             project.Resolve<BookKeepingLoadData>().playerDataLoadedProperly = true;
             questSystem.Init(null);
@@ -140,9 +143,9 @@ namespace Host.Scenes
         static void Footer(Component footer)
         {
             Inspector.Wire(Button(footer.transform, "playButton").GetComponent<Button>().onClick, footer, nameof(UIOpenLoadout.OpenLoadoutWindow));
-            Button(footer.transform, "questButton").AddComponent<PersistentClick>().pushState = EnumState.Encyclopedia_Quest;
+            StateButton(footer.transform, "questButton", EnumButtonBehavior.PushState, EnumState.Encyclopedia_Quest);
             ClickStep(footer.transform.Find("questButton").gameObject, FirstQuest, FirstQuest + "A");
-            Button(footer.transform, "editButton").AddComponent<PersistentClick>().pushState = EnumState.DecorateEdit;
+            StateButton(footer.transform, "editButton", EnumButtonBehavior.PushState, EnumState.DecorateEdit);
         }
 
         /// <summary>The loadout (UI/MainMenu/LoadoutWindow(Clone)): showing it opens the loadout UIOpenLoadout left; the level's
@@ -188,9 +191,8 @@ namespace Host.Scenes
         /// coin shop (reported to analytics as a top-bar open).</summary>
         static void Header(Component header)
         {
-            Button(header.transform, "buttonSettings").AddComponent<PersistentClick>().pushState = EnumState.Settings;
-            GameObject plus = Button(header.transform, "buttonAddCoin");
-            plus.AddComponent<PersistentClick>().pushState = EnumState.IAP_Shop;
+            StateButton(header.transform, "buttonSettings", EnumButtonBehavior.PushState, EnumState.Settings);
+            GameObject plus = StateButton(header.transform, "buttonAddCoin", EnumButtonBehavior.PushState, EnumState.IAP_Shop);
             plus.AddComponent<TriggerOpenIAPWindowOnClick>().iapSource = AnalyticsConst.IAPSource.TOP_BAR;
         }
 
@@ -227,13 +229,15 @@ namespace Host.Scenes
             return go;
         }
 
-        /// <summary>A button's persistent OnClick call as the scene stores it: a push of a UI state.</summary>
-        class PersistentClick : MonoBehaviour
+        /// <summary>A button that changes the UI state (a UIChangeStateButton as the scene sets it): pushes the state, or
+        /// pops the top one.</summary>
+        static GameObject StateButton(Transform parent, string name, EnumButtonBehavior behavior, EnumState state = EnumState.None)
         {
-            public EnumState pushState;
-            [Inject] UIEvent uiEvent;
-
-            void Awake() => GetComponent<Button>().onClick.AddListener(() => uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, pushState));
+            GameObject go = Button(parent, name);
+            var button = go.AddComponent<UIChangeStateButton>();
+            button.buttonBehavior = behavior;
+            button.state = state;
+            return go;
         }
 
         /// <summary>The areas (from the area model), decorations, particles and the environment's data and

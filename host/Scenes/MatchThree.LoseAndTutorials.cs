@@ -24,7 +24,7 @@ namespace Host.Scenes
         {
             Build.Bound(c);
             Button(c, "buttonBuy", nameof(CanvasGUIAdviceWindow.ClickBuyButton));
-            Child<Button>(c.transform, "buttonClose").gameObject.AddComponent<PersistentClickFalse>().method = nameof(CanvasGUIAdviceWindow.Close);
+            Inspector.Wire(Child<Button>(c.transform, "buttonClose").onClick, c, nameof(CanvasGUIAdviceWindow.Close), false);
         }
 
         /// <summary>Quit confirm: the goals left; buttonQuit gives the level up, buttonClose goes back to it.</summary>
@@ -58,14 +58,6 @@ namespace Host.Scenes
                 c.gameObject.AddComponent<Canvas>().enabled = false;
                 c.transparentMaskPrefab = Build.Prefab<MaskPositionAdjuster>("TransparentMask");
             }));
-        }
-
-        /// <summary>A button's persistent OnClick call with a fixed bool argument (false): the named method of its window.</summary>
-        class PersistentClickFalse : MonoBehaviour
-        {
-            public string method;
-
-            void Awake() => GetComponent<Button>().onClick.AddListener(() => transform.parent.SendMessage(method, false));
         }
     }
 }

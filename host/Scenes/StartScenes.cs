@@ -47,6 +47,9 @@ namespace Host.Scenes
             {
                 c.gameObject.AddComponent<Canvas>();
                 c.changeLanguageWindow = Build.Object<UIChangeLanguageWindow>("changeLanguageWindow", c.transform, Services.LanguageRows);
+                // Its OK and close buttons also hide it (persistent OnClick calls).
+                Inspector.Wire(c.changeLanguageWindow.buttonOK.onClick, c.changeLanguageWindow.gameObject, nameof(GameObject.SetActive), false);
+                Inspector.Wire(c.changeLanguageWindow.buttonClose.onClick, c.changeLanguageWindow.gameObject, nameof(GameObject.SetActive), false);
             });
         }
 

@@ -4,7 +4,7 @@ namespace Fentaza
 {
     /// <summary>
     /// One MonoBehaviour of type T for the whole run. Instance returns the one in the scene, or makes it
-    /// on a new object kept across scene loads.
+    /// on a new object; either object is kept across scene loads.
     /// </summary>
     public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
@@ -19,10 +19,9 @@ namespace Fentaza
                     _instance = FindObjectOfType<T>();
                     if (_instance == null)
                     {
-                        GameObject go = new GameObject(typeof(T).Name);
-                        _instance = go.AddComponent<T>();
-                        DontDestroyOnLoad(go);
+                        _instance = new GameObject(typeof(T).Name).AddComponent<T>();
                     }
+                    DontDestroyOnLoad(_instance.gameObject);
                 }
                 return _instance;
             }

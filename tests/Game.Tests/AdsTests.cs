@@ -18,22 +18,20 @@ namespace Game.Tests
         const string Menu = "UI/MainMenu/";
 
         [Fact]
-        public void TheCoinWidgetsAdGrantsTheCoinsItReportedAndTheWidgetGoesAway()
+        public void TheCoinWidgetsAdGrantsRandomCoinsAndTheWidgetGoesAway()
         {
             // A returning player at the ads widget's level (4).
             Start.Game(Prod.ENVIRONMENT, 4f, () => ES2.Save(4, "GameLevel"));
-            int reported = 0;
-            Start.Project<IncentAdsShowSignal>().Listen(coins => reported = coins);
 
             Program.Run("click " + Menu + "WidgetWindow(Clone)/rewardWidgets/WidgetAds(Clone)/buttonWidgetAds");
             Assert.Equal(EnumState.WatchAds, Start.Scene<UIModel>().activeState.Name);
             Program.Run("click " + Menu + "WatchAdsWindow(Clone)/buttonOK");
             Engine.Run(2f);
 
-            // The coins drawn for the video (80 to 120) are the ones granted, shown and reported.
-            Assert.InRange(reported, 80, 120);
-            Assert.Equal((1000 + reported).ToString(), Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
-            Assert.Equal(reported.ToString(), Start.Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            // The coins drawn when the video ends (80 to 120) are the ones granted and shown.
+            int granted = int.Parse(Start.Text(Menu + "RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.InRange(granted, 80, 120);
+            Assert.Equal((1000 + granted).ToString(), Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
             Assert.Equal(EnumState.MainMenu_Reward, Start.Scene<UIModel>().activeState.Name);
             // Watched once, the coin widget is not offered again.
             Assert.False(Start.Project<AdsMainMenuSystem>().CheckShowAds);

@@ -98,11 +98,12 @@ namespace Fentaza.Dreamscapes
         }
 
         /// <summary>
-        /// One progress per goal of the level, counting the goal objects the signal reports.
+        /// One progress per goal of the level. MatchThreeGoalController hands each progress the goal
+        /// objects; the signal a progress is given is its own, so completing it unlistens nothing else.
         /// </summary>
-        public void ReInitGoal(LevelData levelData, GoalObjectSignal goalObjectSignal)
+        public void ReInitGoal(LevelData levelData)
         {
-            goalProgresses = levelData.GetGoals().Select(goal => new GoalProgress(goal, goalObjectSignal)).ToList();
+            goalProgresses = levelData.GetGoals().Select(goal => new GoalProgress(goal, new GoalObjectSignal())).ToList();
         }
 
         /// <summary>
