@@ -15,6 +15,8 @@ public class InitialLoadSystem : IInitializable, IDisposable
 
 	[Inject] private CheckLoginSystem checkLoginSystem;
 	[Inject] private PatchSystem patchSystem;
+	[Inject] private RemoteAssetsConfig remoteAssetsConfig;
+	[Inject] private PatchLevelDataManifestSystem patchLevelDataManifestSystem;
 
 	[Inject] private ICloudSaveService cloudSaveService;
 	[Inject] private AnnouncementService announcementService;
@@ -81,11 +83,12 @@ public class InitialLoadSystem : IInitializable, IDisposable
 
 	private void HandleConfigStreamError (Exception ex)
 	{
-		HandleConfigStreamError (new InitialLoadError (ex));
+		Debug.LogError ("Init Load Error : " + ex.Message);
 	}
 
 	/// <summary>
-	/// Hands the error on to the splash, which shows it only when the error asks for its window.
+	/// Hands the error on to the splash, which shows it only when the error asks for its window
+	/// (the level downloads' errors, with their retry).
 	/// </summary>
 	private void HandleConfigStreamError (InitialLoadError error)
 	{
@@ -111,6 +114,7 @@ public class InitialLoadSystem : IInitializable, IDisposable
 			stepPercents.Clear ();
 
 			var stream = InitLoadStream ().Timeout (TimeSpan.FromSeconds (timeoutThreshold));
+			stream = stream.Catch<Unit, Exception> (RetryAfterError);
 			// Finally runs whether the chain completes, errors or times out.
 			stream.Finally (() => {
 				obs.OnNext (Unit.Default);
@@ -120,6 +124,27 @@ public class InitialLoadSystem : IInitializable, IDisposable
 			});
 
 			return Disposable.Empty;
+		});
+	}
+
+	/// <summary>
+	/// A failed or timed-out load shows the splash's error window. Its retry runs the load again,
+	/// and the stream goes on only once a load succeeds.
+	/// </summary>
+	private IObservable<Unit> RetryAfterError (Exception ex)
+	{
+		var retry = new AsyncSubject<Unit> ();
+		var error = new InitialLoadError (ex, true);
+		error.AddButton ("UI-new/general/button/retry", () => {
+			retry.OnNext (Unit.Default);
+			retry.OnCompleted ();
+		}, InitialLoadErrorButtonData.ButtonType.YES);
+		HandleConfigStreamError (error);
+
+		return retry.SelectMany (_ => {
+			progress = new ProgressNotifier (STEP_COUNT * 100, 0, string.Empty);
+			stepPercents.Clear ();
+			return InitLoadStream ().Timeout (TimeSpan.FromSeconds (timeoutThreshold)).Catch<Unit, Exception> (RetryAfterError);
 		});
 	}
 
@@ -142,9 +167,20 @@ public class InitialLoadSystem : IInitializable, IDisposable
 		});
 	}
 
+	/// <summary>
+	/// The app config the remote assets config names, whose level manifest's missing levels are
+	/// downloaded before the manifest is applied.
+	/// </summary>
+	private IObservable<AppConfigUnified> PatchLevelDataManifest ()
+	{
+		return ObservableWWW.Get (remoteAssetsConfig.AppConfigURL)
+			.Select (AppConfigParser.ParseJson)
+			.SelectMany (patchLevelDataManifestSystem.DownloadAndSaveMissingLevels);
+	}
+
 	private IObservable<Unit> InitLoadStream ()
 	{
-		// The order is store sign-in, local offer schedule, patch, login check, then
+		// The order is store sign-in, local offer schedule, patch, level manifest, login check, then
 		// announcements. Each SelectMany starts the next step for every value the previous step
 		// emits. Earlier results are carried in anonymous objects, but only the announcement
 		// result reaches the caller.
@@ -158,6 +194,8 @@ public class InitialLoadSystem : IInitializable, IDisposable
 					a,
 					downloadStream
 				});
+				}).SelectMany (a => {
+					return PatchLevelDataManifest ().Select (appConfig => a);
 				}).SelectMany (a => {
 					return checkLoginSystem.CheckLogin ().Select (checkLoginData => new {
 						a,

@@ -26,6 +26,7 @@ public class PatchLevelDataManifestSystem
     [Inject] private BookKeepingPlayerData bookKeepingPlayerData;
     [Inject] private BookKeepingLoadData bookKeepingLoadData;
     [Inject] private BookKeepingAnalyticsData bookKeepingAnalyticsData;
+    [Inject] private AppEnvironmentData appEnvironmentData;
 
     [Inject] private InitialLoadSignal.PatchSystemSignal.ConfigStream_Progress_Signal configStream_Progress_Signal;
     [Inject] private InitialLoadSignal.PatchSystemSignal.ConfigStream_Error_Signal configStream_Error_Signal;
@@ -396,6 +397,7 @@ public class PatchLevelDataManifestSystem
         // This is the point where number-based lookups in LevelDataLoader switch from built-in
         // levels to the downloaded manifest.
         bookKeepingLoadData.levelDataManifestContainer = appConfig.levels;
+        appEnvironmentData.configVersion = appConfig.ver.configVersion;
     }
 
     private void UpdateProgress(int value, int total, string message)

@@ -104,6 +104,56 @@ namespace Game.Tests
             Assert.False(Start.IsLoaded(Prod.SPLASH) || Start.IsLoaded(Prod.LOADING));
         }
 
+        /// <summary>J03: with the remote files out of reach the load stops at the error window; its retry, once they are
+        /// served again, loads on to the main menu.</summary>
+        [Fact]
+        public void AFailedLoadShowsTheErrorWindowAndItsRetryLoadsAgain()
+        {
+            Program.StartFileServer();
+            // The game's requests go to a port nothing serves.
+            Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "1");
+            try
+            {
+                Boot(Prod.DISCLAIMER);
+                AcceptDisclaimer();
+                Engine.Run(5f);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+            }
+            const string modal = "UI/Splash/ModalWindow(Clone)/";
+            Assert.Equal("Retry", Start.Text(modal + "buttonContainer/ButtonYes(Clone)/textButton"));
+            Assert.NotEqual(Fentaza.Dreamscapes.SplashState.MAIN, Start.Scene<Fentaza.Dreamscapes.BookKeepingSplashData>().splashState.Value);
+
+            Program.Run("click " + modal + "buttonContainer/ButtonYes(Clone)");
+            Engine.Run(5f);
+            Assert.False(Engine.Find("UI/Splash/ModalWindow(Clone)").GetComponent<UnityEngine.Canvas>().enabled);
+            Assert.Equal(Fentaza.Dreamscapes.SplashState.MAIN, Start.Scene<Fentaza.Dreamscapes.BookKeepingSplashData>().splashState.Value);
+            Assert.Equal(2, Start.Project<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
+        }
+
+        /// <summary>J04: the staging config's level manifest lists a level the device lacks; the splash downloads it, shows
+        /// the config's version, and a returning player at that level plays it.</summary>
+        [Fact]
+        public void StagingsLevelManifestDownloadsTheMissingLevelAndItIsPlayed()
+        {
+            Start.Game(Dev.APP_SETUP, 0.5f, () => ES2.Save(6, "GameLevel"));
+            Program.Run("click Canvas/uiSelectAppEnv/buttonStaging");
+            Engine.Run(1f);
+            AcceptDisclaimer();
+            Engine.Run(5f);
+            Assert.Equal("1.1.0-1.0.0-S", Start.Text("UI/Splash/MainMenuWindow(Clone)/textClientVersionNumber"));
+
+            Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
+            Engine.Run(6f);
+            Program.Run("click UI/MainMenu/FooterWindow(Clone)/playButton");
+            Assert.Equal("Level 6", Start.Text("UI/MainMenu/LoadoutWindow(Clone)/textLevelName"));
+            Program.Run("click UI/MainMenu/LoadoutWindow(Clone)/buttonPlay");
+            Engine.Run(8f);
+            Assert.Equal("Level 6", Start.Scene<Fentaza.Dreamscapes.LevelData>().LevelName);
+        }
+
         [Fact]
         public void LoadingScreenShowsATipUnloadsThePreviousSceneAndLoadsTheTarget()
         {
