@@ -350,12 +350,15 @@ public class GameConfigGetter
 
     #region Rewards
     /// <summary>
-    /// An empty list when the config names none.
+    /// No settings file fills the rewards row: without a list there, the first link gives the Misc row's
+    /// coinConnectFB coins.
     /// </summary>
     public System.Collections.Generic.List<IRewardData> GameConfig_Rewards_GetFirstFacebookLinkRewards()
     {
         var rewards = gameEconomyConfig.RewardsCurrencyConstant.firstFacebookLinkRewardList;
-        return rewards == null ? new System.Collections.Generic.List<IRewardData>() : rewards.ConvertAll(x => (IRewardData)x);
+        if (rewards == null)
+            rewards = new System.Collections.Generic.List<Fentaza.Dreamscapes.GenericReward> { new Fentaza.Dreamscapes.GenericReward { RewardType = Fentaza.Dreamscapes.IAPPrizeType.COIN, Amount = GameConfig_Misc_GetCoinConnectFB().Value } };
+        return rewards.ConvertAll(x => (IRewardData)x);
     }
     #endregion
 }

@@ -75,6 +75,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFirstFacebookLinkGrantsTheConnectCoinsOnceAndARelinkNone()
+        {
+            OpenSettings();
+            Start.Click(Settings + "buttonFacebook", 3f);
+            Assert.Equal("1000", Start.Text("UI/MainMenu/RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
+            Assert.Equal("2000", Start.Text(Header + "labelCoin"));
+
+            // Logged out and linked again: the account is Facebook's already, no reward.
+            Start.Click(Header + "buttonSettings", 0.5f);
+            Start.Click(Settings + "buttonFacebook", 0.5f);
+            Start.Click("UI/MainMenu/ModalWindow(Clone)/buttonYes", 3f);
+            Start.Click(Header + "buttonSettings", 0.5f);
+            Start.Click(Settings + "buttonFacebook", 3f);
+            Assert.True(TTAuth.Instance.IsFacebookLoggedIn);
+            Assert.Equal("2000", Start.Text(Header + "labelCoin"));
+        }
+
+        [Fact]
         public void ChangingTheLanguageInTheSettingsChangesTheTextsTheDialoguesAndTheSavedLanguage()
         {
             OpenSettings();
