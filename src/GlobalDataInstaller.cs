@@ -17,6 +17,7 @@ public class GlobalDataInstaller : ScriptableObjectInstaller<GlobalDataInstaller
     {
         InstallGlobalData(Container);
         Container.BindInterfacesAndSelfTo<PlayerDataEventListener>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PlayerDataSaveQueueManager>().AsSingle();
 
         CloudSaveInstaller.Install(Container);
     }

@@ -6,6 +6,8 @@ namespace Fentaza.Dreamscapes {
 		[Inject]
 		PlayerDataManager playerDataManager;
 		[Inject]
+		PlayerDataSaveQueueManager playerDataSaveQueueManager;
+		[Inject]
 		PlayerStateData playerStateData;
 		[Inject]
 		PlayerBoosterData playerBoosterData;
@@ -197,7 +199,7 @@ namespace Fentaza.Dreamscapes {
 		/// </summary>
 		void SavePlayerData() {
 			if (isInited) {
-				playerDataManager.SavePlayerData();
+				playerDataSaveQueueManager.CallSaveAction("PlayerData", playerDataManager.SavePlayerData);
 			}
 		}
 
