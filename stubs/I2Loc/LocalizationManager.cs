@@ -59,7 +59,7 @@ namespace I2.Loc
                 .Where(t => string.IsNullOrEmpty(Category) || CategoryOf(t) == Category).ToList();
         }
 
-        /// <summary>The term's text in the current language, or null when the term or its text is missing.</summary>
+        /// <summary>The term's text in the current language (else in the first language that has one), or null when the term or every text is missing.</summary>
         public static string GetTranslation(string Term)
         {
             string translation;
@@ -75,9 +75,10 @@ namespace I2.Loc
             Translation = null;
             string[] texts;
             if (string.IsNullOrEmpty(Term) || current < 0 || !terms.TryGetValue(Term, out texts)) return false;
-            if (current >= texts.Length || string.IsNullOrEmpty(texts[current])) return false;
-            Translation = texts[current];
-            return true;
+            // As I2's fallback: a term without a text in the current language takes the first language's that has one.
+            Translation = current < texts.Length && !string.IsNullOrEmpty(texts[current]) ? texts[current]
+                : texts.FirstOrDefault(t => !string.IsNullOrEmpty(t));
+            return Translation != null;
         }
 
         private static string CategoryOf(string term)

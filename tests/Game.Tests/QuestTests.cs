@@ -62,7 +62,7 @@ namespace Game.Tests
         {
             Returning(10);
             Start.Click(Menu + "FooterWindow(Clone)/questButton", 1f);
-            Assert.Equal("A01-D01-01 Decorate 1", Start.Text(Menu + "QuestWindow(Clone)/labelQuests"));
+            Assert.Equal("Choose a bench for the garden 1", Start.Text(Menu + "QuestWindow(Clone)/labelQuests"));
             Start.Click(Menu + "QuestWindow(Clone)/buttonFinishQuest", 3f);
 
             // The quest's decorate window: both variants free, the saved (first) one on; picking the second previews it.

@@ -75,7 +75,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChangingTheLanguageInTheSettingsChangesTheTextsTheDialoguesAndTheSavedLanguage()
+        public void ChangingTheLanguageInTheSettingsChangesTheTextsTheDialoguesTheQuestsAndTheSavedLanguage()
         {
             OpenSettings();
             Assert.Equal("Settings", Start.Text(Settings + "textTitle"));
@@ -92,6 +92,9 @@ namespace Game.Tests
                 Assert.Equal("de", I2.Loc.LocalizationManager.CurrentLanguage);
                 Assert.Equal(LocalizationLang.de, Start.Project<DialogueSystem>().currentLang);
                 Assert.Equal("de", ES2.Load<string>("PlayerCurrentLanguage"));
+                // The quest's text (its term has no German) falls back to the first language that has it.
+                Start.Click("UI/MainMenu/FooterWindow(Clone)/questButton", 1f);
+                Assert.Equal("Choose a bench for the garden 1", Start.Text("UI/MainMenu/QuestWindow(Clone)/labelQuests"));
             }
             finally
             {

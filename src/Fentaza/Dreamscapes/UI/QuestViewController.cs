@@ -9,7 +9,8 @@ using Zenject;
 namespace Fentaza.Dreamscapes.UI
 {
     /// <summary>
-    /// The quest window: lists the active quests with their star cost, and finishes the first one
+    /// The quest window: lists the active quests (their text, the term "Quests/" + quest id, in the
+    /// current language) with their star cost, and finishes the first one
     /// when the player has the stars for it (otherwise the not-enough-stars window opens). The
     /// window is closed before the finish is announced, so the quest's own sequence takes over
     /// the UI.
@@ -36,7 +37,7 @@ namespace Fentaza.Dreamscapes.UI
         private void Refresh()
         {
             var quests = questSystem.GetAllActiveQuests();
-            labelQuests.text = string.Join("\n", quests.Select(q => q.questId + " " + q.Goal + " " + q.Cost).ToArray());
+            labelQuests.text = string.Join("\n", quests.Select(q => LocalizationWrapper.GetTranslation("Quests/" + q.questId) + " " + q.Cost).ToArray());
             buttonFinishQuest.interactable = quests.Count > 0;
         }
 
