@@ -111,6 +111,7 @@ namespace Game.Tests
         {
             Program.StartFileServer();
             // The game's requests go to a port nothing serves.
+            string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
             Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "1");
             try
             {
@@ -120,7 +121,7 @@ namespace Game.Tests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", null);
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port);
             }
             const string modal = "UI/Splash/ModalWindow(Clone)/";
             Assert.Equal("Retry", Start.Text(modal + "buttonContainer/ButtonYes(Clone)/textButton"));
