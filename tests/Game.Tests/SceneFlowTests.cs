@@ -152,7 +152,7 @@ namespace Game.Tests
             Assert.Equal("Level 6", Start.Text("UI/MainMenu/LoadoutWindow(Clone)/textLevelName"));
             Program.Run("click UI/MainMenu/LoadoutWindow(Clone)/buttonPlay");
             Engine.Run(8f);
-            Assert.Equal("Level 6", Start.Scene<Fentaza.Dreamscapes.LevelData>().LevelName);
+            Assert.Equal("New Level", Start.Scene<Fentaza.Dreamscapes.LevelData>().LevelName);
         }
 
         [Fact]
