@@ -1,4 +1,4 @@
-// Stand-in for SRDebugger and SRF: the debug panel's entry point (no panel is shown) and the SRF extension methods the game calls.
+// Stand-in for SRDebugger and SRF: the debug panel's entry point (the panel: OptionsPanel.cs) and the SRF extension methods the game calls.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,13 +7,13 @@ public delegate void SROptionsPropertyChanged(object sender, string propertyName
 
 public static class SRDebug
 {
-    private static bool initialized;
+    private static GameObject debugger;
 
-    /// <summary>Starts the debugger service once; the options panel itself is not drawn.</summary>
+    /// <summary>Starts the debugger once: its corner trigger, which opens the options panel, stays across scene loads.</summary>
     public static void Init()
     {
-        if (initialized) return;
-        initialized = true;
+        if (debugger != null) return;
+        debugger = SRDebugger.OptionsPanel.Create();
         Debug.Log("[SRDebugger] Initialized");
     }
 }

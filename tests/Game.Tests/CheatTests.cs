@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Fentaza.Dreamscapes;
 using Host;
 using UnityEngine.StandIn;
@@ -8,29 +6,26 @@ using Dev = SOLLERIOConstants.Scenes.Developments;
 
 namespace Game.Tests
 {
-    /// <summary>J48: the tester path starts the debug panel's cheats, and SROptions' buttons change the player's data.</summary>
+    /// <summary>J48: the tester path starts SRDebugger; three taps on its top-left trigger open its panel of SROptions'
+    /// fields and buttons, and a cheat's button changes the player's data.</summary>
     public class CheatTests
     {
+        const string Options = "SRDebugger/Panel/Options/";
+
         [Fact]
-        public void TesterCheatsAddCoinsAndDustAndSetTheLevel()
+        public void TheDebugPanelsAddCoinButtonAddsTheAmountSetInItsField()
         {
             Start.Game(Dev.APP_SETUP, 0.5f);
             Program.Run("click Canvas/uiSelectAppEnv/buttonDevelopment");
             Engine.Run(1f);
+            for (int i = 0; i < 3; i++)
+                Program.Run("tap 20 1900");
 
-            // The panel's number fields, then its buttons.
-            SROptions options = SROptions.Current;
-            options.AddCoin = 500;
-            options.AddDust = 3;
-            options.Level = 12;
-            options.AddCoinMethod();
-            options.AddDustMethod();
-            options.SetLevel();
-
-            var state = Start.Project<PlayerStateData>();
-            Assert.Equal(1500, (int)state.coin.Value);
-            Assert.Equal(3, (int)state.star.Value);
-            Assert.Equal(12, (int)state.level.Value);
+            // The AddCoin field steps by its [Increment], then the Add Coin button sends it.
+            Program.Run("click " + Options + "Default/AddCoin/Up");
+            Assert.Equal("AddCoin: 100000", Start.Text(Options + "Default/AddCoin"));
+            Program.Run("click " + Options + "Cheat/AddCoinMethod");
+            Assert.Equal(101000, (int)Start.Project<PlayerStateData>().coin.Value);
         }
     }
 }
