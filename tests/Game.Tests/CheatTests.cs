@@ -6,7 +6,7 @@ using Dev = SOLLERIOConstants.Scenes.Developments;
 
 namespace Game.Tests
 {
-    /// <summary>J48: the tester path starts SRDebugger; three taps on its top-left trigger open its panel of SROptions'
+    /// <summary>J48: the tester path starts SRDebugger; a tap on its top-left trigger opens its panel of SROptions'
     /// fields and buttons, and a cheat's button changes the player's data.</summary>
     public class CheatTests
     {
@@ -18,8 +18,7 @@ namespace Game.Tests
             Start.Game(Dev.APP_SETUP, 0.5f);
             Program.Run("click Canvas/uiSelectAppEnv/buttonDevelopment");
             Engine.Run(1f);
-            for (int i = 0; i < 3; i++)
-                Program.Run("tap 20 1900");
+            Program.Run("tap 20 1900");
 
             // The AddCoin field steps by its [Increment], then the Add Coin button sends it.
             Program.Run("click " + Options + "Default/AddCoin/Up");
