@@ -1,7 +1,8 @@
 // "Choose Level" (development): the debug level select. The main menu's Play (CanvasMainMenu/buttonPlay) plays its
 // closing animation, then the level picker shows a page of level buttons over Resources "Data/LevelData/"
 // (CanvasChooseLevel/buttonLevelParent/ButtonChooseLevel(Clone)[i], pages with buttonPrev/buttonNext); a level opens
-// the legacy loadout, whose Play (CanvasLoadout/panelLoadout/buttonPlay) loads 05 with the level at once.
+// the legacy loadout, whose Play (CanvasLoadout/panelLoadout/buttonPlay) loads 05 with the level at once; a booster the
+// player has none of opens CanvasLoadout/panelNotEnoughBooster (buttonBuy buys a pack for coins, buttonClose).
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;
@@ -24,7 +25,11 @@ namespace Host.Scenes
             CanvasLoadoutBooster loadout = Build.Object<CanvasLoadoutBooster>("CanvasLoadout", null, l =>
             {
                 l.gameObject.AddComponent<Canvas>().enabled = false;
-                l.panelNotEnoughBooster = Build.Object<PanelNotEnoughBooster>("panelNotEnoughBooster", l.transform);
+                l.panelNotEnoughBooster = Build.Object<PanelNotEnoughBooster>("panelNotEnoughBooster", l.transform, p =>
+                {
+                    p.buttonBuy = Button(p.transform, "buttonBuy", p, nameof(PanelNotEnoughBooster.ClickBuyButton));
+                    Button(p.transform, "buttonClose", p, nameof(PanelNotEnoughBooster.Close));
+                });
                 l.panelLoadout = new GameObject("panelLoadout");
                 l.panelLoadout.transform.SetParent(l.transform, false);
                 l.boosterData = new List<BoosterData> { MatchThreeScene.Booster("Stripe Area"), MatchThreeScene.Booster("Rainbow") };

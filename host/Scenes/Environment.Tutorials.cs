@@ -2,7 +2,7 @@
 // Data, their steps' hints (prefabs Tutorial/<step id>, shown in EnvironmentTutorialView) and the triggers on the hub's
 // buttons that each step waits for. The first quest (level 3): the footer's quest button, the quest window's finish
 // button, a decoration picked; editing a decoration (level 5): the decorate state opening, a decoration picked; the
-// stripe-and-area booster at the loadout (level 4): its toggle, then Play.
+// stripe-and-area booster at the loadout (level 4, which unlocks that booster): its toggle, then Play.
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;
@@ -76,10 +76,15 @@ namespace Host.Scenes
             Step<DecorateFinishTriggerTutorialStep>(window.gameObject, EditDecoration, EditDecoration + "B");
         }
 
-        /// <summary>The loadout: the stripe-and-area toggle, then Play with that booster picked.</summary>
+        /// <summary>The loadout: the stripe-and-area toggle (its booster unlocked from the tutorial's level on), then Play
+        /// with that booster picked.</summary>
         static void LoadoutTutorial(Component window)
         {
-            ClickStep(window.transform.Find("boosterStripeArea").gameObject, BoosterStripeArea, BoosterStripeArea + "_1A", TriggerTutorialStep.TriggerMethod.Toggle);
+            GameObject toggle = window.transform.Find("boosterStripeArea").gameObject;
+            UnlockBoosterAtEnvironmentTutorial unlock = toggle.AddComponent<UnlockBoosterAtEnvironmentTutorial>();
+            unlock.environmentTutorial = Resources.Load<EnvironmentTutorialSequenceData>(TutorialData + "/" + BoosterStripeArea);
+            unlock.boosterData = MatchThreeScene.Booster("Stripe Area");
+            ClickStep(toggle, BoosterStripeArea, BoosterStripeArea + "_1A", TriggerTutorialStep.TriggerMethod.Toggle);
             Set(Step<PlayMatchThreeTriggerTutorialStep>(window.gameObject, BoosterStripeArea, BoosterStripeArea + "_1B"),
                 "expectedBoosterData", MatchThreeScene.Booster("Stripe Area"));
         }

@@ -85,7 +85,7 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(LivesInboxViewController), "LivesInboxWindow", EnumState.Lives_Inbox, behavior: EnumWindowBehavior.Overlay, setup: LivesInboxWindow),
                 UiFramework.Window(typeof(AskSendLivesViewController), "AskSendLivesWindow", EnumState.Lives_AskSendLives, behavior: EnumWindowBehavior.Overlay, setup: AskSendLivesWindow),
                 UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay),
-                UiFramework.Window(typeof(IAPShopWindowViewController), "IAPShopWindow", EnumState.IAP_Shop, behavior: EnumWindowBehavior.Overlay, setup: Shop),
+                ShopWindow(),
                 UiFramework.Window(typeof(WidgetWindowViewController), "WidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, WidgetWindow),
                 UiFramework.Window(typeof(IAPSpecialOfferWindowViewController), "SpecialOfferWindow", EnumState.IAP_SpecialOffer, behavior: EnumWindowBehavior.Overlay, setup: SpecialOfferWindow),
                 UiFramework.Window(typeof(DailyDealWindowController), "DailyDealWindow", EnumState.DailyDeal, setup: DailyDealWindow),
@@ -195,6 +195,11 @@ namespace Host.Scenes
             GameObject plus = StateButton(header.transform, "buttonAddCoin", EnumButtonBehavior.PushState, EnumState.IAP_Shop);
             plus.AddComponent<TriggerOpenIAPWindowOnClick>().iapSource = AnalyticsConst.IAPSource.TOP_BAR;
         }
+
+        /// <summary>The coin shop window (IAPShopWindow(Clone)) over the state that opens it: 04's, and the same in the scenes
+        /// whose windows open the shop (05/07, 06).</summary>
+        internal static WindowStruct? ShopWindow() =>
+            UiFramework.Window(typeof(IAPShopWindowViewController), "IAPShopWindow", EnumState.IAP_Shop, behavior: EnumWindowBehavior.Overlay, setup: Shop);
 
         /// <summary>The coin shop: the packages its data holder lists (the store's products are
         /// src/Resources/IAPProductCatalog.json), an item per package under standardItemParent and bundleItemParent

@@ -90,8 +90,10 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: QuitWindow),
                 UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: HowToPlayWindow),
                 UiFramework.Window(typeof(CanvasGUIAdviceWindow), "AdviceWindow", EnumState.MatchThree_Advice, setup: AdviceWindow),
-                UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: Build.Bound),
+                UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: MoreHammerWindow),
                 UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(CanvasGUILoadoutBooster) : typeof(CanvasGUILoadoutEvent), "LoadoutWindow", EnumState.Generic_Loadout, setup: Loadout),
+                EnvironmentScene.ShopWindow(),
+                UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(ModalWindowViewController) : null, "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay),
                 WinLevelProgressBar(),
                 RewardWindow()));
             Build.Bound(GameObject.Find("UI").GetComponent<UIHierarchyGenerator>());
@@ -103,6 +105,7 @@ namespace Host.Scenes
                 c.goalPanelPrefab = Build.Prefab<GUIPanelGoal>("PanelGoal");
                 // The hammer toggle's persistent OnValueChanged: CanvasGUIGame.DoToggleHammer.
                 c.toggleHammer = Child<Toggle>(c.transform, "toggleHammer");
+                c.shovelBoosterData = Booster("Shovel");
                 Inspector.Wire(c.toggleHammer.onValueChanged, c, nameof(CanvasGUIGame.DoToggleHammer));
                 HudButtons(c);
             }));
@@ -153,6 +156,15 @@ namespace Host.Scenes
                 foreach (IInGameBooster booster in boosters)
                     Container.Bind<IInGameBooster>().FromInstance(booster);
             }
+        }
+
+        /// <summary>Not enough boosters (the hammer's shovels, or a loadout booster): buttonBuy buys a pack for coins,
+        /// buttonClose closes it.</summary>
+        static void MoreHammerWindow(Component c)
+        {
+            Build.Bound(c);
+            ((GUIPanelNotEnoughBooster)c).buttonBuy = Button(c, "buttonBuy", nameof(GUIPanelNotEnoughBooster.ClickBuyButton));
+            Button(c, "buttonClose", nameof(GUIPanelNotEnoughBooster.Close));
         }
 
         /// <summary>The loadout for a retry: the level's goals, a toggle per booster (boosterStripeArea,

@@ -19,7 +19,8 @@ namespace Host.Scenes
             Engine.RegisterScene(Prod.LOADING, Loading);
         }
 
-        /// <summary>The tester picks an environment: Canvas/uiSelectAppEnv/button{Development,Sandbox,Staging,Production}.</summary>
+        /// <summary>The tester picks an environment: Canvas/uiSelectAppEnv/button{Development,Sandbox,Staging,Production}; with
+        /// the debugger on (the default), ProjectContext/CheatScript(Clone)/buttonLevelSelect stays over every later scene.</summary>
         static void AppDevSetup()
         {
             Build.Context(typeof(AppDevSetupInstaller));
@@ -28,11 +29,20 @@ namespace Host.Scenes
             {
                 c.gameObject.AddComponent<Canvas>();
                 // The cheats of the debug panel (SROptions) and the analytics panel one of them opens; the cheat script
-                // prefab's own components are not in the game's code: a blank object stands in.
+                // prefab, kept over every scene of a tester's run, holds the debug level select: its buttonLevelSelect opens
+                // Choose Level through the loading screen (ButtonDebugLevelSelect.OnClicked).
                 c.cheatMediatorPrefab = Build.Prefab<Fentaza.Dreamscapes.SRDebuggerCheatMediator>("CheatMediator");
                 Engine.RegisterPrefab("Services/Canvas Analytics", () =>
                     Build.Object<CanvasAnalytics>("Canvas Analytics", null, a => a.gameObject.AddComponent<Canvas>()).gameObject);
-                c.cheatScriptPrefab = Engine.Prefab(() => new GameObject("CheatScript"));
+                c.cheatScriptPrefab = Engine.Prefab(() =>
+                {
+                    var go = new GameObject("CheatScript");
+                    go.AddComponent<Canvas>();
+                    GameObject levelSelect = Build.Child(go.transform, "buttonLevelSelect").gameObject;
+                    levelSelect.AddComponent<Image>();
+                    Inspector.Wire(levelSelect.AddComponent<Button>().onClick, levelSelect.AddComponent<ButtonDebugLevelSelect>(), nameof(ButtonDebugLevelSelect.OnClicked));
+                    return go;
+                });
                 c.canvasSaveLoadIndicatorPrefab = Build.Prefab<Fentaza.Dreamscapes.CanvasSaveIndicator>("CanvasSaveIndicator",
                     s => s.gameObject.AddComponent<Canvas>().enabled = false);
             });

@@ -13,7 +13,7 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
 {
-    /// <summary>The new player's first loop from the start's scene table: J08 the intro cutscene, J19 the garden's loadout,
+    /// <summary>The new player's first loop from the start's scene table: J08 the intro cutscene, J19 the garden's loadout (J18's booster intro),
     /// J24 the result and the return.</summary>
     public class FirstLoopTests
     {
@@ -58,10 +58,12 @@ namespace Game.Tests
             Assert.Equal("Level 1", Start.Scene<LevelData>().LevelName);
         }
 
+        /// <summary>J19 with J18's booster intro: a returning player at level 4 holding two stripe-and-area boosters finds
+        /// that booster unlocked at the loadout, where its tutorial asks to pick it.</summary>
         [Fact]
         public void GardensPlayOpensTheLoadoutWithTheLevelsGoalsAndThePickedBoosterReachesTheLevel()
         {
-            Boot(Prod.ENVIRONMENT);
+            Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(4, "GameLevel"); ES2.Save(2, "PlayerGameBooster0"); });
             const string footerPlay = "click UI/MainMenu/FooterWindow(Clone)/playButton";
 
             // No lives: the lives window instead.
@@ -71,26 +73,31 @@ namespace Game.Tests
             Program.Run("key Escape");
             Start.Project<PlayerStateDataMutator>().SetLife(5);
 
-            var boosters = Start.Project<PlayerBoosterDataMutator>();
-            boosters.SetBoosterUnlock(BoosterType.RAINBOW, true);
-            boosters.SetBoosterAmount(BoosterType.RAINBOW, 2);
             Program.Run(footerPlay);
             const string loadout = "UI/MainMenu/LoadoutWindow(Clone)/";
             Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
-            Assert.Equal("Level 1", Start.Text(loadout + "textLevelName"));
+            Assert.Equal("Level 4", Start.Text(loadout + "textLevelName"));
             Assert.Equal(new[] { "10", "10" }, Engine.Find(loadout + "goalPanelListContainer").GetComponentsInChildren<GUIPanelGoalIntro>()
                 .Select(p => p.textGoal.text));
-            Assert.Equal("2", Start.Text(loadout + "boosterRainbow/textAmount"));
+            Assert.Equal("2", Start.Text(loadout + "boosterStripeArea/textAmount"));
+            Assert.Equal("Boosters help you win: pick this one.", Hint());
 
-            Program.Run("click " + loadout + "boosterRainbow");
+            Program.Run("click " + loadout + "boosterStripeArea");
+            Assert.Equal("Now play the level!", Hint());
             Program.Run("click " + loadout + "buttonPlay");
             Engine.Run(5f);
 
             Assert.True(Start.IsLoaded(Prod.GAMEPLAY));
-            Assert.Equal("Level 1", Start.Scene<LevelData>().LevelName);
-            Assert.True(Start.Scene<BoosterSystem>().InitBoosterContain(BoosterType.RAINBOW));
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Rainbow"));
+            Assert.Equal("Level 4", Start.Scene<LevelData>().LevelName);
+            Assert.True(Start.Scene<BoosterSystem>().InitBoosterContain(BoosterType.STRIPE_AREA));
+            // The level's new piece is explained first; the boosters' bombs are placed as play starts.
+            Start.Click("UI/MatchThree/HowToPlayWindow(Clone)/buttonClose", 3f);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Area"));
+            Assert.Equal(new[] { "ENVIRONMENT_BOOSTER_STRIPE_AREA" }, ES2.LoadList<string>("TutorialsDone"));
+            Assert.True(ES2.Load<bool>("PlayerGameBoosterUnlock0"));
         }
+
+        static string Hint() => Engine.Find("EnvironmentTutorialView").GetComponentInChildren<Text>().text;
 
         /// <summary>J24: level 1 won, its result, and Continue back to the garden at level 2, saved.</summary>
         [Fact]

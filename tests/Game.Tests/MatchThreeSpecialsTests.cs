@@ -60,14 +60,25 @@ namespace Game.Tests
             Assert.True(chocolates.Contains(new Vector2Int(0, 4)) || chocolates.Contains(new Vector2Int(1, 5)), "the chocolate spreads into a neighbour");
         }
 
+        /// <summary>A returning player whose hammer is unlocked (the saved flag: nothing in the game's code sets it) and who
+        /// has no shovels left buys a pack for coins, then uses one.</summary>
         [Fact]
         public void TheHammerFromTheHudClearsTheTileItIsUsedOn()
         {
-            Boot(Prod.GAMEPLAY);
-            var boosters = Start.Project<PlayerBoosterDataMutator>();
-            boosters.SetShovelUnlocked(true);
-            boosters.SetShovel(1);
+            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(true, "PlayerGameShovelUnlock"));
+            var shovels = Start.Project<PlayerBoosterData>().shovel;
             PlayLevel(1);
+
+            const string more = "UI/MatchThree/MoreHammerWindow(Clone)/";
+            Program.Run("click CanvasGame/toggleHammer");
+            Assert.Equal(GameState.ON_PAUSE, State);
+            Assert.Equal("Get 3 Shovel boosters to help you win!", Start.Text(more + "adviceText"));
+            Assert.Equal("900", Start.Text(more + "textCost"));
+            Start.Click(more + "buttonBuy", 0.5f);
+            Assert.Equal(3, (int)shovels.Value);
+            Assert.Equal(100, (int)Start.Project<PlayerStateData>().coin.Value);
+            Start.Click("UI/MatchThree/RewardWindow(Clone)/buttonClaim", 0.5f);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
             Tile target = Start.Scene<MatchThreeBoard>()[2][3].tile;
             var cleared = new List<Tile>();
@@ -79,26 +90,41 @@ namespace Game.Tests
             RunUntilPlayerChooses();
 
             Assert.Equal(new[] { target }, cleared.GetRange(0, 1));
-            Assert.Equal(0, boosters.GetBoosterAmount(BoosterType.SHOVEL));
+            Assert.Equal(2, (int)shovels.Value);
             Assert.Equal(20f, Start.Scene<GameRule>().currentProgress);
         }
 
+        /// <summary>In a tester's run (App-Dev-Setup, the debugger on) the debug button opens Choose Level; after Back the
+        /// menu's Play is spent and the button opens the scene again, straight at the level list.</summary>
         [Fact]
         public void TheDebugLevelSelectLoadsTheChosenLevelIntoTheMatchThreeScene()
         {
-            Boot(Dev.CHOOSE_LEVEL);
+            Boot(Dev.APP_SETUP);
+            Start.Click("Canvas/uiSelectAppEnv/buttonDevelopment", 2f);
+            const string levelSelect = "ProjectContext/CheatScript(Clone)/buttonLevelSelect";
+            Start.Click(levelSelect, 3f);
             Program.Run("click CanvasMainMenu/buttonPlay");
             Engine.Run(2f);
             Assert.Equal("Level 2", Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1)
                 .GetComponentInChildren<UnityEngine.UI.Text>().text);
+            Start.Click("CanvasChooseLevel/buttonBack", 3f);
+            Assert.False(Engine.Find("CanvasMainMenu/buttonPlay").GetComponent<UnityEngine.UI.Button>().interactable);
+            Start.Click(levelSelect, 3f);
+            Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
 
+            // The legacy loadout: a booster the player has none of is bought as a pack, then picked.
             Program.Run("click CanvasChooseLevel/buttonLevelParent/ButtonChooseLevel(Clone)[1]");
+            Program.Run("click CanvasLoadout/panelLoadout/Rainbow");
+            Program.Run("click CanvasLoadout/panelNotEnoughBooster/buttonBuy");
+            Assert.Equal("3", Start.Text("CanvasLoadout/panelLoadout/Rainbow/textAmount"));
+            Program.Run("click CanvasLoadout/panelLoadout/Rainbow");
             Program.Run("click CanvasLoadout/panelLoadout/buttonPlay");
             Engine.Run(3f);
 
             Assert.Equal(Prod.GAMEPLAY, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal("Level 2", Start.Scene<LevelData>().LevelName);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Rainbow"));
         }
     }
 }

@@ -11,10 +11,12 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
 {
-    /// <summary>J23 out of moves (play-on, advice, giving up) and J24's lose and quit paths, in 05 from the start.</summary>
+    /// <summary>J23 out of moves (play-on, advice, giving up), J24's lose and quit paths and J22's booster pack offer, in 05 from
+    /// the start.</summary>
     public class OutOfMovesTests
     {
-        const string OutOfMoves = "UI/MatchThree/OutOfMovesWindow(Clone)/", Loadout = "UI/MatchThree/LoadoutWindow(Clone)/";
+        const string OutOfMoves = "UI/MatchThree/OutOfMovesWindow(Clone)/", Loadout = "UI/MatchThree/LoadoutWindow(Clone)/",
+            MoreBoosters = "UI/MatchThree/MoreHammerWindow(Clone)/";
 
         /// <summary>Level 5 (three moves, goals out of reach), as the loadout hands a level on: read afresh (the level cache
         /// outlives a test).</summary>
@@ -33,9 +35,9 @@ namespace Game.Tests
             Engine.Run(1f);
         }
 
-        static void Start05()
+        static void Start05(System.Action save = null)
         {
-            Start.Game(Prod.GAMEPLAY, 3f);
+            Start.Game(Prod.GAMEPLAY, 3f, save);
             AdviceSystem.loseTimes = 0;
         }
 
@@ -76,11 +78,11 @@ namespace Game.Tests
             Assert.Equal(Prod.ENVIRONMENT, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
+        /// <summary>A returning player who has unlocked the stripe-and-area booster (at level 4's loadout) but holds none.</summary>
         [Fact]
         public void TheSecondRetryInARowSuggestsAnUnlockedBoosterBeforeTheLoadout()
         {
-            Start05();
-            Start.Project<PlayerBoosterDataMutator>().SetBoosterUnlock(BoosterType.STRIPE_AREA, true);
+            Start05(() => ES2.Save(true, "PlayerGameBoosterUnlock0"));
             PlayLevel(5);
             SpendLevelFivesMoves();
             Program.Run("click " + OutOfMoves + "buttonClose");
@@ -101,6 +103,14 @@ namespace Game.Tests
             Program.Run("click UI/MatchThree/AdviceWindow(Clone)/buttonClose");
             Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
             Assert.Equal(0, AdviceSystem.loseTimes);
+
+            // J22: with none of the booster its toggle offers a pack for coins; closing goes back to the retry.
+            Program.Run("click " + Loadout + "boosterStripeArea");
+            Assert.Equal(EnumState.MoreHammer, Start.UiState);
+            Assert.Equal("Get 3 Stripe and Area boosters to help you win!", Start.Text(MoreBoosters + "adviceText"));
+            Assert.Equal("1300", Start.Text(MoreBoosters + "textCost"));
+            Program.Run("click " + MoreBoosters + "buttonClose");
+            Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
         }
 
         [Fact]

@@ -7,7 +7,8 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
 {
-    /// <summary>J27: the coin shop opened from the garden's header, buying a package through the store stand-in.</summary>
+    /// <summary>J27: the coin shop opened from the garden's header, and from a level's not-enough-coins path; buying a package
+    /// through the store stand-in.</summary>
     public class ShopTests
     {
         const string Menu = "UI/MainMenu/";
@@ -48,6 +49,28 @@ namespace Game.Tests
             Assert.Equal("1500", Start.Text(Menu + "HeaderWindow(Clone)/labelCoin"));
             Assert.Equal(1, bought);
             Assert.Equal(EnumState.MainMenu_Reward, ui.activeState.Name);
+        }
+
+        /// <summary>In a level, too few coins for a pack of shovels open the shop over the offer; its unpaid purchase shows
+        /// the notice there, and closing both goes back to the level.</summary>
+        [Fact]
+        public void TooFewCoinsInALevelOpenItsShopWhereAnUnpaidPurchaseFailsCleanly()
+        {
+            Start.Game(Prod.GAMEPLAY, 4f, () => { ES2.Save(true, "PlayerGameShovelUnlock"); ES2.Save(500, "PlayerGameCoin"); });
+            const string level = "UI/MatchThree/", shop = level + "IAPShopWindow(Clone)/";
+            Program.Run("click CanvasGame/toggleHammer");
+            Program.Run("click " + level + "MoreHammerWindow(Clone)/buttonBuy");
+            Assert.Equal(EnumState.IAP_Shop, Start.UiState);
+            Assert.Equal("$4.99", Start.Text(shop + "standardItemParent/IAPShopItem(Clone)/textPrice"));
+
+            Start.Click(shop + "standardItemParent/IAPShopItem(Clone)", 0.5f);
+            Assert.Equal("The purchase could not be completed.", Start.Text(level + "ModalWindow(Clone)/textMessage"));
+            Program.Run("click " + level + "ModalWindow(Clone)/buttonYes");
+            Program.Run("click " + shop + "buttonClose");
+            Assert.Equal(EnumState.MoreHammer, Start.UiState);
+            Program.Run("click " + level + "MoreHammerWindow(Clone)/buttonClose");
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, MatchThreeTests.State);
+            Assert.Equal(500, (int)Start.Project<PlayerStateData>().coin.Value);
         }
     }
 }
