@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Fentaza.Dreamscapes.Environment;
+using Fentaza.Dreamscapes.Environment.UI;
 using Fentaza.Dreamscapes.UI;
 using Host;
 using UnityEngine;
@@ -98,9 +100,11 @@ namespace Game.Tests
         [Fact]
         public void EditModeRedecoratesAFinishedQuestChargingCoinsOnlyForAVariantNotOwned()
         {
-            Returning(0, new[] { "A01-D01-01" }, "A01-D01-02", new Dictionary<string, int> { { "A01-D01-01", 1 } }, new List<string> { "A01-D01-01-1" });
+            Returning(0, new[] { "A01-D01-01", "A01-D01-02", "A01-D01-03" }, "A02-D02-01", new Dictionary<string, int> { { "A01-D01-01", 1 } }, new List<string> { "A01-D01-01-1" });
             Start.Click(Menu + "FooterWindow(Clone)/editButton", 1f);
             Assert.Equal(EnvironmentStates.DecorateEditMode, State);
+            // The day's fix and end-of-day quests decorate nothing: only the bench has an edit button.
+            Assert.Equal(new[] { "A01-D01-01" }, Engine.Find("DecorateEditButtons(Clone)").GetComponentsInChildren<DecorateEditButton>().Select(b => b.name));
             Start.Click("DecorateEditButtons(Clone)/A01-D01-01/button", 2f);
 
             Assert.Equal(EnvironmentStates.Decorate, State);

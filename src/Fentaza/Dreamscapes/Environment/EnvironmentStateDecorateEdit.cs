@@ -7,7 +7,7 @@ namespace Fentaza.Dreamscapes.Environment
 {
     /// <summary>
     /// Environment state for re-editing finished decorations. It shows one edit button per finished
-    /// quest and moves to Decorate when one is pressed.
+    /// decorate quest and moves to Decorate when one is pressed.
     /// </summary>
     public class EnvironmentStateDecorateEdit : EnvironmentState
     {

@@ -48,13 +48,14 @@ namespace Fentaza.Dreamscapes.Environment.UI
 
         /// <summary>
         /// New buttons start hidden and existing ones are left as they are, so Show has to follow.
+        /// Only quests whose decorations DecorationsManager.CanRedecorate allows get a button.
         /// </summary>
         public void Scan(string[] questIds)
         {
             for (int i = 0; i < questIds.Length; i++)
             {
                 string questId = questIds[i];
-                if (!IsExist(questId))
+                if (!IsExist(questId) && decorationsManager.GetSceneObjectsByQuestId(questId).Any(o => o.QuestStates.Any(s => s.QuestModel.QuestId == questId && decorationsManager.CanRedecorate(s))))
                 {
                     var editButton = AddOrGetEditButton(questId);
                     editButton.Hide();
