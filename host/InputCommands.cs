@@ -1,4 +1,4 @@
-// The start's input and screen commands: click, tap, drag, key, dump.
+// The start's input and screen commands: click, tap, drag, pinch, key, dump.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,6 +25,9 @@ namespace Host
                 case "drag":
                     if (Numbers(rest, 4, "drag X1 Y1 X2 Y2") is float[] d)
                         Feed(() => InputFeed.Drag(new Vector2(d[0], d[1]), new Vector2(d[2], d[3])));
+                    return true;
+                case "pinch":
+                    if (Numbers(rest, 4, "pinch X Y FROM TO") is float[] p) Feed(() => InputFeed.Pinch(new Vector2(p[0], p[1]), p[2], p[3]));
                     return true;
                 case "key":
                     if (Enum.TryParse(rest, true, out KeyCode key) && Enum.IsDefined(typeof(KeyCode), key) && !int.TryParse(rest, out _))
@@ -144,6 +147,7 @@ namespace Host
                     case Toggle t: sb.Append(" isOn=").Append(t.isOn ? "true" : "false"); break;
                     case Slider s: sb.Append(" value=").Append(s.value.ToString(CultureInfo.InvariantCulture)); break;
                     case Button b when !b.IsInteractable(): sb.Append(" interactable=false"); break;
+                    case Camera cam when cam.enabled && cam.orthographic: sb.Append(" size=").Append(cam.orthographicSize.ToString("0.##", CultureInfo.InvariantCulture)); break;
                     case Spine.Unity.SkeletonGraphic g when g.enabled && g.skeletonDataAsset != null:
                         sb.Append(" skeleton=").Append(g.skeletonDataAsset.name).Append(" animation=").Append(g.AnimationState.GetCurrent(0)?.Animation.Name); break;
                 }

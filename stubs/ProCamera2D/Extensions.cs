@@ -1,4 +1,4 @@
-// Stand-in for ProCamera2D's extensions: pan by drag (AllowZoom kept: the fed input has no pinch or wheel), numeric boundaries, cinematics through targets, and timed transitions.
+// Stand-in for ProCamera2D's extensions: pan by drag, zoom by pinch, numeric boundaries, cinematics through targets, and timed transitions.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,13 +7,22 @@ using UnityEngine.EventSystems;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
 {
-    /// <summary>Dragging moves a pan target ("PC2DPanTarget") that the camera follows.</summary>
+    /// <summary>Dragging moves a pan target ("PC2DPanTarget") that the camera follows. A two-finger pinch scales the
+    /// orthographic size by the change of the fingers' spread, from half to twice the size the camera started with
+    /// (ProCamera2D's default MaxZoomInAmount and MaxZoomOutAmount), never wider or taller than the numeric boundaries in use.</summary>
     public class ProCamera2DPanAndZoom : BasePC2D
     {
         public bool AllowPan = true, AllowZoom = true;
+        const float MaxZoomInAmount = 2f, MaxZoomOutAmount = 2f;
         [NonSerialized] Transform panTarget;
         [NonSerialized] Vector3 lastScreen;
         [NonSerialized] bool dragging;
+        [NonSerialized] float startSize, lastSpread;
+
+        void Start()
+        {
+            if (ProCamera2D != null && ProCamera2D.GameCamera != null) startSize = ProCamera2D.GameCamera.orthographicSize;
+        }
 
         void OnEnable()
         {
@@ -35,6 +44,14 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             var cam = ProCamera2D != null ? ProCamera2D.GameCamera : null;
             if (cam == null || panTarget == null) return;
             Vector3 now = Input.mousePosition;
+            if (Input.touchCount > 1)
+            {
+                Pinch(cam);
+                dragging = false;
+                lastScreen = now;
+                return;
+            }
+            lastSpread = 0;
             if (Input.GetMouseButtonDown(0))
                 dragging = AllowPan && (EventSystem.current == null || !EventSystem.current.IsPointerOverGameObject());
             else if (dragging && AllowPan && Input.GetMouseButton(0))
@@ -44,6 +61,19 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             }
             if (!Input.GetMouseButton(0) || !AllowPan) dragging = false;
             lastScreen = now;
+        }
+
+        void Pinch(Camera cam)
+        {
+            float spread = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
+            if (AllowZoom && lastSpread > 0 && spread > 0 && startSize > 0)
+            {
+                float max = startSize * MaxZoomOutAmount;
+                var boundaries = GetComponent<ProCamera2DNumericBoundaries>();
+                if (boundaries != null && boundaries.enabled) max = Mathf.Min(max, boundaries.LargestSize(cam.aspect));
+                cam.orthographicSize = Mathf.Clamp(cam.orthographicSize * lastSpread / spread, startSize / MaxZoomInAmount, max);
+            }
+            lastSpread = spread;
         }
     }
 
@@ -57,6 +87,15 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         void OnEnable() { if (ProCamera2D != null) ProCamera2D.AddPositionOverrider(this); }
         void OnDisable() { if (ProCamera2D != null) ProCamera2D.RemovePositionOverrider(this); }
+
+        /// <summary>The largest orthographic size whose view fits between the boundaries used in pairs.</summary>
+        internal float LargestSize(float aspect)
+        {
+            float size = float.MaxValue;
+            if (UseTopBoundary && UseBottomBoundary) size = (TopBoundary - BottomBoundary) / 2f;
+            if (UseLeftBoundary && UseRightBoundary) size = Mathf.Min(size, (RightBoundary - LeftBoundary) / 2f / aspect);
+            return size;
+        }
 
         public Vector3 OverridePosition(float deltaTime, Vector3 originalPosition)
         {

@@ -37,5 +37,22 @@ namespace Game.Tests
             Assert.Contains(walk, p => Mathf.Abs(p.x) > fenceRect.xMax);
             Assert.True(Vector2.Distance(fairy.position, player.position) < 2f);
         }
+
+        [Fact]
+        public void PinchZoomsTheCameraInAndOutWithinTheGardensLimits()
+        {
+            Start.Game(Prod.ENVIRONMENT, 5f, () => ES2.Save(2, "GameLevel"));
+            Camera camera = Camera.main;
+            Assert.Equal(5f, camera.orthographicSize);
+
+            // Fingers three times as far apart: in, down to half the starting size.
+            Program.Run("pinch 540 960 200 600");
+            Assert.Equal(2.5f, camera.orthographicSize);
+            // Eight times closer: out, up to the garden's camera boundaries (-7 to 11 high), the view kept inside them.
+            Program.Run("pinch 540 960 800 100");
+            Engine.Run(2f);
+            Assert.Equal(9f, camera.orthographicSize);
+            Assert.Equal(2f, camera.transform.position.y, 2);
+        }
     }
 }

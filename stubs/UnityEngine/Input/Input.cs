@@ -28,6 +28,8 @@ namespace UnityEngine
             public readonly List<KeyCode> down = new List<KeyCode>(), up = new List<KeyCode>();
             public TouchPhase? phase;
             public Vector2 position;
+            /// <summary>A second finger, in the same phase as the first (a pinch).</summary>
+            public Vector2? position2;
         }
 
         static readonly SortedDictionary<int, Frame> pending = new SortedDictionary<int, Frame>();
@@ -91,6 +93,7 @@ namespace UnityEngine
             if (f.phase is TouchPhase phase)
             {
                 touches = new[] { new Touch { position = f.position, phase = phase } };
+                if (f.position2 is Vector2 p2) touches = new[] { touches[0], new Touch { position = p2, phase = phase } };
                 mouse = f.position;
                 if (phase == TouchPhase.Began) mouseDown = mouseHeld = true;
                 if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) { mouseUp = true; mouseHeld = false; }
@@ -125,11 +128,24 @@ namespace UnityEngine.StandIn
             _ = EventSystem.current; // the EventSystem delivers fed touches to the UI
         }
 
-        static void Touch(int offset, TouchPhase phase, Vector2 p)
+        /// <summary>Two fingers on a level line through <paramref name="center"/>, <paramref name="from"/> pixels apart, moving over
+        /// <paramref name="steps"/> frames to <paramref name="to"/> pixels apart, then up (apart: zoom in; together: zoom out).</summary>
+        public static void Pinch(Vector2 center, float from, float to, int steps = 5)
+        {
+            int start = InputState.FirstFreeTouchOffset();
+            for (int i = 0; i <= steps + 1; i++)
+            {
+                var half = new Vector2(Mathf.Lerp(from, to, Mathf.Min(i, steps) / (float)steps) / 2f, 0);
+                Touch(start + i, i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved, center - half, center + half);
+            }
+        }
+
+        static void Touch(int offset, TouchPhase phase, Vector2 p, Vector2? p2 = null)
         {
             InputState.Frame f = InputState.At(offset);
             f.phase = phase;
             f.position = p;
+            f.position2 = p2;
         }
 
         /// <summary>Frames still to run until all scheduled input has been delivered.</summary>
