@@ -93,6 +93,7 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(ModalWindowViewController), "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay),
                 PeriodicChallengeWidgetWindow(), PeriodicChallengeWindow(), DownloadingLevelsWindow(), DownloadingLevelsFailedWindow(),
                 UiFramework.Window(typeof(AnnouncementWindowViewController), "AnnouncementWindow", EnumState.MainMenu_Announcement, behavior: EnumWindowBehavior.Overlay),
+                UiFramework.Window(typeof(RateUsWindowViewController), "RateUsWindow", EnumState.MainMenu_RateUs, behavior: EnumWindowBehavior.Overlay, setup: RateUsWindow),
                 UiFramework.Window(typeof(UIWindowBehaviour), "EventWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, EventWidgets),
                 UiFramework.Window(typeof(WinStreakWindowViewController), "WinStreakWindow", EnumState.WinStreak_Info, setup: WinStreakWindow),
                 UiFramework.Window(typeof(WinLevelGownWindowViewController), "WinLevelProgressBar", EnumState.WinLevel_Progress_Bar, behavior: EnumWindowBehavior.Overlay, setup: WinLevelProgressBar),
@@ -194,6 +195,15 @@ namespace Host.Scenes
             StateButton(header.transform, "buttonSettings", EnumButtonBehavior.PushState, EnumState.Settings);
             GameObject plus = StateButton(header.transform, "buttonAddCoin", EnumButtonBehavior.PushState, EnumState.IAP_Shop);
             plus.AddComponent<TriggerOpenIAPWindowOnClick>().iapSource = AnalyticsConst.IAPSource.TOP_BAR;
+        }
+
+        /// <summary>The rate-us window UI/MainMenu/RateUsWindow(Clone), which the hub's queue shows after a win at the rate-us
+        /// levels until the player rates: buttonRate opens the store page and remembers the rating, buttonLater only closes it.</summary>
+        static void RateUsWindow(Component window)
+        {
+            GameObject rate = StateButton(window.transform, "buttonRate", EnumButtonBehavior.PopState);
+            Inspector.Wire(rate.GetComponent<Button>().onClick, window, nameof(RateUsWindowViewController.RateNow));
+            StateButton(window.transform, "buttonLater", EnumButtonBehavior.PopState);
         }
 
         /// <summary>The coin shop: the packages its data holder lists (the store's products are

@@ -23,11 +23,11 @@ namespace Host.Scenes
         public static void Register() => Engine.RegisterScene(Prod.GAMEPLAY, Build05);
 
         /// <summary>Starts a level as the debug level select does: the level files are read, SceneLoaderWrapper loads the
-        /// scene with the level's data.</summary>
+        /// scene with level N's file ("Data/LevelData/Level N").</summary>
         public static void Play(int level)
         {
             LevelDataContainer.ReloadLevel();
-            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), level);
+            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), LevelDataContainer.GetLevelTextFromLevelNumber(level));
         }
 
         /// <summary>The screen point (1080x1920) of a board cell, from the camera and MatchThreeSetting's layout.</summary>

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Environment;
+using Fentaza.Dreamscapes.UI;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -39,6 +41,36 @@ namespace Game.Tests
             Assert.NotNull(Engine.Find("Player"));
             Assert.NotNull(Engine.Find("Fairy"));
             Assert.True(Engine.Find("Amelia(Clone)").activeInHierarchy);
+        }
+
+        /// <summary>A returning player wins level 15 from the garden's loadout: back at 16 (the rate-us level), the queue
+        /// shows the rate-us window after the quest window; rating opens the store page and is remembered.</summary>
+        [Fact]
+        public void AWinUpToTheRateUsLevelShowsTheRateUsWindowAndRatingOpensTheStoreAndIsRemembered()
+        {
+            Start.Game(Prod.ENVIRONMENT, 5f, () => ES2.Save(15, "GameLevel"));
+            const string menu = "UI/MainMenu/";
+            Start.Click(menu + "FooterWindow(Clone)/playButton", 1f);
+            Start.Click(menu + "LoadoutWindow(Clone)/buttonPlay", 8f);
+            Assert.Equal("Level 15", Start.Scene<LevelData>().LevelName);
+            for (int turn = 0; turn < 22 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.Swipe();
+            // The moves left become explosives that go off one by one (sugar rush) before the win.
+            for (int second = 0; second < 120 && MatchThreeTests.State != GameState.ON_WIN; second++)
+                Engine.Run(1f);
+            Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
+            Start.Click("UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment", 8f);
+            Start.Click(menu + "QuestWindow(Clone)/buttonClose", 1f);
+            Assert.Equal(EnumState.MainMenu_RateUs, Start.UiState);
+
+            var printed = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(printed);
+            try { Start.Click(menu + "RateUsWindow(Clone)/buttonRate", 1f); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("[Application] OpenURL market://details?id=", printed.ToString());
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
+            Assert.True(ES2.Load<bool>("EverRateUs"));
         }
     }
 }

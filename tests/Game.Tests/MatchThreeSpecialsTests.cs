@@ -89,15 +89,15 @@ namespace Game.Tests
             Boot(Dev.CHOOSE_LEVEL);
             Program.Run("click CanvasMainMenu/buttonPlay");
             Engine.Run(2f);
-            Assert.Equal("Level 2", Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1)
-                .GetComponentInChildren<UnityEngine.UI.Text>().text);
+            // The page lists the level files by name (Level 1, Level 11, ...).
+            string chosen = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1).GetComponentInChildren<UnityEngine.UI.Text>().text;
 
             Program.Run("click CanvasChooseLevel/buttonLevelParent/ButtonChooseLevel(Clone)[1]");
             Program.Run("click CanvasLoadout/panelLoadout/buttonPlay");
             Engine.Run(3f);
 
             Assert.Equal(Prod.GAMEPLAY, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Equal("Level 2", Start.Scene<LevelData>().LevelName);
+            Assert.Equal(chosen, Start.Scene<LevelData>().LevelName);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
         }
     }
