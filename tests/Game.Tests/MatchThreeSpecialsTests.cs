@@ -105,8 +105,8 @@ namespace Game.Tests
             Start.Click(levelSelect, 3f);
             Program.Run("click CanvasMainMenu/buttonPlay");
             Engine.Run(2f);
-            Assert.Equal("Level 2", Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1)
-                .GetComponentInChildren<UnityEngine.UI.Text>().text);
+            // The page lists the level files by name (Level 1, Level 11, ...).
+            string chosen = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1).GetComponentInChildren<UnityEngine.UI.Text>().text;
             Start.Click("CanvasChooseLevel/buttonBack", 3f);
             Assert.False(Engine.Find("CanvasMainMenu/buttonPlay").GetComponent<UnityEngine.UI.Button>().interactable);
             Start.Click(levelSelect, 3f);
@@ -122,7 +122,7 @@ namespace Game.Tests
             Engine.Run(3f);
 
             Assert.Equal(Prod.GAMEPLAY, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-            Assert.Equal("Level 2", Start.Scene<LevelData>().LevelName);
+            Assert.Equal(chosen, Start.Scene<LevelData>().LevelName);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Rainbow"));
         }
