@@ -43,9 +43,9 @@ public class WaterStream : EntityBehaviour, ISpecialEndTurn
 
     private void OnGameStateChanged(GameState newGameState)
     {
-        if (newGameState == GameState.MATCH_THREE_GAMEPLAY)
+        if (newGameState == GameState.ON_PLAYER_CHOOSE)
         {
-            // The per-turn moved flag is cleared whenever play returns to MATCH_THREE_GAMEPLAY.
+            // The per-turn moved flag is cleared whenever play returns to the player's turn.
             grid.IsMoved = false;
         }
     }

@@ -220,6 +220,7 @@ namespace Host.Scenes
             Link("Chocolate", a => { a.dataPrefab = ChocolatePrefab(); ((SpritedAssetData)a).dataSprite = Sprite("Chocolate"); });
             Link("Grid", a => { a.dataPrefab = GridPrefab(); ((SpritedAssetData)a).dataSprite = Sprite("Grid"); });
             Link("None Grid", a => a.dataPrefab = GridPrefab());
+            SpecialAssets();
             var explosives = new List<ExplosiveData>();
             foreach (string name in Explosives)
             {
@@ -288,12 +289,16 @@ namespace Host.Scenes
             return tile;
         }
 
-        static GameObject GridPrefab() => s_Grid != null ? s_Grid : s_Grid = Engine.Prefab(() =>
+        static GameObject GridPrefab() => s_Grid != null ? s_Grid : s_Grid = Cell<GridTile>("Cell");
+
+        /// <summary>A board cell as the grid prefabs hold it (setup sets the cell's own fields).</summary>
+        static GameObject Cell<T>(string name, Action<T> setup = null) where T : GridTile => Engine.Prefab(() =>
         {
-            var go = new GameObject("Cell") { layer = GridLayer };
+            var go = new GameObject(name) { layer = GridLayer };
             go.AddComponent<BoxCollider2D>();
             go.AddComponent<SpriteRenderer>();
-            go.AddComponent<GridTile>();
+            T cell = go.AddComponent<T>();
+            setup?.Invoke(cell);
             // The cell's border pieces (blank art), all on one child.
             GridBorder border = go.AddComponent<GridBorder>();
             var pieces = new GameObject("Border");

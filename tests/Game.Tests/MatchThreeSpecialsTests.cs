@@ -60,6 +60,97 @@ namespace Game.Tests
             Assert.True(chocolates.Contains(new Vector2Int(0, 4)) || chocolates.Contains(new Vector2Int(1, 5)), "the chocolate spreads into a neighbour");
         }
 
+        /// <summary>A level by its file's name, as the debug level select lists it.</summary>
+        static MatchThreeBoard PlayLevel(string name)
+        {
+            LevelDataContainer.ReloadLevel();
+            PlayLevel(LevelDataContainer.levelDatas.FindIndex(level => level.name == name) + 1);
+            return Start.Scene<MatchThreeBoard>();
+        }
+
+        static Vector2Int Cell(Tile tile) => new Vector2Int(tile.column, tile.row);
+
+        static void AssertGoalsMet() =>
+            Assert.All(Start.Scene<BookKeepingMatchThreeData>().goalProgresses, goal => Assert.True(goal.IsCompleted, goal.goal.dataTarget.name));
+
+        [Fact]
+        public void TheHopplerHopsBetweenCakesAndLeavesByTheWayOutWhenItsCakeIsCleared()
+        {
+            Boot(Prod.GAMEPLAY);
+            PlayLevel("Level 6");
+            Hoppler hoppler = UnityEngine.Object.FindObjectOfType<Hoppler>();
+            Assert.Equal(new Vector2Int(1, 4), Cell(hoppler.currentLayeredCake));
+
+            // A match at the top: at the end of the turn the hoppler flies to the other cake.
+            Drag(4, 0, 4, 1);
+            Assert.Equal(new Vector2Int(3, 4), Cell(hoppler.currentLayeredCake));
+
+            // A match between the two cakes: each gives its cherry, the hoppler's turns into the hoppler tile, which falls
+            // into the way-out below it and is collected.
+            Drag(2, 2, 2, 3);
+            Assert.True(hoppler == null);
+            AssertGoalsMet();
+        }
+
+        [Fact]
+        public void TheCloverFallsIntoItsReceiverTheSwitcherRecoloursAndTheGnomeIsFreedFromItsGrass()
+        {
+            Boot(Prod.GAMEPLAY);
+            MatchThreeBoard board = PlayLevel("Level 7");
+            Tile switched = board[4][1].tile;
+            string colour = switched.tileData.dataName;
+
+            // A match under the clover: it falls onto its receiver and is taken in; at the end of the turn the colour
+            // switcher gives its tile another colour.
+            Drag(2, 6, 3, 6);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<CloverTile>());
+            Assert.Same(switched, board[4][1].tile);
+            Assert.NotEqual(colour, switched.tileData.dataName);
+
+            // A match over the gnome's two grass cells frees it.
+            Drag(5, 4, 5, 5);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Gnome>());
+            AssertGoalsMet();
+        }
+
+        [Fact]
+        public void TheWaterStreamCarriesItsTilesAndLotusesOneCellOnEachTurn()
+        {
+            Boot(Prod.GAMEPLAY);
+            MatchThreeBoard board = PlayLevel("Level 8");
+            var loop = new[] { board[4][4], board[5][4], board[5][5], board[4][5] };
+            Tile[] tiles = Array.ConvertAll(loop, grid => grid.tile);
+            GridDecoration lotus = board[4][4].gridDecorationList[0];
+
+            // Two turns played on the left: each moves every tile (and the lotus) one cell round the stream.
+            Drag(1, 0, 1, 1);
+            for (int i = 0; i < 4; i++)
+                Assert.Same(tiles[i], loop[(i + 1) % 4].tile);
+            Assert.Contains(lotus, board[5][4].gridDecorationList);
+            Drag(0, 5, 1, 5);
+            for (int i = 0; i < 4; i++)
+                Assert.Same(tiles[i], loop[(i + 2) % 4].tile);
+            Assert.Contains(lotus, board[5][5].gridDecorationList);
+        }
+
+        [Fact]
+        public void TheBombBlockerStopsAStripeAndTheTeleporterFeedsItsExitColumn()
+        {
+            Boot(Prod.GAMEPLAY);
+            MatchThreeBoard board = PlayLevel("Level 9");
+            Tile[] belowBlocker = { board[3][5].tile, board[3][6].tile };
+            Tile teleported = board[0][6].tile;
+
+            // The striped bomb goes off down its column; the blocker stops it, the tiles below it stay.
+            Drag(3, 1, 3, 0);
+            Assert.IsType<BombBlockerTile>(board[3][4].tile);
+            Assert.Equal(belowBlocker, new[] { board[3][5].tile, board[3][6].tile });
+
+            // A match at the bottom of the right column: its top cell is fed from the teleporter's entry, bottom left.
+            Drag(4, 6, 5, 6);
+            Assert.Equal(5, teleported.column);
+        }
+
         [Fact]
         public void TheHammerFromTheHudClearsTheTileItIsUsedOn()
         {
