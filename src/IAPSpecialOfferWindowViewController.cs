@@ -45,6 +45,7 @@ public class IAPSpecialOfferWindowViewController : MonoBehaviour
   private UIWindowBehaviour windowBehaviour;
   private IAPScheduleData offer;
   private IAPPrizeData package;
+  private CompositeDisposable disposables = new CompositeDisposable();
 
   private void Awake()
   {
@@ -56,6 +57,8 @@ public class IAPSpecialOfferWindowViewController : MonoBehaviour
     buttonBuy.onClick.AddListener(Buy);
     buttonClose.onClick.AddListener(Close);
     windowBehaviour.OnWindowActive_Evt += Refresh;
+    // The main menu's queue applies the next offer once the window shows again: the shown window follows it.
+    bookKeepingLoadData.currentIAPOffer.Where(x => windowBehaviour.IsShown).Subscribe(x => Refresh()).AddTo(disposables);
   }
 
   private void OnDisable()
@@ -63,6 +66,7 @@ public class IAPSpecialOfferWindowViewController : MonoBehaviour
     buttonBuy.onClick.RemoveListener(Buy);
     buttonClose.onClick.RemoveListener(Close);
     windowBehaviour.OnWindowActive_Evt -= Refresh;
+    disposables.Clear();
   }
 
   private void Update()

@@ -32,16 +32,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheServedOfferPopsUpInTheHubAndStaysAWidgetAndTheRewardWidgetIsClaimedOnce()
+        public void QueuedOffersPopUpInTurnInTheHubAndStayWidgetsAndTheRewardWidgetIsClaimedOnce()
         {
-            // A first run through the disclaimer and the splash's load (announcements from stubs/server), at level 2.
+            // A first run through the disclaimer and the splash's load (announcements from stubs/server), at level 2,
+            // back from a level (as a new player's first win): the level offer is queued before the served one.
             Start.Splash();
             Start.Project<PlayerStateDataMutator>().SetLevel(2);
+            Start.Project<BookKeepingLoadData>().lastGameState = GameState.ON_LOSE;
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(8f);
             var state = Start.Project<PlayerStateData>();
             int coins = state.coin.Value;
+            Assert.Equal("Garden Offer", Start.Text(Offer + "textTitle"));
+            Program.Run("click " + Offer + "buttonClose");
+            Engine.Run(0.5f);
 
+            // The next offer in the same window.
             Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
             Assert.Equal("Spring Offer", Start.Text(Offer + "textTitle"));
             Assert.Equal("3000", Start.Text(Offer + "rewardElementParent/RewardElement(Clone)/textRewardAmount"));
