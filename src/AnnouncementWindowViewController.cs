@@ -25,6 +25,7 @@ public class AnnouncementWindowViewController : MonoBehaviour
     [Inject] private UIEvent uiEvent;
     [Inject] private AnnouncementStartSignal announcementStartSignal;
     [Inject] private AnnouncementClickedSignal announcementClickedSignal;
+    [Inject] private GetRewardSignal rewardSignal;
 
     public Text textTitle;
     public Text textMessage;
@@ -133,6 +134,7 @@ public class AnnouncementWindowViewController : MonoBehaviour
         playerIAPDataMutator.ClaimReward(id);
         bookKeepingLoadData.widgetGetRewardList.RemoveAll(x => x.ID == id);
         bookKeepingLoadData.RefreshWidget();
+        rewardSignal.Fire();
 
         bookKeepingRewardData.SetRewardTitle("Rewards");
         bookKeepingRewardData.SetRewardViewData(rewardSpriteData.ConvertRewardDataToRewardViewData(rewardActionData.rewards));

@@ -55,7 +55,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             // The second announcement showed in the same window; the reward was claimed once, its widget gone.
             Assert.Equal(coins + 100, (int)state.coin.Value);
-            Assert.True(Start.Project<PlayerIAPDataMutator>().IsRewardClaimed("welcome-reward"));
+            Assert.Equal(new[] { "welcome-reward" }, ES2.LoadList<string>("PlayerClaimReward"));
             Assert.DoesNotContain(load.widgetList, w => w.ID == "welcome-reward");
             if (first == "welcome-reward")
             {

@@ -77,6 +77,11 @@ namespace Game.Tests
             Assert.Equal(coins + 100, (int)state.coin.Value);
             Assert.Empty(Engine.Find(Widgets + "rewardWidgets").GetComponentsInChildren<WidgetLayoutElementViewController>());
             Assert.True(Start.Project<PlayerIAPDataMutator>().IsRewardClaimed("welcome-reward"));
+
+            // Saved with the player's data: after a restart it is not offered again.
+            Start.Game(Prod.DISCLAIMER, 8f, newDataFolder: false);
+            Assert.Equal(coins + 100, (int)Start.Project<PlayerStateData>().coin.Value);
+            Assert.DoesNotContain(Start.Project<BookKeepingLoadData>().widgetGetRewardList, w => w.ID == "welcome-reward");
         }
 
         [Fact]

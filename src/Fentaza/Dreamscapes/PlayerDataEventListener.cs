@@ -49,6 +49,7 @@ namespace Fentaza.Dreamscapes {
 			questFinishSignal.Listen(SavePlayerData);
 			changeDecorationSignal.Listen(SavePlayerData);
             rewardSignal.Listen(SaveToCloud);
+            rewardSignal.Listen(SavePlayerData);
             encounterIAPSignal.Listen(SaveToCloud);
 
 			// This must be created before the Init calls below, because each subscription is added
@@ -74,6 +75,7 @@ namespace Fentaza.Dreamscapes {
 			iapSuccessSignal.Unlisten(HandleIAPSuccessSignal);
 			changeDecorationSignal.Unlisten(SavePlayerData);
             rewardSignal.Unlisten(SaveToCloud);
+            rewardSignal.Unlisten(SavePlayerData);
             encounterIAPSignal.Unlisten(SaveToCloud);
 			// Clear disposes every subscription but keeps the container usable, so calling
 			// Initialize again can add to it.
