@@ -1,5 +1,6 @@
 // 04's lives, rewarded ads and friends' lives: the lives window UI/MainMenu/LivesWindow(Clone) (lifeCountdownLabel, buyButton
-// refilling the lives for coins, buttonAskLives opening the ask window, buttonClose), the rewarded-ad window
+// refilling the lives for coins, buttonAskLives and buttonSendLives opening the ask/send window in its ask or send mode,
+// buttonClose), the rewarded-ad window
 // WatchAdsWindow(Clone) (buttonOK, buttonCancel, buttonClose) that the widget area's WidgetAds(Clone)/buttonWidgetAds opens,
 // the loadout's offer LoadoutWindow(Clone)/buttonRewardedVideo and its window WatchAdsBoosterWindow(Clone) (buttonOK), the
 // inbox widget LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives (indicator: requests waiting), the inbox
@@ -17,11 +18,22 @@ namespace Host.Scenes
     static partial class EnvironmentScene
     {
         /// <summary>The lives window: the countdown and refill (LivesEventViewController, on the player's own lives when
-        /// no challenge is current), the ask-friends button and close.</summary>
+        /// no challenge is current), the ask-friends and send-friends buttons and close.</summary>
         static void LivesWindow(Component controller)
         {
-            StateButton(controller.transform, "buttonAskLives", EnumButtonBehavior.PushState, EnumState.Lives_AskSendLives);
+            AskSendLivesButton(controller, "buttonAskLives", BookKeepingSocialData.AskLifeWindowState.ASK_LIFE);
+            AskSendLivesButton(controller, "buttonSendLives", BookKeepingSocialData.AskLifeWindowState.SEND_LIFE);
             CloseButton(controller);
+        }
+
+        /// <summary>A button that opens the ask/send window in a mode: its persistent call sets the mode, then it pushes the
+        /// window.</summary>
+        static void AskSendLivesButton(Component controller, string name, BookKeepingSocialData.AskLifeWindowState state)
+        {
+            GameObject button = StateButton(controller.transform, name, EnumButtonBehavior.PushState, EnumState.Lives_AskSendLives);
+            var setter = button.AddComponent<AskLifeWindowStateSetter>();
+            setter.state = state;
+            Inspector.Wire(button.GetComponent<Button>().onClick, setter, nameof(AskLifeWindowStateSetter.Apply));
         }
 
         static void WatchAdsWindow(Component controller) => Build.Fill(controller.GetComponent<WatchAdsWindowView>(), 0);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CotcSdk;
 using Fentaza.Auth;
 using Fentaza.Dreamscapes;
@@ -45,19 +46,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFriendsLifeIsClaimedFromTheInboxAndAFriendsAskIsAnswered()
+        public void FriendsFetchedAtLoginAreAskedAndSentLivesAndTheInboxClaimsALifeAndAnswersAnAsk()
         {
-            Start.Game(Prod.ENVIRONMENT, 4f, () => Player(2, 60));
+            Start.Game(Prod.ENVIRONMENT, 4f, () => Player(0, 60));
             TTAuth.Instance.LoginWithFacebook(_ => { });
             Engine.Run(2f);
             string player = TTAuth.Instance.PrimaryUserId;
 
             // The friends' devices: Alice sends a life, Bob asks for one, through the game's own social calls.
             Gamer alice = Friend("100000000000002"), bob = Friend("100000000000003");
+            var aliceReceived = new List<string>();
+            alice.StartEventLoop().ReceivedEvent += (loop, e) => aliceReceived.Add((string)e.Message["event"]["type"]);
             var bobReceived = new List<string>();
             bob.StartEventLoop().ReceivedEvent += (loop, e) => bobReceived.Add((string)e.Message["event"]["type"]);
             Send(alice, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE);
             Send(bob, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_ASK_LIFE);
+
+            // Before the inbox was opened, the lives window asks all friends for lives, then sends them lives.
+            const string ask = Menu + "AskSendLivesWindow(Clone)/";
+            Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
+            foreach (string mode in new[] { "buttonAskLives", "buttonSendLives" })
+            {
+                Program.Run("click " + Menu + "LivesWindow(Clone)/" + mode);
+                Program.Run("click " + ask + "selectAllFriendsButton");
+                Program.Run("click " + ask + "askSendLifeButton");
+                Engine.Run(1f);
+            }
+            var askThenSend = new[] { CotcSocial.SOLLERIO_SOCIAL_EVENT_ASK_LIFE, CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE };
+            Assert.Equal(askThenSend, aliceReceived);
+            Assert.Equal(askThenSend, bobReceived);
+            Program.Run("click " + Menu + "LivesWindow(Clone)/buttonClose");
 
             Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");
             Engine.Run(2f);
@@ -69,14 +87,14 @@ namespace Game.Tests
 
             Program.Run("click " + rows + "LivesInboxRow(Clone)[1]/receiveLivesParent/receiveLifeButton");
             Engine.Run(1f);
-            Assert.Equal("3", Start.Text(Menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Equal("1", Start.Text(Menu + "HeaderWindow(Clone)/labelLife"));
             Assert.Empty(Start.Project<BookKeepingSocialData>().playerSocialData.receivedSendLifeDatas);
 
             Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");
             Engine.Run(2f);
             Program.Run("click " + rows + "LivesInboxRow(Clone)/sendLivesParent/sendLifeButton");
             Engine.Run(1f);
-            Assert.Equal(new[] { CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE }, bobReceived);
+            Assert.Equal(askThenSend.Append(CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE), bobReceived);
             Assert.Empty(Start.Project<BookKeepingSocialData>().playerSocialData.receivedAskLifeDatas);
         }
 
