@@ -44,6 +44,8 @@ namespace Game.Tests
 
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(8f);
+            // The served win streak ends with its day: the widget counts the hours left.
+            Assert.Matches(@"^(\d\d:)?\d\d:\d\d$", Start.Text(Menu + "EventWidgetWindow(Clone)/widgetWinStreak/textTimer"));
             const string window = Menu + "AnnouncementWindow(Clone)/";
             string first = load.currentAnnouncement.Value.GetId();
             Program.Run("click " + window + "buttonAction");

@@ -26,6 +26,8 @@ namespace Game.Tests
             Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
             Assert.False(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
 
+            // The served challenge ends with its day: the widget counts the hours left.
+            Assert.Matches(@"^(\d\d:)?\d\d:\d\d$", Start.Text("UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/textTimer"));
             Program.Run("click UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/buttonWidget");
             Engine.Run(1f);
             Assert.Equal("PC-001", Start.Project<PeriodicChallengeSystem>().CurrentChallengeID);
