@@ -44,6 +44,8 @@ namespace Game.Tests
 
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(8f);
+            // The served win streak ends with its day: the widget counts the hours left.
+            Assert.Matches(@"^(\d\d:)?\d\d:\d\d$", Start.Text(Menu + "EventWidgetWindow(Clone)/widgetWinStreak/textTimer"));
             const string window = Menu + "AnnouncementWindow(Clone)/";
             string first = load.currentAnnouncement.Value.GetId();
             Program.Run("click " + window + "buttonAction");
@@ -55,7 +57,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             // The second announcement showed in the same window; the reward was claimed once, its widget gone.
             Assert.Equal(coins + 100, (int)state.coin.Value);
-            Assert.True(Start.Project<PlayerIAPDataMutator>().IsRewardClaimed("welcome-reward"));
+            Assert.Equal(new[] { "welcome-reward" }, ES2.LoadList<string>("PlayerClaimReward"));
             Assert.DoesNotContain(load.widgetList, w => w.ID == "welcome-reward");
             if (first == "welcome-reward")
             {
