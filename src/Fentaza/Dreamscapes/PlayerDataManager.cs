@@ -32,6 +32,7 @@ namespace Fentaza.Dreamscapes
         [Inject] private PlayerAnalyticsData            playerAnalyticsData;
         [Inject] private PlayerIAPData                  playerIAPData;
         [Inject] private PlayerSaveMetaData             playerSaveMetaData;
+        [Inject] private PlayerPeriodicChallengeDataContainer playerPeriodicChallengeDataContainer;
         
         [Inject] private PlayerStateDataMutator         playerStateDataMutator;
         [Inject] private PlayerBoosterDataMutator       playerBoosterDataMutator;
@@ -42,6 +43,7 @@ namespace Fentaza.Dreamscapes
         [Inject] private PlayerAnalyticsDataMutator     playerAnalyticsDataMutator;
         [Inject] private PlayerIAPDataMutator           playerIAPDataMutator;
         [Inject] private PlayerSaveMetaDataMutator      playerSaveMetaDataMutator;
+        [Inject] private PlayerPeriodicChallengeDataMutator playerPeriodicChallengeDataMutator;
         
         /// <summary>
         /// This stays null until InitSaveSetting runs, so every helper below checks it first.
@@ -502,6 +504,11 @@ namespace Fentaza.Dreamscapes
             SaveEverPlayOnData();
             SaveValidWatchAdsLifeTime();
             SaveCurrentLanguage();
+            this.SaveGameData<int>("PlayerWinStreakCount", this.playerStateData.playerWinStreakCount.Value);
+            this.SaveGameData<int>("PlayerWinStreakResetableCount", this.playerStateData.playerWinStreakResetableCount.Value);
+            this.SaveGameData<string>("PlayerWinStreakLastEventId", this.playerStateData.playerWinStreakLastEventId.Value);
+            this.SaveGameData<int>("PlayerGownWinLevelCount", this.playerStateData.playerGownWinLevelCount.Value);
+            this.SaveGameData<string>("PlayerGownWinLevelLastEventId", this.playerStateData.playerGownWinLevelLastEventId.Value);
         }
 
         public void SavePlayerStateDataFromObject(PlayerData playerData)
@@ -839,6 +846,7 @@ namespace Fentaza.Dreamscapes
             SavePlayerAudioData();
             SavePlayerAnalyticsData();
             SavePlayerIAPData();
+            this.SaveListGameData(PlayerPeriodicChallengeData.PERIODIC_CHALLENGE_KEY, this.playerPeriodicChallengeDataContainer.playerPeriodicChallengeDataList);
             RefreshAndSavePlayerMetaData();
         }
         
@@ -880,6 +888,12 @@ namespace Fentaza.Dreamscapes
             this.playerStateDataMutator.SetEverPlayOn(this.LoadGameData("PlayerGameEverPlayOn", false));
             this.playerStateDataMutator.SetValidWatchAdsLifeTime(this.LoadGameData("PlayerValidWatchAdsLifeTime", string.Empty));
             this.playerStateDataMutator.SetCurrentLanguage(this.LoadGameData("PlayerCurrentLanguage", string.Empty));
+            this.playerStateDataMutator.SetWinStreakCount(this.LoadGameData("PlayerWinStreakCount", 0));
+            this.playerStateDataMutator.SetWinStreakResetableCount(this.LoadGameData("PlayerWinStreakResetableCount", 0));
+            this.playerStateDataMutator.SetWinStreakLastEventId(this.LoadGameData("PlayerWinStreakLastEventId", string.Empty));
+            this.playerStateDataMutator.ResetPlayerGownWinLevelCount();
+            this.playerStateDataMutator.AddPlayerGownWinLevelCount(this.LoadGameData("PlayerGownWinLevelCount", 0));
+            this.playerStateDataMutator.SetPlayerGownWinLevelLastEventId(this.LoadGameData("PlayerGownWinLevelLastEventId", string.Empty));
 
             // PlayerBoosterRelated: Value & Reference Type
             this.playerBoosterDataMutator.SetShovel(this.LoadGameData("PlayerGameShovel", 0));
@@ -926,6 +940,7 @@ namespace Fentaza.Dreamscapes
             this.playerIAPDataMutator.SetPlayerBuyIAPLevelMetList(this.LoadDictionaryGameData<string, int>("PlayerIAPScheduleLevelEncounter"));
             this.playerIAPDataMutator.SetPlayerBuyIAPEndDateList(this.LoadDictionaryGameData<string, string>("PlayerIAPScheduleDateEncounter"));
             this.playerIAPDataMutator.SetPlayerIAPType(this.LoadGameData("PlayerIAPType", string.Empty));
+            this.playerPeriodicChallengeDataMutator.SetFromData(this.LoadListGameData<PlayerPeriodicChallengeData>(PlayerPeriodicChallengeData.PERIODIC_CHALLENGE_KEY));
             
             // SaveMetaRelated: Value Type
             this.playerSaveMetaDataMutator.SetLastUpdateTime(this.LoadGameData("DataLastUpdateTime", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss \"GMT\"zzz")));
