@@ -1,3 +1,4 @@
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -13,10 +14,20 @@ public class GUILoadoutRewardedVideoButton : MonoBehaviour
 
     [Inject]
     private Fentaza.Dreamscapes.GlobalSignal.BoosterRewardedAdsSelectedSignal rvSelectedSignal;
+    [Inject]
+    private Fentaza.Dreamscapes.BookKeepingPlayerData bookKeepingPlayerData;
 
     private void Awake()
     {
         GetComponent<Button>().onClick.AddListener(HandleClick);
+    }
+
+    /// <summary>
+    /// The ad's window closes back to the loadout: the offer taken there hides the button.
+    /// </summary>
+    private void Start()
+    {
+        bookKeepingPlayerData.isUsingLoadoutAdsBonus.Subscribe(_ => Refresh()).AddTo(this);
     }
 
     /// <summary>

@@ -51,7 +51,6 @@ namespace Game.Tests
             Assert.True(Start.Project<BookKeepingPlayerData>().isUsingLoadoutAdsBonus.Value);
 
             // Back at the loadout the offer is used up; the level starts with 20 + 3 moves.
-            Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
             Assert.Null(Engine.Find(loadout + "buttonRewardedVideo"));
             Program.Run("click " + loadout + "buttonPlay");
             Engine.Run(8f);

@@ -112,7 +112,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWinReachesTheFirstMilestoneAndItsRewardIsClaimedAndShownAfterTheResult()
+        public void AWinReachesTheFirstMilestoneItsRewardShowsOverTheResultWhichThenLeavesAndARestartKeepsTheCounts()
         {
             Splash();
             var state = Start.Project<PlayerStateData>();
@@ -135,6 +135,18 @@ namespace Game.Tests
             Assert.True(Shown("UI/MatchThree/RewardWindow(Clone)"));
             Assert.Equal("50", Start.Text("UI/MatchThree/RewardWindow(Clone)/rewardElementParent/RewardElement(Clone)/textRewardAmount"));
             Assert.Equal(coins, (int)state.coin.Value);
+            // Claimed, it closes back to the result, whose button now leaves for the garden.
+            Program.Run("click UI/MatchThree/RewardWindow(Clone)/buttonClaim");
+            Assert.True(Shown("UI/MatchThree/ResultWindow(Clone)"));
+            Start.Click("UI/MatchThree/ResultWindow(Clone)/buttonBackToEnvironment", 6f);
+            Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
+
+            // Restarted on that save, the same events keep the streak and the win count: milestone 1 is behind.
+            Start.Game(Prod.DISCLAIMER, 1f, newDataFolder: false);
+            Start.Click("Canvas/disclaimerWindow/okButton", 6f);
+            state = Start.Project<PlayerStateData>();
+            Assert.Equal(1, (int)state.playerGownWinLevelCount.Value);
+            Assert.Equal(1, (int)state.playerWinStreakResetableCount.Value);
         }
     }
 }

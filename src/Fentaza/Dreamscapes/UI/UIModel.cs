@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Fentaza.Dreamscapes.UI {
   /// <summary>
   /// The UI state stack and the windows of each state. The bottom entry is the scene's default state:
-  /// it is never popped. PushState adds a state; GoToState replaces the top one, or unwinds to the
-  /// state when it is already in the stack.
+  /// it is never popped. PushState adds a state; GoToState unwinds to the state when it is already in
+  /// the stack, else adds it over the current one, which shows again when it is popped.
   /// </summary>
   public class UIModel : MonoBehaviour {
     public EnumState defaultState = EnumState.MainMenu;
@@ -85,9 +85,6 @@ namespace Fentaza.Dreamscapes.UI {
       if (index >= 0) {
         stateStack.RemoveRange(index + 1, stateStack.Count - index - 1);
       } else {
-        if (stateStack.Count > 1) {
-          stateStack.RemoveAt(stateStack.Count - 1);
-        }
         stateStack.Add(new UIState(state));
       }
       activeState = stateStack[stateStack.Count - 1];
