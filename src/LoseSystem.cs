@@ -74,7 +74,7 @@ public class LoseSystem : BaseSystem
 
 	/// <summary>
 	/// With retries left, the game shows advice or the loadout. Without them, it plays the
-	/// lose-retry music and returns to the environment.
+	/// lose-retry music and returns to the scene the level was started from.
 	/// </summary>
 	public void OnPlayOnNotAvailable()
 	{
@@ -86,7 +86,7 @@ public class LoseSystem : BaseSystem
 		else
 		{
 			Fentaza.Dreamscapes.Audio.AudioControlManager.Instance.bgmManager.TransitionToLoseRetry();
-			_quitSystem.QuitToEnvironment();
+			_quitSystem.QuitFromMatchThree();
 		}
 	}
 
@@ -100,9 +100,9 @@ public class LoseSystem : BaseSystem
 		else
 		{
 			_uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.Generic_Loadout);
-			// Closing the loadout without retrying quits to the environment.
+			// Closing the loadout without retrying quits to the scene the level was started from.
 			CanvasGUILoadoutBooster.onGUIOpened.Invoke(_levelData, null, ()=> {
-				_quitSystem.QuitToEnvironment();
+				_quitSystem.QuitFromMatchThree();
 			}, true);
 		}
 	}

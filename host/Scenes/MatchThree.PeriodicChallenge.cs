@@ -1,7 +1,8 @@
 // 07-Match-Three-Event: 05's board and systems (MatchThreeScene.BuildLevel) with the periodic challenge's parts: the event
 // header (its life bar), the event loadout for a retry, the win result with the level's rewards and the challenge's
-// progress (UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment back to 06), the lose window
-// (LoseEventWindow(Clone)) and the play-on confirmation showing the tries left (ConfirmPlayOnEventWindow(Clone)).
+// progress (UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment back to 06), the lose window shown with the
+// retry loadout of a loss (LoseEventWindow(Clone)/buttonBackToEnvironment back to 06) and the play-on confirmation
+// showing the tries left (ConfirmPlayOnEventWindow(Clone)).
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -31,8 +32,9 @@ namespace Host.Scenes
             });
 
         static WindowStruct? EventLoseWindow(string scene) => scene == Prod.GAMEPLAY ? null : UiFramework.Window(typeof(CanvasGUILoseEventViewController),
-            "LoseEventWindow", EnumState.MatchThree_Result, setup: c =>
+            "LoseEventWindow", EnumState.Generic_Loadout, setup: c =>
             {
+                Inspector.Wire(c.GetComponent<UIWindowBehaviour>().onWindowActive, c, nameof(CanvasGUILoseEventViewController.ShowLoseWindow));
                 var view = c.GetComponent<CanvasGUILoseEventView>();
                 view.progressBarWCheckPoints = ProgressBar(c.transform);
                 Build.Fill(view, 0);

@@ -1,6 +1,8 @@
 using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
 using Host;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
@@ -14,17 +16,20 @@ namespace Game.Tests
 
         static PlayerPeriodicChallengeData Progress => Start.Project<PlayerPeriodicChallengeDataMutator>().GetPeriodicChallengeData("PC-001");
 
+        static bool Shown(string window) => Engine.Find(window).GetComponent<UIWindowBehaviour>().IsShown;
+
         /// <summary>A returning player's start through the splash (which loads the announcements) to the garden, then the
-        /// challenge widget's window and its "Let's go": the levels are downloaded and the challenge's menu loads.</summary>
-        static void OpenChallengeMenu()
+        /// challenge widget's window and its "Let's go": the levels are downloaded and the challenge's menu loads (restart:
+        /// on the last start's save, the levels downloaded then).</summary>
+        static void OpenChallengeMenu(bool restart = false)
         {
-            Start.Game(Prod.DISCLAIMER, 1f, () => ES2.Save(2, "GameLevel"));
+            Start.Game(Prod.DISCLAIMER, 1f, restart ? (System.Action)null : () => ES2.Save(2, "GameLevel"), newDataFolder: !restart);
             Program.Run("click Canvas/disclaimerWindow/okButton");
             Engine.Run(7f);
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(6f);
             Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
-            Assert.False(Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
+            Assert.Equal(restart, Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
 
             Program.Run("click UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/buttonWidget");
             Engine.Run(1f);
@@ -64,10 +69,35 @@ namespace Game.Tests
             Assert.Equal(5, (int)Progress.life.Value);
 
             Engine.Run(5f);
+            Assert.False(Shown("UI/MatchThree/LoseEventWindow(Clone)"));
             Program.Run("click UI/MatchThree/ResultEventWindow(Clone)/buttonBackToEnvironment");
             Engine.Run(6f);
             Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
             Assert.Equal("2", Start.Text(Menu + "FooterWindow(Clone)/labelLevel"));
+
+            // Restarted on that save, the menu opens at the level reached.
+            OpenChallengeMenu(restart: true);
+            Assert.Equal("2", Start.Text(Menu + "FooterWindow(Clone)/labelLevel"));
+            Assert.Contains("PC-Level-1", Progress.claimRewardList.ToStringList());
+        }
+
+        [Fact]
+        public void AnEventLevelGivenUpShowsTheLoseWindowWithTheRetryWhoseCloseGoesBackToTheChallengeMenu()
+        {
+            OpenChallengeMenu();
+            Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
+            Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
+            MatchThreeTests.Swipe();
+            Start.Click("CanvasGame/buttonQuit", 1f);
+            Start.Click("UI/MatchThree/QuitWindow(Clone)/buttonQuit", 6f);
+
+            // The lose window with the retry loadout; its own way back is open once its progress bar has moved.
+            Assert.True(Shown("UI/MatchThree/LoseEventWindow(Clone)"));
+            Assert.True(Engine.Find("UI/MatchThree/LoseEventWindow(Clone)/buttonBackToEnvironment").GetComponent<Button>().interactable);
+            Assert.True(Shown("UI/MatchThree/LoadoutWindow(Clone)"));
+            Start.Click("UI/MatchThree/LoadoutWindow(Clone)/buttonClose", 6f);
+            Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
+            Assert.Equal(4, (int)Progress.life.Value);
         }
 
         [Fact]
