@@ -55,7 +55,7 @@ namespace Host.Scenes
             context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<MatchThreeAssetsInstaller>(i => i.matchThreeAssets = Assets()));
             context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<MatchThreeGoalAssetInstaller>(i => i.goalObjectMapData = new GoalObjectMapData
             {
-                defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop() },
+                defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop(), basePopAnimator = Resources.Load<RuntimeAnimatorController>("GoalPop") },
                 goalObjectDataList = new List<GoalObjectData>(),
             }));
             context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<SpecialInstaller>(i => i.specialSetting.enableTutorial = true));
@@ -241,7 +241,7 @@ namespace Host.Scenes
                 noneTileData = Data("None"),
                 gridNone = (GridData)TileDataCenter.Instance.GetData<AbstractAssetData>("None Grid", false),
                 explosives = explosives,
-                particleGridGlowPrefab = Engine.Prefab(() => new GameObject("GridGlow")),
+                particleGridGlowPrefab = GridGlow(),
             };
         }
 
@@ -322,6 +322,17 @@ namespace Host.Scenes
                 rainbow.rainbowTrailEffectPrefab = Build.Prefab<RainbowTrailEffect>("RainbowTrail");
             }
             else go.AddComponent<ExplosionRadius>();
+            return go;
+        });
+
+        /// <summary>A cell's glow: a short one-shot particle whose Stop Action turns it off, back to its pool.</summary>
+        static GameObject GridGlow() => Engine.Prefab(() =>
+        {
+            var go = new GameObject("GridGlow");
+            ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
+            main.loop = false;
+            main.duration = 0.5f;
+            main.stopAction = ParticleSystemStopAction.Disable;
             return go;
         });
 

@@ -36,10 +36,20 @@ namespace Game.Tests
             Assert.True(cleared >= 3, "a match clears at least three tiles");
             Assert.Equal(19f, moves.currentProgress);
             Assert.Equal("19", Start.Text("CanvasGame/textRuleLimit"));
+            // Each cleared goal piece pops and flies to its HUD panel, which counts it on arrival.
+            Engine.Run(1f);
+            var panels = Engine.Find("CanvasGame/goalListParent").GetComponentsInChildren<GUIPanelGoal>();
+            Assert.Contains(panels, p => p.textProgress.text != "10");
+            foreach (GUIPanelGoal panel in panels)
+                Assert.Equal((panel.goalProgress.Target - panel.goalProgress.progress).ToString(), panel.textProgress.text);
 
             for (int turn = 0; turn < 20 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 Swipe();
             Assert.Contains(State, new[] { GameState.ON_SUCCESS, GameState.ON_FINISHING, GameState.ON_WIN });
+            // The pops that arrived and the cells' glows (the sugar rush's blasts) are back in their pool, off.
+            Engine.Run(10f);
+            Assert.DoesNotContain(Engine.Find("DynamicPoolExplosion").GetComponentsInChildren<Transform>(),
+                t => t.name == "GoalPop(Clone)" || t.name == "GridGlow(Clone)");
         }
 
         /// <summary>Swipes the best swap the board offers, from one tile's screen point to the other's, then runs until the

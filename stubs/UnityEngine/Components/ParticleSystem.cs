@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.ParticleSystem: keeps its playing state and main-module settings; a non-looping system stops after its duration.
+// Play On Awake starts it when its object becomes active; its Stop Action Disable then turns the object off when it stops.
 using System;
+using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -8,9 +10,13 @@ namespace UnityEngine
         [SerializeField] float m_Duration = 5f;
         [SerializeField] bool m_Looping = true;
         [SerializeField] MinMaxCurve m_StartRotation;
+        [SerializeField] bool m_PlayOnAwake = true;
+        [SerializeField] ParticleSystemStopAction m_StopAction;
 
         bool playing;
         float startAt;
+
+        public ParticleSystem() { StandInLoop.particles.Add(this); StandInLoop.Ensure(); }
 
         /// <summary>True from Play until Stop, or until the duration has passed on a non-looping system.</summary>
         public bool isPlaying { get { return playing && (m_Looping || Time.time < startAt + m_Duration); } }
@@ -28,6 +34,21 @@ namespace UnityEngine
             foreach (var ps in Family(withChildren)) ps.playing = false;
         }
 
+        // Play On Awake: its object has just become active.
+        internal void Awaken()
+        {
+            if (m_PlayOnAwake) Play(false);
+        }
+
+        // Ticked by the stand-in loop with the animators: a system whose duration is over stops, and with Stop Action
+        // Disable its object goes off.
+        internal void Tick()
+        {
+            if (!playing || isPlaying || !gameObject.activeInHierarchy) return;
+            playing = false;
+            if (m_StopAction == ParticleSystemStopAction.Disable) gameObject.SetActive(false);
+        }
+
         ParticleSystem[] Family(bool withChildren)
         {
             return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
@@ -41,6 +62,7 @@ namespace UnityEngine
             public float duration { get { return system.m_Duration; } set { system.m_Duration = value; } }
             public bool loop { get { return system.m_Looping; } set { system.m_Looping = value; } }
             public MinMaxCurve startRotation { get { return system.m_StartRotation; } set { system.m_StartRotation = value; } }
+            public ParticleSystemStopAction stopAction { get { return system.m_StopAction; } set { system.m_StopAction = value; } }
         }
 
         [Serializable]
@@ -52,4 +74,6 @@ namespace UnityEngine
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
     }
+
+    public enum ParticleSystemStopAction { None, Disable }
 }

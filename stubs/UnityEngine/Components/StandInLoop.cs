@@ -10,6 +10,7 @@ namespace UnityEngine.StandIn
         internal static readonly List<Rigidbody2D> bodies2D = new List<Rigidbody2D>();
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Animator> animators = new List<Animator>();
+        internal static readonly List<ParticleSystem> particles = new List<ParticleSystem>();
         internal static readonly List<CullingGroup> cullingGroups = new List<CullingGroup>();
         // Trigger pairs touching last frame, by the two colliders' instance ids.
         static readonly Dictionary<(int, int), (Collider2D, Collider2D)> touching = new Dictionary<(int, int), (Collider2D, Collider2D)>();
@@ -87,6 +88,8 @@ namespace UnityEngine.StandIn
         {
             Purge(animators);
             foreach (var a in animators.ToArray()) if (a != null) a.Tick(dt);
+            Purge(particles);
+            foreach (var p in particles.ToArray()) if (p != null) p.Tick();
         }
 
         internal static void Cull()
@@ -97,7 +100,7 @@ namespace UnityEngine.StandIn
         // After Engine.Reset everything is gone: forget it all.
         static void Forget()
         {
-            colliders2D.Clear(); bodies2D.Clear(); colliders.Clear(); animators.Clear();
+            colliders2D.Clear(); bodies2D.Clear(); colliders.Clear(); animators.Clear(); particles.Clear();
             cullingGroups.Clear(); touching.Clear();
         }
     }

@@ -154,7 +154,15 @@ namespace UnityEngine
         internal static void HierarchyActivityChanged(GameObject go, bool active)
         {
             if (!IsLive(go)) return;
-            if (active) { Activate(Behaviours(go.SelfAndDescendants(false))); return; }
+            if (active)
+            {
+                // Particle systems with Play On Awake start when their object comes on.
+                foreach (GameObject g in go.SelfAndDescendants(false))
+                    foreach (Component c in g.m_Components)
+                        if (c is ParticleSystem ps && !ps.m_Destroyed) ps.Awaken();
+                Activate(Behaviours(go.SelfAndDescendants(false)));
+                return;
+            }
             foreach (MonoBehaviour mb in Behaviours(Subtree(go)))
             {
                 if (mb.m_GameObject.activeInHierarchy) continue;
