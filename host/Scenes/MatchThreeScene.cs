@@ -18,7 +18,8 @@ namespace Host.Scenes
     {
         const int TileLayer = 11, GridLayer = 12;
         static readonly string[] Colors = { "Red", "Blue", "Green", "Yellow", "Purple" };
-        static readonly string[] Explosives = { "Stripe", "Area", "Rainbow" };
+        // Sorted by the tiles a match needs (MatchThreeAssets.GetExplosiveData): a line or a square of four, then five.
+        static readonly string[] Explosives = { "Stripe", "Flying", "Area", "Rainbow" };
 
         public static void Register() => Engine.RegisterScene(Prod.GAMEPLAY, Build05);
 
@@ -303,7 +304,8 @@ namespace Host.Scenes
             return go;
         });
 
-        /// <summary>The blast a bomb sets off; the stripe's flies across the board as a kinematic body.</summary>
+        /// <summary>The blast a bomb sets off; the stripe's flies across the board as a kinematic body, the flying bomb's
+        /// rocket up and down onto its target (marked while it flies).</summary>
         static GameObject RadiusPrefab(string name) => Engine.Prefab(() =>
         {
             var go = new GameObject(name + " Radius");
@@ -315,6 +317,8 @@ namespace Host.Scenes
                 body.isKinematic = true;
                 go.AddComponent<StripeBombRadius>();
             }
+            else if (name == "Flying")
+                go.AddComponent<FlyingBombRocket>().targetIndicatorParticle = Engine.Prefab(() => new GameObject("FlyingTarget"));
             else if (name == "Rainbow")
             {
                 RainbowRadius rainbow = go.AddComponent<RainbowRadius>();

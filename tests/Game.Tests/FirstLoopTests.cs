@@ -101,7 +101,7 @@ namespace Game.Tests
             int stars = (int)player.star.Value;
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
-            Engine.Run(15f);
+            Engine.Run(60f);
 
             Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
             Assert.Equal(EnumState.MatchThree_Result, Start.UiState);

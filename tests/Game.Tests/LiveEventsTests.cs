@@ -120,7 +120,7 @@ namespace Game.Tests
             Engine.Run(6f);
             for (int turn = 0; turn < 25 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 Swipe();
-            Engine.Run(10f);
+            Engine.Run(60f);
             Assert.Equal(GameState.ON_WIN, State);
             Assert.Equal(1, (int)state.playerGownWinLevelCount.Value);
             Assert.Equal(1, (int)state.playerWinStreakResetableCount.Value);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Host;
 using Host.Scenes;
@@ -7,6 +8,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
 using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.MatchThreeSignal;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
@@ -45,11 +47,29 @@ namespace Game.Tests
 
             for (int turn = 0; turn < 20 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 Swipe();
-            Assert.Contains(State, new[] { GameState.ON_SUCCESS, GameState.ON_FINISHING, GameState.ON_WIN });
-            // The pops that arrived and the cells' glows (the sugar rush's blasts) are back in their pool, off.
-            Engine.Run(10f);
+            // Won: the sugar rush's blasts play out; the pops that arrived and the cells' glows are back in their pool, off.
+            Engine.Run(60f);
+            Assert.Equal(GameState.ON_WIN, State);
             Assert.DoesNotContain(Engine.Find("DynamicPoolExplosion").GetComponentsInChildren<Transform>(),
                 t => t.name == "GoalPop(Clone)" || t.name == "GridGlow(Clone)");
+        }
+
+        /// <summary>A square of four makes a flying bomb; set off, its rocket flies to a target cell and clears it.</summary>
+        [Fact]
+        public void ASquareOfFourMakesAFlyingBombWhoseRocketClearsATarget()
+        {
+            Start.Game(Prod.GAMEPLAY, 3f);
+            // Level 1's reds at (3,3), (4,3), (3,4) and the one swapped into (4,4).
+            Drag(5, 4, 4, 4);
+            var bomb = (ExplosiveTile)Start.Scene<MatchThreeBoard>()[4][4].tile;
+            Assert.Equal(ExplosiveType.FLYING, bomb.ExplosiveData.explosiveType);
+
+            TileEntityData rocket = bomb.ExplosiveEntityData;
+            var hit = new List<Tile>();
+            Start.Scene<TileDespawnedSignal>().Listen((tile, despawner) => { if (despawner == rocket && tile != bomb) hit.Add(tile); });
+            Drag(4, 4, 4, 5);
+            Assert.Single(hit);
+            Assert.Equal(18f, Start.Scene<GameRule>().currentProgress);
         }
 
         /// <summary>Swipes the best swap the board offers, from one tile's screen point to the other's, then runs until the

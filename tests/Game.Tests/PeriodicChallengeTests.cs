@@ -55,7 +55,7 @@ namespace Game.Tests
             Assert.Equal(lives, (int)Start.Project<PlayerStateData>().life.Value);
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
-            Engine.Run(5f);
+            Engine.Run(60f);
             Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
             // The next challenge level, the level's reward (100 coins) claimed once, the try used by the first move back.
             Assert.Equal(2, (int)Progress.level.Value);

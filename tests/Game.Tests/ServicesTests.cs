@@ -167,7 +167,7 @@ namespace Game.Tests
             Start.Project<AppStoreServices>().SignIn().Subscribe();
             for (int turn = 0; turn < 20 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
-            Engine.Run(15f);
+            Engine.Run(60f);
 
             IAchievement[] achievements = null;
             Social.LoadAchievements(a => achievements = a);
