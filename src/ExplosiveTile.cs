@@ -12,6 +12,8 @@ public class ExplosiveTile : ColoredBaseTile
     [Inject(Id = "DynamicPoolExplosion")] protected DynamicPoolManager _dynamicPoolManager;
     [Inject] private BombSpawnedSignal bombSpawnedSignal;
     [Inject] private BombDespawnedSignal bombDespawnedSignal;
+    [Inject] private BonusCoinSpawnedSignal bonusCoinSpawnedSignal;
+    [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
 
     /// <summary>
     /// The bomb's own flag: Tile.isExploded guards the despawn, this one the blast, so a despawned
@@ -104,7 +106,8 @@ public class ExplosiveTile : ColoredBaseTile
 
     /// <summary>
     /// Sets off the radius at targetGrid (this tile's cell when none). A rocket carries an explosive
-    /// swap partner's own blast to its target.
+    /// swap partner's own blast to its target. In the sugar rush (the level won) each blast drops a
+    /// bonus coin, which flies to the coins collected.
     /// </summary>
     public override void Explode(TileEntityData despawner, Tile swapPair = null, GridTile targetGrid = null)
     {
@@ -119,6 +122,10 @@ public class ExplosiveTile : ColoredBaseTile
             if (partner == null)
             {
                 bombDespawnedSignal.Fire(analytics_bombType, analytics_bombSource);
+            }
+            if (bookKeepingMatchThreeData.Win)
+            {
+                bonusCoinSpawnedSignal.Fire(transform);
             }
             ExplosionRadius radius = SummonRadius();
             if (radius is FlyingBombRocket && partner != null)

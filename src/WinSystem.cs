@@ -33,12 +33,15 @@ public class WinSystem : IInitializable, IDisposable
     }
 
     /// <summary>
-    /// Every goal is met: the level is won, and what moves or time remain go to the sugar rush.
+    /// Every goal is met: the level is won, and what moves or time remain go to the sugar rush. The
+    /// coins it pays are counted now (SkipSugarRushSystem); the count on screen catches up as the
+    /// rush's bonus coins land.
     /// </summary>
     public void OnGoalsCompleted()
     {
         bookKeepingMatchThreeData.Win = true;
         sugarRushBeginSignal.Fire();
+        bookKeepingMatchThreeData.collectedCoin.Value = bookKeepingMatchThreeData.sugarRushCalculatedCoin;
         _gameController.ChangeGameState(GameState.ON_SUCCESS);
     }
 

@@ -106,6 +106,7 @@ namespace Host.Scenes
                 c.toggleHammer = Child<Toggle>(c.transform, "toggleHammer");
                 Inspector.Wire(c.toggleHammer.onValueChanged, c, nameof(CanvasGUIGame.DoToggleHammer));
                 HudButtons(c);
+                BonusCoins(c);
             }));
             TutorialStepOverlay();
         }

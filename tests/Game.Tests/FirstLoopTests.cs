@@ -98,7 +98,7 @@ namespace Game.Tests
         {
             Boot(Prod.GAMEPLAY);
             var player = Start.Project<PlayerStateData>();
-            int stars = (int)player.star.Value;
+            int stars = (int)player.star.Value, coins = (int)player.coin.Value;
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
             Engine.Run(60f);
@@ -107,6 +107,11 @@ namespace Game.Tests
             Assert.Equal(EnumState.MatchThree_Result, Start.UiState);
             Assert.Equal(2, (int)player.level.Value);
             Assert.Equal(stars + 1, (int)player.star.Value);
+            // The sugar rush's coins (counted at its start): its blasts' coins reached the HUD, the result shows them, they are paid.
+            int rush = Start.Project<BookKeepingMatchThreeData>().sugarRushCalculatedCoin;
+            Assert.True(rush > 0 && int.Parse(Start.Text("CanvasGame/textCollectedCoin")) > 0);
+            Assert.Equal(rush.ToString(), Start.Text("UI/MatchThree/ResultWindow(Clone)/textCollectedCoin"));
+            Assert.Equal(coins + rush, (int)player.coin.Value);
             // The life the first move took is given back.
             Assert.Equal(5, (int)player.life.Value);
 
