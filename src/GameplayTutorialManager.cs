@@ -8,7 +8,8 @@ using Fentaza.Dreamscapes.Tutorial;
 /// <summary>
 /// The tutorials of a match-three level: the how-to-play pages for the entities it holds (opened by
 /// themselves while one is new to the player), and the level's scripted steps shown over the board
-/// until the tutorial part ends, after which hints and the HUD's tutorial-locked controls work.
+/// until the tutorial part ends, after which hints and the HUD's tutorial-locked controls work. While a
+/// swap step shows, only its two tiles can be picked, so only the scripted swap plays.
 /// Pages are the EntitySpecificTutorialData assets of ENTITY_TUTORIAL_PATH; a level's steps are the
 /// TutorialData assets of LEVEL_TUTORIAL_PATH + its name, in name order, played once.
 /// </summary>
@@ -25,6 +26,7 @@ public class GameplayTutorialManager : IInitializable, IDisposable
     [Inject] private TutorialEndSignal _tutorialEndSignal;
     [Inject] private PlayerMoveSignal _playerMoveSignal;
     [Inject] private GameStateSignal _gameStateSignal;
+    [Inject] private MatchThreeBoard _board;
 
     public List<EntitySpecificTutorialData> entitySpecficTutorialDataList = new List<EntitySpecificTutorialData>();
 
@@ -107,6 +109,13 @@ public class GameplayTutorialManager : IInitializable, IDisposable
         {
             currentStep = levelTutorialSteps.Dequeue();
             _canvasTutorialStep.SetTutorial(currentStep);
+            _board.ExecuteActionOnAllTile(tile => tile.SetSelectable(!IsSwapLocked));
+            if (IsSwapLocked)
+            {
+                SwapTutorialData swapStep = (SwapTutorialData)currentStep;
+                _board[(int)swapStep.swapTile1.x][(int)swapStep.swapTile1.y].tile.SetSelectable(true);
+                _board[(int)swapStep.swapTile2.x][(int)swapStep.swapTile2.y].tile.SetSelectable(true);
+            }
             return;
         }
 
@@ -120,15 +129,28 @@ public class GameplayTutorialManager : IInitializable, IDisposable
     }
 
     /// <summary>
-    /// The player's move does a swap step: its masks go while the board plays the move out.
+    /// A swap step waits for its swap: the only one its tiles allow.
+    /// </summary>
+    private bool IsSwapLocked
+    {
+        get
+        {
+            SwapTutorialData swapStep = currentStep as SwapTutorialData;
+            return !bookKeepingMatchThreeData.tutorialEnd && !stepMoveDone && swapStep != null && swapStep.useSwap;
+        }
+    }
+
+    /// <summary>
+    /// The player's move does a swap step: its masks go and every tile can be picked again while the
+    /// board plays the move out.
     /// </summary>
     private void HandlePlayerMove(bool useTurn)
     {
-        SwapTutorialData swapStep = currentStep as SwapTutorialData;
-        if (!bookKeepingMatchThreeData.tutorialEnd && swapStep != null && swapStep.useSwap)
+        if (IsSwapLocked)
         {
             stepMoveDone = true;
             _canvasTutorialStep.HideTutorial();
+            _board.ExecuteActionOnAllTile(tile => tile.SetSelectable(true));
         }
     }
 

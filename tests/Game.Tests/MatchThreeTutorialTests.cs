@@ -41,6 +41,12 @@ namespace Game.Tests
             Assert.True(Overlay.GetComponent<Canvas>().enabled);
             Assert.Equal(new[] { new Vector2Int(1, 2), new Vector2Int(0, 2), new Vector2Int(0, 1), new Vector2Int(0, 3) }, MaskedCells());
 
+            // Off the script a matching swap plays nothing: only the step's two tiles can be picked.
+            Tile offScript = Start.Scene<MatchThreeBoard>()[2][2].tile;
+            Drag(2, 2, 3, 2);
+            Assert.Same(offScript, Start.Scene<MatchThreeBoard>()[2][2].tile);
+            Assert.Equal(3f, Start.Scene<GameRule>().currentProgress);
+
             Drag(1, 2, 0, 2);
             Assert.Equal(new[] { new Vector2Int(4, 3), new Vector2Int(5, 3), new Vector2Int(5, 2), new Vector2Int(5, 4) }, MaskedCells());
             Assert.False(Start.Project<BookKeepingMatchThreeData>().tutorialEnd);
