@@ -43,11 +43,12 @@ namespace Host.Scenes
             Button(c, "buttonClose", nameof(CanvasGUITutorial.Close));
         }
 
-        /// <summary>The HUD's "?" (how to play) and the settings menu's quit.</summary>
+        /// <summary>The HUD's "?" (how to play) and the settings menu's quit, locked until the level's tutorial part has
+        /// ended (its pages and scripted steps done).</summary>
         static void HudButtons(CanvasGUIGame hud)
         {
             hud.tutorialButton = Button(hud, "tutorialButton", nameof(CanvasGUIGame.ShowTutorial));
-            Button(hud, "buttonQuit", nameof(CanvasGUIGame.QuitGame));
+            Button(hud, "buttonQuit", nameof(CanvasGUIGame.QuitGame)).gameObject.AddComponent<DisableInteractableOnTutorial>();
         }
 
         /// <summary>The overlay of a scripted tutorial step: a see-through mask over each cell the step names.</summary>

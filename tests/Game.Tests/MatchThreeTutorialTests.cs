@@ -70,6 +70,11 @@ namespace Game.Tests
             Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
             Assert.Equal(GameState.ON_PAUSE, State);
             Assert.Equal("Chocolate", Start.Text(HowToPlay + "tutorialNameText"));
+            // The HUD's quit waits for the tutorial part to end: a paused level is not left for a loading that waits on time.
+            Program.Run("click CanvasGame/buttonQuit");
+            Engine.Run(2f);
+            Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
+            Assert.False(Start.IsLoaded(Prod.LOADING));
             Program.Run("click " + HowToPlay + "buttonClose");
             Engine.Run(2f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
