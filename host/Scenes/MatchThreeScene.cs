@@ -18,7 +18,8 @@ namespace Host.Scenes
     {
         const int TileLayer = 11, GridLayer = 12;
         static readonly string[] Colors = { "Red", "Blue", "Green", "Yellow", "Purple" };
-        static readonly string[] Explosives = { "Stripe", "Area", "Rainbow" };
+        // Sorted by the tiles a match needs (MatchThreeAssets.GetExplosiveData): a line or a square of four, then five.
+        static readonly string[] Explosives = { "Stripe", "Flying", "Area", "Rainbow" };
 
         public static void Register() => Engine.RegisterScene(Prod.GAMEPLAY, Build05);
 
@@ -55,7 +56,7 @@ namespace Host.Scenes
             context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<MatchThreeAssetsInstaller>(i => i.matchThreeAssets = Assets()));
             context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<MatchThreeGoalAssetInstaller>(i => i.goalObjectMapData = new GoalObjectMapData
             {
-                defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop() },
+                defaultGoalObjectData = new GoalObjectData { popObjectPrefab = GoalPop(), basePopAnimator = Resources.Load<RuntimeAnimatorController>("GoalPop") },
                 goalObjectDataList = new List<GoalObjectData>(),
             }));
             context.ScriptableObjectInstallers.Add(ProjectInstallers.Scriptable<SpecialInstaller>(i => i.specialSetting.enableTutorial = true));
@@ -108,6 +109,7 @@ namespace Host.Scenes
                 c.shovelBoosterData = Booster("Shovel");
                 Inspector.Wire(c.toggleHammer.onValueChanged, c, nameof(CanvasGUIGame.DoToggleHammer));
                 HudButtons(c);
+                BonusCoins(c);
             }));
             TutorialStepOverlay();
         }
@@ -254,7 +256,7 @@ namespace Host.Scenes
                 noneTileData = Data("None"),
                 gridNone = (GridData)TileDataCenter.Instance.GetData<AbstractAssetData>("None Grid", false),
                 explosives = explosives,
-                particleGridGlowPrefab = Engine.Prefab(() => new GameObject("GridGlow")),
+                particleGridGlowPrefab = GridGlow(),
             };
         }
 
@@ -320,7 +322,8 @@ namespace Host.Scenes
             return go;
         });
 
-        /// <summary>The blast a bomb sets off; the stripe's flies across the board as a kinematic body.</summary>
+        /// <summary>The blast a bomb sets off; the stripe's flies across the board as a kinematic body, the flying bomb's
+        /// rocket up and down onto its target (marked while it flies).</summary>
         static GameObject RadiusPrefab(string name) => Engine.Prefab(() =>
         {
             var go = new GameObject(name + " Radius");
@@ -332,6 +335,8 @@ namespace Host.Scenes
                 body.isKinematic = true;
                 go.AddComponent<StripeBombRadius>();
             }
+            else if (name == "Flying")
+                go.AddComponent<FlyingBombRocket>().targetIndicatorParticle = Engine.Prefab(() => new GameObject("FlyingTarget"));
             else if (name == "Rainbow")
             {
                 RainbowRadius rainbow = go.AddComponent<RainbowRadius>();
@@ -339,6 +344,17 @@ namespace Host.Scenes
                 rainbow.rainbowTrailEffectPrefab = Build.Prefab<RainbowTrailEffect>("RainbowTrail");
             }
             else go.AddComponent<ExplosionRadius>();
+            return go;
+        });
+
+        /// <summary>A cell's glow: a short one-shot particle whose Stop Action turns it off, back to its pool.</summary>
+        static GameObject GridGlow() => Engine.Prefab(() =>
+        {
+            var go = new GameObject("GridGlow");
+            ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
+            main.loop = false;
+            main.duration = 0.5f;
+            main.stopAction = ParticleSystemStopAction.Disable;
             return go;
         });
 

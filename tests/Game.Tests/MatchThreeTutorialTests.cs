@@ -41,6 +41,12 @@ namespace Game.Tests
             Assert.True(Overlay.GetComponent<Canvas>().enabled);
             Assert.Equal(new[] { new Vector2Int(1, 2), new Vector2Int(0, 2), new Vector2Int(0, 1), new Vector2Int(0, 3) }, MaskedCells());
 
+            // Off the script a matching swap plays nothing: only the step's two tiles can be picked.
+            Tile offScript = Start.Scene<MatchThreeBoard>()[2][2].tile;
+            Drag(2, 2, 3, 2);
+            Assert.Same(offScript, Start.Scene<MatchThreeBoard>()[2][2].tile);
+            Assert.Equal(3f, Start.Scene<GameRule>().currentProgress);
+
             Drag(1, 2, 0, 2);
             Assert.Equal(new[] { new Vector2Int(4, 3), new Vector2Int(5, 3), new Vector2Int(5, 2), new Vector2Int(5, 4) }, MaskedCells());
             Assert.False(Start.Project<BookKeepingMatchThreeData>().tutorialEnd);
@@ -64,6 +70,11 @@ namespace Game.Tests
             Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
             Assert.Equal(GameState.ON_PAUSE, State);
             Assert.Equal("Chocolate", Start.Text(HowToPlay + "tutorialNameText"));
+            // The HUD's quit waits for the tutorial part to end: a paused level is not left for a loading that waits on time.
+            Program.Run("click CanvasGame/buttonQuit");
+            Engine.Run(2f);
+            Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
+            Assert.False(Start.IsLoaded(Prod.LOADING));
             Program.Run("click " + HowToPlay + "buttonClose");
             Engine.Run(2f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
