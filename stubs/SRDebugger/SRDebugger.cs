@@ -18,12 +18,6 @@ public static class SRDebug
     }
 }
 
-namespace SRDebugger
-{
-    /// <summary>Placeholder: the game imports this namespace but names nothing in it.</summary>
-    public static class NamespacePlaceholder { }
-}
-
 namespace SRF
 {
     public static class SRFGameObjectExtensions
