@@ -79,7 +79,7 @@ public class CloverReceiver : EntityBehaviour
         }
 
         cloverTile.transform.position = Vector3.Slerp(originPosition, receiverTransform.position, 1f);
-        cloverTile.ForceDespawnImmortal();
+        cloverTile.ForceDespawnImmortal(false);
 
         isAbsorbing = false;
         _boardPool.expectedTileCount--;

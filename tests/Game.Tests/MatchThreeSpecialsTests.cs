@@ -103,6 +103,8 @@ namespace Game.Tests
             // switcher gives its tile another colour.
             Drag(2, 6, 3, 6);
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<CloverTile>());
+            // The tile that fell onto the receiver while it took the clover in keeps its cell (one tile a cell).
+            Assert.All(UnityEngine.Object.FindObjectsOfType<Tile>(), tile => Assert.Same(tile, board[tile.column][tile.row].tile));
             Assert.Same(switched, board[4][1].tile);
             Assert.NotEqual(colour, switched.tileData.dataName);
 
