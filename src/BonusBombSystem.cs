@@ -101,6 +101,8 @@ public class BonusBombSystem : BaseSystem
 
 	private void OnWin()
 	{
+		// The rush played out: the count on screen shows every coin the level pays, as a skip does.
+		bookKeepingMatchThreeData.collectedCoinText.Value = bookKeepingMatchThreeData.collectedCoin.Value;
 		_gameController.ChangeGameState(GameState.ON_WIN);
 	}
 

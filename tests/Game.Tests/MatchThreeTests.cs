@@ -50,6 +50,8 @@ namespace Game.Tests
             // Won: the sugar rush's blasts play out; the pops that arrived and the cells' glows are back in their pool, off.
             Engine.Run(60f);
             Assert.Equal(GameState.ON_WIN, State);
+            // The rush played out, the HUD's coin count shows the coins the level pays, as the result does.
+            Assert.Equal(Start.Text("UI/MatchThree/ResultWindow(Clone)/textCollectedCoin"), Start.Text("CanvasGame/textCollectedCoin"));
             Assert.DoesNotContain(Engine.Find("DynamicPoolExplosion").GetComponentsInChildren<Transform>(),
                 t => t.name == "GoalPop(Clone)" || t.name == "GridGlow(Clone)");
         }
