@@ -18,6 +18,7 @@ public class GoalProgress
 
         // MatchThreeGoalController hands each despawned goal object to CheckGoalObject.
         _goalObjectDespawnedSignal = signal;
+        _goalObjectDespawnedSignal.Listen(CheckGoalObject);
     }
 
     public int Target

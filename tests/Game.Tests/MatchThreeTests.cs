@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Host;
 using Host.Scenes;
 using UnityEngine;
@@ -32,10 +33,17 @@ namespace Game.Tests
             Assert.IsType<MoveLimitRule>(moves);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
-            int cleared = 0;
-            Start.Scene<DiContainer>().ResolveId<GoalObjectSignal>("GoalObjectDespawned").Listen(_ => cleared++);
+            int cleared = 0, goalPieces = 0;
+            var goals = Start.Scene<BookKeepingMatchThreeData>().goalProgresses;
+            Start.Scene<DiContainer>().ResolveId<GoalObjectSignal>("GoalObjectDespawned").Listen(piece =>
+            {
+                cleared++;
+                if (goals.Exists(goal => goal.IsGoalObjectEqual(piece))) goalPieces++;
+            });
             Swipe();
             Assert.True(cleared >= 3, "a match clears at least three tiles");
+            // Each cleared goal piece counts once towards its goal.
+            Assert.Equal(goalPieces, goals.Sum(goal => goal.progress));
             Assert.Equal(19f, moves.currentProgress);
             Assert.Equal("19", Start.Text("CanvasGame/textRuleLimit"));
             // Each cleared goal piece pops and flies to its HUD panel, which counts it on arrival.

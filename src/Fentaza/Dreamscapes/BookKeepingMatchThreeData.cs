@@ -98,8 +98,7 @@ namespace Fentaza.Dreamscapes
         }
 
         /// <summary>
-        /// One progress per goal of the level. MatchThreeGoalController hands each progress the goal
-        /// objects; the signal a progress is given is its own, so completing it unlistens nothing else.
+        /// One progress per goal of the level.
         /// </summary>
         public void ReInitGoal(LevelData levelData)
         {
