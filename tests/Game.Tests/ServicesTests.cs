@@ -95,7 +95,9 @@ namespace Game.Tests
         [Fact]
         public void ChangingTheLanguageInTheSettingsChangesTheTextsTheDialoguesTheQuestsAndTheSavedLanguage()
         {
-            OpenSettings();
+            // A new player: the opening dialogue waits under the settings.
+            Start.Game(Prod.ENVIRONMENT, 5f);
+            Start.Click(Header + "buttonSettings", 0.5f);
             Assert.Equal("Settings", Start.Text(Settings + "textTitle"));
             Start.Click(Settings + "buttonLanguage", 0.5f);
             const string Rows = "UI/Settings/ChangeLanguageWindow(Clone)/layoutElementContainer";
@@ -110,9 +112,14 @@ namespace Game.Tests
                 Assert.Equal("de", I2.Loc.LocalizationManager.CurrentLanguage);
                 Assert.Equal(LocalizationLang.de, Start.Project<DialogueSystem>().currentLang);
                 Assert.Equal("de", ES2.Load<string>("PlayerCurrentLanguage"));
-                // The quest's text (its term has no German) falls back to the first language that has it.
+                // The dialogue's next line and the quest window follow.
+                Start.Click(Settings + "buttonClose", 0.5f);
+                Start.Click("UI/MainMenu/DialogWindow(Clone)/buttonHitArea", 0.5f);
+                Start.Click("UI/MainMenu/DialogWindow(Clone)/buttonHitArea", 0.5f);
+                Assert.Equal("Lass ihn uns wieder zum Leben erwecken, Tag für Tag.", Start.Text("UI/MainMenu/DialogWindow(Clone)/textDialogue"));
+                Start.Click("UI/MainMenu/DialogWindow(Clone)/buttonHitArea", 1f);
                 Start.Click("UI/MainMenu/FooterWindow(Clone)/questButton", 1f);
-                Assert.Equal("Choose a bench for the garden 1", Start.Text("UI/MainMenu/QuestWindow(Clone)/labelQuests"));
+                Assert.Equal("Wähle eine Bank für den Garten 1", Start.Text("UI/MainMenu/QuestWindow(Clone)/labelQuests"));
             }
             finally
             {
