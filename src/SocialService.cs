@@ -60,9 +60,9 @@ public class SocialService : IInitializable, IDisposable
     private void CotcService_OnLoggedIn(Gamer gamer, bool isResumeSession)
     {
         cotcSocial.Init(gamer, _bookKeepingSocialData);
-        // Each login fetches the friends, the player's social data and the friends' levels (as the inbox widget's first
-        // opening does), which the ask/send lives window reads.
-        FetchFriendData().SelectMany(_ => FetchPlayerSocialData()).SelectMany(_ => FetchFriendScores()).Subscribe(_ => { }, Debug.LogException);
+        // Each login fetches the friends, the player's social data, the friends' levels and the new requests (as the
+        // inbox widget's first opening does), which the ask/send lives window and the inbox read.
+        FetchFriendData().SelectMany(_ => FetchPlayerSocialData()).SelectMany(_ => FetchFriendScores()).SelectMany(_ => FetchNewRequests()).Subscribe(_ => { }, Debug.LogException);
 
         // When new requests arrive, the flag goes true, the data is saved and the flag is reset.
         // Resetting it on failure as well lets a later arrival trigger another save.

@@ -53,14 +53,12 @@ namespace Game.Tests
             Engine.Run(2f);
             string player = TTAuth.Instance.PrimaryUserId;
 
-            // The friends' devices: Alice sends a life, Bob asks for one, through the game's own social calls.
+            // The friends' devices (later Alice sends a life, Bob asks for one, through the game's own social calls).
             Gamer alice = Friend("100000000000002"), bob = Friend("100000000000003");
             var aliceReceived = new List<string>();
             alice.StartEventLoop().ReceivedEvent += (loop, e) => aliceReceived.Add((string)e.Message["event"]["type"]);
             var bobReceived = new List<string>();
             bob.StartEventLoop().ReceivedEvent += (loop, e) => bobReceived.Add((string)e.Message["event"]["type"]);
-            Send(alice, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE);
-            Send(bob, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_ASK_LIFE);
 
             // Before the inbox was opened, the lives window asks all friends for lives, then sends them lives.
             const string ask = Menu + "AskSendLivesWindow(Clone)/";
@@ -76,6 +74,8 @@ namespace Game.Tests
             Assert.Equal(askThenSend, aliceReceived);
             Assert.Equal(askThenSend, bobReceived);
             Program.Run("click " + Menu + "LivesWindow(Clone)/buttonClose");
+            Send(alice, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE);
+            Send(bob, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_ASK_LIFE);
 
             Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");
             Engine.Run(2f);
@@ -96,6 +96,18 @@ namespace Game.Tests
             Engine.Run(1f);
             Assert.Equal(askThenSend.Append(CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE), bobReceived);
             Assert.Empty(Start.Project<BookKeepingSocialData>().playerSocialData.receivedAskLifeDatas);
+
+            // A restart with a life and an ask waiting: the login fetches the new requests, so the first tap lists them.
+            Start.Game(Prod.ENVIRONMENT, 4f, () =>
+            {
+                Send(alice, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_SEND_LIFE);
+                Send(bob, player, CotcSocial.SOLLERIO_SOCIAL_EVENT_ASK_LIFE);
+            }, newDataFolder: false);
+            Program.Run("click " + Menu + "LivesWidgetWindow(Clone)/widgetLives/buttonWidgetLives");
+            Engine.Run(2f);
+            Assert.Equal(EnumState.Lives_Inbox, Start.UiState);
+            list = Engine.Find(rows).transform;
+            Assert.Equal("Alice Gardner sent you a life", list.GetChild(1).Find("messageText").GetComponent<Text>().text);
         }
 
         /// <summary>A friend of the test player signed in with Facebook on another device.</summary>
