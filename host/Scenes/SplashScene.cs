@@ -1,7 +1,8 @@
 // 02-Splash: its installers, the splash controller and its UI windows: the main menu (loading bar, info text, Play and
 // Facebook buttons: UI/Splash/MainMenuWindow(Clone)/playButton), the error modal (its buttons are made from the Yes/No
-// prefabs under buttonContainer), update required and the intro cutscene (UI/Splash/IntroCutsceneWindow(Clone)/buttonNext);
-// the Facebook login's windows: reward (UI/Splash/RewardWindow(Clone)/buttonClaim), notice and cloud-save conflict.
+// prefabs under buttonContainer, after its fixed Spacer), update required and the intro cutscene
+// (UI/Splash/IntroCutsceneWindow(Clone)/buttonNext); the Facebook login's windows: reward
+// (UI/Splash/RewardWindow(Clone)/buttonClaim), notice and cloud-save conflict.
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes.UI;
@@ -29,6 +30,9 @@ namespace Host.Scenes
                         var modal = (SplashModalWindowViewController)c;
                         modal.buttonYesPrefab = Build.Prefab<SplashModalButtonViewController>("ButtonYes");
                         modal.buttonNoPrefab = Build.Prefab<SplashModalButtonViewController>("ButtonNo");
+                        // The container's fixed first child, which ClearButtons keeps: the buttons follow it.
+                        modal.buttonContainer = Build.Child(modal.transform, "buttonContainer");
+                        Build.Child(modal.buttonContainer, "Spacer");
                     }),
                 UiFramework.Window(typeof(UIWindowBehaviour), "UpdateRequiredWindow", EnumState.Splash_Update_Required),
                 UiFramework.Window(typeof(ViewIntroCutscene), "IntroCutsceneWindow", EnumState.Splash_IntroCutscene, setup: IntroCutscene),

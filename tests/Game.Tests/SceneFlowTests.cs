@@ -104,8 +104,8 @@ namespace Game.Tests
             Assert.False(Start.IsLoaded(Prod.SPLASH) || Start.IsLoaded(Prod.LOADING));
         }
 
-        /// <summary>J03: with the remote files out of reach the load stops at the error window; its retry, once they are
-        /// served again, loads on to the main menu.</summary>
+        /// <summary>J03: with the remote files out of reach the load stops at the error window; a retry while they still are
+        /// brings it back with one Retry, which, once they are served again, loads on to the main menu.</summary>
         [Fact]
         public void AFailedLoadShowsTheErrorWindowAndItsRetryLoadsAgain()
         {
@@ -113,18 +113,20 @@ namespace Game.Tests
             // The game's requests go to a port nothing serves.
             string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
             Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "1");
+            const string modal = "UI/Splash/ModalWindow(Clone)/";
             try
             {
                 Boot(Prod.DISCLAIMER);
                 AcceptDisclaimer();
                 Engine.Run(5f);
+                Start.Click(modal + "buttonContainer/ButtonYes(Clone)", 5f);
             }
             finally
             {
                 Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port);
             }
-            const string modal = "UI/Splash/ModalWindow(Clone)/";
             Assert.Equal("Retry", Start.Text(modal + "buttonContainer/ButtonYes(Clone)/textButton"));
+            Assert.Single(Engine.Find(modal + "buttonContainer").GetComponentsInChildren<SplashModalButtonViewController>());
             Assert.NotEqual(Fentaza.Dreamscapes.SplashState.MAIN, Start.Scene<Fentaza.Dreamscapes.BookKeepingSplashData>().splashState.Value);
 
             Program.Run("click " + modal + "buttonContainer/ButtonYes(Clone)");
