@@ -9,6 +9,8 @@ public class InitialLoadInstaller : MonoInstaller<InitialLoadInstaller>
 		// reuse it. The sub-installers add the patch, schedule and announcement bindings.
 		InstallCheckLoginSystem(Container);
 		Installer<PatchSystemInstaller>.Install(Container);
+		// The splash's level download reports on the patch signals just declared, which InitialLoadSystem listens to.
+		Container.Bind<PatchLevelDataManifestSystem>().AsSingle();
 		Installer<IAPScheduleInstaller>.Install(Container);
 		Installer<AnnouncementInstaller>.Install(Container);
 		Container.DeclareSignal<InitialLoadSignal.Progress_Signal>();

@@ -43,9 +43,10 @@ public class InitialLoadSystem : IInitializable, IDisposable
 	[Inject] private InitialLoadSignal.Error_Signal error_Signal;
 
 	/// <summary>
-	/// The whole load: the four steps that report progress, each worth 100.
+	/// The whole load: the five steps that report progress (the level download only when levels are missing), each
+	/// worth 100.
 	/// </summary>
-	private const int STEP_COUNT = 4;
+	private const int STEP_COUNT = 5;
 	private ProgressNotifier progress = new ProgressNotifier (STEP_COUNT * 100, 0, string.Empty);
 	private readonly Dictionary<ProgressNotifier, float> stepPercents = new Dictionary<ProgressNotifier, float> ();
 	/// <summary>

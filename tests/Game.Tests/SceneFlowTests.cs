@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Host;
 using UnityEngine.SceneManagement;
+using UniRx;
 using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
@@ -136,16 +137,33 @@ namespace Game.Tests
             Assert.Equal(2, Start.Project<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
         }
 
-        /// <summary>J04: the staging config's level manifest lists a level the device lacks; the splash downloads it, shows
-        /// the config's version, and a returning player at that level plays it.</summary>
+        /// <summary>J04: the staging config's level manifest lists a level the device lacks; with the level files out of
+        /// reach the splash shows the download's error, whose retry, once they are served, downloads them with their
+        /// progress; the splash shows the config's version, and a returning player at that level plays it.</summary>
         [Fact]
         public void StagingsLevelManifestDownloadsTheMissingLevelAndItIsPlayed()
         {
             Start.Game(Dev.APP_SETUP, 0.5f, () => ES2.Save(6, "GameLevel"));
-            Program.Run("click Canvas/uiSelectAppEnv/buttonStaging");
-            Engine.Run(1f);
-            AcceptDisclaimer();
-            Engine.Run(5f);
+            // The level files go out of reach when the level download starts.
+            string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+            Start.Project<Fentaza.Dreamscapes.GlobalSignal.LevelCheckStartSignal>().Listen(() => Environment.SetEnvironmentVariable("GAME_SERVER_PORT", "1"));
+            try
+            {
+                Program.Run("click Canvas/uiSelectAppEnv/buttonStaging");
+                Engine.Run(1f);
+                AcceptDisclaimer();
+                Engine.Run(3f);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port);
+            }
+            const string modal = "UI/Splash/ModalWindow(Clone)/";
+            Assert.StartsWith("Can't reach the server.", Start.Text(modal + "textMessage"));
+            var shown = new List<string>();
+            Start.Scene<Fentaza.Dreamscapes.BookKeepingSplashData>().splashInfoText.Subscribe(shown.Add);
+            Start.Click(modal + "buttonContainer/ButtonYes(Clone)", 5f);
+            Assert.Contains("Downloading new levels: 100%", shown);
             Assert.Equal("1.1.0-1.0.0-S", Start.Text("UI/Splash/MainMenuWindow(Clone)/textClientVersionNumber"));
 
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
