@@ -7,7 +7,8 @@ using Zenject;
 /// <summary>
 /// Unlocks a loadout booster once the player level reaches the LevelRequirement of the tutorial that
 /// introduces it, as UnlockGameObjectAtEnvironmentTutorial shows its object: the booster tutorial then
-/// finds its toggle unlocked (ENVIRONMENT_BOOSTER_STRIPE_AREA for the stripe-and-area booster).
+/// finds its toggle unlocked (ENVIRONMENT_BOOSTER_STRIPE_AREA for the stripe-and-area booster). The shovel (the
+/// hammer of the level's HUD) has its own flag, set through SetShovelUnlocked.
 /// </summary>
 public class UnlockBoosterAtEnvironmentTutorial : MonoBehaviour
 {
@@ -24,7 +25,13 @@ public class UnlockBoosterAtEnvironmentTutorial : MonoBehaviour
         // At once for a player at or past that level, else when the level gets there.
         playerLevelProgressSystem.GetLevel()
             .Where(level => (int)level >= environmentTutorial.LevelRequirement)
-            .Subscribe(_ => playerBoosterDataMutator.SetBoosterUnlock(boosterData.boosterType, true))
+            .Subscribe(_ =>
+            {
+                if (boosterData.boosterType == BoosterType.SHOVEL)
+                    playerBoosterDataMutator.SetShovelUnlocked(true);
+                else
+                    playerBoosterDataMutator.SetBoosterUnlock(boosterData.boosterType, true);
+            })
             .AddTo(this);
     }
 }

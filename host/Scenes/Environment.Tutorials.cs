@@ -1,8 +1,10 @@
 // 04's tutorials (EnvironmentTutorialController): the sequences under src/Resources/ScriptableObject/Environment Tutorial
 // Data, their steps' hints (prefabs Tutorial/<step id>, shown in EnvironmentTutorialView) and the triggers on the hub's
 // buttons that each step waits for. The first quest (level 3): the footer's quest button, the quest window's finish
-// button, a decoration picked; editing a decoration (level 5): the decorate state opening, a decoration picked; the
-// stripe-and-area booster at the loadout (level 4, which unlocks that booster): its toggle, then Play.
+// button, a decoration picked; editing a decoration (level 5): the decorate state opening, a decoration picked; a
+// booster at the loadout (the stripe-and-area at level 4, the rainbow at 12, the double flying at 14, each unlocked from its
+// tutorial's level on): its toggle, then Play. The level's hammer (its shovels) unlocks at level 10, from the shovel's
+// unlock data (ScriptableObject/Booster Unlock Data/SHOVEL: no steps, so out of the tutorials' list).
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;
@@ -17,7 +19,8 @@ namespace Host.Scenes
     static partial class EnvironmentScene
     {
         const string TutorialData = "ScriptableObject/Environment Tutorial Data", TutorialSteps = "ScriptableObject/Environment Tutorial Steps/";
-        const string FirstQuest = "ENVIRONMENT_DECORATE_1", EditDecoration = "ENVIRONMENT_REDECORATE_1", BoosterStripeArea = "ENVIRONMENT_BOOSTER_STRIPE_AREA";
+        const string FirstQuest = "ENVIRONMENT_DECORATE_1", EditDecoration = "ENVIRONMENT_REDECORATE_1", BoosterStripeArea = "ENVIRONMENT_BOOSTER_STRIPE_AREA",
+            BoosterRainbow = "ENVIRONMENT_BOOSTER_RAINBOW", BoosterDoubleFlying = "ENVIRONMENT_BOOSTER_DOUBLE_FLYING";
 
         static readonly Dictionary<string, string> Hints = new Dictionary<string, string>
         {
@@ -28,6 +31,10 @@ namespace Host.Scenes
             { EditDecoration + "B", "Pick a new look and confirm it." },
             { BoosterStripeArea + "_1A", "Boosters help you win: pick this one." },
             { BoosterStripeArea + "_1B", "Now play the level!" },
+            { BoosterRainbow + "_1A", "A new booster: pick the rainbow." },
+            { BoosterRainbow + "_1B", "Now play the level!" },
+            { BoosterDoubleFlying + "_1A", "A new booster: pick the double flying." },
+            { BoosterDoubleFlying + "_1B", "Now play the level!" },
         };
 
         static void Tutorials(EnvironmentInstaller installer)
@@ -76,17 +83,27 @@ namespace Host.Scenes
             Step<DecorateFinishTriggerTutorialStep>(window.gameObject, EditDecoration, EditDecoration + "B");
         }
 
-        /// <summary>The loadout: the stripe-and-area toggle (its booster unlocked from the tutorial's level on), then Play
-        /// with that booster picked.</summary>
+        /// <summary>The loadout: a booster's toggle (its booster unlocked from its tutorial's level on), then Play with that
+        /// booster picked; the shovel's unlock on the window.</summary>
         static void LoadoutTutorial(Component window)
         {
-            GameObject toggle = window.transform.Find("boosterStripeArea").gameObject;
-            UnlockBoosterAtEnvironmentTutorial unlock = toggle.AddComponent<UnlockBoosterAtEnvironmentTutorial>();
-            unlock.environmentTutorial = Resources.Load<EnvironmentTutorialSequenceData>(TutorialData + "/" + BoosterStripeArea);
-            unlock.boosterData = MatchThreeScene.Booster("Stripe Area");
-            ClickStep(toggle, BoosterStripeArea, BoosterStripeArea + "_1A", TriggerTutorialStep.TriggerMethod.Toggle);
-            Set(Step<PlayMatchThreeTriggerTutorialStep>(window.gameObject, BoosterStripeArea, BoosterStripeArea + "_1B"),
-                "expectedBoosterData", MatchThreeScene.Booster("Stripe Area"));
+            foreach (var (toggleName, booster, sequence) in new[] { ("boosterStripeArea", "Stripe Area", BoosterStripeArea),
+                ("boosterRainbow", "Rainbow", BoosterRainbow), ("boosterDoubleFlying", "Double Flying", BoosterDoubleFlying) })
+            {
+                GameObject toggle = window.transform.Find(toggleName).gameObject;
+                Unlock(toggle, TutorialData + "/" + sequence, booster);
+                ClickStep(toggle, sequence, sequence + "_1A", TriggerTutorialStep.TriggerMethod.Toggle);
+                Set(Step<PlayMatchThreeTriggerTutorialStep>(window.gameObject, sequence, sequence + "_1B"),
+                    "expectedBoosterData", MatchThreeScene.Booster(booster));
+            }
+            Unlock(window.gameObject, "ScriptableObject/Booster Unlock Data/SHOVEL", "Shovel");
+        }
+
+        static void Unlock(GameObject go, string sequence, string booster)
+        {
+            UnlockBoosterAtEnvironmentTutorial unlock = go.AddComponent<UnlockBoosterAtEnvironmentTutorial>();
+            unlock.environmentTutorial = Resources.Load<EnvironmentTutorialSequenceData>(sequence);
+            unlock.boosterData = MatchThreeScene.Booster(booster);
         }
     }
 }

@@ -150,13 +150,13 @@ namespace Host.Scenes
         }
 
         /// <summary>The loadout (UI/MainMenu/LoadoutWindow(Clone)): showing it opens the loadout UIOpenLoadout left; the level's
-        /// goals, a toggle per booster (boosterStripeArea, boosterRainbow), buttonPlay and buttonClose.</summary>
+        /// goals, a toggle per booster (boosterStripeArea, boosterRainbow, boosterDoubleFlying), buttonPlay and buttonClose.</summary>
         internal static void Loadout(Component window)
         {
             var loadout = (CanvasGUILoadoutBooster)window;
             Inspector.Wire(loadout.GetComponent<UIWindowBehaviour>().onWindowActive, loadout, "Open");
             loadout.goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
-            loadout.toggleBoosters = new[] { ("boosterStripeArea", "Stripe Area"), ("boosterRainbow", "Rainbow") }
+            loadout.toggleBoosters = new[] { ("boosterStripeArea", "Stripe Area"), ("boosterRainbow", "Rainbow"), ("boosterDoubleFlying", "Double Flying") }
                 .Select(b => Build.Object<GUIToggleBooster>(b.Item1, loadout.transform, t =>
                 {
                     t.gameObject.AddComponent<Toggle>();

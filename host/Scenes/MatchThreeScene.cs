@@ -170,7 +170,7 @@ namespace Host.Scenes
         }
 
         /// <summary>The loadout for a retry: the level's goals, a toggle per booster (boosterStripeArea,
-        /// boosterRainbow), buttonPlay and buttonClose.</summary>
+        /// boosterRainbow, boosterDoubleFlying), buttonPlay and buttonClose.</summary>
         static void Loadout(Component window)
         {
             var loadout = (CanvasGUILoadoutBooster)window;
@@ -180,6 +180,7 @@ namespace Host.Scenes
             {
                 Build.Object<GUIToggleBooster>("boosterStripeArea", loadout.transform, t => Toggle(t, loadout, "Stripe Area")),
                 Build.Object<GUIToggleBooster>("boosterRainbow", loadout.transform, t => Toggle(t, loadout, "Rainbow")),
+                Build.Object<GUIToggleBooster>("boosterDoubleFlying", loadout.transform, t => Toggle(t, loadout, "Double Flying")),
             };
             Button(loadout, "buttonPlay", nameof(CanvasGUILoadoutBooster.ClickPlayButton));
             Button(loadout, "buttonClose", nameof(CanvasGUILoadoutBooster.Close));

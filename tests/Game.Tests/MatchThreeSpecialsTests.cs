@@ -150,14 +150,14 @@ namespace Game.Tests
             Assert.Equal(5, teleported.column);
         }
 
-        /// <summary>A returning player whose hammer is unlocked (the saved flag: nothing in the game's code sets it) and who
-        /// has no shovels left buys a pack for coins, then uses one.</summary>
+        /// <summary>A returning player at level 10, where the garden unlocks the hammer, with no shovels buys a pack for
+        /// coins in that level, then uses one.</summary>
         [Fact]
         public void TheHammerFromTheHudClearsTheTileItIsUsedOn()
         {
-            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(true, "PlayerGameShovelUnlock"));
+            Start.LevelFromGarden(10);
             var shovels = Start.Project<PlayerBoosterData>().shovel;
-            PlayLevel(1);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
             const string more = "UI/MatchThree/MoreHammerWindow(Clone)/";
             Program.Run("click CanvasGame/toggleHammer");

@@ -51,12 +51,12 @@ namespace Game.Tests
             Assert.Equal(EnumState.MainMenu_Reward, ui.activeState.Name);
         }
 
-        /// <summary>In a level, too few coins for a pack of shovels open the shop over the offer; its unpaid purchase shows
+        /// <summary>In a level (10, whose garden unlocks the hammer), too few coins for a pack of shovels open the shop over the offer; its unpaid purchase shows
         /// the notice there, and closing both goes back to the level.</summary>
         [Fact]
         public void TooFewCoinsInALevelOpenItsShopWhereAnUnpaidPurchaseFailsCleanly()
         {
-            Start.Game(Prod.GAMEPLAY, 4f, () => { ES2.Save(true, "PlayerGameShovelUnlock"); ES2.Save(500, "PlayerGameCoin"); });
+            Start.LevelFromGarden(10, () => ES2.Save(500, "PlayerGameCoin"));
             const string level = "UI/MatchThree/", shop = level + "IAPShopWindow(Clone)/";
             Program.Run("click CanvasGame/toggleHammer");
             Program.Run("click " + level + "MoreHammerWindow(Clone)/buttonBuy");

@@ -40,6 +40,15 @@ namespace Game.Tests
             Engine.Run(6f);
         }
 
+        /// <summary>A returning player at that level (save: what else the save holds) in the garden: its Play, then the
+        /// loadout's Play, into the level.</summary>
+        public static void LevelFromGarden(int level, Action save = null)
+        {
+            Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(level, "GameLevel"); save?.Invoke(); });
+            Click("UI/MainMenu/FooterWindow(Clone)/playButton", 1f);
+            Click("UI/MainMenu/LoadoutWindow(Clone)/buttonPlay", 6f);
+        }
+
         public static T Project<T>() => ProjectContext.Instance.Container.Resolve<T>();
 
         public static T Scene<T>() => UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
