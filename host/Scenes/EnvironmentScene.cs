@@ -3,7 +3,8 @@
 // pathable ground walks it there, around the fence the A* grid treats as blocked) and the fairy, a small garden of two areas (a bench and a fountain in the first, an arch in the locked second, Amelia standing in the
 // first) and the hub's windows: UI/MainMenu/HeaderWindow(Clone) (coin, star and life labels),
 // UI/MainMenu/FooterWindow(Clone)/{playButton,questButton,editButton}, UI/MainMenu/QuestWindow(Clone)/buttonFinishQuest and the
-// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea, the loadout UI/MainMenu/LoadoutWindow(Clone), the lives
+// dialogue window UI/MainMenu/DialogWindow(Clone)/buttonHitArea, the loadout UI/MainMenu/LoadoutWindow(Clone) (a booster's
+// "+" opens 05's pack offer, UI/MainMenu/MoreHammerWindow(Clone)), the lives
 // and coming-soon windows, the coin shop UI/MainMenu/IAPShopWindow(Clone) (opened by the header's "+",
 // HeaderWindow(Clone)/buttonAddCoin), the reward window, the notice window UI/MainMenu/ModalWindow(Clone) and the settings
 // UI/Settings/SettingsWindow(Clone) (opened by HeaderWindow(Clone)/buttonSettings; see Services). The quests,
@@ -85,7 +86,7 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(LivesInboxViewController), "LivesInboxWindow", EnumState.Lives_Inbox, behavior: EnumWindowBehavior.Overlay, setup: LivesInboxWindow),
                 UiFramework.Window(typeof(AskSendLivesViewController), "AskSendLivesWindow", EnumState.Lives_AskSendLives, behavior: EnumWindowBehavior.Overlay, setup: AskSendLivesWindow),
                 UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay),
-                ShopWindow(),
+                ShopWindow(), MatchThreeScene.MoreHammerWindow(),
                 UiFramework.Window(typeof(WidgetWindowViewController), "WidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, WidgetWindow),
                 UiFramework.Window(typeof(IAPSpecialOfferWindowViewController), "SpecialOfferWindow", EnumState.IAP_SpecialOffer, behavior: EnumWindowBehavior.Overlay, setup: SpecialOfferWindow),
                 UiFramework.Window(typeof(DailyDealWindowController), "DailyDealWindow", EnumState.DailyDeal, setup: DailyDealWindow),

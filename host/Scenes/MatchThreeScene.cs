@@ -91,7 +91,7 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(CanvasGUIQuitMatchThree), "QuitWindow", EnumState.MatchThree_Quit, setup: QuitWindow),
                 UiFramework.Window(typeof(CanvasGUITutorial), "HowToPlayWindow", EnumState.MatchThree_HowToPlay, setup: HowToPlayWindow),
                 UiFramework.Window(typeof(CanvasGUIAdviceWindow), "AdviceWindow", EnumState.MatchThree_Advice, setup: AdviceWindow),
-                UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: MoreHammerWindow),
+                MoreHammerWindow(),
                 UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(CanvasGUILoadoutBooster) : typeof(CanvasGUILoadoutEvent), "LoadoutWindow", EnumState.Generic_Loadout, setup: Loadout),
                 EnvironmentScene.ShopWindow(),
                 UiFramework.Window(scene == Prod.GAMEPLAY ? typeof(ModalWindowViewController) : null, "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay),
@@ -160,14 +160,15 @@ namespace Host.Scenes
             }
         }
 
-        /// <summary>Not enough boosters (the hammer's shovels, or a loadout booster): buttonBuy buys a pack for coins,
-        /// buttonClose closes it.</summary>
-        static void MoreHammerWindow(Component c)
-        {
-            Build.Bound(c);
-            ((GUIPanelNotEnoughBooster)c).buttonBuy = Button(c, "buttonBuy", nameof(GUIPanelNotEnoughBooster.ClickBuyButton));
-            Button(c, "buttonClose", nameof(GUIPanelNotEnoughBooster.Close));
-        }
+        /// <summary>Not enough boosters, MoreHammerWindow(Clone) (the hammer's shovels, or a loadout booster's "+": 05/07's, and
+        /// the same beside the loadouts of 04 and 06): buttonBuy buys a pack for coins, buttonClose closes it.</summary>
+        internal static WindowStruct? MoreHammerWindow() =>
+            UiFramework.Window(typeof(GUIPanelNotEnoughBooster), "MoreHammerWindow", EnumState.MoreHammer, setup: c =>
+            {
+                Build.Bound(c);
+                ((GUIPanelNotEnoughBooster)c).buttonBuy = Button(c, "buttonBuy", nameof(GUIPanelNotEnoughBooster.ClickBuyButton));
+                Button(c, "buttonClose", nameof(GUIPanelNotEnoughBooster.Close));
+            });
 
         /// <summary>The loadout for a retry: the level's goals, a toggle per booster (boosterStripeArea,
         /// boosterRainbow, boosterDoubleFlying), buttonPlay and buttonClose.</summary>

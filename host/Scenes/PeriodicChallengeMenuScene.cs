@@ -3,7 +3,7 @@
 // expiry watch, and its windows: UI/PeriodicChallengeMenu/HeaderWindow(Clone) (life bar or regen countdown in
 // lifeTimerContainer, labelCoin, labelEventCountdown), FooterWindow(Clone) (labelLevel, buttonLevel opening the event's
 // loadout, buttonBackToEnvironment), LoadoutWindow(Clone) (the event loadout with its progress bar; buttonPlay loads
-// 07-Match-Three-Event), LivesWindow(Clone) (buyButton refills the challenge's tries for coins, or opens the coin shop
+// 07-Match-Three-Event; a booster's "+" opens MoreHammerWindow(Clone), the pack offer), LivesWindow(Clone) (buyButton refills the challenge's tries for coins, or opens the coin shop
 // IAPShopWindow(Clone) when they are short), RewardWindow(Clone) and ModalWindow(Clone).
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
@@ -26,7 +26,7 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(CanvasGUILoadoutEvent), "LoadoutWindow", EnumState.Generic_Loadout, behavior: EnumWindowBehavior.Overlay, setup: Loadout),
                 UiFramework.Window(typeof(LivesEventViewController), "LivesWindow", EnumState.Lives, behavior: EnumWindowBehavior.Overlay),
                 UiFramework.Window(typeof(UIWindowBehaviour), "RewardWindow", EnumState.MainMenu_Reward, behavior: EnumWindowBehavior.Overlay),
-                EnvironmentScene.ShopWindow(),
+                EnvironmentScene.ShopWindow(), MatchThreeScene.MoreHammerWindow(),
                 UiFramework.Window(typeof(ModalWindowViewController), "ModalWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay)));
             Build.Object<PeriodicChallengeMenuIniator>("PeriodicChallengeMenuIniator");
             Build.Object<PeriodicChallengeTimeChecker>("PeriodicChallengeTimeChecker");

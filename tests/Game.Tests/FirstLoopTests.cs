@@ -58,12 +58,12 @@ namespace Game.Tests
             Assert.Equal("Level 1", Start.Scene<LevelData>().LevelName);
         }
 
-        /// <summary>J19 with J18's booster intro: a returning player at level 4 holding two stripe-and-area boosters finds
-        /// that booster unlocked at the loadout, where its tutorial asks to pick it.</summary>
+        /// <summary>J19 with J18's booster intro: a returning player at level 4 holding no stripe-and-area boosters finds
+        /// that booster unlocked at the loadout, where its tutorial asks to pick it; its "+" (J22) offers a pack for coins.</summary>
         [Fact]
         public void GardensPlayOpensTheLoadoutWithTheLevelsGoalsAndThePickedBoosterReachesTheLevel()
         {
-            Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(4, "GameLevel"); ES2.Save(2, "PlayerGameBooster0"); });
+            Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(4, "GameLevel"); ES2.Save(2000, "PlayerGameCoin"); });
             const string footerPlay = "click UI/MainMenu/FooterWindow(Clone)/playButton";
 
             // No lives: the lives window instead.
@@ -79,11 +79,15 @@ namespace Game.Tests
             Assert.Equal("Level 4", Start.Text(loadout + "textLevelName"));
             Assert.Equal(new[] { "10", "10" }, Engine.Find(loadout + "goalPanelListContainer").GetComponentsInChildren<GUIPanelGoalIntro>()
                 .Select(p => p.textGoal.text));
-            Assert.Equal("2", Start.Text(loadout + "boosterStripeArea/textAmount"));
             Assert.Equal("Boosters help you win: pick this one.", Hint());
 
             Program.Run("click " + loadout + "boosterStripeArea");
             Assert.Equal("Now play the level!", Hint());
+            Assert.Equal(EnumState.MoreHammer, Start.UiState);
+            Assert.Equal("1300", Start.Text("UI/MainMenu/MoreHammerWindow(Clone)/textCost"));
+            Start.Click("UI/MainMenu/MoreHammerWindow(Clone)/buttonBuy", 0.5f);
+            Start.Click("UI/MainMenu/RewardWindow(Clone)/buttonClaim", 0.5f);
+            Assert.Equal("3", Start.Text(loadout + "boosterStripeArea/textAmount"));
             Program.Run("click " + loadout + "buttonPlay");
             Engine.Run(5f);
 
