@@ -1,6 +1,7 @@
 // "Choose Level" (development): the debug level select. The main menu's Play (CanvasMainMenu/buttonPlay) plays its
 // closing animation, then the level picker shows a page of level buttons over Resources "Data/LevelData/"
-// (CanvasChooseLevel/buttonLevelParent/ButtonChooseLevel(Clone)[i], pages with buttonPrev/buttonNext); a level opens
+// (CanvasChooseLevel/buttonLevelParent/ButtonChooseLevel(Clone)[i], pages with buttonPrev/buttonNext; buttonBack brings the
+// menu back, its Play on again); a level opens
 // the legacy loadout, whose Play (CanvasLoadout/panelLoadout/buttonPlay) loads 05 with the level at once; a booster the
 // player has none of opens CanvasLoadout/panelNotEnoughBooster (buttonBuy buys a pack for coins, buttonClose).
 using System.Collections.Generic;
@@ -73,6 +74,8 @@ namespace Host.Scenes
                 picker._mainMenuAnimator = animator;
                 m.canvasSelectLevel = picker;
                 m.buttonPlay = Button(m.transform, "buttonPlay", m, nameof(CanvasMainMenu.Play));
+                // The picker's Back turns the menu's Play on again (Play turned it off), for the menu's next Play.
+                Inspector.Wire(picker.transform.Find("buttonBack").GetComponent<Button>().onClick, m.buttonPlay, "set_interactable", true);
                 m.buttonPlay.gameObject.SetActive(false);
                 m.particlePlayButton = new GameObject("particlePlayButton");
                 m.particlePlayButton.transform.SetParent(m.transform, false);

@@ -185,7 +185,7 @@ namespace Game.Tests
         }
 
         /// <summary>In a tester's run (App-Dev-Setup, the debugger on) the debug button opens Choose Level; after Back the
-        /// menu's Play is spent and the button opens the scene again, straight at the level list.</summary>
+        /// menu's Play opens the level list again, and the button opens the scene again, straight at the level list.</summary>
         [Fact]
         public void TheDebugLevelSelectLoadsTheChosenLevelIntoTheMatchThreeScene()
         {
@@ -198,7 +198,8 @@ namespace Game.Tests
             // The page lists the level files by name (Level 1, Level 11, ...).
             string chosen = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1).GetComponentInChildren<UnityEngine.UI.Text>().text;
             Start.Click("CanvasChooseLevel/buttonBack", 3f);
-            Assert.False(Engine.Find("CanvasMainMenu/buttonPlay").GetComponent<UnityEngine.UI.Button>().interactable);
+            Start.Click("CanvasMainMenu/buttonPlay", 2f);
+            Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
             Start.Click(levelSelect, 3f);
             Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
 
