@@ -152,14 +152,14 @@ namespace Game.Tests
             Assert.Equal(5, teleported.column);
         }
 
-        /// <summary>A returning player whose hammer is unlocked (the saved flag: nothing in the game's code sets it) and who
-        /// has no shovels left buys a pack for coins, then uses one.</summary>
+        /// <summary>A returning player at level 10, where the garden unlocks the hammer, with no shovels buys a pack for
+        /// coins in that level, then uses one.</summary>
         [Fact]
         public void TheHammerFromTheHudClearsTheTileItIsUsedOn()
         {
-            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(true, "PlayerGameShovelUnlock"));
+            Start.LevelFromGarden(10);
             var shovels = Start.Project<PlayerBoosterData>().shovel;
-            PlayLevel(1);
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
             const string more = "UI/MatchThree/MoreHammerWindow(Clone)/";
             Program.Run("click CanvasGame/toggleHammer");
@@ -187,7 +187,7 @@ namespace Game.Tests
         }
 
         /// <summary>In a tester's run (App-Dev-Setup, the debugger on) the debug button opens Choose Level; after Back the
-        /// menu's Play is spent and the button opens the scene again, straight at the level list.</summary>
+        /// menu's Play opens the level list again, and the button opens the scene again, straight at the level list.</summary>
         [Fact]
         public void TheDebugLevelSelectLoadsTheChosenLevelIntoTheMatchThreeScene()
         {
@@ -200,7 +200,8 @@ namespace Game.Tests
             // The page lists the level files by name (Level 1, Level 11, ...).
             string chosen = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1).GetComponentInChildren<UnityEngine.UI.Text>().text;
             Start.Click("CanvasChooseLevel/buttonBack", 3f);
-            Assert.False(Engine.Find("CanvasMainMenu/buttonPlay").GetComponent<UnityEngine.UI.Button>().interactable);
+            Start.Click("CanvasMainMenu/buttonPlay", 2f);
+            Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
             Start.Click(levelSelect, 3f);
             Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
 
