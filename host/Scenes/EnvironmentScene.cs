@@ -186,6 +186,7 @@ namespace Host.Scenes
                 Set(view, button, b);
             }
             DecorateWindowTutorial(controller);
+            PanAndZoomOff(controller);
         }
 
         /// <summary>Header: the settings button opens the settings (Services); the "+" beside the coins opens the

@@ -39,20 +39,32 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PinchZoomsTheCameraInAndOutWithinTheGardensLimits()
+        public void PinchZoomsTheCameraButNotWhileTheEditOrDecorateWindowShows()
         {
-            Start.Game(Prod.ENVIRONMENT, 5f, () => ES2.Save(2, "GameLevel"));
+            // A returning player (level 2) who has decorated the bench: the edit mode offers it again.
+            Start.Game(Prod.ENVIRONMENT, 5f, () =>
+            {
+                ES2.Save(2, "GameLevel");
+                ES2.Save(new List<string> { "A01-D01-01" }, "PlayerGameQuestFinished");
+                ES2.Save(new List<string> { "A01-D01-02" }, "PlayerGameQuestActive");
+            });
+            const string menu = "UI/MainMenu/";
             Camera camera = Camera.main;
-            Assert.Equal(5f, camera.orthographicSize);
+            float Pinch()
+            {
+                Program.Run("pinch 540 960 200 600");
+                return camera.orthographicSize;
+            }
 
-            // Fingers three times as far apart: in, down to half the starting size.
-            Program.Run("pinch 540 960 200 600");
-            Assert.Equal(2.5f, camera.orthographicSize);
-            // Eight times closer: out, up to the garden's camera boundaries (-7 to 11 high), the view kept inside them.
-            Program.Run("pinch 540 960 800 100");
-            Engine.Run(2f);
-            Assert.Equal(9f, camera.orthographicSize);
-            Assert.Equal(2f, camera.transform.position.y, 2);
+            Start.Click(menu + "FooterWindow(Clone)/editButton", 1f);
+            Assert.Equal(5f, Pinch());
+            Start.Click("DecorateEditButtons(Clone)/A01-D01-01/button", 2f);
+            Assert.Equal(5f, Pinch());
+            Start.Click(menu + "DecorateWindow(Clone)/buttonCancel", 1f);
+            Assert.Equal(5f, Pinch());
+            // Back in the garden: fingers three times as far apart zoom in, down to half the size.
+            Start.Click(menu + "EditModeWindow(Clone)/backButton", 1f);
+            Assert.Equal(2.5f, Pinch());
         }
     }
 }

@@ -117,12 +117,14 @@ namespace Fentaza.Dreamscapes.Environment
 			var moveTweener = GameCamera.transform.DOMove(pos, duration);
 
 			// Running cinematics and pan-and-zoom would fight the tween. Pan-and-zoom comes back
-			// only when the move completes.
+			// only when the move completes, and only if it was on (a window's
+			// Camera2DPanAndZoomSetter keeps it off while the window shows).
 			pc2dCinematics.Stop();
+			bool panAndZoomWasEnabled = pc2dPanAndZoom.enabled;
 			pc2dPanAndZoom.enabled = false;
 
 			moveTweener.OnComplete(() => {
-				pc2dPanAndZoom.enabled = true;
+				pc2dPanAndZoom.enabled = panAndZoomWasEnabled;
 				
 				if(onFinishedCallback != null)
 				{

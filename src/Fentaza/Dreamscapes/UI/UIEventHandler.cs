@@ -92,15 +92,20 @@ namespace Fentaza.Dreamscapes.UI {
         visible.Add(modalState);
       }
 
+      // The windows leaving hide before the ones coming show, so what a hide undoes (e.g. a
+      // Camera2DPanAndZoomSetter's pan and zoom lock) is redone by the window that shows.
       var hidden = new List<EnumState>();
       foreach (UIWindowBehaviour window in _UIModel.AllWindowBehaviours) {
-        if (visible.Contains(window.state)) {
-          window.Show();
-        } else if (window.IsShown) {
+        if (!visible.Contains(window.state) && window.IsShown) {
           window.Hide();
           if (!hidden.Contains(window.state)) {
             hidden.Add(window.state);
           }
+        }
+      }
+      foreach (UIWindowBehaviour window in _UIModel.AllWindowBehaviours) {
+        if (visible.Contains(window.state)) {
+          window.Show();
         }
       }
 

@@ -21,6 +21,10 @@ namespace Fentaza.Dreamscapes.UI {
     /// </summary>
     public UnityEvent onWindowActive = new UnityEvent();
     public event Action OnWindowInactive_Evt;
+    /// <summary>
+    /// The inspector's hook for the window hiding (e.g. an object shown only with the window).
+    /// </summary>
+    public UnityEvent onWindowInactive = new UnityEvent();
 
     public bool IsShown {
       get {
@@ -53,6 +57,7 @@ namespace Fentaza.Dreamscapes.UI {
         gameObject.SetActive(false);
       }
       OnWindowInactive_Evt.SafeInvokeCallback();
+      onWindowInactive.Invoke();
     }
   }
 }
