@@ -20,7 +20,8 @@ namespace Host.Scenes
         }
 
         /// <summary>The tester picks an environment: Canvas/uiSelectAppEnv/button{Development,Sandbox,Staging,Production}; with
-        /// the debugger on (the default), ProjectContext/CheatScript(Clone)/buttonLevelSelect stays over every later scene.</summary>
+        /// the debugger on (the default), ProjectContext/CheatScript(Clone)/buttonLevelSelect (the top-right corner) stays over every
+        /// later scene.</summary>
         static void AppDevSetup()
         {
             Build.Context(typeof(AppDevSetupInstaller));
@@ -37,9 +38,14 @@ namespace Host.Scenes
                 c.cheatScriptPrefab = Engine.Prefab(() =>
                 {
                     var go = new GameObject("CheatScript");
-                    go.AddComponent<Canvas>();
+                    go.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay; // sized to the screen before its button is placed
                     GameObject levelSelect = Build.Child(go.transform, "buttonLevelSelect").gameObject;
                     levelSelect.AddComponent<Image>();
+                    // In the screen's top-right corner (as SRDebugger's trigger is in the top-left), out of the play area.
+                    var corner = (RectTransform)levelSelect.transform;
+                    corner.anchorMin = corner.anchorMax = corner.pivot = Vector2.one;
+                    corner.sizeDelta = new Vector2(120f, 120f);
+                    corner.anchoredPosition = Vector2.zero;
                     Inspector.Wire(levelSelect.AddComponent<Button>().onClick, levelSelect.AddComponent<ButtonDebugLevelSelect>(), nameof(ButtonDebugLevelSelect.OnClicked));
                     return go;
                 });

@@ -184,22 +184,25 @@ namespace Game.Tests
             Assert.Equal(20f, Start.Scene<GameRule>().currentProgress);
         }
 
-        /// <summary>In a tester's run (App-Dev-Setup, the debugger on) the debug button opens Choose Level; after Back the
-        /// menu's Play is spent and the button opens the scene again, straight at the level list.</summary>
+        /// <summary>In a tester's run (App-Dev-Setup, the debugger on) the debug button, in the screen's top-right corner (out of
+        /// the play area), opens Choose Level; after Back the menu's Play is spent and the button opens the scene again, straight
+        /// at the level list.</summary>
         [Fact]
         public void TheDebugLevelSelectLoadsTheChosenLevelIntoTheMatchThreeScene()
         {
             Boot(Dev.APP_SETUP);
             Start.Click("Canvas/uiSelectAppEnv/buttonDevelopment", 2f);
-            const string levelSelect = "ProjectContext/CheatScript(Clone)/buttonLevelSelect";
-            Start.Click(levelSelect, 3f);
+            const string levelSelect = "tap 1020 1860";
+            Program.Run(levelSelect);
+            Engine.Run(3f);
             Program.Run("click CanvasMainMenu/buttonPlay");
             Engine.Run(2f);
             // The page lists the level files by name (Level 1, Level 11, ...).
             string chosen = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1).GetComponentInChildren<UnityEngine.UI.Text>().text;
             Start.Click("CanvasChooseLevel/buttonBack", 3f);
             Assert.False(Engine.Find("CanvasMainMenu/buttonPlay").GetComponent<UnityEngine.UI.Button>().interactable);
-            Start.Click(levelSelect, 3f);
+            Program.Run(levelSelect);
+            Engine.Run(3f);
             Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
 
             // The legacy loadout: a booster the player has none of is bought as a pack, then picked.
