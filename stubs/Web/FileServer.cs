@@ -10,7 +10,8 @@ namespace UnityEngine.StandIn
 {
     /// <summary>
     /// Serves a folder's files over HTTP GET on http://localhost:PORT/ (PORT from GAME_SERVER_PORT, default 8765).
-    /// In .json files {{ROOT}} becomes RootUrl and {{TODAY}} today's UTC date (yyyy-MM-dd), for date-keyed manifests.
+    /// In .json files {{ROOT}} becomes RootUrl, {{TODAY}} today's UTC date (yyyy-MM-dd), for date-keyed manifests, and
+    /// {{TOMORROW}} the next day's, for served events that end with it (over a day left, at any hour).
     /// </summary>
     public static class FileServer
     {
@@ -79,9 +80,10 @@ namespace UnityEngine.StandIn
                 {
                     var ext = Path.GetExtension(path);
                     var body = File.ReadAllBytes(path);
+                    DateTime today = DateTime.UtcNow.Date;
                     if (ext.Equals(".json", StringComparison.OrdinalIgnoreCase))
-                        body = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(body)
-                            .Replace("{{ROOT}}", RootUrl).Replace("{{TODAY}}", DateTime.UtcNow.ToString("yyyy-MM-dd")));
+                        body = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(body).Replace("{{ROOT}}", RootUrl)
+                            .Replace("{{TODAY}}", today.ToString("yyyy-MM-dd")).Replace("{{TOMORROW}}", today.AddDays(1).ToString("yyyy-MM-dd")));
                     response.ContentType = s_Types.TryGetValue(ext, out var type) ? type : "application/octet-stream";
                     response.ContentLength64 = body.Length;
                     if (context.Request.HttpMethod == "GET") response.OutputStream.Write(body, 0, body.Length);

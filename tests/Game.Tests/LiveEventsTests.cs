@@ -40,12 +40,13 @@ namespace Game.Tests
             Assert.Equal(new[] { "garden-news", "welcome-reward" }, load.announcementData.Select(a => a.GetId()).OrderBy(id => id));
             Assert.True(load.IsWinStreakExists && load.IsWinLevelRewardExists);
             var state = Start.Project<PlayerStateData>();
-            int coins = state.coin.Value;
+            int coins = state.coin.Value, day = Start.Project<BookKeepingAnalyticsData>().GetDayCount(System.DateTime.UtcNow);
 
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
             Engine.Run(8f);
-            // The served win streak ends with its day: the widget counts the hours left.
-            Assert.Matches(@"^(\d\d:)?\d\d:\d\d$", Start.Text(Menu + "EventWidgetWindow(Clone)/widgetWinStreak/textTimer"));
+            // The served win streak and win-level events end with the next day: over a day left at any hour, none far off.
+            Assert.All(new[] { load.bloomTheFlowerWinStreakData.expiryDate, load.gownEventData.expiryDate },
+                end => Assert.InRange((end.ToUniversalTime() - System.DateTime.UtcNow).TotalDays, 0, 2));
             const string window = Menu + "AnnouncementWindow(Clone)/";
             string first = load.currentAnnouncement.Value.GetId();
             Program.Run("click " + window + "buttonAction");
@@ -68,10 +69,10 @@ namespace Game.Tests
             Assert.False(Shown(Menu + "AnnouncementWindow(Clone)"));
             Assert.Null(load.currentAnnouncement.Value);
 
-            // Seen today: both stay out of the next load of the day.
-            int day = Start.Project<BookKeepingAnalyticsData>().GetDayCount(System.DateTime.UtcNow);
-            Assert.False(Start.Project<PlayerDataManager>().Announcement_ShouldShownToday("welcome-reward", day));
-            Assert.False(Start.Project<PlayerDataManager>().Announcement_ShouldShownToday("garden-news", day));
+            // Seen today: both stay out of the next load of the day (the day they showed, the next one if the run crossed midnight).
+            int today = Start.Project<BookKeepingAnalyticsData>().GetDayCount(System.DateTime.UtcNow);
+            foreach (string id in new[] { "welcome-reward", "garden-news" })
+                Assert.False(Start.Project<PlayerDataManager>().Announcement_ShouldShownToday(id, day) && Start.Project<PlayerDataManager>().Announcement_ShouldShownToday(id, today));
         }
 
         [Fact]

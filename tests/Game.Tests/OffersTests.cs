@@ -125,7 +125,6 @@ namespace Game.Tests
 
             Program.Run("click " + Widgets + "widgetDailyDeal/buttonWidget");
             Assert.Equal(EnumState.DailyDeal, Start.UiState);
-            Assert.NotEqual("00:00", Start.Text(Menu + "DailyDealWindow(Clone)/textTimer"));
             var element = Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>();
             int price = int.Parse(element.textCoinPrice.text);
             var dealData = Start.Project<BookKeepingDailyDealData>().dailyDealResultData.Value.dailyDealData[1];

@@ -31,11 +31,11 @@ namespace Game.Tests
             Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
             Assert.Equal(restart, Start.Project<LevelConfigManager>().LevelDataExists("PC-Level-1"));
 
-            // The served challenge ends with its day: the widget counts the hours left.
-            Assert.Matches(@"^(\d\d:)?\d\d:\d\d$", Start.Text("UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/textTimer"));
             Program.Run("click UI/MainMenu/PeriodicChallengeWidgetWindow(Clone)/widgetPeriodicChallenge/buttonWidget");
             Engine.Run(1f);
             Assert.Equal("PC-001", Start.Project<PeriodicChallengeSystem>().CurrentChallengeID);
+            // The served challenge ends with the next day: over a day left at any hour.
+            Assert.InRange((Start.Project<PeriodicChallengeSystem>().CurrentPeriodicChallengeData.expiryDate.ToUniversalTime() - System.DateTime.UtcNow).TotalDays, 0, 2);
             Program.Run("click UI/MainMenu/PeriodicChallengeWindow(Clone)/buttonLetsGo");
             Engine.Run(6f);
             Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
