@@ -32,22 +32,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QueuedOffersPopUpInTurnInTheHubAndStayWidgetsAndTheRewardWidgetIsClaimedOnce()
+        public void TheServedOfferAndAfterALossTheLevelOfferPopUpInTheHubAndStayWidgetsAndTheRewardWidgetIsClaimedOnce()
         {
-            // A first run through the disclaimer and the splash's load (announcements from stubs/server), at level 2,
-            // back from a level (as a new player's first win): the level offer is queued before the served one.
-            Start.Splash();
-            Start.Project<PlayerStateDataMutator>().SetLevel(2);
-            Start.Project<BookKeepingLoadData>().lastGameState = GameState.ON_LOSE;
-            Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
-            Engine.Run(8f);
+            // A returning player at level 2 (the garden offer's levels are 2 and 3) through the disclaimer and the splash's
+            // load (announcements from stubs/server): the hub shows the served offer.
+            Start.Game(Prod.DISCLAIMER, 1f, () => ES2.Save(2, "GameLevel"));
+            Start.Click("Canvas/disclaimerWindow/okButton", 6f);
+            Start.Click("UI/Splash/MainMenuWindow(Clone)/playButton", 8f);
             var state = Start.Project<PlayerStateData>();
             int coins = state.coin.Value;
-            Assert.Equal("Garden Offer", Start.Text(Offer + "textTitle"));
-            Program.Run("click " + Offer + "buttonClose");
-            Engine.Run(0.5f);
-
-            // The next offer in the same window.
             Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
             Assert.Equal("Spring Offer", Start.Text(Offer + "textTitle"));
             Assert.Equal("3000", Start.Text(Offer + "rewardElementParent/RewardElement(Clone)/textRewardAmount"));
@@ -60,6 +53,18 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.Equal(EnumState.MainMenu, Start.UiState);
             Assert.Equal(coins, (int)state.coin.Value);
+
+            // Level 2 lost from the loadout (given up after a move): back in the hub, the level offer pops up.
+            Start.Click(Menu + "FooterWindow(Clone)/playButton", 1f);
+            Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
+            MatchThreeTests.Swipe();
+            Program.Run("click CanvasGame/buttonQuit");
+            Start.Click("UI/MatchThree/QuitWindow(Clone)/buttonQuit", 1f);
+            Start.Click("UI/MatchThree/LoadoutWindow(Clone)/buttonClose", 8f);
+            Assert.Equal("Garden Offer", Start.Text(Offer + "textTitle"));
+            Program.Run("click " + Offer + "buttonClose");
+            Engine.Run(0.5f);
+            Assert.Equal(EnumState.MainMenu, Start.UiState);
 
             // Its widget opens it again.
             Program.Run("click " + Widgets + "offerWidgets/Widget(Clone)/buttonWidget");
