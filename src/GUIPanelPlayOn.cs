@@ -292,6 +292,11 @@ public class GUIPanelPlayOn : MonoBehaviour, IResetAble
 
     public void OnBackButtonPressed()
     {
+        // The back event reaches this dialog from the level's start on: it gives up only while the dialog is on top.
+        if (!_uiModel.activeState.Name.Equals(EnumState.MatchThree_OutOfMoves))
+        {
+            return;
+        }
         // With a win streak at stake its window asks first; it surrenders or comes back here.
         var confirmPlayOnWindow = _container.TryResolve<WinStreakLoseConfirmationWindowViewController>();
         if (confirmPlayOnWindow != null)

@@ -1,7 +1,7 @@
 // 05's live-event parts: the win-streak effect and the lose-confirmation window (added by MatchThreeWinStreakRewardSystem
-// when a streak tier was granted: UI/WinStreakLoseConfirmWindow(Clone) with buttonClose, buttonKeepPlaying), the win-level
-// progress bar shown over the loadout and the result (UI/MatchThree/WinLevelProgressBar(Clone)) and the reward window of
-// a milestone (UI/MatchThree/RewardWindow(Clone)/buttonClaim).
+// when a streak tier was granted: UI/WinStreakLoseConfirmWindow(Clone) with buttonClose, buttonKeepPlaying; its own state,
+// so the generic modal stays hidden), the win-level progress bar shown over the loadout and the result
+// (UI/MatchThree/WinLevelProgressBar(Clone)) and the reward window of a milestone (UI/MatchThree/RewardWindow(Clone)/buttonClaim).
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
@@ -18,7 +18,7 @@ namespace Host.Scenes
             asset.winStreakEffectPrefab = Build.Prefab<MatchThreeWinStreakView>("WinStreakEffect",
                 v => v.changeExplosiveEffectPrefab = Engine.Prefab(() => new GameObject("ChangeExplosiveEffect")));
             asset.confirmWinStreakLoseConfirmWindow = UiFramework.Window(typeof(WinStreakLoseConfirmationWindowViewController),
-                "WinStreakLoseConfirmWindow", EnumState.Modal, behavior: EnumWindowBehavior.Overlay, setup: c =>
+                "WinStreakLoseConfirmWindow", EnumState.WinStreak_Info, behavior: EnumWindowBehavior.Overlay, setup: c =>
                 {
                     var view = c.gameObject.AddComponent<WinStreakLoseConfirmationWindowView>();
                     view.winStreakLayoutElementViewController = Build.Object<WinStreakLayoutElementViewController>("WinStreakTier", c.transform,

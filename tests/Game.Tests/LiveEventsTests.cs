@@ -27,8 +27,6 @@ namespace Game.Tests
             Start.Project<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_DECORATE_1");
         }
 
-        static GUIPanelPlayOn PlayOn => Engine.Find("UI/MatchThree/OutOfMovesWindow(Clone)").GetComponent<GUIPanelPlayOn>();
-
         static bool Shown(string window) => Engine.Find(window).GetComponent<UIWindowBehaviour>().IsShown;
 
         [Fact]
@@ -91,21 +89,22 @@ namespace Game.Tests
             });
             Assert.Equal((2, 1), (explosives, stripes));
 
-            // Out of moves, giving up first asks to confirm: keep playing goes back, close surrenders.
+            // Out of moves, giving up (back) first asks to confirm, alone: keep playing goes back, close surrenders.
             Start.Scene<GameRule>().currentProgress = 1;
             Swipe();
             Engine.Run(2f);
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             const string confirm = "UI/WinStreakLoseConfirmWindow(Clone)";
-            PlayOn.OnBackButtonPressed();
+            Program.Run("key Escape");
             Assert.True(Shown(confirm));
+            Assert.False(Shown("UI/MatchThree/ModalWindow(Clone)"));
             Program.Run("click " + confirm + "/buttonKeepPlaying");
             Assert.False(Shown(confirm));
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             // The tier at stake: the streak the level started with (the first move set the saved one to 0 until a win).
             Assert.Equal("+5", Start.Text(confirm + "/WinStreakTier/layoutElementContainer/WinStreakBonus(Clone)/textRewardAmount"));
 
-            PlayOn.OnBackButtonPressed();
+            Program.Run("click UI/MatchThree/OutOfMovesWindow(Clone)/buttonClose");
             Program.Run("click " + confirm + "/buttonClose");
             Engine.Run(1f);
             Assert.False(Shown(confirm));

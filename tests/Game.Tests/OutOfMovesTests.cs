@@ -59,6 +59,9 @@ namespace Game.Tests
             Assert.Equal(5f, Start.Scene<GameRule>().currentProgress);
             Assert.Equal(coins, (int)player.coin.Value);
             Assert.True((bool)player.playerEverPlayOn.Value);
+            // Back while playing gives nothing up.
+            Program.Run("key Escape");
+            Assert.Equal(EnumState.MatchThree_InGame, Start.UiState);
 
             // Out of moves again: now the play-on has the first continue's price (Global Settings/Gameplay.json).
             for (int turn = 0; turn < 10 && State == GameState.ON_PLAYER_CHOOSE; turn++)
@@ -67,13 +70,13 @@ namespace Game.Tests
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             Assert.Equal("900", Start.Text(OutOfMoves + "textCost"));
 
-            // Giving up costs the life the first move took and offers the retry; closing it goes back to the garden.
-            Program.Run("click " + OutOfMoves + "buttonClose");
+            // Giving up (back) costs the life the first move took and offers the retry; back again closes it, to the garden.
+            Program.Run("key Escape");
             Engine.Run(1f);
             Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
             Assert.Equal(4, (int)player.life.Value);
             Assert.Equal(coins, (int)player.coin.Value);
-            Program.Run("click " + Loadout + "buttonClose");
+            Program.Run("key Escape");
             Engine.Run(6f);
             Assert.Equal(Prod.ENVIRONMENT, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }

@@ -34,6 +34,11 @@ namespace Fentaza.Dreamscapes
 
         public void Tick()
         {
+            // In Unity, the Android back button also reports as Escape.
+            if (Input.GetKeyUp(KeyCode.Escape))
+            {
+                OnBackButtonPressed();
+            }
         }
 
         /// <summary>

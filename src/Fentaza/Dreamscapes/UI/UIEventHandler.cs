@@ -25,6 +25,12 @@ namespace Fentaza.Dreamscapes.UI {
     [Inject]
     private UIModelStateChangedSignal _uiModelStateChangedSignal;
 
+    /// <summary>
+    /// Bound in the match-three scenes, whose windows take back from its event.
+    /// </summary>
+    [InjectOptional]
+    private GameplayUIStateManager _gameplayUIStateManager;
+
     private readonly HashSet<EnumState> uiOnlyStates = new HashSet<EnumState>();
     private EnumState modalState = EnumState.None;
 
@@ -75,11 +81,11 @@ namespace Fentaza.Dreamscapes.UI {
     }
 
     /// <summary>
-    /// Back closes the top state, unless it is the default state, a modal is open or back is
-    /// disabled.
+    /// Back closes the top state, unless it is the default state, a modal is open, back is
+    /// disabled or a match-three scene's GameplayUIStateManager hands it to its windows.
     /// </summary>
     public void HandleBackButton() {
-      if (!_bookKeepingUiData.IsBackButtonEnabled || modalState != EnumState.None || _UIModel.IsAtDefaultState) {
+      if (!_bookKeepingUiData.IsBackButtonEnabled || modalState != EnumState.None || _UIModel.IsAtDefaultState || _gameplayUIStateManager != null) {
         return;
       }
       _UIEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState);
