@@ -53,6 +53,7 @@ public class CanvasGUIConfirmPlayOnEventViewController : MonoBehaviour, IConfirm
     // PUBLIC METHODS
     public void ShowConfirmPlayOnWindow()
     {
+        _uiEvent.ShowModal(GetComponent<UIWindowBehaviour>().state);
         canvasGUIConfirmPlayOnEventView.AnimateLastFlag();
     }
 
@@ -60,7 +61,8 @@ public class CanvasGUIConfirmPlayOnEventViewController : MonoBehaviour, IConfirm
     // PRIVATE AND PROTECTED METHODS
     private void HandleOnCloseButtonClicked()
     {
-        // Closing pops the window state first, then surrenders the play-on.
+        // Closing closes the modal and pops the window state first, then surrenders the play-on.
+        _uiEvent.CloseModal();
         _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState, EnumState.None);
         _loseSystem.SurrenderPlayOn();
     }

@@ -297,8 +297,8 @@ public class GUIPanelPlayOn : MonoBehaviour, IResetAble
         {
             return;
         }
-        // With a win streak at stake its window asks first; it surrenders or comes back here.
-        var confirmPlayOnWindow = _container.TryResolve<WinStreakLoseConfirmationWindowViewController>();
+        // With a win streak or an event's tries at stake its window asks first; it surrenders or comes back here.
+        var confirmPlayOnWindow = _container.TryResolve<IConfirmPlayOnWindow>();
         if (confirmPlayOnWindow != null)
         {
             confirmPlayOnWindow.ShowConfirmPlayOnWindow();

@@ -1,3 +1,4 @@
+using System.Linq;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using Host;
@@ -89,9 +90,17 @@ namespace Game.Tests
             OpenChallengeMenu();
             Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
             Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
+            Start.Scene<GameRule>().currentProgress = 1;
             MatchThreeTests.Swipe();
-            Start.Click("CanvasGame/buttonQuit", 1f);
-            Start.Click("UI/MatchThree/QuitWindow(Clone)/buttonQuit", 6f);
+            Engine.Run(2f);
+
+            // Out of moves, giving up (back) asks first in the event's window: the tries the level started with, the last at stake.
+            Program.Run("key Escape");
+            const string confirm = "UI/MatchThree/ConfirmPlayOnEventWindow(Clone)";
+            Assert.True(Shown(confirm));
+            Assert.Equal(5, Engine.Find(confirm).GetComponentsInChildren<LifeBarLayoutElementViewController>().Count(f => f.lifeUIObject.activeSelf));
+            Start.Click(confirm + "/buttonClose", 6f);
+            Assert.False(Shown(confirm));
 
             // The lose window with the retry loadout; its own way back is open once its progress bar has moved.
             Assert.True(Shown("UI/MatchThree/LoseEventWindow(Clone)"));

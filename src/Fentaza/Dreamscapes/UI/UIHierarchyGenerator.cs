@@ -103,6 +103,8 @@ namespace Fentaza.Dreamscapes.UI {
               // Bound only after this window was instantiated and injected. Windows built earlier
               // did not receive these components.
               _container.Bind(v.GetType()).FromInstance(v).AsSingle();
+              // The out-of-moves window asks for its scene's confirm window by this interface.
+              if (v is IConfirmPlayOnWindow) _container.Bind<IConfirmPlayOnWindow>().FromInstance((IConfirmPlayOnWindow)v);
             }
           }
         }
