@@ -21,10 +21,17 @@ namespace Game.Tests
 
         /// <summary>A returning player's start through the splash (which loads the announcements) to the garden, then the
         /// challenge widget's window and its "Let's go": the levels are downloaded and the challenge's menu loads (restart:
-        /// on the last start's save, the levels downloaded then).</summary>
-        static void OpenChallengeMenu(bool restart = false)
+        /// on the last start's save, the levels downloaded then; lastTry: the save holds the challenge with one try left).</summary>
+        static void OpenChallengeMenu(bool restart = false, bool lastTry = false)
         {
-            Start.Game(Prod.DISCLAIMER, 1f, restart ? (System.Action)null : () => ES2.Save(2, "GameLevel"), newDataFolder: !restart);
+            Start.Game(Prod.DISCLAIMER, 1f, restart ? (System.Action)null : () =>
+            {
+                ES2.Save(2, "GameLevel");
+                var challenge = new PlayerPeriodicChallengeData("PC-001");
+                challenge.level.Value = challenge.life.Value = 1;
+                challenge.lifeLastChanged.Value = LifeSystem.GetUnixTimestampNow();
+                if (lastTry) ES2.Save(new System.Collections.Generic.List<PlayerPeriodicChallengeData> { challenge }, PlayerPeriodicChallengeData.PERIODIC_CHALLENGE_KEY);
+            }, newDataFolder: !restart);
             Program.Run("click Canvas/disclaimerWindow/okButton");
             Engine.Run(7f);
             Program.Run("click UI/Splash/MainMenuWindow(Clone)/playButton");
@@ -109,6 +116,27 @@ namespace Game.Tests
             Start.Click("UI/MatchThree/LoadoutWindow(Clone)/buttonClose", 6f);
             Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
             Assert.Equal(4, (int)Progress.life.Value);
+        }
+
+        [Fact]
+        public void AnEventLevelLostOnItsLastTryGoesBackToTheMenuWhoseTriesBoughtAreSavedAtOnce()
+        {
+            OpenChallengeMenu(lastTry: true);
+            Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
+            Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
+            MatchThreeTests.Swipe();
+            Start.Click("CanvasGame/buttonQuit", 1f);
+            Start.Click("UI/MatchThree/QuitWindow(Clone)/buttonQuit", 6f);
+
+            // No retry on 0 tries: back in the menu, which opens on its lives window; the tries bought are saved with their coins.
+            Assert.True(Start.IsLoaded(Prod.MAIN_MENU_EVENT));
+            Assert.True(Shown(Menu + "LivesWindow(Clone)"));
+            int coins = Start.Project<PlayerStateData>().coin.Value;
+            Start.Click(Menu + "LivesWindow(Clone)/buyButton", 1f);
+            Assert.Equal(5, (int)Progress.life.Value);
+            OpenChallengeMenu(restart: true);
+            Assert.Equal(5, (int)Progress.life.Value);
+            Assert.Equal(coins - 900, (int)Start.Project<PlayerStateData>().coin.Value);
         }
 
         [Fact]

@@ -15,6 +15,12 @@ namespace Fentaza.Dreamscapes
         [Inject]
         private GameConfigGetter gameConfigGetter = null;
 
+        [Inject]
+        private LifeSystem lifeSystem = null;
+
+        [Inject]
+        private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData = null;
+
         public int coin_coinGotCount;
         public AnalyticsConst.CoinSource coin_source;
         public int coin_coinSpentCount;
@@ -51,9 +57,12 @@ namespace Fentaza.Dreamscapes
             get { return playerStateData.life.Value <= 0 && !IsPlayerLifeUnlimited; }
         }
 
+        /// <summary>
+        /// A garden level is played again on the player's lives, an event level on the event's tries.
+        /// </summary>
         public bool CanPlayAgain
         {
-            get { return !IsPlayerLifeEmpty; }
+            get { return bookKeepingMatchThreeLoadData.IsCurrentStateNormalLevel ? !IsPlayerLifeEmpty : !lifeSystem.IsPlayerLifeEmpty(bookKeepingMatchThreeLoadData.currentStateId); }
         }
         #endregion
 

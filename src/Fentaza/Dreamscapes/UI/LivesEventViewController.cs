@@ -28,6 +28,7 @@ namespace Fentaza.Dreamscapes.UI
 		[Inject] private GlobalSignal.IAPWindowOpenedSignal iapWindowOpenedSignal;
 		[Inject] private PlayerStateDataMutator playerStateDataMutator;
 		[Inject] private BookKeepingRewardData bookKeepingRewardData;
+		[Inject] private GlobalSignal.GetRewardSignal rewardSignal;
 
 
 		public override void Reset()
@@ -86,6 +87,8 @@ namespace Fentaza.Dreamscapes.UI
 				_lifeSystem.IncreaseLife(periodicChallengeSystem.CurrentChallengeID,triggerBuyLife);
 
 				_uiEvent.TriggerChangeActiveState(UI.EnumButtonBehavior.GoToState, UI.EnumState.MainMenu_Reward, new ModalStruct());
+				// The tries are saved with the coins paid for them.
+				rewardSignal.Fire();
 			}
 			else
 			{
