@@ -292,8 +292,13 @@ public class GUIPanelPlayOn : MonoBehaviour, IResetAble
 
     public void OnBackButtonPressed()
     {
-        // With a win streak at stake its window asks first; it surrenders or comes back here.
-        var confirmPlayOnWindow = _container.TryResolve<WinStreakLoseConfirmationWindowViewController>();
+        // The back event reaches this dialog from the level's start on: it gives up only while the dialog is on top.
+        if (!_uiModel.activeState.Name.Equals(EnumState.MatchThree_OutOfMoves))
+        {
+            return;
+        }
+        // With a win streak or an event's tries at stake its window asks first; it surrenders or comes back here.
+        var confirmPlayOnWindow = _container.TryResolve<IConfirmPlayOnWindow>();
         if (confirmPlayOnWindow != null)
         {
             confirmPlayOnWindow.ShowConfirmPlayOnWindow();
