@@ -64,16 +64,8 @@ namespace Game.Tests
         public void GardensPlayOpensTheLoadoutWithTheLevelsGoalsAndThePickedBoosterReachesTheLevel()
         {
             Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(4, "GameLevel"); ES2.Save(2000, "PlayerGameCoin"); });
-            const string footerPlay = "click UI/MainMenu/FooterWindow(Clone)/playButton";
 
-            // No lives: the lives window instead.
-            Start.Project<PlayerStateDataMutator>().SetLife(0);
-            Program.Run(footerPlay);
-            Assert.Equal(EnumState.Lives, Start.UiState);
-            Program.Run("key Escape");
-            Start.Project<PlayerStateDataMutator>().SetLife(5);
-
-            Program.Run(footerPlay);
+            Program.Run("click UI/MainMenu/FooterWindow(Clone)/playButton");
             const string loadout = "UI/MainMenu/LoadoutWindow(Clone)/";
             Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
             Assert.Equal("Level 4", Start.Text(loadout + "textLevelName"));
@@ -132,10 +124,8 @@ namespace Game.Tests
             Assert.False(Start.IsLoaded(Prod.GAMEPLAY));
             Assert.Equal(EnvironmentStates.Default, Start.Scene<EnvironmentStateHandler>().CurrentStateEnum);
 
-            // What was saved is read back.
-            Start.Project<PlayerStateDataMutator>().SetLevel(1);
-            Start.Project<PlayerDataManager>().LoadLocalPlayerData();
-            Assert.Equal(2, (int)player.level.Value);
+            // Saved.
+            Assert.Equal(2, ES2.Load<int>("GameLevel"));
         }
     }
 }

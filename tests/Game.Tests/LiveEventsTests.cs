@@ -17,14 +17,17 @@ namespace Game.Tests
     {
         const string Menu = "UI/MainMenu/";
 
-        /// <summary>A first run through the disclaimer and the splash's load; the player is then at level 3, where the
-        /// served config opens the announcements and events.</summary>
-        static void Splash()
+        /// <summary>A returning player at level 3, where the served config opens the announcements and events, through the
+        /// disclaimer and the splash's load (save: what else the save holds).</summary>
+        static void Splash(System.Action save = null)
         {
-            Start.Splash();
-            Start.Project<PlayerStateDataMutator>().SetLevel(3);
-            // Past level 3's first-quest tutorial, which the hub's queue shows before the announcements.
-            Start.Project<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_DECORATE_1");
+            Start.Splash(() =>
+            {
+                ES2.Save(3, "GameLevel");
+                // Past level 3's first-quest tutorial, which the hub's queue shows before the announcements.
+                ES2.Save(new System.Collections.Generic.List<string> { "ENVIRONMENT_DECORATE_1" }, "TutorialsDone");
+                save?.Invoke();
+            });
         }
 
         static bool Shown(string window) => Engine.Find(window).GetComponent<UIWindowBehaviour>().IsShown;
@@ -76,9 +79,8 @@ namespace Game.Tests
         [Fact]
         public void TheHighestStreakTierReachedGivesMovesAndBoostersAndSurrenderingAsksFirst()
         {
-            Splash();
-            // Streak 4 with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow).
-            Start.Project<PlayerStateDataMutator>().SetWinStreakResetableCount(4);
+            // A streak of 4 in the served event with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow).
+            Splash(() => { ES2.Save(4, "PlayerWinStreakResetableCount"); ES2.Save("win-streak", "PlayerWinStreakLastEventId"); });
             MatchThreeScene.Play(3);
             Engine.Run(6f);
             Assert.Equal(25f + 5, Start.Scene<GameRule>().currentProgress);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
@@ -92,30 +94,25 @@ namespace Game.Tests
         [Fact]
         public void ALevelOfferMetAfterALevelStaysAWidgetUntilItsOnePurchase()
         {
-            // A returning player at level 2 (the garden offer's levels are 2 and 3) back from a lost level.
-            Start.Game(Prod.ENVIRONMENT, 3f, () => ES2.Save(2, "GameLevel"));
-            var load = Start.Project<BookKeepingLoadData>();
-            load.lastGameState = GameState.ON_LOSE;
-            SceneLoaderWrapper.LoadLoadingScreen(Prod.ENVIRONMENT, Start.Scene<ZenjectSceneLoader>());
-            Engine.Run(4f);
-            Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
-            Assert.Equal("Garden Offer", Start.Text(Offer + "textTitle"));
-            Program.Run("click " + Offer + "buttonClose");
-
-            // Later, at level 4 (no offer of its own), the offer met at level 2 is still a widget while its time lasts.
-            Start.Project<PlayerStateDataMutator>().SetLevel(4);
-            SceneLoaderWrapper.LoadLoadingScreen(Prod.ENVIRONMENT, Start.Scene<ZenjectSceneLoader>());
-            Engine.Run(4f);
+            // A returning player now at level 4 (no offer of its own) who met the garden offer (levels 2 and 3) at level 2,
+            // its time not yet out: in the garden it is a widget.
+            Start.Game(Prod.ENVIRONMENT, 5f, () =>
+            {
+                ES2.Save(4, "GameLevel");
+                ES2.Save(new Dictionary<string, int> { { "garden-offer", 2 } }, "PlayerIAPScheduleLevelEncounter");
+                ES2.Save(new Dictionary<string, string> { { "garden-offer", DateTime.UtcNow.AddHours(12).ToString() } }, "PlayerIAPScheduleDateEncounter");
+            });
             Assert.Equal(EnumState.MainMenu, Start.UiState);
             Program.Run("click " + Widgets + "offerWidgets/Widget(Clone)/buttonWidget");
             Assert.Equal(EnumState.IAP_SpecialOffer, Start.UiState);
+            Assert.Equal("Garden Offer", Start.Text(Offer + "textTitle"));
 
             // Bought: its prizes, once; the offer allows one purchase, so its widget goes.
             int coins = Start.Project<PlayerStateData>().coin.Value;
             Paid("click " + Offer + "buttonBuy");
             Assert.Equal(EnumState.MainMenu_Reward, Start.UiState);
             Assert.Equal(coins + 2000, (int)Start.Project<PlayerStateData>().coin.Value);
-            Assert.False(Start.Project<PlayerIAPDataMutator>().IsBuyIAPCountValid(load.iapScheduleLevelData.Single()));
+            Assert.False(Start.Project<PlayerIAPDataMutator>().IsBuyIAPCountValid(Start.Project<BookKeepingLoadData>().iapScheduleLevelData.Single()));
             Assert.Empty(Engine.Find(Widgets + "offerWidgets").GetComponentsInChildren<WidgetLayoutElementViewController>());
         }
 

@@ -18,10 +18,10 @@ namespace Game.Tests
         readonly List<string> loaded = new List<string>();
 
         /// <summary>A first run (empty data folder) of the start with the given first scene and system language.</summary>
-        void Boot(string firstScene, string systemLanguage = "English")
+        void Boot(string firstScene, string systemLanguage = "English", Action save = null)
         {
             Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", systemLanguage);
-            Start.Game(firstScene, 0.5f, () => SceneManager.sceneLoaded += OnLoaded);
+            Start.Game(firstScene, 0.5f, () => { SceneManager.sceneLoaded += OnLoaded; save?.Invoke(); });
         }
 
         void OnLoaded(Scene scene, LoadSceneMode mode) => loaded.Add(scene.name);
@@ -84,7 +84,8 @@ namespace Game.Tests
         [Fact]
         public void SplashLoadsTheRemoteDataThenPlayGoesThroughTheLoadingScreenToTheGarden()
         {
-            Boot(Prod.DISCLAIMER);
+            // Level 1 plays the intro cutscene first; a returning player (level 2) goes straight to the garden.
+            Boot(Prod.DISCLAIMER, save: () => ES2.Save(2, "GameLevel"));
             AcceptDisclaimer();
             Engine.Run(5f);
 
@@ -94,8 +95,6 @@ namespace Game.Tests
             Assert.True(Fentaza.Auth.TTAuth.Instance.IsPrimaryLoggedIn);
             Assert.Equal(2, Start.Project<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
 
-            // Level 1 plays the intro cutscene first; a returning player goes straight to the garden.
-            Start.Project<Fentaza.Dreamscapes.PlayerStateDataMutator>().SetLevel(2);
             Program.Run("click " + menu + "playButton");
             Engine.Run(1.5f);
             Assert.True(Start.IsLoaded(Prod.LOADING) && Start.IsLoaded(Prod.SPLASH));

@@ -31,11 +31,11 @@ namespace Game.Tests
             Engine.Run(seconds);
         }
 
-        /// <summary>A first run through the disclaimer's OK to the splash, its load (the announcements from stubs/server)
-        /// done.</summary>
-        public static void Splash()
+        /// <summary>A first run (save: a returning player's save) through the disclaimer's OK to the splash, its load (the
+        /// announcements from stubs/server) done.</summary>
+        public static void Splash(Action save = null)
         {
-            Game(Prod.DISCLAIMER, 1f);
+            Game(Prod.DISCLAIMER, 1f, save);
             Program.Run("click Canvas/disclaimerWindow/okButton");
             Engine.Run(6f);
         }
