@@ -14,7 +14,7 @@ using Prod = SOLLERIOConstants.Scenes.Productions;
 namespace Game.Tests
 {
     /// <summary>The new player's first loop from the start's scene table: J08 the intro cutscene, J19 the garden's loadout (J18's booster intro),
-    /// J24 the result and the return.</summary>
+    /// J24 the result and the return, J06 the save read back by a restart.</summary>
     public class FirstLoopTests
     {
         static void Boot(string firstScene) => Start.Game(firstScene, 5f);
@@ -91,6 +91,7 @@ namespace Game.Tests
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ExplosiveTile>(), t => t.name.StartsWith("Area"));
             Assert.Equal(new[] { "ENVIRONMENT_BOOSTER_STRIPE_AREA" }, ES2.LoadList<string>("TutorialsDone"));
             Assert.True(ES2.Load<bool>("PlayerGameBoosterUnlock0"));
+            Assert.Equal(3, ES2.Load<int>("PlayerGameBooster0"));
         }
 
         static string Hint() => Engine.Find("EnvironmentTutorialView").GetComponentInChildren<Text>().text;
@@ -124,8 +125,13 @@ namespace Game.Tests
             Assert.False(Start.IsLoaded(Prod.GAMEPLAY));
             Assert.Equal(EnvironmentStates.Default, Start.Scene<EnvironmentStateHandler>().CurrentStateEnum);
 
-            // Saved.
+            // J06: saved, and a restart on that save reads the level, the stars and the coins back.
             Assert.Equal(2, ES2.Load<int>("GameLevel"));
+            Start.Game(Prod.ENVIRONMENT, 5f, newDataFolder: false);
+            Assert.Equal((stars + 1).ToString(), Start.Text("UI/MainMenu/HeaderWindow(Clone)/labelStar"));
+            Assert.Equal((coins + rush).ToString(), Start.Text("UI/MainMenu/HeaderWindow(Clone)/labelCoin"));
+            Program.Run("click UI/MainMenu/FooterWindow(Clone)/playButton");
+            Assert.Equal("Level 2", Start.Text("UI/MainMenu/LoadoutWindow(Clone)/textLevelName"));
         }
     }
 }

@@ -45,12 +45,30 @@ namespace Game.Tests
             Assert.Equal(5, ES2.Load<int>("PlayerGameLife2"));
         }
 
+        /// <summary>J35: a returning player's lost lives come back one per refresh time (1800 s) since the last change, up to
+        /// the maximum.</summary>
+        [Fact]
+        public void LostLivesComeBackOnePerRefreshTimeSinceTheLastChange()
+        {
+            // 1 life left, last changed 2.5 refresh times ago: two lives came back, the third is 900 s away.
+            double changed = 0;
+            Start.Game(Prod.ENVIRONMENT, 4f, () => { Player(1, 4500); changed = ES2.Load<double>("PlayerGameLifeLastAdded2"); });
+            Assert.Equal("3", Start.Text(Menu + "HeaderWindow(Clone)/labelLife"));
+            Assert.Equal(changed + 2 * 1800, ES2.Load<double>("PlayerGameLifeLastAdded2"));
+
+            // Restarted 3.5 refresh times after the last change: the saved 3 lives fill up and stop at the maximum.
+            Start.Game(Prod.ENVIRONMENT, 4f, () => ES2.Save(DateTimeUtility.GetUnixTimestampNow() - 6300, "PlayerGameLifeLastAdded2"), newDataFolder: false);
+            Assert.Equal("5", Start.Text(Menu + "HeaderWindow(Clone)/labelLife"));
+        }
+
         [Fact]
         public void FriendsFetchedAtLoginAreAskedAndSentLivesAndTheInboxClaimsALifeAndAnswersAnAsk()
         {
+            // Signed in with the settings' Facebook button; its first link's reward claimed.
             Start.Game(Prod.ENVIRONMENT, 4f, () => Player(0, 60));
-            TTAuth.Instance.LoginWithFacebook(_ => { });
-            Engine.Run(2f);
+            Start.Click(Menu + "HeaderWindow(Clone)/buttonSettings", 0.5f);
+            Start.Click("UI/Settings/SettingsWindow(Clone)/buttonFacebook", 3f);
+            Start.Click(Menu + "RewardWindow(Clone)/buttonClaim", 0.5f);
             string player = TTAuth.Instance.PrimaryUserId;
 
             // The friends' devices (later Alice sends a life, Bob asks for one, through the game's own social calls).

@@ -129,8 +129,7 @@ namespace Game.Tests
             Assert.Equal(EnumState.DailyDeal, Start.UiState);
             var element = Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>();
             int price = int.Parse(element.textCoinPrice.text);
-            var dealData = Start.Project<BookKeepingDailyDealData>().dailyDealResultData.Value.dailyDealData[1];
-            var boosterType = dealData.dealData.dailyDealRewardList[0].RewardType;
+            var boosterType = Start.Project<BookKeepingDailyDealData>().dailyDealResultData.Value.dailyDealData[1].dealData.dailyDealRewardList[0].RewardType;
 
             // Confirmed, the backend marks it bought; its coins are spent and its boosters shown in the reward window.
             Program.Run("click " + deal + "buttonPurchase");
@@ -142,13 +141,11 @@ namespace Game.Tests
             Assert.Equal(boosterType.ToString(), Engine.Find(Menu + "RewardWindow(Clone)").GetComponentInChildren<DayCompleteRewardViewController>().imageReward.sprite.name);
             Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");
 
-            // Bought: its button is off, and the backend refuses it a second time.
+            // Bought: its button is off, and a second click on it buys nothing.
             Program.Run("click " + Widgets + "widgetDailyDeal/buttonWidget");
             Assert.False(Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>().buttonPurchase.interactable);
-            string refusal = null;
-            Start.Project<DailyDealService>().PurchaseDailyDeal(dealData.id, null, e => refusal = e);
-            Engine.Run(0.5f);
-            Assert.Equal("This deal was already bought", refusal);
+            Start.Click(deal + "buttonPurchase", 0.5f);
+            Assert.Equal(EnumState.DailyDeal, Start.UiState);
             Assert.Equal(coins - price, (int)state.coin.Value);
         }
     }

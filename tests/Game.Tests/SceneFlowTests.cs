@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Host;
 using UnityEngine.SceneManagement;
 using UniRx;
 using UnityEngine.StandIn;
 using Xunit;
-using Zenject;
 using Dev = SOLLERIOConstants.Scenes.Developments;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
@@ -95,13 +93,18 @@ namespace Game.Tests
             Assert.True(Fentaza.Auth.TTAuth.Instance.IsPrimaryLoggedIn);
             Assert.Equal(2, Start.Project<Fentaza.Dreamscapes.BookKeepingLoadData>().announcementData.Count);
 
+            // J05: the loading screen comes over the splash with a tip, unloads the splash under it, then loads the garden.
             Program.Run("click " + menu + "playButton");
             Engine.Run(1.5f);
             Assert.True(Start.IsLoaded(Prod.LOADING) && Start.IsLoaded(Prod.SPLASH));
+            Assert.NotEmpty(Engine.Find("LoadingCanvas/tipsParent").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+            Engine.Run(0.7f);
+            Assert.False(Start.IsLoaded(Prod.SPLASH));
+            Assert.Equal(Prod.LOADING, SceneManager.GetActiveScene().name);
 
-            Engine.Run(3f);
+            Engine.Run(2.3f);
             Assert.True(Start.IsLoaded(Prod.ENVIRONMENT));
-            Assert.False(Start.IsLoaded(Prod.SPLASH) || Start.IsLoaded(Prod.LOADING));
+            Assert.False(Start.IsLoaded(Prod.LOADING));
         }
 
         /// <summary>J03: with the remote files out of reach the load stops at the error window; a retry while they still are
@@ -172,26 +175,6 @@ namespace Game.Tests
             Program.Run("click UI/MainMenu/LoadoutWindow(Clone)/buttonPlay");
             Engine.Run(8f);
             Assert.Equal("New Level", Start.Scene<Fentaza.Dreamscapes.LevelData>().LevelName);
-        }
-
-        [Fact]
-        public void LoadingScreenShowsATipUnloadsThePreviousSceneAndLoadsTheTarget()
-        {
-            Boot(Dev.APP_SETUP);
-            SceneLoaderWrapper.LoadLoadingScreenToScene(Prod.DISCLAIMER, Start.Project<ZenjectSceneLoader>());
-            Engine.Run(0.5f);
-
-            Assert.True(Start.IsLoaded(Prod.LOADING) && Start.IsLoaded(Dev.APP_SETUP));
-            var tip = Engine.Find("LoadingCanvas/tipsParent").transform.GetChild(0);
-            Assert.NotEmpty(tip.GetComponent<UnityEngine.UI.Text>().text);
-
-            Engine.Run(0.7f);
-            Assert.False(Start.IsLoaded(Dev.APP_SETUP));
-            Assert.Equal(Prod.LOADING, SceneManager.GetActiveScene().name);
-
-            Engine.Run(1f);
-            Assert.False(Start.IsLoaded(Prod.LOADING));
-            Assert.Contains(Prod.DISCLAIMER, loaded);
         }
     }
 }
