@@ -3,7 +3,6 @@ using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.UI;
 using Host;
-using Host.Scenes;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -61,22 +60,23 @@ namespace Game.Tests
         [Fact]
         public void AWonLevelShowsTheInterstitialAtItsIntervalThenTheGardenLoads()
         {
-            // A player at the forced-ads level (12); the scene loaded by name plays level 1.
-            Start.Game(Prod.GAMEPLAY, 3f, () => ES2.Save(12, "GameLevel"));
+            // A player at the forced-ads level (12) plays it from the garden.
+            Start.LevelFromGarden(12);
             var ads = Start.Project<AdsGameplaySystem>();
             int shown = 0;
             Start.Project<ForceAdsShowSignal>().Listen(() => shown++);
-            // Each gameplay load counts; the interval is 5 (Global Settings/Ads.json).
-            for (int load = 0; load < 5 && ads.playTimes < 5; load++)
+            // Each gameplay load counts, here left before a move (back to the garden) and played again; the interval is 5
+            // (Global Settings/Ads.json).
+            for (int load = 1; load < 5 && ads.playTimes < 5; load++)
             {
-                MatchThreeScene.Play(1);
-                Engine.Run(3f);
+                Start.Click("CanvasGame/buttonQuit", 6f);
+                Start.PlayFromGarden();
             }
             Assert.Equal(5, ads.playTimes);
             for (int turn = 0; turn < 25 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
                 MatchThreeTests.Swipe();
             // The moves left become bonus bombs, one by one.
-            Engine.Run(30f);
+            Engine.Run(60f);
             Assert.Equal(EnumState.MatchThree_Result, Start.Scene<UIModel>().activeState.Name);
             Assert.Equal(0, shown);
 

@@ -2,7 +2,6 @@ using System.Linq;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using Host;
-using Host.Scenes;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -17,17 +16,46 @@ namespace Game.Tests
     {
         const string Menu = "UI/MainMenu/";
 
-        /// <summary>A returning player at level 3, where the served config opens the announcements and events, through the
-        /// disclaimer and the splash's load (save: what else the save holds).</summary>
-        static void Splash(System.Action save = null)
+        /// <summary>A returning player at that level (from 3 the served config opens the announcements and events), through
+        /// the disclaimer and the splash's load (save: what else the save holds).</summary>
+        static void Splash(int level = 3, System.Action save = null)
         {
             Start.Splash(() =>
             {
-                ES2.Save(3, "GameLevel");
-                // Past level 3's first-quest tutorial, which the hub's queue shows before the announcements.
-                ES2.Save(new System.Collections.Generic.List<string> { "ENVIRONMENT_DECORATE_1" }, "TutorialsDone");
+                ES2.Save(level, "GameLevel");
+                // Past the first-quest and edit-decoration tutorials (levels 3 and 5), which the hub's queue shows first.
+                ES2.Save(new System.Collections.Generic.List<string> { "ENVIRONMENT_DECORATE_1", "ENVIRONMENT_REDECORATE_1" }, "TutorialsDone");
                 save?.Invoke();
             });
+        }
+
+        /// <summary>The splash's Play, the hub's pop-ups closed (the two announcements, then the spring offer), the garden's Play
+        /// and the loadout's Play: the player's level.</summary>
+        static void PlayFromTheGarden()
+        {
+            Start.Click("UI/Splash/MainMenuWindow(Clone)/playButton", 8f);
+            foreach (string window in new[] { "AnnouncementWindow(Clone)", "AnnouncementWindow(Clone)", "SpecialOfferWindow(Clone)" })
+                Start.Click(Menu + window + "/buttonClose", 0.5f);
+            Start.PlayFromGarden();
+        }
+
+        /// <summary>A swipe of a match in a colour the goals do not ask for, bombs left alone (else the best swap): moves spent
+        /// on little.</summary>
+        static void SwipeOffTheGoals()
+        {
+            var goals = Start.Scene<BookKeepingMatchThreeData>().goalProgresses.Select(g => g.goal.dataTarget.name).ToList();
+            Tile tile = null, pair = null;
+            Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
+            {
+                Tile other = null;
+                if (tile == null && !t.IsExplosive && t.IsMoveable() && t.GetSwapSolutionAvailable(out other) > 0 && !other.IsExplosive
+                    && other.IsMoveable() && !goals.Contains(t.tileData.dataName) && !goals.Contains(other.tileData.dataName))
+                    (tile, pair) = (t, other);
+            });
+            if (tile == null)
+                Swipe();
+            else
+                Drag(tile.column, tile.row, pair.column, pair.row);
         }
 
         static bool Shown(string window) => Engine.Find(window).GetComponent<UIWindowBehaviour>().IsShown;
@@ -79,11 +107,16 @@ namespace Game.Tests
         [Fact]
         public void TheHighestStreakTierReachedGivesMovesAndBoostersAndSurrenderingAsksFirst()
         {
-            // A streak of 4 in the served event with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow).
-            Splash(() => { ES2.Save(4, "PlayerWinStreakResetableCount"); ES2.Save("win-streak", "PlayerWinStreakLastEventId"); });
-            MatchThreeScene.Play(3);
-            Engine.Run(6f);
-            Assert.Equal(25f + 5, Start.Scene<GameRule>().currentProgress);
+            // A streak of 4 in the served event with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow), at level 5 (3
+            // moves, 50 reds and 50 blues), whose swap tutorial the player met in an earlier try.
+            Splash(5, () =>
+            {
+                ES2.Save(4, "PlayerWinStreakResetableCount");
+                ES2.Save("win-streak", "PlayerWinStreakLastEventId");
+                ES2.Save(true, "TutorClearLevel 5");
+            });
+            PlayFromTheGarden();
+            Assert.Equal(3f + 5, Start.Scene<GameRule>().currentProgress);
             int explosives = 0, stripes = 0;
             Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
             {
@@ -92,9 +125,10 @@ namespace Game.Tests
             });
             Assert.Equal((2, 1), (explosives, stripes));
 
-            // Out of moves, giving up (back) first asks to confirm, alone: keep playing goes back, close surrenders.
-            Start.Scene<GameRule>().currentProgress = 1;
-            Swipe();
+            // Out of moves (spent on other colours), giving up (back) first asks to confirm, alone: keep playing goes back, close
+            // surrenders.
+            for (int turn = 0; turn < 8 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                SwipeOffTheGoals();
             Engine.Run(2f);
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             const string confirm = "UI/WinStreakLoseConfirmWindow(Clone)";
@@ -120,8 +154,7 @@ namespace Game.Tests
         {
             Splash();
             var state = Start.Project<PlayerStateData>();
-            MatchThreeScene.Play(1);
-            Engine.Run(6f);
+            PlayFromTheGarden();
             for (int turn = 0; turn < 25 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 Swipe();
             Engine.Run(60f);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Host;
 using Host.Scenes;
 using UnityEngine;
@@ -17,12 +18,28 @@ namespace Game.Tests
     /// <summary>J21 special entities, J22 in-game boosters, J26 the debug level select: from the start's scene table.</summary>
     public class MatchThreeSpecialsTests
     {
-        static void Boot(string firstScene) => Start.Game(firstScene, 3f);
+        const string LevelSelect = "tap 1020 1860";
 
+        /// <summary>A tester's run (App-Dev-Setup, development): the debug button opens Choose Level, whose Play lists the levels.</summary>
+        static void OpenChooseLevel()
+        {
+            Start.Game(Dev.APP_SETUP, 3f);
+            Start.Click("Canvas/uiSelectAppEnv/buttonDevelopment", 2f);
+            Program.Run(LevelSelect);
+            Engine.Run(3f);
+            Start.Click("CanvasMainMenu/buttonPlay", 2f);
+        }
+
+        /// <summary>The built-in level of that number, a special level a tester reaches: chosen in Choose Level, its loadout's Play.</summary>
         static void PlayLevel(int level)
         {
-            MatchThreeScene.Play(level);
-            Engine.Run(3f);
+            OpenChooseLevel();
+            // Listed by name (Level 1, Level 10, ...), ten a page: levels 4 to 9 are on the second.
+            Start.Click("CanvasChooseLevel/buttonNext", 1f);
+            Transform list = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform;
+            int index = Enumerable.Range(0, list.childCount).First(i => list.GetChild(i).GetComponentInChildren<UnityEngine.UI.Text>(true).text == "Level " + level);
+            Program.Run($"click CanvasChooseLevel/buttonLevelParent/ButtonChooseLevel(Clone)[{index}]");
+            Start.Click("CanvasLoadout/panelLoadout/buttonPlay", 3f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
         }
 
@@ -42,10 +59,8 @@ namespace Game.Tests
         [Fact]
         public void ChocolateSpreadsIntoANeighbourAtTheEndOfATurn()
         {
-            Boot(Prod.GAMEPLAY);
-            // A new player meets the chocolate here: its how-to-play page comes first.
-            MatchThreeScene.Play(4);
-            Engine.Run(3f);
+            // A player at level 4 meets the chocolate there: its how-to-play page comes first.
+            Start.LevelFromGarden(4);
             Program.Run("click UI/MatchThree/HowToPlayWindow(Clone)/buttonClose");
             RunUntilPlayerChooses();
             Assert.Equal(new[] { new Vector2Int(0, 5) }, Chocolates());
@@ -75,7 +90,6 @@ namespace Game.Tests
         [Fact]
         public void TheHopplerHopsBetweenCakesAndLeavesByTheWayOutWhenItsCakeIsCleared()
         {
-            Boot(Prod.GAMEPLAY);
             PlayLevel(6);
             Hoppler hoppler = UnityEngine.Object.FindObjectOfType<Hoppler>();
             Assert.Equal(new Vector2Int(1, 4), Cell(hoppler.currentLayeredCake));
@@ -94,7 +108,6 @@ namespace Game.Tests
         [Fact]
         public void TheCloverFallsIntoItsReceiverTheSwitcherRecoloursAndTheGnomeIsFreedFromItsGrass()
         {
-            Boot(Prod.GAMEPLAY);
             MatchThreeBoard board = PlayBoard(7);
             Tile switched = board[4][1].tile;
             string colour = switched.tileData.dataName;
@@ -117,7 +130,6 @@ namespace Game.Tests
         [Fact]
         public void TheWaterStreamCarriesItsTilesAndLotusesOneCellOnEachTurn()
         {
-            Boot(Prod.GAMEPLAY);
             MatchThreeBoard board = PlayBoard(8);
             var loop = new[] { board[4][4], board[5][4], board[5][5], board[4][5] };
             Tile[] tiles = Array.ConvertAll(loop, grid => grid.tile);
@@ -137,7 +149,6 @@ namespace Game.Tests
         [Fact]
         public void TheBombBlockerStopsAStripeAndTheTeleporterFeedsItsExitColumn()
         {
-            Boot(Prod.GAMEPLAY);
             MatchThreeBoard board = PlayBoard(9);
             Tile[] belowBlocker = { board[3][5].tile, board[3][6].tile };
             Tile teleported = board[0][6].tile;
@@ -192,19 +203,13 @@ namespace Game.Tests
         [Fact]
         public void TheDebugLevelSelectLoadsTheChosenLevelIntoTheMatchThreeScene()
         {
-            Boot(Dev.APP_SETUP);
-            Start.Click("Canvas/uiSelectAppEnv/buttonDevelopment", 2f);
-            const string levelSelect = "tap 1020 1860";
-            Program.Run(levelSelect);
-            Engine.Run(3f);
-            Program.Run("click CanvasMainMenu/buttonPlay");
-            Engine.Run(2f);
+            OpenChooseLevel();
             // The page lists the level files by name (Level 1, Level 11, ...).
             string chosen = Engine.Find("CanvasChooseLevel/buttonLevelParent").transform.GetChild(1).GetComponentInChildren<UnityEngine.UI.Text>().text;
             Start.Click("CanvasChooseLevel/buttonBack", 3f);
             Start.Click("CanvasMainMenu/buttonPlay", 2f);
             Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
-            Program.Run(levelSelect);
+            Program.Run(LevelSelect);
             Engine.Run(3f);
             Assert.True(Engine.Find("CanvasChooseLevel").GetComponent<Canvas>().enabled);
 

@@ -21,16 +21,18 @@ namespace Game.Tests
 
         /// <summary>A returning player's start through the splash (which loads the announcements) to the garden, then the
         /// challenge widget's window and its "Let's go": the levels are downloaded and the challenge's menu loads (restart:
-        /// on the last start's save, the levels downloaded then; lastTry: the save holds the challenge with one try left).</summary>
-        static void OpenChallengeMenu(bool restart = false, bool lastTry = false)
+        /// on the last start's save, the levels downloaded then; level, tries: the save holds the challenge at that level with
+        /// those tries left).</summary>
+        static void OpenChallengeMenu(bool restart = false, int level = 0, int tries = 0)
         {
             Start.Game(Prod.DISCLAIMER, 1f, restart ? (System.Action)null : () =>
             {
                 ES2.Save(2, "GameLevel");
                 var challenge = new PlayerPeriodicChallengeData("PC-001");
-                challenge.level.Value = challenge.life.Value = 1;
+                challenge.level.Value = level;
+                challenge.life.Value = tries;
                 challenge.lifeLastChanged.Value = LifeSystem.GetUnixTimestampNow();
-                if (lastTry) ES2.Save(new System.Collections.Generic.List<PlayerPeriodicChallengeData> { challenge }, PlayerPeriodicChallengeData.PERIODIC_CHALLENGE_KEY);
+                if (level > 0) ES2.Save(new System.Collections.Generic.List<PlayerPeriodicChallengeData> { challenge }, PlayerPeriodicChallengeData.PERIODIC_CHALLENGE_KEY);
             }, newDataFolder: !restart);
             Program.Run("click Canvas/disclaimerWindow/okButton");
             Engine.Run(7f);
@@ -94,11 +96,12 @@ namespace Game.Tests
         [Fact]
         public void AnEventLevelGivenUpShowsTheLoseWindowWithTheRetryWhoseCloseGoesBackToTheChallengeMenu()
         {
-            OpenChallengeMenu();
+            // Past the first level: the second has 3 moves, its goals out of reach.
+            OpenChallengeMenu(level: 2, tries: 5);
             Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
             Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
-            Start.Scene<GameRule>().currentProgress = 1;
-            MatchThreeTests.Swipe();
+            for (int turn = 0; turn < 3 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.Swipe();
             Engine.Run(2f);
 
             // Out of moves, giving up (back) asks first in the event's window: the tries the level started with, the last at stake.
@@ -121,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void AnEventLevelLostOnItsLastTryGoesBackToTheMenuWhoseTriesBoughtAreSavedAtOnce()
         {
-            OpenChallengeMenu(lastTry: true);
+            OpenChallengeMenu(level: 1, tries: 1);
             Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
             Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
             MatchThreeTests.Swipe();

@@ -45,6 +45,12 @@ namespace Game.Tests
         public static void LevelFromGarden(int level, Action save = null)
         {
             Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(level, "GameLevel"); save?.Invoke(); });
+            PlayFromGarden();
+        }
+
+        /// <summary>In the garden, its Play, then the loadout's Play: the player's level.</summary>
+        public static void PlayFromGarden()
+        {
             Click("UI/MainMenu/FooterWindow(Clone)/playButton", 1f);
             Click("UI/MainMenu/LoadoutWindow(Clone)/buttonPlay", 6f);
         }
