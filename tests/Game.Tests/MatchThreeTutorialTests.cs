@@ -6,7 +6,6 @@ using Xunit;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using static Game.Tests.MatchThreeTests;
-using static Game.Tests.OutOfMovesTests;
 using Prod = SOLLERIOConstants.Scenes.Productions;
 
 namespace Game.Tests
@@ -34,8 +33,7 @@ namespace Game.Tests
         [Fact]
         public void ALevelsSwapStepsShowInTurnOverTheBoardAndTheTutorialIsPlayedOnce()
         {
-            Start.Game(Prod.GAMEPLAY, 3f);
-            PlayLevel(5);
+            Start.LevelFromGarden(5, Start.PastGardenTutorials);
             int ended = 0;
             Start.Scene<TutorialEndSignal>().Listen(() => ended++);
             Assert.True(Overlay.GetComponent<Canvas>().enabled);
@@ -57,7 +55,10 @@ namespace Game.Tests
             Assert.Equal(1, ended);
             Assert.True(Start.Project<PlayerDataManager>().IsTutorialClear("Level 5"));
 
-            PlayLevel(5);
+            // Given up (the quit after a move), the retry's Play: the level again, without its tutorial.
+            Program.Run("click CanvasGame/buttonQuit");
+            Start.Click("UI/MatchThree/QuitWindow(Clone)/buttonQuit", 1f);
+            Start.Click("UI/MatchThree/LoadoutWindow(Clone)/buttonPlay", 6f);
             Assert.False(Start.Project<BookKeepingMatchThreeData>().hasLevelTutorial);
             Assert.False(Overlay.GetComponent<Canvas>().enabled);
         }
@@ -65,8 +66,7 @@ namespace Game.Tests
         [Fact]
         public void ANewEntitysHowToPlayPageOpensByItselfOnceAndPausesTheLevelWhileOpen()
         {
-            Start.Game(Prod.GAMEPLAY, 3f);
-            PlayLevel(4);
+            Start.LevelFromGarden(4, Start.PastGardenTutorials);
             Assert.Equal(EnumState.MatchThree_HowToPlay, Start.UiState);
             Assert.Equal(GameState.ON_PAUSE, State);
             Assert.Equal("Chocolate", Start.Text(HowToPlay + "tutorialNameText"));
@@ -79,8 +79,10 @@ namespace Game.Tests
             Engine.Run(2f);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
 
-            // Met before: the level starts at once, and the HUD's "?" shows the page.
-            PlayLevel(4);
+            // Met before: left before a move, back in the garden, its Play again starts the level at once, and the HUD's "?"
+            // shows the page.
+            Start.Click("CanvasGame/buttonQuit", 6f);
+            Start.PlayFromGarden();
             Assert.Equal(EnumState.MatchThree_InGame, Start.UiState);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
             Program.Run("click CanvasGame/tutorialButton");

@@ -1,9 +1,7 @@
 using Host;
-using Host.Scenes;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using Zenject;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using static Game.Tests.MatchThreeTests;
@@ -18,14 +16,6 @@ namespace Game.Tests
         const string OutOfMoves = "UI/MatchThree/OutOfMovesWindow(Clone)/", Loadout = "UI/MatchThree/LoadoutWindow(Clone)/",
             MoreBoosters = "UI/MatchThree/MoreHammerWindow(Clone)/";
 
-        /// <summary>Level 5 (three moves, goals out of reach), as the loadout hands a level on: read afresh (the level cache
-        /// outlives a test).</summary>
-        internal static void PlayLevel(int level)
-        {
-            SceneLoaderWrapper.LoadGameplay(new ZenjectSceneLoader(), LevelDataContainer.GetLevelData(LevelDataContainer.GetLevelTextFromLevelNumber(level)));
-            Engine.Run(4f);
-        }
-
         /// <summary>Level 5's three moves: its tutorial's two swaps and one more.</summary>
         static void SpendLevelFivesMoves()
         {
@@ -35,18 +25,12 @@ namespace Game.Tests
             Engine.Run(1f);
         }
 
-        static void Start05(System.Action save = null)
-        {
-            Start.Game(Prod.GAMEPLAY, 3f, save);
-            AdviceSystem.loseTimes = 0;
-        }
-
         [Fact]
         public void OutOfMovesOffersAFreePlayOnFirstThenOneForCoinsAndGivingUpOffersTheRetry()
         {
-            Start05();
+            // A returning player at level 5 (three moves, goals out of reach) plays it from the garden.
+            Start.LevelFromGarden(5, Start.PastGardenTutorials);
             var player = Start.Project<PlayerStateData>();
-            PlayLevel(5);
             SpendLevelFivesMoves();
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             Assert.Equal("+5", Start.Text(OutOfMoves + "textRuleExtender"));
@@ -85,8 +69,7 @@ namespace Game.Tests
         [Fact]
         public void TheSecondRetryInARowSuggestsAnUnlockedBoosterBeforeTheLoadout()
         {
-            Start05(() => ES2.Save(true, "PlayerGameBoosterUnlock0"));
-            PlayLevel(5);
+            Start.LevelFromGarden(5, Start.PastGardenTutorials);
             SpendLevelFivesMoves();
             Program.Run("click " + OutOfMoves + "buttonClose");
             Engine.Run(1f);
@@ -119,7 +102,7 @@ namespace Game.Tests
         [Fact]
         public void QuittingAfterAMoveAsksFirstAndGivingUpLosesTheLevelWhileQuittingBeforeCostsNothing()
         {
-            Start05();
+            Start.Game(Prod.GAMEPLAY, 3f);
             var player = Start.Project<PlayerStateData>();
             Swipe();
             Program.Run("click CanvasGame/buttonQuit");

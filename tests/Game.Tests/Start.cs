@@ -23,6 +23,8 @@ namespace Game.Tests
         {
             if (newDataFolder) NewDataFolder();
             Engine.Reset();
+            // A new process: the game's statics as they start.
+            AdviceSystem.loseTimes = 0;
             afterReset?.Invoke();
             SceneTable.RegisterAll(firstScene);
             ProjectInstallers.Register();
@@ -47,6 +49,11 @@ namespace Game.Tests
             Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(level, "GameLevel"); save?.Invoke(); });
             PlayFromGarden();
         }
+
+        /// <summary>A returning player's save past the garden's tutorials up to level 5 (first quest, the loadout's booster,
+        /// edit decoration), which would stand between the garden's Play and the level.</summary>
+        public static void PastGardenTutorials() => ES2.Save(new System.Collections.Generic.List<string>
+            { "ENVIRONMENT_DECORATE_1", "ENVIRONMENT_BOOSTER_STRIPE_AREA", "ENVIRONMENT_REDECORATE_1" }, "TutorialsDone");
 
         /// <summary>In the garden, its Play, then the loadout's Play: the player's level.</summary>
         public static void PlayFromGarden()
