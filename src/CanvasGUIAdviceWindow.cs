@@ -103,7 +103,7 @@ public class CanvasGUIAdviceWindow : MonoBehaviour, IResetAble {
             cost = (int)gameConfigGetter.GameConfig_Booster_GetShovelCoinCost().Value;
         } else if (_boosterData.boosterType == BoosterType.STRIPE_AREA) {
             cost = (int)gameConfigGetter.GameConfig_Booster_GetBooster1CoinCost().Value;
-        } else if (_boosterData.boosterType == BoosterType.COLOR_STRIPE) {
+        } else if (_boosterData.boosterType == BoosterType.RAINBOW) {
             cost = (int)gameConfigGetter.GameConfig_Booster_GetBooster2CoinCost().Value;
         } else if (_boosterData.boosterType == BoosterType.DOUBLE_FLYING) {
             cost = (int)gameConfigGetter.GameConfig_Booster_GetBooster3CoinCost().Value;
@@ -151,8 +151,7 @@ public class CanvasGUIAdviceWindow : MonoBehaviour, IResetAble {
         if (_gameplayUIStateManager != null)
         {
             _gameplayUIStateManager.currentModal = GameModal.NONE;
-            // This clears every runtime listener on the shared back event, not only this window's.
-            _gameplayUIStateManager.OnBackButtonEvent.RemoveAllListeners();
+            _gameplayUIStateManager.OnBackButtonEvent.RemoveListener(OnBackButtonPressed);
         }
 
         // Pops this window's state, then pushes the loadout screen, which quitting leaves for the

@@ -88,7 +88,7 @@ public class GUIPanelNotEnoughBooster : MonoBehaviour, IResetAble
         {
             cost = (int)gameConfigGetter.GameConfig_Booster_GetBooster1CoinCost().Value;
         }
-        else if (_boosterData.boosterType == BoosterType.HORIZONTAL_VERTICAL)
+        else if (_boosterData.boosterType == BoosterType.RAINBOW)
         {
             cost = (int)gameConfigGetter.GameConfig_Booster_GetBooster2CoinCost().Value;
         }
@@ -108,7 +108,7 @@ public class GUIPanelNotEnoughBooster : MonoBehaviour, IResetAble
             eventOnClose.AddListener(onCloseEvent);
         }
 
-        // The back button closes this panel only from SetBooster until Close, which removes every
+        // The back button closes this panel only from SetBooster until Close, which removes its
         // back-button listener.
         if (_gameplayUIStateManager != null)
         {
@@ -135,7 +135,7 @@ public class GUIPanelNotEnoughBooster : MonoBehaviour, IResetAble
         if (_gameplayUIStateManager != null)
         {
             _gameplayUIStateManager.currentModal = GameModal.NONE;
-            _gameplayUIStateManager.OnBackButtonEvent.RemoveAllListeners();
+            _gameplayUIStateManager.OnBackButtonEvent.RemoveListener(OnBackButtonPressed);
         }
     }
 

@@ -28,9 +28,13 @@ public class UnlockBoosterAtEnvironmentTutorial : MonoBehaviour
             .Subscribe(_ =>
             {
                 if (boosterData.boosterType == BoosterType.SHOVEL)
+                {
                     playerBoosterDataMutator.SetShovelUnlocked(true);
+                }
                 else
+                {
                     playerBoosterDataMutator.SetBoosterUnlock(boosterData.boosterType, true);
+                }
             })
             .AddTo(this);
     }

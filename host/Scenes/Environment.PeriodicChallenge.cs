@@ -10,7 +10,7 @@ namespace Host.Scenes
     static partial class EnvironmentScene
     {
         static WindowStruct? PeriodicChallengeWidgetWindow() => UiFramework.Window(typeof(UIWindowBehaviour), "PeriodicChallengeWidgetWindow",
-            EnumState.MainMenu, true, EnumWindowBehavior.Overlay, PeriodicChallengeWidget);
+            EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Hud(440f, -300f, PeriodicChallengeWidget));
 
         /// <summary>The widget as its prefab holds it: the event view first (the one the controller finds), then the
         /// controller with the plain widget view it requires.</summary>

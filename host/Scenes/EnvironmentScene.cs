@@ -67,8 +67,8 @@ namespace Host.Scenes
             Cutscenes();
 
             UiFramework.Add(context, Prod.ENVIRONMENT, EnumState.MainMenu, UiFramework.Group("MainMenu",
-                UiFramework.Window(typeof(HeaderUIViewController), "HeaderWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Header),
-                UiFramework.Window(typeof(UIOpenLoadout), "FooterWindow", EnumState.MainMenu, true, setup: Footer),
+                UiFramework.Window(typeof(HeaderUIViewController), "HeaderWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Hud(0f, 880f, Header)),
+                UiFramework.Window(typeof(UIOpenLoadout), "FooterWindow", EnumState.MainMenu, true, setup: Hud(0f, -880f, Footer)),
                 UiFramework.Window(typeof(QuestViewController), "QuestWindow", EnumState.Encyclopedia_Quest, setup: c => { CloseButton(c); QuestWindowTutorial(c); }),
                 UiFramework.Window(typeof(UIWindowBehaviour), "NotEnoughStarsWindow", EnumState.Encyclopedia_NotEnoughDust, behavior: EnumWindowBehavior.Overlay, setup: NotEnoughStarsWindow),
                 UiFramework.Window(typeof(TextDialogueAnimator), "DialogWindow", EnumState.MainMenu_Dialog, behavior: EnumWindowBehavior.Overlay),
@@ -82,12 +82,12 @@ namespace Host.Scenes
                 UiFramework.Window(typeof(LivesEventViewController), "LivesWindow", EnumState.Lives, behavior: EnumWindowBehavior.Overlay, setup: LivesWindow),
                 UiFramework.Window(typeof(WatchAdsWindowViewController), "WatchAdsWindow", EnumState.WatchAds, behavior: EnumWindowBehavior.Overlay, setup: WatchAdsWindow),
                 UiFramework.Window(typeof(WatchAdsBoosterWindowViewController), "WatchAdsBoosterWindow", EnumState.WatchAds_Booster, behavior: EnumWindowBehavior.Overlay, setup: WatchAdsBoosterWindow),
-                UiFramework.Window(typeof(UIWindowBehaviour), "LivesWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, LivesWidget),
+                UiFramework.Window(typeof(UIWindowBehaviour), "LivesWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Hud(-440f, 700f, LivesWidget)),
                 UiFramework.Window(typeof(LivesInboxViewController), "LivesInboxWindow", EnumState.Lives_Inbox, behavior: EnumWindowBehavior.Overlay, setup: LivesInboxWindow),
                 UiFramework.Window(typeof(AskSendLivesViewController), "AskSendLivesWindow", EnumState.Lives_AskSendLives, behavior: EnumWindowBehavior.Overlay, setup: AskSendLivesWindow),
                 UiFramework.Window(typeof(UIWindowBehaviour), "ComingSoonWindow", EnumState.MainMenu_ComingSoon, behavior: EnumWindowBehavior.Overlay),
                 ShopWindow(), MatchThreeScene.MoreHammerWindow(),
-                UiFramework.Window(typeof(WidgetWindowViewController), "WidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, WidgetWindow),
+                UiFramework.Window(typeof(WidgetWindowViewController), "WidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Hud(440f, 300f, WidgetWindow)),
                 UiFramework.Window(typeof(IAPSpecialOfferWindowViewController), "SpecialOfferWindow", EnumState.IAP_SpecialOffer, behavior: EnumWindowBehavior.Overlay, setup: SpecialOfferWindow),
                 UiFramework.Window(typeof(DailyDealWindowController), "DailyDealWindow", EnumState.DailyDeal, setup: DailyDealWindow),
                 UiFramework.Window(typeof(RewardWindowViewController), "RewardWindow", EnumState.MainMenu_Reward, behavior: EnumWindowBehavior.Overlay, setup: RewardWindow),
@@ -95,7 +95,7 @@ namespace Host.Scenes
                 PeriodicChallengeWidgetWindow(), PeriodicChallengeWindow(), DownloadingLevelsWindow(), DownloadingLevelsFailedWindow(),
                 UiFramework.Window(typeof(AnnouncementWindowViewController), "AnnouncementWindow", EnumState.MainMenu_Announcement, behavior: EnumWindowBehavior.Overlay),
                 UiFramework.Window(typeof(RateUsWindowViewController), "RateUsWindow", EnumState.MainMenu_RateUs, behavior: EnumWindowBehavior.Overlay, setup: RateUsWindow),
-                UiFramework.Window(typeof(UIWindowBehaviour), "EventWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, EventWidgets),
+                UiFramework.Window(typeof(UIWindowBehaviour), "EventWidgetWindow", EnumState.MainMenu, true, EnumWindowBehavior.Overlay, Hud(-440f, 300f, EventWidgets)),
                 UiFramework.Window(typeof(WinStreakWindowViewController), "WinStreakWindow", EnumState.WinStreak_Info, setup: WinStreakWindow),
                 UiFramework.Window(typeof(WinLevelGownWindowViewController), "WinLevelProgressBar", EnumState.WinLevel_Progress_Bar, behavior: EnumWindowBehavior.Overlay, setup: WinLevelProgressBar),
                 UiFramework.Window(typeof(WinLevelGownInfoWindowViewController), "WinLevelInfoWindow", EnumState.WinLevel_Info, behavior: EnumWindowBehavior.Overlay, setup: WinLevelInfoWindow)),
@@ -139,6 +139,16 @@ namespace Host.Scenes
                 dialogueSystem.Init(LocalizationLang.en_US, (ok, error) => dialogueSystem.SetLanguage(LocalizationLang.en_US));
             }
         }
+
+        /// <summary>A window of the hub's HUD: its objects stand at that place from the screen's centre, so the garden's
+        /// open middle takes taps and drags.</summary>
+        static System.Action<Component> Hud(float x, float y, System.Action<Component> setup) => window =>
+        {
+            setup(window);
+            Build.Fill(window, 0);
+            foreach (Transform child in window.transform)
+                child.localPosition += new Vector3(x, y, 0f);
+        };
 
         /// <summary>Footer: Play opens the loadout (UIOpenLoadout), the quest button the quest window, the edit button
         /// the decorate-edit mode.</summary>

@@ -1,6 +1,7 @@
 // 05-Match-Three: the lose path's windows (out of moves, advice, quit confirm), the how-to-play pages and the overlay of
 // a level's scripted tutorial steps, with the buttons their inspectors wire.
 using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -34,6 +35,8 @@ namespace Host.Scenes
             ((CanvasGUIQuitMatchThree)c).goalPanelPrefab = Build.Prefab<GUIPanelGoalIntro>("PanelGoalIntro");
             Button(c, "buttonQuit", nameof(CanvasGUIQuitMatchThree.QuitMatchThree));
             Button(c, "buttonClose", nameof(CanvasGUIQuitMatchThree.Close));
+            // Hidden another way (the back button pops its state), it closes as its buttonClose does: the game goes on.
+            Inspector.Wire(c.GetComponent<UIWindowBehaviour>().onWindowInactive, c, nameof(CanvasGUIQuitMatchThree.Close));
         }
 
         /// <summary>How to play: a page per entity of the level (the window pages itself); buttonClose closes it.</summary>

@@ -94,6 +94,22 @@ namespace Game.Tests
             Assert.Equal(3, ES2.Load<int>("PlayerGameBooster0"));
         }
 
+        /// <summary>J22: at level 12 the rainbow unlocks at the loadout; with none its "+" offers a pack at the rainbow's price.</summary>
+        [Fact]
+        public void TheRainbowsPackCostsTheRainbowsPrice()
+        {
+            Start.Game(Prod.ENVIRONMENT, 5f, () => { ES2.Save(12, "GameLevel"); ES2.Save(2000, "PlayerGameCoin"); Start.PastGardenTutorials(); });
+            const string loadout = "UI/MainMenu/LoadoutWindow(Clone)/";
+            Program.Run("click UI/MainMenu/FooterWindow(Clone)/playButton");
+            Program.Run("click " + loadout + "boosterRainbow");
+            Assert.Equal(EnumState.MoreHammer, Start.UiState);
+            Assert.Equal("1500", Start.Text("UI/MainMenu/MoreHammerWindow(Clone)/textCost"));
+            Start.Click("UI/MainMenu/MoreHammerWindow(Clone)/buttonBuy", 0.5f);
+            Start.Click("UI/MainMenu/RewardWindow(Clone)/buttonClaim", 0.5f);
+            Assert.Equal(500, (int)Start.Project<PlayerStateData>().coin.Value);
+            Assert.Equal("3", Start.Text(loadout + "boosterRainbow/textAmount"));
+        }
+
         static string Hint() => Engine.Find("EnvironmentTutorialView").GetComponentInChildren<Text>().text;
 
         /// <summary>J24: level 1 won, its result, and Continue back to the garden at level 2, saved.</summary>

@@ -38,6 +38,22 @@ namespace Game.Tests
             Assert.True(Vector2.Distance(fairy.position, player.position) < 2f);
         }
 
+        /// <summary>The hub's HUD stands at the screen's edges: the open middle takes the player's drags and taps.</summary>
+        [Fact]
+        public void ADragFromTheScreensCentrePansTheCameraAndATapThereWalksThePlayerToIt()
+        {
+            Start.Game(Prod.ENVIRONMENT, 5f, () => ES2.Save(2, "GameLevel"));
+            Transform camera = Camera.main.transform, player = Engine.Find("Player").transform;
+            Program.Run("drag 540 960 300 700");
+            Engine.Run(1f);
+            Vector2 centre = camera.position;
+            Assert.True(centre.magnitude > 1f);
+
+            Program.Run("tap 540 960");
+            Engine.Run(5f);
+            Assert.True(Vector2.Distance(centre, player.position) < 0.01f);
+        }
+
         [Fact]
         public void PinchZoomsTheCameraButNotWhileTheEditOrDecorateWindowShows()
         {

@@ -23,8 +23,7 @@ namespace Game.Tests
             Start.Splash(() =>
             {
                 ES2.Save(level, "GameLevel");
-                // Past the first-quest and edit-decoration tutorials (levels 3 and 5), which the hub's queue shows first.
-                ES2.Save(new System.Collections.Generic.List<string> { "ENVIRONMENT_DECORATE_1", "ENVIRONMENT_REDECORATE_1" }, "TutorialsDone");
+                Start.PastGardenTutorials();
                 save?.Invoke();
             });
         }
@@ -37,25 +36,6 @@ namespace Game.Tests
             foreach (string window in new[] { "AnnouncementWindow(Clone)", "AnnouncementWindow(Clone)", "SpecialOfferWindow(Clone)" })
                 Start.Click(Menu + window + "/buttonClose", 0.5f);
             Start.PlayFromGarden();
-        }
-
-        /// <summary>A swipe of a match in a colour the goals do not ask for, bombs left alone (else the best swap): moves spent
-        /// on little.</summary>
-        static void SwipeOffTheGoals()
-        {
-            var goals = Start.Scene<BookKeepingMatchThreeData>().goalProgresses.Select(g => g.goal.dataTarget.name).ToList();
-            Tile tile = null, pair = null;
-            Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
-            {
-                Tile other = null;
-                if (tile == null && !t.IsExplosive && t.IsMoveable() && t.GetSwapSolutionAvailable(out other) > 0 && !other.IsExplosive
-                    && other.IsMoveable() && !goals.Contains(t.tileData.dataName) && !goals.Contains(other.tileData.dataName))
-                    (tile, pair) = (t, other);
-            });
-            if (tile == null)
-                Swipe();
-            else
-                Drag(tile.column, tile.row, pair.column, pair.row);
         }
 
         static bool Shown(string window) => Engine.Find(window).GetComponent<UIWindowBehaviour>().IsShown;

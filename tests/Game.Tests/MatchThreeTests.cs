@@ -90,6 +90,29 @@ namespace Game.Tests
             Drag(pair.tile1.column, pair.tile1.row, pair.tile2.column, pair.tile2.row);
         }
 
+        /// <summary>The swipe that does least for the goals: a match in a colour they do not ask for if the board has one, the
+        /// smallest, nearest the top (fewest tiles falling), bombs left alone: moves spent on little.</summary>
+        internal static void SwipeOffTheGoals()
+        {
+            var goals = Start.Scene<BookKeepingMatchThreeData>().goalProgresses.Select(g => g.goal.dataTarget.name).ToList();
+            Tile tile = null, pair = null;
+            int best = int.MaxValue;
+            Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
+            {
+                Tile other = null;
+                int matched = t.IsExplosive || !t.IsMoveable() ? 0 : t.GetSwapSolutionAvailable(out other);
+                if (matched == 0 || other.IsExplosive || !other.IsMoveable())
+                    return;
+                int score = (goals.Contains(t.tileData.dataName) || goals.Contains(other.tileData.dataName) ? 10000 : 0) + matched * 100 + t.row;
+                if (score < best)
+                    (tile, pair, best) = (t, other, score);
+            });
+            if (tile == null)
+                Swipe();
+            else
+                Drag(tile.column, tile.row, pair.column, pair.row);
+        }
+
         /// <summary>Drags from one cell's screen point to the other's, then runs until the board has settled (the player
         /// chooses again, or the level is lost).</summary>
         internal static void Drag(int column1, int row1, int column2, int row2)

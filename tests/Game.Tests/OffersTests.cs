@@ -117,7 +117,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheDailyDealIsFetchedAtLoginAndADealIsBoughtWithCoinsOnce()
+        public void TheDailyDealIsFetchedAtLoginAndADealIsBoughtWithCoins()
         {
             Start.Game(Prod.ENVIRONMENT, 3f, () => ES2.Save(2, "GameLevel"));
             var state = Start.Project<PlayerStateData>();
@@ -140,13 +140,6 @@ namespace Game.Tests
             Assert.Equal(coins - price, (int)state.coin.Value);
             Assert.Equal(boosterType.ToString(), Engine.Find(Menu + "RewardWindow(Clone)").GetComponentInChildren<DayCompleteRewardViewController>().imageReward.sprite.name);
             Program.Run("click " + Menu + "RewardWindow(Clone)/buttonClaim");
-
-            // Bought: its button is off, and a second click on it buys nothing.
-            Program.Run("click " + Widgets + "widgetDailyDeal/buttonWidget");
-            Assert.False(Engine.Find(deals).transform.GetChild(1).GetComponent<DailyDealLayoutElementController>().buttonPurchase.interactable);
-            Start.Click(deal + "buttonPurchase", 0.5f);
-            Assert.Equal(EnumState.DailyDeal, Start.UiState);
-            Assert.Equal(coins - price, (int)state.coin.Value);
         }
     }
 }

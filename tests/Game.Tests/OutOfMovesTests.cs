@@ -97,6 +97,10 @@ namespace Game.Tests
             Assert.Equal("1300", Start.Text(MoreBoosters + "textCost"));
             Program.Run("click " + MoreBoosters + "buttonClose");
             Assert.Equal(EnumState.Generic_Loadout, Start.UiState);
+            // The offer's close leaves the retry's own back: it closes it, to the garden.
+            Program.Run("key Escape");
+            Engine.Run(6f);
+            Assert.Equal(Prod.ENVIRONMENT, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -109,6 +113,12 @@ namespace Game.Tests
             Assert.Equal(EnumState.MatchThree_Quit, Start.UiState);
             Assert.Equal(GameState.ON_PAUSE, State);
             Program.Run("click UI/MatchThree/QuitWindow(Clone)/buttonClose");
+            Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
+            Assert.Equal(1f, Time.timeScale);
+            // Back closes it the same way.
+            Program.Run("click CanvasGame/buttonQuit");
+            Program.Run("key Escape");
+            Assert.Equal(EnumState.MatchThree_InGame, Start.UiState);
             Assert.Equal(GameState.ON_PLAYER_CHOOSE, State);
             Assert.Equal(1f, Time.timeScale);
 

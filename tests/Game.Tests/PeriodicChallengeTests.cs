@@ -91,18 +91,29 @@ namespace Game.Tests
             OpenChallengeMenu(restart: true);
             Assert.Equal("2", Start.Text(Menu + "FooterWindow(Clone)/labelLevel"));
             Assert.Contains("PC-Level-1", Progress.claimRewardList.ToStringList());
+
+            // Its second level (10 moves for 15 greens and 15 purples) is won as well.
+            Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
+            Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
+            Assert.Equal("PC-Level-2", Start.Scene<LevelData>().LevelName);
+            for (int turn = 0; turn < 10 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.Swipe();
+            Engine.Run(60f);
+            Assert.Equal(GameState.ON_WIN, MatchThreeTests.State);
+            Assert.Contains("PC-Level-2", Progress.claimRewardList.ToStringList());
         }
 
         [Fact]
         public void AnEventLevelGivenUpShowsTheLoseWindowWithTheRetryWhoseCloseGoesBackToTheChallengeMenu()
         {
-            // Past the first level: the second has 3 moves, its goals out of reach.
+            // Past the first level: the second's 10 moves spent on little for its goals.
             OpenChallengeMenu(level: 2, tries: 5);
             Start.Click(Menu + "FooterWindow(Clone)/buttonLevel", 1f);
             Start.Click(Menu + "LoadoutWindow(Clone)/buttonPlay", 6f);
-            for (int turn = 0; turn < 3 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
-                MatchThreeTests.Swipe();
+            for (int turn = 0; turn < 10 && MatchThreeTests.State == GameState.ON_PLAYER_CHOOSE; turn++)
+                MatchThreeTests.SwipeOffTheGoals();
             Engine.Run(2f);
+            Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
 
             // Out of moves, giving up (back) asks first in the event's window: the tries the level started with, the last at stake.
             Program.Run("key Escape");

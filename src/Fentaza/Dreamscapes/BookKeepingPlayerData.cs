@@ -62,7 +62,12 @@ namespace Fentaza.Dreamscapes
         /// </summary>
         public bool CanPlayAgain
         {
-            get { return bookKeepingMatchThreeLoadData.IsCurrentStateNormalLevel ? !IsPlayerLifeEmpty : !lifeSystem.IsPlayerLifeEmpty(bookKeepingMatchThreeLoadData.currentStateId); }
+            get
+            {
+                return bookKeepingMatchThreeLoadData.IsCurrentStateNormalLevel
+                    ? !IsPlayerLifeEmpty
+                    : !lifeSystem.IsPlayerLifeEmpty(bookKeepingMatchThreeLoadData.currentStateId);
+            }
         }
         #endregion
 

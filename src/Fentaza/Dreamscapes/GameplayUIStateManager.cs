@@ -34,11 +34,6 @@ namespace Fentaza.Dreamscapes
 
         public void Tick()
         {
-            // In Unity, the Android back button also reports as Escape.
-            if (Input.GetKeyUp(KeyCode.Escape))
-            {
-                OnBackButtonPressed();
-            }
         }
 
         /// <summary>
@@ -61,7 +56,7 @@ namespace Fentaza.Dreamscapes
         /// <summary>
         /// Raises the back event for every dialog currently subscribed.
         /// </summary>
-        private void OnBackButtonPressed()
+        public void OnBackButtonPressed()
         {
             OnBackButtonEvent.Invoke();
         }

@@ -31,6 +31,15 @@ namespace Fentaza.Dreamscapes.UI {
     [InjectOptional]
     private GameplayUIStateManager _gameplayUIStateManager;
 
+    /// <summary>
+    /// The states whose windows listen to GameplayUIStateManager's back event: the level's HUD, out
+    /// of moves, the advice, the booster pack offer and the loadout.
+    /// </summary>
+    private static readonly HashSet<EnumState> gameplayBackStates = new HashSet<EnumState> {
+      EnumState.MatchThree_InGame, EnumState.MatchThree_OutOfMoves, EnumState.MatchThree_Advice,
+      EnumState.MoreHammer, EnumState.Generic_Loadout
+    };
+
     private readonly HashSet<EnumState> uiOnlyStates = new HashSet<EnumState>();
     private EnumState modalState = EnumState.None;
 
@@ -81,11 +90,19 @@ namespace Fentaza.Dreamscapes.UI {
     }
 
     /// <summary>
-    /// Back closes the top state, unless it is the default state, a modal is open, back is
-    /// disabled or a match-three scene's GameplayUIStateManager hands it to its windows.
+    /// Back closes the top state, unless it is the default state, a modal is open or back is
+    /// disabled. In a match-three scene the windows that listen to GameplayUIStateManager's back
+    /// event get it instead, so one press is handled once.
     /// </summary>
     public void HandleBackButton() {
-      if (!_bookKeepingUiData.IsBackButtonEnabled || modalState != EnumState.None || _UIModel.IsAtDefaultState || _gameplayUIStateManager != null) {
+      if (!_bookKeepingUiData.IsBackButtonEnabled || modalState != EnumState.None) {
+        return;
+      }
+      if (_gameplayUIStateManager != null && gameplayBackStates.Contains(_UIModel.activeState.Name)) {
+        _gameplayUIStateManager.OnBackButtonPressed();
+        return;
+      }
+      if (_UIModel.IsAtDefaultState) {
         return;
       }
       _UIEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState);

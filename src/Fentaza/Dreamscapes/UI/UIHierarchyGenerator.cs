@@ -104,7 +104,9 @@ namespace Fentaza.Dreamscapes.UI {
               // did not receive these components.
               _container.Bind(v.GetType()).FromInstance(v).AsSingle();
               // The out-of-moves window asks for its scene's confirm window by this interface.
-              if (v is IConfirmPlayOnWindow) _container.Bind<IConfirmPlayOnWindow>().FromInstance((IConfirmPlayOnWindow)v);
+              if (v is IConfirmPlayOnWindow) {
+                _container.Bind<IConfirmPlayOnWindow>().FromInstance((IConfirmPlayOnWindow)v);
+              }
             }
           }
         }
