@@ -90,8 +90,8 @@ namespace Game.Tests
             Drag(pair.tile1.column, pair.tile1.row, pair.tile2.column, pair.tile2.row);
         }
 
-        /// <summary>The swipe that does least for the goals: a match in a colour they do not ask for if the board has one, the
-        /// smallest, nearest the top (fewest tiles falling), bombs left alone: moves spent on little.</summary>
+        /// <summary>The swipe that does least for the goals: the smallest match, in a colour they do not ask for if the board
+        /// has one, bombs left alone: moves spent on little.</summary>
         internal static void SwipeOffTheGoals()
         {
             var goals = Start.Scene<BookKeepingMatchThreeData>().goalProgresses.Select(g => g.goal.dataTarget.name).ToList();
@@ -103,7 +103,7 @@ namespace Game.Tests
                 int matched = t.IsExplosive || !t.IsMoveable() ? 0 : t.GetSwapSolutionAvailable(out other);
                 if (matched == 0 || other.IsExplosive || !other.IsMoveable())
                     return;
-                int score = (goals.Contains(t.tileData.dataName) || goals.Contains(other.tileData.dataName) ? 10000 : 0) + matched * 100 + t.row;
+                int score = (goals.Contains(t.tileData.dataName) || goals.Contains(other.tileData.dataName) ? 100 : 0) + matched;
                 if (score < best)
                     (tile, pair, best) = (t, other, score);
             });
