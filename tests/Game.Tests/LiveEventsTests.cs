@@ -87,8 +87,8 @@ namespace Game.Tests
         [Fact]
         public void TheHighestStreakTierReachedGivesMovesAndBoostersAndSurrenderingAsksFirst()
         {
-            // A streak of 4 in the served event with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow), at level 5 (3
-            // moves, 50 reds and 50 blues), whose swap tutorial the player met in an earlier try.
+            // A streak of 4 in the served event with tiers 1, 2, 3: tier 3 (+5 moves, a stripe and a rainbow), at level 5 (20
+            // moves, 60 reds and 60 blues), whose swap tutorial the player met in an earlier try.
             Splash(5, () =>
             {
                 ES2.Save(4, "PlayerWinStreakResetableCount");
@@ -96,7 +96,7 @@ namespace Game.Tests
                 ES2.Save(true, "TutorClearLevel 5");
             });
             PlayFromTheGarden();
-            Assert.Equal(3f + 5, Start.Scene<GameRule>().currentProgress);
+            Assert.Equal(20f + 5, Start.Scene<GameRule>().currentProgress);
             int explosives = 0, stripes = 0;
             Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
             {
@@ -107,7 +107,7 @@ namespace Game.Tests
 
             // Out of moves (spent on other colours), giving up (back) first asks to confirm, alone: keep playing goes back, close
             // surrenders.
-            for (int turn = 0; turn < 8 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+            for (int turn = 0; turn < 25 && State == GameState.ON_PLAYER_CHOOSE; turn++)
                 SwipeOffTheGoals();
             Engine.Run(2f);
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);

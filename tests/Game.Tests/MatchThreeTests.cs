@@ -90,8 +90,8 @@ namespace Game.Tests
             Drag(pair.tile1.column, pair.tile1.row, pair.tile2.column, pair.tile2.row);
         }
 
-        /// <summary>The swipe that does least for the goals: the smallest match, in a colour they do not ask for if the board
-        /// has one, bombs left alone: moves spent on little.</summary>
+        /// <summary>The swipe that does least for the goals: the smallest match, of tiles they do not ask for and holding no
+        /// bomb if the board has one, bombs not swapped: moves spent on little.</summary>
         internal static void SwipeOffTheGoals()
         {
             var goals = Start.Scene<BookKeepingMatchThreeData>().goalProgresses.Select(g => g.goal.dataTarget.name).ToList();
@@ -99,13 +99,16 @@ namespace Game.Tests
             int best = int.MaxValue;
             Start.Scene<MatchThreeBoard>().ExecuteActionOnAllTile(t =>
             {
-                Tile other = null;
-                int matched = t.IsExplosive || !t.IsMoveable() ? 0 : t.GetSwapSolutionAvailable(out other);
-                if (matched == 0 || other.IsExplosive || !other.IsMoveable())
-                    return;
-                int score = (goals.Contains(t.tileData.dataName) || goals.Contains(other.tileData.dataName) ? 100 : 0) + matched;
-                if (score < best)
-                    (tile, pair, best) = (t, other, score);
+                foreach (NeighbourDirection direction in new[] { NeighbourDirection.TOP, NeighbourDirection.BOTTOM, NeighbourDirection.LEFT, NeighbourDirection.RIGHT })
+                {
+                    Tile other = t.IsExplosive || !t.IsMoveable() ? null : t.GetNeighbourTile(direction);
+                    Solution match = other == null || other.IsExplosive || !other.IsMoveable() ? null : t.GetSwapSolutionForDirection(direction);
+                    if (match == null || match.Count == 0)
+                        continue;
+                    int score = (match.Any(m => goals.Contains(m.tileData.dataName)) ? 100 : 0) + (match.Any(m => m.IsExplosive) ? 50 : 0) + match.Count;
+                    if (score < best)
+                        (tile, pair, best) = (t, other, score);
+                }
             });
             if (tile == null)
                 Swipe();

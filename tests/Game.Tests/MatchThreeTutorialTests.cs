@@ -43,7 +43,7 @@ namespace Game.Tests
             Tile offScript = Start.Scene<MatchThreeBoard>()[2][2].tile;
             Drag(2, 2, 3, 2);
             Assert.Same(offScript, Start.Scene<MatchThreeBoard>()[2][2].tile);
-            Assert.Equal(3f, Start.Scene<GameRule>().currentProgress);
+            Assert.Equal(20f, Start.Scene<GameRule>().currentProgress);
 
             Drag(1, 2, 0, 2);
             Assert.Equal(new[] { new Vector2Int(4, 3), new Vector2Int(5, 3), new Vector2Int(5, 2), new Vector2Int(5, 4) }, MaskedCells());
@@ -61,6 +61,21 @@ namespace Game.Tests
             Start.Click("UI/MatchThree/LoadoutWindow(Clone)/buttonPlay", 6f);
             Assert.False(Start.Project<BookKeepingMatchThreeData>().hasLevelTutorial);
             Assert.False(Overlay.GetComponent<Canvas>().enabled);
+        }
+
+        /// <summary>J09, J20: past its two tutorial swaps, level 5 is won by play; its result shows and level 6 is saved.</summary>
+        [Fact]
+        public void PastItsTutorialSwapsALevelIsWonByPlayAndTheNextLevelIsSaved()
+        {
+            Start.LevelFromGarden(5, Start.PastGardenTutorials);
+            Drag(1, 2, 0, 2);
+            Drag(4, 3, 5, 3);
+            for (int turn = 0; turn < 18 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                Swipe();
+            Engine.Run(60f);
+            Assert.Equal(GameState.ON_WIN, State);
+            Assert.Equal(EnumState.MatchThree_Result, Start.UiState);
+            Assert.Equal(6, ES2.Load<int>("GameLevel"));
         }
 
         [Fact]

@@ -16,19 +16,20 @@ namespace Game.Tests
         const string OutOfMoves = "UI/MatchThree/OutOfMovesWindow(Clone)/", Loadout = "UI/MatchThree/LoadoutWindow(Clone)/",
             MoreBoosters = "UI/MatchThree/MoreHammerWindow(Clone)/";
 
-        /// <summary>Level 5's three moves: its tutorial's two swaps and one more.</summary>
+        /// <summary>Level 5's moves: its tutorial's two swaps, then the rest spent on little for its goals.</summary>
         static void SpendLevelFivesMoves()
         {
             Drag(1, 2, 0, 2);
             Drag(4, 3, 5, 3);
-            Drag(2, 2, 3, 2);
+            for (int turn = 0; turn < 18 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                SwipeOffTheGoals();
             Engine.Run(1f);
         }
 
         [Fact]
         public void OutOfMovesOffersAFreePlayOnFirstThenOneForCoinsAndGivingUpOffersTheRetry()
         {
-            // A returning player at level 5 (three moves, goals out of reach) plays it from the garden.
+            // A returning player at level 5 plays it from the garden.
             Start.LevelFromGarden(5, Start.PastGardenTutorials);
             var player = Start.Project<PlayerStateData>();
             SpendLevelFivesMoves();
@@ -48,8 +49,8 @@ namespace Game.Tests
             Assert.Equal(EnumState.MatchThree_InGame, Start.UiState);
 
             // Out of moves again: now the play-on has the first continue's price (Global Settings/Gameplay.json).
-            for (int turn = 0; turn < 10 && State == GameState.ON_PLAYER_CHOOSE; turn++)
-                Swipe();
+            for (int turn = 0; turn < 5 && State == GameState.ON_PLAYER_CHOOSE; turn++)
+                SwipeOffTheGoals();
             Engine.Run(1f);
             Assert.Equal(EnumState.MatchThree_OutOfMoves, Start.UiState);
             Assert.Equal("900", Start.Text(OutOfMoves + "textCost"));
