@@ -94,8 +94,9 @@ public class GameplayTutorialManager : IInitializable, IDisposable
 
     /// <summary>
     /// Called when play starts, when the player goes on from a tutorial step, and when the board has
-    /// settled after a step's swap: shows the level's next step. With none left (or none at all) the
-    /// tutorial part ends; a level's steps are then saved as done.
+    /// settled after a step's swap: shows the level's next step, passing over a swap step whose swap no
+    /// longer plays. With none left (or none at all) the tutorial part ends; a level's steps are then
+    /// saved as done.
     /// </summary>
     public void ShowingTutorial()
     {
@@ -105,9 +106,13 @@ public class GameplayTutorialManager : IInitializable, IDisposable
         }
 
         stepMoveDone = false;
-        if (levelTutorialSteps.Count > 0)
+        while (levelTutorialSteps.Count > 0)
         {
             currentStep = levelTutorialSteps.Dequeue();
+            if (IsSwapLocked && !IsSwapPlayable((SwapTutorialData)currentStep))
+            {
+                continue;
+            }
             _canvasTutorialStep.SetTutorial(currentStep);
             _board.ExecuteActionOnAllTile(tile => tile.SetSelectable(!IsSwapLocked));
             if (IsSwapLocked)
@@ -126,6 +131,24 @@ public class GameplayTutorialManager : IInitializable, IDisposable
         }
         bookKeepingMatchThreeData.tutorialEnd = true;
         _tutorialEndSignal.Fire();
+    }
+
+    /// <summary>
+    /// Whether the step's swap still plays on the board as it stands (a bomb in it, or a line that either
+    /// tile makes in the other's cell): an earlier step's cascade may have changed its tiles.
+    /// </summary>
+    private bool IsSwapPlayable(SwapTutorialData swapStep)
+    {
+        Tile tile1 = _board[(int)swapStep.swapTile1.x][(int)swapStep.swapTile1.y].tile;
+        Tile tile2 = _board[(int)swapStep.swapTile2.x][(int)swapStep.swapTile2.y].tile;
+        return tile1 != null && tile2 != null
+            && (tile1.IsExplosive || tile2.IsExplosive || MakesLineIn(tile1, tile2) || MakesLineIn(tile2, tile1));
+    }
+
+    private static bool MakesLineIn(Tile tile, Tile other)
+    {
+        Solution line = tile.GetSwapSolutionForDirection(tile.GetNeighbourDirection(other));
+        return line != null && line.Count > 0;
     }
 
     /// <summary>

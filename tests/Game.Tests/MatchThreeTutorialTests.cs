@@ -63,6 +63,29 @@ namespace Game.Tests
             Assert.False(Overlay.GetComponent<Canvas>().enabled);
         }
 
+        /// <summary>At seed 1 the first swap's cascade leaves the second step's tiles without a match: that step is passed
+        /// over, the tutorial part ends and the level goes on.</summary>
+        [Fact]
+        public void ASwapStepThatACascadeHasBrokenIsPassedOverAndTheLevelGoesOn()
+        {
+            System.Environment.SetEnvironmentVariable("GAME_SEED", "1");
+            try
+            {
+                Start.LevelFromGarden(5, Start.PastGardenTutorials);
+                Drag(1, 2, 0, 2);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("GAME_SEED", null);
+            }
+            Assert.False(Overlay.GetComponent<Canvas>().enabled);
+            Assert.True(Start.Project<BookKeepingMatchThreeData>().tutorialEnd);
+            Assert.True(Start.Project<PlayerDataManager>().IsTutorialClear("Level 5"));
+            Assert.True(Engine.Find("CanvasGame/buttonQuit").GetComponent<UnityEngine.UI.Button>().interactable);
+            Swipe();
+            Assert.Equal(18f, Start.Scene<GameRule>().currentProgress);
+        }
+
         /// <summary>J09, J20: past its two tutorial swaps, level 5 is won by play; its result shows and level 6 is saved.</summary>
         [Fact]
         public void PastItsTutorialSwapsALevelIsWonByPlayAndTheNextLevelIsSaved()
