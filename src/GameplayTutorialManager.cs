@@ -141,8 +141,7 @@ public class GameplayTutorialManager : IInitializable, IDisposable
     {
         Tile tile1 = _board[(int)swapStep.swapTile1.x][(int)swapStep.swapTile1.y].tile;
         Tile tile2 = _board[(int)swapStep.swapTile2.x][(int)swapStep.swapTile2.y].tile;
-        return tile1 != null && tile2 != null
-            && (tile1.IsExplosive || tile2.IsExplosive || MakesLineIn(tile1, tile2) || MakesLineIn(tile2, tile1));
+        return tile1.IsExplosive || tile2.IsExplosive || MakesLineIn(tile1, tile2) || MakesLineIn(tile2, tile1);
     }
 
     private static bool MakesLineIn(Tile tile, Tile other)
