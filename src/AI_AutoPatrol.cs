@@ -26,7 +26,7 @@ public class AI_AutoPatrol : MonoBehaviour
     {
         if(_gameObject == null)
         {
-            _gameObject = this.GetComponent<GameObject>();
+            _gameObject = this.gameObject;
         }
     }
 
@@ -102,7 +102,7 @@ public class AI_AutoPatrol : MonoBehaviour
         do
         {
             newPos = SearchRandomPosition();
-        } while (getNextDistance(newPos) < minDistance);
+        } while (pointNodes.Count > 1 && getNextDistance(newPos) < minDistance);
 
         signalPlayerMovement.Fire(newPos);
     }
