@@ -299,13 +299,18 @@ public class AskSendLivesViewController : PrefabBasedMono
     }
 
     /// <summary>
-    /// Applies to every button, including hidden ones, so select-all can also pick friends who are
-    /// filtered out.
+    /// Selecting applies only to visible buttons, so friends who are filtered out are not picked;
+    /// deselecting applies to every button.
     /// </summary>
     private void SelectAllFriends(bool isSelecting)
     {
         for (var f = 0; f < friendSelectButtons.Count; f++)
         {
+            if (isSelecting && !friendSelectButtons[f].gameObject.activeSelf)
+            {
+                continue;
+            }
+
             friendSelectButtons[f].OnSelected(isSelecting);
 
             if (isSelecting)
@@ -339,8 +344,7 @@ public class AskSendLivesViewController : PrefabBasedMono
         }
 
         button.OnSelected(!button.isSelected);
-        // The "all selected" check compares the selection with the visible count, so hidden
-        // selected ids can skew it.
+        // The "all selected" check compares the selection with the visible count.
         isAllFriendsSelected = selectedFriendIds.Count == numOfPlayersAvailableForSendEvent;
         selectAllFriendsCheckIcon.gameObject.SetActive(isAllFriendsSelected);
         askSendLifeButton.interactable = selectedFriendIds.Count > 0;

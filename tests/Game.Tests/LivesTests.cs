@@ -78,9 +78,14 @@ namespace Game.Tests
             var bobReceived = new List<string>();
             bob.StartEventLoop().ReceivedEvent += (loop, e) => bobReceived.Add((string)e.Message["event"]["type"]);
 
-            // Before the inbox was opened, the lives window asks all friends for lives, then sends them lives.
+            // Before the inbox was opened, the lives window asks one friend for a life, then all the others (select-all
+            // passes over the friend already asked), then sends them all lives.
             const string ask = Menu + "AskSendLivesWindow(Clone)/";
             Program.Run("click " + Menu + "FooterWindow(Clone)/playButton");
+            Program.Run("click " + Menu + "LivesWindow(Clone)/buttonAskLives");
+            Program.Run("click " + ask + "friendListLayoutGroup/FriendSelect(Clone)[0]/selectButton");
+            Program.Run("click " + ask + "askSendLifeButton");
+            Engine.Run(1f);
             foreach (string mode in new[] { "buttonAskLives", "buttonSendLives" })
             {
                 Program.Run("click " + Menu + "LivesWindow(Clone)/" + mode);
