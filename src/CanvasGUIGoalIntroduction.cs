@@ -22,6 +22,8 @@ public class CanvasGUIGoalIntroduction : MonoBehaviour {
 	public float delayGoalStay = 0.5f;
 	public float delayGoalExit = 0.7f;
 
+	private bool windowExited;
+
 	void Start() {
 		int goalLen = bookKeepingMatchThreeData.goalProgresses.Count;
 		for(int i = 0;i < goalLen;i++) {
@@ -53,6 +55,8 @@ public class CanvasGUIGoalIntroduction : MonoBehaviour {
 	/// tutorial of its own.
 	/// </summary>
 	public void OnWindowExit() {
+		if(windowExited) return;
+		windowExited = true;
 		_gameController.ChangeGameState(GameState.ON_ANIMATION);
 		if(bookKeepingMatchThreeData.hasUnseenEntityTutorial && !bookKeepingMatchThreeData.hasLevelTutorial) _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PushState, EnumState.MatchThree_HowToPlay);
 		AudioControlManager.Instance.bgmManager.TransitionToMatchThree();
