@@ -95,6 +95,7 @@ public class CanvasGame : MonoBehaviour
         _gameStateAfterSignal.Listen(OnGameStateChanged);
         _gameplayUIStateManager.OnBackButtonEvent.AddListener(OnBackButtonPressed);
         _hammer.hammerReady.SubscribeToInteractable(toggleHammer);
+        playerBoosterData.shovel.Subscribe(_ => RefreshHammerCount()).AddTo(this);
     }
 
     private void OnDestroy()
