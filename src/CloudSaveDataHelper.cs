@@ -9,8 +9,8 @@ using UnityEngine;
 public class CloudSaveDataHelper
 {
     /// <summary>
-    /// onDone is always invoked at the end of the switch. For None and CloudSaveEmpty it is also
-    /// invoked when the cloud save returns, so it can run twice.
+    /// onDone is invoked at the end of the switch, except for None and CloudSaveEmpty, where it is
+    /// invoked when the cloud save returns.
     /// </summary>
     public static void ResolveDataConflict(CloudSaveErrorType errorType, ICloudSaveService cloudSaveService, UIEvent uiEvent, Action onDone, PlayerDataManager playerDataManager)
     {
@@ -28,7 +28,7 @@ public class CloudSaveDataHelper
                 {
                     ActionExtensions.SafeInvokeCallback(onDone);
                 });
-                break;
+                return;
             case CloudSaveErrorType.ServiceError:
                 var modalStruct = new ModalStruct("cloud-save-service-error");
                 uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.Modal, modalStruct);
