@@ -82,7 +82,8 @@ public class ColoredBaseTile : Tile
                 // With a frame, the animator draws the tile and the plain sprite is hidden.
                 spriteRenderer.enabled = false;
                 tileFrameAnimator.SetRenderer(true);
-                tileFrameAnimator.SetRuntimeAnimator(ColoredTileData.frameAnimator);
+                var colorFrameAnimator = ColoredTileData.GetFrameAnimatorForColor(ColoredTileEntityData.tileColor);
+                tileFrameAnimator.SetRuntimeAnimator(colorFrameAnimator != null ? colorFrameAnimator : ColoredTileData.frameAnimator);
             }
             else
             {
