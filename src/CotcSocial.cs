@@ -120,18 +120,21 @@ public class CotcSocial
         {
             fetchFriendAvatarTasks.Add(FetchFriendAvatar(shownFriend.Value));
         }
-        // Concurrency 1 fetches one avatar at a time. The success callback runs per avatar, not
-        // once at the end, and the first failure stops the rest.
+        // Concurrency 1 fetches one avatar at a time. The success callback runs once at the end,
+        // and the first failure stops the rest.
         Observable.Merge(fetchFriendAvatarTasks, 1).Subscribe(
             res =>
             {
-                Debug.Log("Successfully fetched all friend avatars");
-                onSuccess(Unit.Default);
             },
             ex =>
             {
                 Debug.LogException(ex);
                 onError(ex);
+            },
+            () =>
+            {
+                Debug.Log("Successfully fetched all friend avatars");
+                onSuccess(Unit.Default);
             });
     }
 
