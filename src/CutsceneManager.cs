@@ -84,11 +84,12 @@ public class CutsceneManager : MonoBehaviour
                     {
                         actors = _cutscenePrefab[s].GetComponent<Cutscene>().GetAffectedActors().ToList();
                         
-                        var actorName = actors[s].name;
+                        string actorName;
                         
                             for(int i = 0; i <_cutscenePrefab[s].GetComponent<Cutscene>().GetAffectedActors().Count(); i++)
                             {    
 
+                                actorName = actors[i].name;
                                 _cutscenePrefab[s].GetComponent<Cutscene>().SetGroupActorOfName(actorName, actors[i]);
                             }
                         
