@@ -20,8 +20,7 @@ public class DailyDealWindowController : MonoBehaviour
     {
         _dailyDealWindowView = GetComponent<DailyDealWindowView> ();
 
-        // Created once in Awake, so after the first OnDisable this holds a disposed
-        // CompositeDisposable.
+        // Created once in Awake; OnDisable only clears it, so it is reused on each enable.
         _disposables = new CompositeDisposable ();
     }
 
@@ -48,7 +47,7 @@ public class DailyDealWindowController : MonoBehaviour
 
     private void OnDisable ()
     {
-        _disposables.Dispose ();
+        _disposables.Clear ();
     }
 
     public void SetData (DailyDealFetchResultData dailyDealFetchResultData)
