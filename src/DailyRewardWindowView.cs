@@ -68,7 +68,7 @@ public class DailyRewardWindowView : PrefabBasedMono
         smallLayoutElementSlot.DestroyChildren();
         largeLayoutElementSlot.DestroyChildren();
 
-        var dayRewardListCount = dailyRewardResultData.dayRewardList.Count;
+        var dayRewardListCount = dailyRewardResultData.dayRewardList?.Count ?? 0;
         for (int i = 0; i < dayRewardListCount; i++)
         {
             GameObject prefabInstanceToBeAssigned = null;
