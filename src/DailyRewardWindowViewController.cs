@@ -57,9 +57,9 @@ public class DailyRewardWindowViewController : MonoBehaviour
 
     private void OnDisable()
     {
-        // After Dispose the CompositeDisposable stays disposed, and anything added to it later is
-        // disposed straight away.
-        disposables.Dispose();
+        // Clear disposes the current subscriptions but keeps the CompositeDisposable usable, so
+        // OnEnable can add to it again.
+        disposables.Clear();
         dailyRewardWindowView.onButtonClaimClicked -= CloseWindow;
         dailyRewardWindowView.onButtonBlockerClicked -= CloseWindow;
 
