@@ -315,6 +315,7 @@ public class DisclaimerSceneController : MonoBehaviour
         disclaimerWindow.gameObject.SetActive(false);
         warningWindow.gameObject.SetActive(false);
         suggestionWindow.gameObject.SetActive(false);
+        changeLanguageWindow.gameObject.SetActive(false);
         quitConfirmationViewController.HideWindow();
 
     }
@@ -348,7 +349,7 @@ public class DisclaimerSceneController : MonoBehaviour
             case State.SHOW_QUIT_PROMPT:
                 backButtonAction = () =>
                 {
-                    state = prevState;
+                    _state = prevState;
                     quitConfirmationViewController.HideWindow();
                 };
                 break;

@@ -43,7 +43,18 @@ namespace Game.Tests
             Boot(Dev.APP_SETUP);
             Program.Run("click Canvas/uiSelectAppEnv/buttonStaging");
             Engine.Run(1f);
+            // The language window is not asked for, so only the disclaimer shows. Back opens the quit
+            // prompt and back again closes it: OK then asks Android for the permission once.
+            Assert.Null(Engine.Find("Canvas/changeLanguageWindow"));
+            Program.Run("key Escape");
+            Program.Run("key Escape");
+            Assert.Null(Engine.Find("Canvas/quitConfirmationViewController"));
+            var asked = new List<string>();
+            UnityEngine.Application.LogCallback record = (message, stack, type) => { if (message.StartsWith("[Permission]")) asked.Add(message); };
+            UnityEngine.Application.logMessageReceived += record;
             AcceptDisclaimer();
+            UnityEngine.Application.logMessageReceived -= record;
+            Assert.Single(asked);
 
             Assert.Equal(new[] { SceneTable.Startup, Dev.APP_SETUP, Dev.ANNOUNCEMENT_DATE_SETTER, Prod.DISCLAIMER, Prod.SPLASH }, loaded);
             Assert.Equal(AppENV.STAGING, Start.Project<AppEnvironmentData>().ENV);
