@@ -84,6 +84,20 @@ namespace Game.Tests
             Assert.Equal(1000, ES2.Load<int>("PlayerGameCoin"));
         }
 
+        /// <summary>A save whose active quests hold an id the quest data lacks: the garden leaves it out and the quest
+        /// window shows the known quest.</summary>
+        [Fact]
+        public void AnActiveQuestMissingFromTheQuestDataIsLeftOutOfTheQuestWindow()
+        {
+            Start.Game(Prod.ENVIRONMENT, 5f, () =>
+            {
+                ES2.Save(2, "GameLevel");
+                ES2.Save(new List<string> { "A01-D01-01", "A09-D09-99" }, "PlayerGameQuestActive");
+            });
+            Start.Click(Menu + "FooterWindow(Clone)/questButton", 1f);
+            Assert.Equal("Choose a bench for the garden 1", Start.Text(Menu + "QuestWindow(Clone)/labelQuests"));
+        }
+
         [Fact]
         public void StarsShortOfTheQuestsCostOpenTheNotEnoughStarsWindowAndTheQuestStays()
         {

@@ -143,8 +143,8 @@ namespace Dreamscapes.Quest
 				}
 			}
 
-			// When the first active quest belongs to a new day prefix, the day index moves forward
-			// by exactly one and the per-day count restarts.
+			// When the first active quest belongs to a new day prefix, the day index is set to that
+			// quest's day group and the per-day count restarts.
 			if (ActiveQuest.Count > 0)
 			{
 				string currentQuestId = ActiveQuest[0];
@@ -153,7 +153,7 @@ namespace Dreamscapes.Quest
 				if (currentDayIndex != CurrentDayPrefix)
 				{
 					CurrentDayPrefix = currentDayIndex;
-					CurrentDayIndex++;
+					CurrentDayIndex = GetQuestDayIndex(currentQuestId);
 					TotalFinishedQuestsCurrentDay = 0;
 				}
 			}
@@ -222,8 +222,12 @@ namespace Dreamscapes.Quest
 
 			for (int i = 0; i < activeQuestsId.Count; i++)
 			{
-				// Entries are null for ids missing from allQuests.
-				activeQuests.Add(GetQuest(activeQuestsId[i]));
+				// Ids missing from allQuests are left out.
+				global::Dreamscapes.Quest.Quest quest = GetQuest(activeQuestsId[i]);
+				if (quest != null)
+				{
+					activeQuests.Add(quest);
+				}
 			}
 
 			return activeQuests;
