@@ -155,10 +155,15 @@ namespace Fentaza.Auth.Cotc
                             IsFacebookLoggedIn = true;
                             IsLoggedIn = true;
 
-                            // This email lookup has no error handler. If it fails, none of
-                            // OnLoggedIn, OnLogin or OnFacebookLogin fires, even though the flags
-                            // above are already set.
+                            // If this email lookup fails, the error is logged and OnLoggedIn,
+                            // OnLogin and OnFacebookLogin still fire, with no email.
                             FetchOutlineEmail(result.gamer)
+                                .Catch((Exception ex) =>
+                                {
+                                    Debug.LogError("Failed to fetch outline email!");
+                                    Debug.LogException(ex);
+                                    return Observable.Return<string>(null);
+                                })
                                 .Subscribe((string email) =>
                                 {
                                     // An empty email is turned into null, so callers only ever see
@@ -210,8 +215,8 @@ namespace Fentaza.Auth.Cotc
         }
 
         /// <summary>
-        /// Clears only the Facebook flag. IsLoggedIn stays true and the Facebook SDK session stays
-        /// open.
+        /// Clears the Facebook flag, IsLoggedIn and the current gamer. The Facebook SDK session
+        /// stays open.
         /// </summary>
         void IFacebookAuthService.Logout()
         {
@@ -219,6 +224,8 @@ namespace Fentaza.Auth.Cotc
                 .Subscribe(obs =>
                 {
                     IsFacebookLoggedIn = false;
+                    IsLoggedIn = false;
+                    currentGamer = null;
 
                     if (OnLoggedOut != null)
                     {
@@ -510,6 +517,10 @@ namespace Fentaza.Auth.Cotc
                                         GamerSecret = DEFAULT_GAMER_SECRET;
                                         obs.OnNext(Unit.Default);
                                         obs.OnCompleted();
+                                    },
+                                    ex =>
+                                    {
+                                        obs.OnError(ex);
                                     });
                         },
                         obj =>
