@@ -113,7 +113,7 @@ namespace Fentaza.Auth
                 // A user id already present means the stream emits success at once. Otherwise the
                 // handler added here stays attached after the stream ends, and disposing the
                 // subscription does not remove it.
-                if (_primaryAuth.UserId == null) {
+                if (string.IsNullOrEmpty (_primaryAuth.UserId)) {
                     _primaryAuth.OnLogin += delegate(IAuthResult result) {
                         if (result.IsSuccess) {
                             o.OnNext(new AuthResult(true, null));
