@@ -231,6 +231,9 @@ namespace Fentaza.Dreamscapes {
 		/// not as an error. Both start loading the next interstitial. There is no timeout here.
 		/// </summary>
 		private IObservable<AdsResult> ShowInterstitialAdsStream() {
+			Action<IronSourceError> onFailedDelegate = null;
+			Action onClosedDelegate = null;
+
 			return (Observable.Create<AdsResult>(obs =>
 			{
 				AdsResult adsResult = new AdsResult();
@@ -239,7 +242,7 @@ namespace Fentaza.Dreamscapes {
 				{
 					IsAdsPlaying = true;
 
-					IronSourceEvents.onInterstitialAdShowFailedEvent += (err) =>
+					onFailedDelegate = (err) =>
 					{
 						adsResult.AdsShowResult = AdsShowResult.FAILED;
 						adsResult.Error = new Exception(err.ToString());
@@ -251,7 +254,7 @@ namespace Fentaza.Dreamscapes {
 						obs.OnCompleted();
 					};
 
-					IronSourceEvents.onInterstitialAdClosedEvent += () =>
+					onClosedDelegate = () =>
 					{
 						adsResult.AdsShowResult = AdsShowResult.FINISHED;
 
@@ -261,6 +264,9 @@ namespace Fentaza.Dreamscapes {
 						obs.OnNext(adsResult);
 						obs.OnCompleted();
 					};
+
+					IronSourceEvents.onInterstitialAdShowFailedEvent += onFailedDelegate;
+					IronSourceEvents.onInterstitialAdClosedEvent += onClosedDelegate;
 
 					// Shows the placement named "DefaultInterstitial".
 					IronSource.Agent.showInterstitial("DefaultInterstitial");
@@ -278,7 +284,12 @@ namespace Fentaza.Dreamscapes {
 				}
 
 				return Disposable.Empty;
-			}));
+			})).Finally(() => {
+				if (onFailedDelegate != null)
+					IronSourceEvents.onInterstitialAdShowFailedEvent -= onFailedDelegate;
+				if (onClosedDelegate != null)
+					IronSourceEvents.onInterstitialAdClosedEvent -= onClosedDelegate;
+			});
 		}
 
 		public bool isInterstitialAdsReady() {
