@@ -146,9 +146,9 @@ namespace Fentaza.Dreamscapes.Cinematics.Manager
 
         private void CutsceneComplete(Cutscene arg)
         {
-            if (cutscene != null && uiEvent != null)
+            if (cutscene != null)
             {
-                uiEvent.TriggerSetMainCanvasVsibility(true);
+                ShowHideMainMenuUI(true);
 
                 SlateCutsceneEvent.Fire_CutsceneFinished();
             }
