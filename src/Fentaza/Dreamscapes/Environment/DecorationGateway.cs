@@ -54,20 +54,13 @@ namespace Fentaza.Dreamscapes.Environment
 
                     ModelRequesterDictionary.Add(fileName, initialCallbackList);
 
-                    // The load runs as its own coroutine and reports through this closure, which
-                    // lets this coroutine poll until a model arrives.
-                    StartCoroutine(LoadAssetFromBundleAsync(fileName, (obj) =>
+                    // The load runs as its own coroutine and reports through this closure; this
+                    // coroutine waits until that load has finished, even if it gave no model, so the
+                    // waiting callbacks are always called.
+                    yield return StartCoroutine(LoadAssetFromBundleAsync(fileName, (obj) =>
                     {
                         model = obj;
                     }));
-
-                    // Waits only for a non-null model. If the bundle load returns null, this loop
-                    // never ends and the waiting callbacks are never called.
-                    while(model == null)
-                    {
-                        //waits for callback back from assetbundles
-                        yield return null;
-                    }
 
                     if (model != null)
                     {
