@@ -250,8 +250,11 @@ namespace Fentaza.Dreamscapes.Environment
             {
                 Model = ActiveQuestState.GetDecorationModel(selectedIndex);
 
-                UpdateView();
-                UpdateParticles();
+                if (Model.DecorationObject != null)
+                {
+                    UpdateView();
+                    UpdateParticles();
+                }
 
                 IsSpriteInitialized = true;
             }
@@ -279,7 +282,7 @@ namespace Fentaza.Dreamscapes.Environment
 
         /// <summary>
         /// Any running tween is killed when turning off. Turning on creates a new endless yoyo
-        /// between white and grey (190/255, about 0.75), 0.65 seconds each way, and does not kill a
+        /// between white and grey (190/255, about 0.75), 0.65 seconds each way, after killing a
         /// tween that is already running.
         /// </summary>
         public void ActivateFx(bool isOn)
@@ -297,6 +300,11 @@ namespace Fentaza.Dreamscapes.Environment
 
                 ResetColor();
                 return;
+            }
+
+            if (colorTween != null)
+            {
+                colorTween.Kill(false);
             }
 
             Color32 targetColor = new Color32(190, 190, 190, 255);
