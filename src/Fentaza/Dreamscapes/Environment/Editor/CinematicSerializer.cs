@@ -288,9 +288,9 @@ namespace Fentaza.Dreamscapes.Environment.Editor {
             // Remove cutscene related to the previously selected cutscene
             // Re-assign the positions
             for (var j = 0; j < cutscene.Length; j++) {
-                if (cutscene[i].GroupName == pair.GroupKey) {
+                if (cutscene[j].GroupName == pair.GroupKey) {
                     // Rewrite the cutscene data
-                    cutscene[i] = GenerateSubCutscene(questID, pair, animatedGameObject);
+                    cutscene[j] = GenerateSubCutscene(questID, pair, animatedGameObject);
                 }
             }
         }
