@@ -24,8 +24,8 @@ namespace Fentaza.Dreamscapes.Environment
             // The goal is Distance units along the target's local -Z and Height units up, in the
             // target's space, so its scale applies.
             Vector3 targetPosition = Target.TransformPoint(0f, Height, -Distance);
-            // Position moves only when RotateTowardsTarget is on and RotateOnly is off.
-            if (RotateTowardsTarget && !RotateOnly)
+            // Position moves unless RotateTowardsTarget and RotateOnly are both on.
+            if (!RotateTowardsTarget || !RotateOnly)
             {
                 // Eases in: at 60 fps with Speed 5, about 8% of the remaining gap closes each
                 // frame.
