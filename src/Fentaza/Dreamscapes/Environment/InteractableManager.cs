@@ -138,6 +138,10 @@ namespace Fentaza.Dreamscapes.Environment
                 // Only landmarks whose selected key is a Decorate quest can be redecorated.
                 // Outside debug mode that quest must also be finished.
                 LandmarkElement landmarkElement = gesture.pickedObject.GetComponentInParent<LandmarkElement>();
+                if (landmarkElement == null)
+                {
+                    return;
+                }
                 Quest quest = questSystem.GetQuest(landmarkElement.SelectedKey);
                 if (quest.Goal != Quest.GoalType.Decorate)
                 {
