@@ -75,12 +75,12 @@ namespace Fentaza.Dreamscapes {
         }
 
         /// <summary>
-        /// Reads the win streak counter, not the event win count, so this can disagree with
+        /// Reads the event win count, so this agrees with
         /// GetWinLevelRewardDataForCurrentWin.
         /// </summary>
         public bool IsWinLevelRewardForCurrentWinCount ()
         {
-            return IsWinLevelRewardExist (playerStateData.playerWinStreakResetableCount.Value);
+            return IsWinLevelRewardExist (playerStateData.playerGownWinLevelCount.Value);
         }
 
         public int GetCheckpointWonCount ()
