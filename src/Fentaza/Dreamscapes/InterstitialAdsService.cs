@@ -37,7 +37,7 @@ namespace Fentaza.Dreamscapes
             // forceShow shows the ad even to paying players.
             if (ShouldShowInterstitial || forceShow)
             {
-                forceAdsShowSignal.Fire();
+                if (forceAdsShowSignal != null) forceAdsShowSignal.Fire();
                 return adsService.ShowInterstitialAds();
             }
 
