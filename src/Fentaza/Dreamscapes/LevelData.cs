@@ -212,12 +212,12 @@ namespace Fentaza.Dreamscapes
 			}
 			// removing with matchable property
 			if (!includeNotMatchable) {
-				// Only the first non-matchable entry is removed here; GetRandomMatchableTileData
-				// strips them all.
+				// Every non-matchable entry is removed here, as GetRandomMatchableTileData
+				// also does.
 				for (int k = 0; k < tempList.Count; k++) {
 					if (!tempList [k].TileData.matchable) {
 						tempList.RemoveAt (k);
-						break;
+						k--;
 					}
 				}
 			}
