@@ -184,7 +184,7 @@ public class PlayerSaveMetaData
 
     public PlayerSaveMetaData() {
         // A new object carries its own construction time as its last update time.
-        lastUpdateTime = new ObscuredStringReactiveProperty(DateTime.UtcNow.ToString(LAST_UPDATE_TIME_FORMAT));
+        lastUpdateTime = new ObscuredStringReactiveProperty(DateTimeOffset.UtcNow.ToString(LAST_UPDATE_TIME_FORMAT));
         // Default version string used when none has been recorded.
         appVersion = new ObscuredStringReactiveProperty("0.0");
         everRateus = new ObscuredBoolReactiveProperty(false);
