@@ -66,13 +66,13 @@ namespace Fentaza.Dreamscapes
         
         public void SavePlayerAnalyticsDataFromObject(PlayerData playerData) 
         {
-            SaveSessionCountData();
-            SaveLastLevelPlayedData();
-            SaveQuestFinishCountData();
-            SavePlayIdData();
-            SaveIAPCountData();
-            SaveFirstPlayDateData();
-            SaveLastPlayDateData();
+            SaveSessionCountData(playerData.playerAnalyticsData.sessionCount.Value);
+            SaveLastLevelPlayedData(playerData.playerAnalyticsData.lastLevelPlayedName.Value);
+            SaveQuestFinishCountData(playerData.playerAnalyticsData.questFinishCount.Value);
+            SavePlayIdData(playerData.playerAnalyticsData.playId.Value);
+            SaveIAPCountData(playerData.playerAnalyticsData.iapCount.Value);
+            SaveFirstPlayDateData(playerData.playerAnalyticsData.firstPlayDate.Value);
+            SaveLastPlayDateData(playerData.playerAnalyticsData.lastPlayDate.Value);
         }
         
         public void SaveSessionCountData()
@@ -294,6 +294,8 @@ namespace Fentaza.Dreamscapes
         public void SavePlayerIAPDataFromObject(PlayerData playerData)
         {
             SavePlayerBuyIAPCount(playerData.playerIAPData.buyIAPCountList);
+            SavePlayerClaimReward(playerData.playerIAPData.claimRewardList);
+            SavePlayerIAPType(playerData.playerIAPData.playerIAPType.Value);
         }
         
         public void SavePlayerBuyIAPCount(Dictionary<string, int> value)
@@ -379,6 +381,7 @@ namespace Fentaza.Dreamscapes
             SaveActiveQuestData(playerData.playerQuestData.activeQuest);
             SaveFinishedQuestData(playerData.playerQuestData.finishedQuest);
             SavePreviousQuestIdData(playerData.playerQuestData.previousQuestId.Value);
+            SaveLastQuestDayShown(playerData.playerQuestData.lastDayQuestShown.Value);
         }
         
         public void SaveActiveQuestData()
@@ -444,6 +447,7 @@ namespace Fentaza.Dreamscapes
         {
             SaveLastUpdateTimeData(playerData.playerSaveMetaData.lastUpdateTime.Value);
             SaveAppVersionData(playerData.playerSaveMetaData.appVersion.Value);
+            SaveEverRateUsData(playerData.playerSaveMetaData.everRateus.Value);
         }
         
         public void SaveLastUpdateTimeData()
@@ -522,6 +526,11 @@ namespace Fentaza.Dreamscapes
             SaveEverPlayOnData(playerData.playerStateData.playerEverPlayOn.Value);
             SaveValidWatchAdsLifeTime(playerData.playerStateData.validWatchAdsLifeTime.Value);
             SaveCurrentLanguage(playerData.playerStateData.currentLanguage.Value);
+            this.SaveGameData<int>("PlayerWinStreakCount", playerData.playerStateData.playerWinStreakCount.Value);
+            this.SaveGameData<int>("PlayerWinStreakResetableCount", playerData.playerStateData.playerWinStreakResetableCount.Value);
+            this.SaveGameData<string>("PlayerWinStreakLastEventId", playerData.playerStateData.playerWinStreakLastEventId.Value);
+            this.SaveGameData<int>("PlayerGownWinLevelCount", playerData.playerStateData.playerGownWinLevelCount.Value);
+            this.SaveGameData<string>("PlayerGownWinLevelLastEventId", playerData.playerStateData.playerGownWinLevelLastEventId.Value);
         }
         
         public void SavePlayerLevelData()
@@ -943,7 +952,7 @@ namespace Fentaza.Dreamscapes
             this.playerPeriodicChallengeDataMutator.SetFromData(this.LoadListGameData<PlayerPeriodicChallengeData>(PlayerPeriodicChallengeData.PERIODIC_CHALLENGE_KEY));
             
             // SaveMetaRelated: Value Type
-            this.playerSaveMetaDataMutator.SetLastUpdateTime(this.LoadGameData("DataLastUpdateTime", DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss \"GMT\"zzz")));
+            this.playerSaveMetaDataMutator.SetLastUpdateTime(this.LoadGameData("DataLastUpdateTime", DateTimeOffset.UtcNow.ToString("yyyy-MM-dd HH:mm:ss \"GMT\"zzz")));
             // On first run this records the running app version.
             this.playerSaveMetaDataMutator.SetAppVersion(this.LoadGameData("AppVersion", Application.version));
             this.playerSaveMetaDataMutator.SetEverRateUs(this.LoadGameData("EverRateUs", false));
