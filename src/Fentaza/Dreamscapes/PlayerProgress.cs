@@ -591,7 +591,7 @@ namespace Fentaza.Dreamscapes
             string key = OwnedDecorationsKey + "_" + questId;
             // A new array has three slots, so index must be 0 to 2 when nothing is saved yet.
             // Otherwise the saved array's length bounds it.
-            bool[] arr = ES2.Exists(key) ? ES2.LoadArray<bool>(key) : new bool[3];
+            bool[] arr = ES2.Exists(key) ? ES2.LoadArray<bool>(key, saveSetting) : new bool[3];
             arr[index] = true;
             ES2.Save(arr, key, saveSetting);
         }
