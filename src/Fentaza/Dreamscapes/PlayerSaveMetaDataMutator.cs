@@ -28,7 +28,7 @@ namespace Fentaza.Dreamscapes
         {
             // This format must stay identical to FORMAT in PlayerData_IsConflict, which parses it
             // with ParseExact and throws on any difference.
-            this.SetLastUpdateTime(DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss \"GMT\"zzz"));
+            this.SetLastUpdateTime(DateTimeOffset.UtcNow.ToString("yyyy-MM-dd HH:mm:ss \"GMT\"zzz"));
         }
 
         public void RefreshAppVersion()
