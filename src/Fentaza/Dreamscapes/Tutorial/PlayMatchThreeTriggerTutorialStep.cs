@@ -36,6 +36,7 @@ namespace Fentaza.Dreamscapes.Tutorial
 			if (!CheckValid())
 			{
 				Destroy(this);
+				return;
 			}
 
 			var stringBuilder = new StringBuilder();
@@ -59,7 +60,8 @@ namespace Fentaza.Dreamscapes.Tutorial
 		#region Monobehaviour
 		protected virtual void OnEnable()
 		{
-			this.playerPlayMatchThreeSignal.Listen(HandlePlayerPlayMatchThree);
+			if (this.playerPlayMatchThreeSignal != null)
+				this.playerPlayMatchThreeSignal.Listen(HandlePlayerPlayMatchThree);
 			// Both subscriptions are removed in OnDisable, so a disabled component records
 			// nothing.
 			this.changeWindowSignal.Listen (HandleChangeWindow);
@@ -67,7 +69,8 @@ namespace Fentaza.Dreamscapes.Tutorial
 
 		protected virtual void OnDisable()
 		{
-			this.playerPlayMatchThreeSignal.Unlisten(HandlePlayerPlayMatchThree);
+			if (this.playerPlayMatchThreeSignal != null)
+				this.playerPlayMatchThreeSignal.Unlisten(HandlePlayerPlayMatchThree);
 			this.changeWindowSignal.Unlisten (HandleChangeWindow);
 		}
 
