@@ -37,7 +37,8 @@ namespace Fentaza.Dreamscapes.Tutorial
 				return;
 			}
 
-			signalOnTriggerSequence.Fire(this.SequenceId);
+			if (signalOnTriggerSequence != null)
+				signalOnTriggerSequence.Fire(this.SequenceId);
 		}
 		#endregion
 
