@@ -28,6 +28,7 @@ namespace Fentaza.Dreamscapes.Tutorial
 			if (!CheckValid())
 			{
 				Destroy(this);
+				return;
 			}
 
 			var stringBuilder = new StringBuilder();
