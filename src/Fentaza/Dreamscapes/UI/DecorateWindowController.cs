@@ -165,7 +165,8 @@ namespace Fentaza.Dreamscapes.UI
         private void OnPreviewItemFinishSelectionHandler(bool isConfirmed)
         {
             // Uses the most recently selected item.
-            decorateFinishSignal.Fire(currentItemContext.ItemName, isConfirmed);
+            if (currentItemContext != null)
+                decorateFinishSignal.Fire(currentItemContext.ItemName, isConfirmed);
             OnPreviewItemFinishSelection(isConfirmed, currentItemContext);
         }
         #endregion Methods
