@@ -226,6 +226,9 @@ namespace Fentaza.Dreamscapes.UI
                          // A failed download falls back to the placeholder instead of leaving a
                          // stale texture from an earlier friend.
                          playerPhoto.PopulateData(null);
+
+                         obs.OnNext(Unit.Default);
+                         obs.OnCompleted();
                      }, () =>
                      {
                          playerPhoto.transform.SetParent(playerListLayoutGroup);
