@@ -92,11 +92,18 @@ namespace Fentaza.Dreamscapes.UI
         }
 
         /// <summary>
-        /// With no received lives this returns early without hiding rows that earlier opens
-        /// created.
+        /// Rows that earlier opens created are hidden first; with no received lives this then
+        /// returns early.
         /// </summary>
         private void PopulateReceivedSendLifeDatas()
         {
+            if (receiveLifeInboxLayoutElements != null)
+            {
+                foreach (var element in receiveLifeInboxLayoutElements)
+                {
+                    element.gameObject.SetActive(false);
+                }
+            }
             if(_bookKeepingSocialData.playerSocialData.receivedSendLifeDatas == null ||
                 _bookKeepingSocialData.playerSocialData.receivedSendLifeDatas.Count == 0)
             {
