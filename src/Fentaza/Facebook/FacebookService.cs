@@ -161,9 +161,9 @@ namespace Fentaza.Facebook
                 },
                 ex =>
                 {
-                    // A login failure is only logged, so the returned promise never resolves in
-                    // that case.
+                    // A login failure is logged and rejects the returned promise.
                     Debug.LogException(ex);
+                    task.PostResult(ErrorCode.SocialNetworkError, "Facebook/ Login: " + ex.Message);
                 }
             );
             return task;
