@@ -41,6 +41,10 @@ public class Hoppler : EntityBehaviour, IImportantGrid
         _boardPool.RemoveSpecialTile(this);
         // Frees this hoppler's cake so other hopplers can move onto it.
         reservedCakes.Remove(_currentLayeredCake);
+        if (_currentLayeredCake != null)
+        {
+            _currentLayeredCake.OnCompleteDespawnEvent.RemoveListener(RefreshStatus);
+        }
     }
 
     public override void SetEntityData(Fentaza.Dreamscapes.EntityBehaviourData en)
