@@ -52,7 +52,7 @@ public class ImageDownloader
 
     IObservable<Texture2D> LoadTextureFromDisk(string url)
     {
-        string fileName = url.Replace('/', '-').Replace('/', '-');
+        string fileName = url.Replace('/', '-').Replace(':', '-').Replace('?', '-');
         string path = Application.persistentDataPath + '/' + fileName;
 
         try
@@ -101,7 +101,7 @@ public class ImageDownloader
     {
         Debug.Log("Saving texture to disk");
 
-        string fileName = url.Replace('/', '-').Replace('/', '-');
+        string fileName = url.Replace('/', '-').Replace(':', '-').Replace('?', '-');
         // The file is stored as PNG whatever the source format was. WriteAllBytes replaces any
         // existing file.
         byte[] pngData = texture.EncodeToPNG();
