@@ -57,11 +57,24 @@ public class JsonPathConverter : JsonConverter
             object propValue;
             if (jsonConverterAttribute == null)
             {
-                // This clears the converters of the shared serializer for the rest of this call
-                // and for any later call that reuses it, so this converter cannot run again on
-                // nested values.
-                serializer.Converters.Clear();
-                propValue = jTokenObject.ToObject(prop.PropertyType, serializer);
+                // Instances of this converter are taken out of the shared serializer while the
+                // value is read and put back afterwards, so it cannot run again on nested values.
+                var pathConverters = serializer.Converters.OfType<JsonPathConverter>().ToList();
+                foreach (JsonPathConverter c in pathConverters)
+                {
+                    serializer.Converters.Remove(c);
+                }
+                try
+                {
+                    propValue = jTokenObject.ToObject(prop.PropertyType, serializer);
+                }
+                finally
+                {
+                    foreach (JsonPathConverter c in pathConverters)
+                    {
+                        serializer.Converters.Add(c);
+                    }
+                }
             }
             else
             {
