@@ -359,7 +359,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
                 // An empty cell without a tile is made numb.
                 if (data.Equals(_matchThreeAsset.noneTileData))
                 {
-                    if (grids[i][j].HasTile() && (grids[i][j].column != i || grids[i][j].row != j))
+                    if (grids[i][j].HasTile() && (grids[i][j].tile.column != i || grids[i][j].tile.row != j))
                     {
                         continue;
                     }
