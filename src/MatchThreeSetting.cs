@@ -140,9 +140,9 @@ public class MatchThreeSetting {
 
     public Vector2 GetTileGrid(Vector2 position) {
         Vector2 initPos = GetInitPosition();
-        // Each offset is truncated to int before dividing by the gap, so an offset of 1.7 with gap
-        // 0.5 gives 2.
-        return new Vector2((int)(position.x - initPos.x) / tileGap.x, (int)(position.y - initPos.y) / tileGap.y);
+        // Each offset is divided by the gap and then truncated to int, so an offset of 1.7 with gap
+        // 0.5 gives 3.
+        return new Vector2((int)((position.x - initPos.x) / tileGap.x), (int)((position.y - initPos.y) / tileGap.y));
     }
 
     /// <summary>
