@@ -11,8 +11,8 @@ public class MatchThreeAudioData
     /// and that entry is reached first.
     /// </summary>
     public AudioClip GetAudioClipSpawnForTileData(TileData td) {
-        TileAudioClipData data = tileAudioClipDataSpawn.Find(x => x.tileData.Equals(td));
-        if (data != null) {
+        TileAudioClipData data = tileAudioClipDataSpawn.Find(x => x.tileData == null || x.tileData.Equals(td));
+        if (data != null && data.tileData != null) {
             return data.audioClip;
         }
         return null;
