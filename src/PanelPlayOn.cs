@@ -152,6 +152,11 @@ public class PanelPlayOn : MonoBehaviour
     /// </summary>
     private void OnBackButtonPressed()
     {
+        if (!isActiveAndEnabled)
+        {
+            return;
+        }
+
         canvasResult.SurrenderPlayOn();
         gameObject.SetActive(false);
     }
