@@ -23,12 +23,13 @@ public class ParticlePositionDatabase : ScriptableObject
         set
         {
             particlePosList = value;
+            particlePosLookup = null;
         }
     }
 
     /// <summary>
-    /// Groups entries by QuestId for GetDataOnRuntime. It is built only in Awake and only when the
-    /// list has entries, so later Add and Remove calls do not change it.
+    /// Groups entries by QuestId for GetDataOnRuntime. It is built in Awake or on first use, and
+    /// rebuilt after the list is set or entries are added or removed.
     /// </summary>
     ILookup<string, ParticleQuestDecorationPair> particlePosLookup;
 
@@ -49,6 +50,14 @@ public class ParticlePositionDatabase : ScriptableObject
     {
         // Takes the quest's group, then its first entry for the decoration. Returns null when
         // nothing matches.
+        if (particlePosLookup == null)
+        {
+            InitLookup();
+        }
+        if (particlePosLookup == null)
+        {
+            return null;
+        }
         return particlePosLookup[questId].FirstOrDefault(x => x.DecorationObjectID == decorationId);
     }
 
@@ -70,6 +79,7 @@ public class ParticlePositionDatabase : ScriptableObject
         if (particlePosList != null)
         {
             particlePosList.Remove(data);
+            particlePosLookup = null;
         }
     }
 
@@ -80,6 +90,7 @@ public class ParticlePositionDatabase : ScriptableObject
             particlePosList = new List<ParticleQuestDecorationPair>();
         }
         particlePosList.Add(data);
+        particlePosLookup = null;
     }
 
 }
