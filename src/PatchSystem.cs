@@ -112,6 +112,11 @@ public class PatchSystem
 			bookKeepingPlayerData.SetIsAppVersionMandatoryUpdate(true);
 			return Observable.Return<GameConfigJson>(null);
 		})
+		.Catch<GameConfigJson, System.Exception>(ex =>
+		{
+			Debug.LogErrorFormat("*** ERROR *** [Downloading Config Stream]\n{0}\nContinue to next stream", ex.Message);
+			return Observable.Return<GameConfigJson>(null);
+		})
 		.Do(_ =>
 		{
 			Debug.Log("[Download Config Stream] @END");
