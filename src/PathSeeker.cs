@@ -72,6 +72,7 @@ public class PathSeeker : MonoBehaviour
     public void ResetSearch()
     {
         isAutoSearch = defaultSearchValue;
+        StopAllCoroutines();
         StartCoroutine(StartSearch());
     }
 
