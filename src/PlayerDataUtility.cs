@@ -10,9 +10,9 @@ public static class PlayerDataUtility
 {
     public static ResultCompare PlayerData_CompareAppVersion(PlayerData data1, PlayerData data2)
     {
-        // Versions compare as text, character by character, not as numbers. OLDER means data1
-        // sorts before data2.
-        int result = String.Compare(data1.playerSaveMetaData.appVersion.Value, data2.playerSaveMetaData.appVersion.Value);
+        // Versions compare component by component, numerically where both components are numbers.
+        // OLDER means data1 sorts before data2.
+        int result = CompareVersionStrings(data1.playerSaveMetaData.appVersion.Value, data2.playerSaveMetaData.appVersion.Value);
         if (result < 0)
         {
             return ResultCompare.OLDER;
@@ -22,6 +22,38 @@ public static class PlayerDataUtility
             return ResultCompare.NEWER;
         }
         return ResultCompare.SAME;
+    }
+
+    private static int CompareVersionStrings(String v1, String v2)
+    {
+        if (v1 == null || v2 == null)
+        {
+            return String.Compare(v1, v2);
+        }
+        String[] parts1 = v1.Split('.');
+        String[] parts2 = v2.Split('.');
+        int count = Math.Max(parts1.Length, parts2.Length);
+        for (int i = 0; i < count; i++)
+        {
+            String p1 = i < parts1.Length ? parts1[i] : "0";
+            String p2 = i < parts2.Length ? parts2[i] : "0";
+            long n1, n2;
+            int c;
+            if (Int64.TryParse(p1, NumberStyles.None, CultureInfo.InvariantCulture, out n1)
+                && Int64.TryParse(p2, NumberStyles.None, CultureInfo.InvariantCulture, out n2))
+            {
+                c = n1.CompareTo(n2);
+            }
+            else
+            {
+                c = String.Compare(p1, p2);
+            }
+            if (c != 0)
+            {
+                return c;
+            }
+        }
+        return 0;
     }
 
     public static ResultCompare PlayerData_CompareLastUpdateTime(PlayerData data1, PlayerData data2)
