@@ -61,8 +61,8 @@ namespace Slate.ActionClips
                 moveSpeed = actor.Speed;
             }
 
+            defaultScale = actor.transform.localScale;
             if (SetDefaultScale) {
-                defaultScale = actor.transform.localScale;
                 // Flips x and z at initialize time, not when the clip is entered.
                 actor.transform.localScale = new Vector3(actor.transform.localScale.x * -1, actor.transform.localScale.y, actor.transform.localScale.z * -1);
             }
@@ -85,9 +85,9 @@ namespace Slate.ActionClips
         protected override void OnExit()
         {
             actor.Speed = defaultSpeed;
-            // Resets the scale to 1, which the saved scale below then overrides when
-            // SetDefaultScale is set.
-            actor.transform.localScale = new Vector3(1, 1, 1);
+            // Puts back the scale saved at initialize, which the saved scale below sets
+            // again when SetDefaultScale is set.
+            actor.transform.localScale = defaultScale;
             if (StopProcessingWhileEnd)
             {
                 actor.StopProccess();
