@@ -156,9 +156,9 @@ public class SplashMainMenuViewController : PrefabBasedMono
         FacebookService.OnLoggedInE -= FacebookService_OnLoggedInE;
         facebookButton.onClick.RemoveListener(HandleLoginButtonClicked);
 
-        // After Dispose the same CompositeDisposable ignores new entries, so subscriptions from a
-        // later OnEnable are disposed at once.
-        this.disposables.Dispose();
+        // Clear disposes current entries but keeps the CompositeDisposable usable for a
+        // later OnEnable.
+        this.disposables.Clear();
     }
 
     private void HandleInitialLoadingFinish()
