@@ -42,7 +42,7 @@ public class SplashModalWindowViewController : PrefabBasedMono
 
     private void OnDisable()
     {
-        this.disposables.Dispose();
+        this.disposables.Clear();
     }
 
     public void ClearButtons()
