@@ -13,11 +13,11 @@ public class TestJsonPartialParser : MonoBehaviour
     [Inspect]
     public void TryPartialParse()
     {
-        float time = Time.time;
+        float time = Time.realtimeSinceStartup;
         // Deserializes into LevelGoalModel, so only the fields it declares are read from the level
         // JSON.
         LevelGoalModel levelData = JsonConvert.DeserializeObject<LevelGoalModel>(levelTextAsset.text);
-        float timeSpent = Time.time - time;
+        float timeSpent = Time.realtimeSinceStartup - time;
 
         Debug.Log("[Partial Parse] Time Spent : " + timeSpent);
 
@@ -47,10 +47,10 @@ public class TestJsonPartialParser : MonoBehaviour
     [Inspect]
     public void TryFullParse()
     {
-        float time = Time.time;
+        float time = Time.realtimeSinceStartup;
         // Full load through LevelDataContainer, for comparison with the partial parse.
         Fentaza.Dreamscapes.LevelData levelData = LevelDataContainer.GetLevelData(levelTextAsset);
-        float timeSpent = Time.time - time;
+        float timeSpent = Time.realtimeSinceStartup - time;
 
         Debug.Log("[Full Parse] Time Spent : " + timeSpent + " " + (levelData != null));
 

@@ -8,6 +8,9 @@ namespace UnityEngine
         public static float unscaledTime => (float)PlayerLoop.s_UnscaledTime;
         public static float unscaledDeltaTime => PlayerLoop.s_UnscaledDeltaTime;
         public static int frameCount => PlayerLoop.s_FrameCount;
+        // Real time, as the player's own clock runs on within a frame.
+        public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
+        static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
 
         public static float timeScale
         {
