@@ -973,7 +973,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 						}
 					}else if(b4){
 						//t4 (t3) is none;
-						t1 = t4.GetNeighbourTile(NeighbourDirection.TOP, TileCompareOption.ALL);
+						t1 = t4.GetNeighbourTile(NeighbourDirection.BOTTOM, TileCompareOption.ALL);
 						b1 = t1 != null && t1.IsSelfValidForReshuffle();
 
 						if(b1 != false){
@@ -986,6 +986,13 @@ public class Tile : EntityBehaviour, IImportantGrid {
 								}
 							}
 						}
+					}
+
+					if(solution != null && solution.IsSelfValidForReshuffle()){
+						tempSwapPair = new SwapTilePairList();
+						tempSwapPair.AddPair(t1, null);
+						tempSwapPair.AddPair(t4, null);
+						tempSwapPair.AddPair(solution, null);
 					}
 				}else{
 					t1 = null;
