@@ -14,6 +14,8 @@ public class TileProducerEntityBehaviour : Tile
 
 	public static Dictionary<TileData, List<TileProducerEntityBehaviour>> allProducers;
 
+	private static Dictionary<TileData, int> expectedCountByData = new Dictionary<TileData, int> ();
+
 	[Inject]
 	BookKeepingMatchThreeData bookKeepingMatchThreeData;
 
@@ -88,10 +90,10 @@ public class TileProducerEntityBehaviour : Tile
 
 		}
 
-		// The first producer to start finds the registry empty. It counts the cells holding this
-		// producer's tile data, so the producer that later completes that count can run the random
-		// fill.
-		if (allProducers.Count == 0) {
+		// The first producer of its kind finds no list for its tile data. It counts the cells holding
+		// this producer's tile data, so the producer that later completes that count can run the
+		// random fill.
+		if (allProducers.ContainsKey (tileData) == false) {
 			expectedProducerCount = 0;
 			for (int x = 0; x < _matchThreeSetting.Column; x++) {
 				for (int y = 0; y < _matchThreeSetting.Row; y++) {
@@ -100,6 +102,7 @@ public class TileProducerEntityBehaviour : Tile
 					}
 				}
 			}
+			expectedCountByData [tileData] = expectedProducerCount;
 			shouldFill = true;
 		}
 
@@ -126,14 +129,14 @@ public class TileProducerEntityBehaviour : Tile
 
 		// The fixed fills above are applied before this check. The last producer to register
 		// therefore counts every filled producer when it decides how many random ones to fill.
-		if (allProducers [tileData].Count == expectedProducerCount) {
+		if (allProducers [tileData].Count == expectedCountByData [tileData]) {
 			RandomFillProducer ();
 		}
 	}
 
 	/// <summary>
-	/// Empty lists are dropped, so a producer started later sees an empty registry and counts the
-	/// board again.
+	/// Empty lists are dropped, so a producer started later finds no list for its kind and counts
+	/// the board again.
 	/// </summary>
 	private void OnDestroy() {
 		if (tileData != null && allProducers.ContainsKey (tileData)) {
