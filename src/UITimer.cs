@@ -11,6 +11,7 @@ using UnityEngine.UI;
 public class UITimer : MonoBehaviour
 {
     private IEnumerator coroutineTimer;
+    private int timerVersion;
 
     private Action<UITimer> onTimerUpdate;
     private DateTime endDateTime;
@@ -29,7 +30,7 @@ public class UITimer : MonoBehaviour
         StopTimer();
         SetEndDateTime(endDateTime);
 
-        coroutineTimer = Coroutine_RefreshTimer();
+        coroutineTimer = Coroutine_RunWhileCurrent(Coroutine_RefreshTimer(), timerVersion);
         // Runs on UniRx's micro-coroutine dispatcher, not on this MonoBehaviour's own coroutine
         // scheduler.
         MainThreadDispatcher.StartUpdateMicroCoroutine(coroutineTimer);
@@ -37,10 +38,19 @@ public class UITimer : MonoBehaviour
 
     public void StopTimer()
     {
+        timerVersion++;
         if (coroutineTimer != null)
         {
             StopCoroutine(coroutineTimer);
             coroutineTimer = null;
+        }
+    }
+
+    private IEnumerator Coroutine_RunWhileCurrent(IEnumerator routine, int version)
+    {
+        while (version == timerVersion && routine.MoveNext())
+        {
+            yield return routine.Current;
         }
     }
 
