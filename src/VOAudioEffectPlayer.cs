@@ -62,6 +62,9 @@ public class VOAudioEffectPlayer : MonoBehaviour {
 	/// it switches.
 	/// </summary>
 	void AudioEffectPlayerVariants_OnBeforeVariantChanged (int newVar) {
+		if (newVar >= audioClipVariants.Length) {
+			return;
+		}
 		StopAudio (newVar);
 	}
 
