@@ -73,11 +73,13 @@ public class WinStreakLayoutElementViewController : PrefabBasedMono
         if (imageVariantFlowerInactive != null)
         {
             // Streak counts start at 1, so count minus 1 gives a zero-based variant.
+            imageVariantFlowerInactive.overlapMode = ImageVariantSetter.VariantOverlapMode.CLAMP_MAX;
             imageVariantFlowerInactive.SetVariant(winStreakData.winStreakCount - 1);
         }
 
         if (imageVariantFlowerActive != null)
         {
+            imageVariantFlowerActive.overlapMode = ImageVariantSetter.VariantOverlapMode.CLAMP_MAX;
             imageVariantFlowerActive.SetVariant(winStreakData.winStreakCount - 1);
         }
 
