@@ -20,18 +20,18 @@ public class GlobalConstantInstaller : ScriptableObjectInstaller<GlobalConstantI
         TextAsset json;
 
         json = Resources.Load<TextAsset>("Global Settings/Gameplay");
-        // Each file must hold a JSON array, and only its first row is used. An empty array throws
-        // on [0]. Resources.Load returns null for a missing file.
-        gc.GamePlayCurrencyConstant = JsonConvert.DeserializeObject<List<GameplayRow>>(json.text)[0];
+        // Each file holds a single JSON object, as GameSettingManager reads it. Resources.Load
+        // returns null for a missing file.
+        gc.GamePlayCurrencyConstant = JsonConvert.DeserializeObject<GameplayRow>(json.text);
 
         json = Resources.Load<TextAsset>("Global Settings/Boosters");
-        gc.BoosterCurrencyConstant = JsonConvert.DeserializeObject<List<BoostersRow>>(json.text)[0];
+        gc.BoosterCurrencyConstant = JsonConvert.DeserializeObject<BoostersRow>(json.text);
 
         json = Resources.Load<TextAsset>("Global Settings/Misc");
-        gc.MiscCurrencyConstant = JsonConvert.DeserializeObject<List<MiscRow>>(json.text)[0];
+        gc.MiscCurrencyConstant = JsonConvert.DeserializeObject<MiscRow>(json.text);
 
         json = Resources.Load<TextAsset>("Global Settings/Ads");
-        gc.AdsCurrencyConstant = JsonConvert.DeserializeObject<List<AdsRow>>(json.text)[0];
+        gc.AdsCurrencyConstant = JsonConvert.DeserializeObject<AdsRow>(json.text);
 
         // Swaps in the inspector-edited config, so values can be tried without touching the JSON
         // files.
