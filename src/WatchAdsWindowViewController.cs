@@ -59,7 +59,7 @@ public class WatchAdsWindowViewController : MonoBehaviour
     _watchAdsWindowView.onButtonOKClicked -= HandleOnButtonOKClicked;
     _watchAdsWindowView.onButtonCancelClicked -= HandleOnButtonCancelClicked;
 
-    disposables.Dispose();
+    disposables.Clear();
   }
 
   private void HandleOnButtonCloseClicked()
