@@ -32,6 +32,7 @@ namespace Fentaza.Dreamscapes.Tutorial
 			if (!CheckValid())
 			{
 				Destroy(this);
+				return;
 			}
 
 			var stringBuilder = new StringBuilder();
