@@ -33,8 +33,8 @@ public class FairyAnimation : MonoBehaviour
 
     private void PathSeekerOnOnNextPathUpdated(Vector3 nextpath)
     {
-        // Movement happens only when RotateTowardsTarget is set and RotateOnly is not.
-        if (RotateTowardsTarget && !RotateOnly)
+        // Position moves unless RotateTowardsTarget and RotateOnly are both on.
+        if (!RotateTowardsTarget || !RotateOnly)
         {
             thisTransform.position = Vector3.Lerp(thisTransform.position, nextpath, Time.deltaTime * Speed);
         }
