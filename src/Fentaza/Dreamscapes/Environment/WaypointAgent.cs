@@ -134,10 +134,11 @@ namespace Fentaza.Dreamscapes.Environment
 
         private void OnPathComplete(Path p)
         {
-            // A failed path only logs, and no tween starts.
+            // A failed path only logs and ends the walk; no tween starts.
             if (p.error)
             {
                 Debug.Log(p.error);
+                OnTargetReached();
                 return;
             }
 
