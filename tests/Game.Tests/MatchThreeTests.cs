@@ -25,7 +25,7 @@ namespace Game.Tests
             // Loaded by name, the scene hands level 1 on as the loadout does (SceneLoaderWrapper.LoadGameplay).
             Start.Game(Prod.GAMEPLAY, 3f);
 
-            // Issue 4: the LevelData LoadGameplay hands on reaches MatchThreeSettingInstaller, which binds it and its rule.
+            // The LevelData LoadGameplay hands on reaches MatchThreeSettingInstaller, which binds it and its rule.
             LevelData level = Start.Scene<LevelData>();
             Assert.Equal("Level 1", level.LevelName);
             Assert.Same(level, Start.Scene<MatchThreeSetting>().levelData);
