@@ -31,15 +31,15 @@ public class TestSlateCinematic : MonoBehaviour
      {
           // A CinematicsEvent click pauses this cutscene. The handler is removed in OnDisable
           // because the event is static.
-          CinematicsEvent.OnClickedEvent += Kepanggil;
+          CinematicsEvent.OnClickedEvent += PauseOnCinematicClicked;
      }
 
      private void OnDisable()
      {
-          CinematicsEvent.OnClickedEvent -= Kepanggil;
+          CinematicsEvent.OnClickedEvent -= PauseOnCinematicClicked;
      }
 
-     private void Kepanggil()
+     private void PauseOnCinematicClicked()
      {
           _cutscene.Pause();
           Debug.Log("----- Pause");

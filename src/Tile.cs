@@ -1184,7 +1184,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 	public int GetSolutionAvailable(){
 		Solution sV = new Solution();
 		Solution sH = new Solution();
-		Solution out0 = new Solution();
+		Solution lineTiles = new Solution();
 		// Counts tiles in lines of flip-pair targets, using the same two-per-line rule as
 		// CheckMatch.
 		sV.Combine(GetAllNeighbourTile(NeighbourDirection.TOP, TileCompareOption.TARGET));
@@ -1194,13 +1194,13 @@ public class Tile : EntityBehaviour, IImportantGrid {
 		sH.Combine(GetAllNeighbourTile(NeighbourDirection.RIGHT, TileCompareOption.TARGET));
 
 		if(sV.Count >= 2 ){
-			out0.Combine(sV);
+			lineTiles.Combine(sV);
 		}
 		if(sH.Count >= 2 ){
-			out0.Combine(sH);
+			lineTiles.Combine(sH);
 		}
 
-		return out0.Count;
+		return lineTiles.Count;
 	}
 
 	public virtual int GetSwapSolutionAvailable( out Tile pair ){
@@ -1252,7 +1252,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 	public Solution GetSwapSolutionForDirection( NeighbourDirection direction ){
 		Solution sV = new Solution();
 		Solution sH = new Solution();
-		Solution out0 = new Solution();
+		Solution lineTiles = new Solution();
 		Tile tempNeighbour = GetNeighbourTile( direction, TileCompareOption.ALL);
 		if(tempNeighbour != null){
 			if(tempNeighbour.IsInteractable()){
@@ -1269,7 +1269,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 				
 
 				if(sV.Count >= 2){
-					out0.Combine(sV);
+					lineTiles.Combine(sV);
 				}
 
 				if(direction != NeighbourDirection.RIGHT){
@@ -1280,11 +1280,11 @@ public class Tile : EntityBehaviour, IImportantGrid {
 				}
 
 				if(sH.Count >= 2 ){
-					out0.Combine(sH);
+					lineTiles.Combine(sH);
 				}
 				// Gives an empty Solution when no line forms. Gives null when there is no
 				// neighbour in that direction or it is not interactable.
-				return out0;
+				return lineTiles;
 			}
 		}else{
 			return null;
