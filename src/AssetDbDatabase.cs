@@ -11,9 +11,7 @@ public class AssetDbDatabase<T, U> : ScriptableObject, IBaseDatabase<T, U>
 
     public T GetItemById(string id)
     {
-        T cacheItem = null;
-
-        return cacheItem;
+        return null;
     }
 
     public T AddData(string id, U data)

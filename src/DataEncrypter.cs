@@ -5,13 +5,11 @@ public static class DataEncrypter
 {
     public static string EncryptData(string dataContent)
     {
-        string encryptedData = dataContent;
-        return encryptedData;
+        return dataContent;
     }
 
     public static string DecryptData(string encryptedData)
     {
-        string decryptedData = encryptedData;
         return encryptedData;
     }
 }

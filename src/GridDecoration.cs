@@ -42,7 +42,7 @@ public class GridDecoration : MonoBehaviour
   {
     this.gridDecorationEntityData = gded;
     // A non-GridDecorationData payload becomes null here, which clears the sprite.
-    SetGridDecorationData((object)gded.entityData as GridDecorationData);
+    SetGridDecorationData(gded.entityData as GridDecorationData);
   }
 
   public void SetGridDecorationData(GridDecorationData gdd)

@@ -26,9 +26,7 @@ public class SaveManager : MonoBehaviour
         string key = StringEnum.GetStringValue(dataKey);
         if (ES2.Exists(key))
         {
-            T data = new T();
-            data = ES2.Load<T>(key);
-            return data;
+            return ES2.Load<T>(key);
         }
         return (T) defaultValue;
     }

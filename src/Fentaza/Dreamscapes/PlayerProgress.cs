@@ -174,8 +174,8 @@ namespace Fentaza.Dreamscapes
         {
             get
             {
-                // Default 5 equals MAX_LIFE, so a new player starts with full lives.
-                return LoadGameData(lifeKey, 5);
+                // Defaults to MAX_LIFE, so a new player starts with full lives.
+                return LoadGameData(lifeKey, MAX_LIFE);
             }
             set
             {

@@ -599,11 +599,11 @@ namespace Fentaza.Auth.Cotc
                                 Debug.Log($"Cotc Error code: {cotcException.ErrorCode.ToString()}");
 
                                 // network error = no need to relogin
-                                if ((int)cotcException.ErrorCode == (int)ErrorCode.NetworkError)
+                                if (cotcException.ErrorCode == ErrorCode.NetworkError)
                                 {
                                     obs.OnError(new Exception("Cloud save network error"));
                                 }
-                                else if (cotcException.ServerData != null && cotcException.ServerData["message"] != null && String.Equals(((object)cotcException.ServerData["message"]).ToString(), "\"UserExists\""))
+                                else if (cotcException.ServerData != null && cotcException.ServerData["message"] != null && String.Equals(cotcException.ServerData["message"].ToString(), "\"UserExists\""))
                                 {
                                     Debug.Log("user already registered");
                                     // The existing Facebook account replaces the current session,
