@@ -26,7 +26,7 @@ public class PeriodicChallengeInstaller : MonoInstaller<PeriodicChallengeInstall
       LevelGoalModel level =
          levelGoalModelLoader.GetLevelFromLevelID(periodicChallengeSystem.CurrentPeriodicChallengeData.periodicChallengeData.levelRewardData[index].levelID);
       Container.BindInstance<LevelGoalModel>(level);
-      Container.BindInterfacesAndSelfTo<PeriodicChallengeMenuIniator>().AsSingle();
+      Container.BindInterfacesAndSelfTo<PeriodicChallengeMenuIniator>().FromComponentInHierarchy().AsSingle();
 
    }
 }

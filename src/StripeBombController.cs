@@ -80,9 +80,9 @@ public class StripeBombController : ExplosionRadius {
                 // blast of its own on top of this combo.
                 stripeSwapPair.isExploded = true;
 
-                // These branches set the same directions as above, so the partner's beams run
-                // along the same axis as the first stripe's beams.
-                if (stripe.StripeDirection == StripeDirection.HORIZONTAL)
+                // The partner's beams run across the first stripe's axis, giving one full row
+                // and one full column.
+                if (stripe.StripeDirection == StripeDirection.VERTICAL)
                 {
                     stripeDir1 = Vector3.left;
                     stripeDir2 = Vector3.right;
@@ -116,10 +116,9 @@ public class StripeBombController : ExplosionRadius {
                     targetGrid = stripe.stripeAreaGrid;
                 }
 
-                // The extra beams are built along the stripe's own axis here. Further down they
-                // are placed in the opposite wave from the main beams, so between the two waves
-                // both axes get covered.
-                if (stripe.StripeDirection == StripeDirection.HORIZONTAL)
+                // The extra beams run across the stripe's axis. Further down they are placed in
+                // the opposite wave from the main beams, so each wave fires its own centre line.
+                if (stripe.StripeDirection == StripeDirection.VERTICAL)
                 {
                     stripeDir1 = Vector3.left;
                     stripeDir2 = Vector3.right;

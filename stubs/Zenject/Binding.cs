@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Zenject
 {
-    internal enum BindKind { New, Instance, NewPrefab }
+    internal enum BindKind { New, Instance, NewPrefab, Hierarchy }
 
     internal enum BindScope { Transient, Cached, Single }
 
@@ -69,6 +69,9 @@ namespace Zenject
             Binding.Prefab = prefab;
             return this;
         }
+
+        /// <summary>The component of the concrete type that the loaded scenes already hold, found on first resolve.</summary>
+        public ConcreteIdBinderNonGeneric FromComponentInHierarchy() { Binding.Kind = BindKind.Hierarchy; return this; }
 
         public ConcreteIdBinderNonGeneric UnderTransform(Transform parent) { Binding.Parent = parent; return this; }
 

@@ -153,6 +153,13 @@ namespace Zenject
                     if (c == null) throw new ZenjectException("Could not find component with type '" + wanted + "' on prefab '" + b.Prefab.name + "'");
                     return c;
                 }
+                case BindKind.Hierarchy:
+                {
+                    Object found = Object.FindObjectOfType(b.Concrete ?? contract);
+                    if (found == null) throw new ZenjectException("Could not find component with type '" + (b.Concrete ?? contract) + "' in the scene hierarchy.");
+                    InjectIfPending(found);
+                    return found;
+                }
                 default:
                 {
                     Type concrete = b.Concrete ?? contract;

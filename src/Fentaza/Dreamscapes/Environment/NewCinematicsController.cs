@@ -79,7 +79,8 @@ namespace Fentaza.Dreamscapes.Environment
 			if(onFinishedCallback != null)
 			{
 				// This is set up before Play so the listener is in place before any target is
-				// reached. The callback runs once, after the last target.
+				// reached. The callback runs once, after the last target or when the cinematic
+				// finishes before it.
 				WaitTargetsReached(sceneSettings.Cinematics.CinematicTargets.Count).ToObservable(false)
 					.Subscribe(a => {
 						onFinishedCallback();
@@ -142,13 +143,16 @@ namespace Fentaza.Dreamscapes.Environment
 				if(x+1 >= targetsCount)
 					isFinished = true;
 			};
+			UnityEngine.Events.UnityAction onFinished = () => isFinished = true;
 			sceneSettings.Cinematics.OnCinematicTargetReached.AddListener(del);
+			sceneSettings.Cinematics.OnCinematicFinished.AddListener(onFinished);
 			while(!isFinished)
 			{
 				yield return null;
 			}
 
 			sceneSettings.Cinematics.OnCinematicTargetReached.RemoveListener(del);
+			sceneSettings.Cinematics.OnCinematicFinished.RemoveListener(onFinished);
 		}
 
 		CinematicTarget CreateTarget(Transform trans, float duration = 1f, float zoom = 1f, EaseType easeType = EaseType.EaseOut)
